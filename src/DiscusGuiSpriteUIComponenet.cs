@@ -1,0 +1,162 @@
+using CommonDiscusLib;
+using Common.InGame;
+using Common;
+using DiscusEvent;
+using iPadCommon;
+using Anim;
+using UI.Components;
+using UnityEngine;
+
+/// <summary>
+/// Sprite-based HUD for discus: slides the top bar, lights and pause button and shows a distance
+/// panel after each landing.
+/// </summary>
+public class DiscusGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
+{
+    private IDiscusPlayerManager playerManager;
+    private DiscusPlayerStatManager statManager;
+
+    private GUISprite distanceDisplay;
+    /// <summary>
+    /// Keeps the intended visibility of the distance panel so unpausing restores it rather than
+    /// always showing it.
+    /// </summary>
+    private bool distanceDisplayShouldBeShown;
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        playerManager = DiscusEvent.SingletonManager.GetPlayerManager();
+        scoreManager = CommonSingletonManager.GetScoreManager();
+        statManager = DiscusPlayerStatManager.Instance;
+
+        gameManager.GameStateChanged += OnGameStateChanged;
+        playerManager.PlayerStateChanged += OnPlayerStateChanged;
+    }
+
+    protected override void Start()
+    {
+        Vector2 size = GUISpriteUI.instance.textureSize;
+        // Screen Rect and atlas UV are fixed pixel values tied to the current sprite atlas layout
+        // and 1024-wide screen.
+        distanceDisplay = GUISpriteUI.instance.addSprite(new Rect(824f, 40f, 200f, 66f), new UVRect(836, 549, 152, 66, size), 1);
+        distanceDisplay.hidden = true;
+
+        // The sprite is added before base Start, which sets up the rest of the GUI.
+        base.Start();
+    }
+
+    protected override void MyUpdate()
+    {
+        if (!GuiIsSetUp)
+        {
+            return;
+        }
+    }
+
+    protected override void OnPausedStateChanged(bool paused)
+    {
+        if (paused)
+        {
+            distanceDisplay.hidden = true;
+        }
+        else
+        {
+            // Paused always hides the panel; unpausing shows it only if a throw had landed in this
+            // round.
+            distanceDisplay.hidden = !distanceDisplayShouldBeShown;
+        }
+
+        base.OnPausedStateChanged(paused);
+    }
+
+    protected void OnGameStateChanged(GameState gameState)
+    {
+        // Events before the GUI is built are dropped, not queued.
+        if (!GuiIsSetUp)
+        {
+            return;
+        }
+
+        if (gameState == GameState.InGame)
+        {
+            ToggleEnduranceBars(true);
+            SlideTopBarOut();
+            SlideLightsOut();
+        }
+        else if (gameState == GameState.Selection)
+        {
+            // Selection starts a new round, so the previous distance is cleared and the bars
+            // return.
+            distanceDisplay.hidden = true;
+            distanceDisplayShouldBeShown = false;
+
+            RefreshScoreLights();
+            SlideTopBarIn();
+            SlideLightsIn();
+            SlidePauseIn();
+        }
+        else if (gameState == GameState.PostGame)
+        {
+            RefreshScoreLights();
+            ToggleEnduranceBars(false);
+        }
+        else if (gameState == GameState.EventSummary)
+        {
+            distanceDisplay.hidden = true;
+            distanceDisplayShouldBeShown = false;
+
+            SlideLightsOut();
+            SlideTopBarOut();
+            SlidePauseOut();
+        }
+        else if (gameState == GameState.PentathlonSummary)
+        {
+            SlideTopBarIn();
+        }
+    }
+
+    void OnPlayerStateChanged(PlayerStateEnum playerState)
+    {
+        if (!GuiIsSetUp)
+        {
+            return;
+        }
+
+        switch (playerState)
+        {
+            case PlayerStateEnum.None:
+                break;
+            case PlayerStateEnum.Waiting:
+                break;
+            case PlayerStateEnum.Spinning:
+                SlideLightsOut();
+                SlideTopBarOut();
+                break;
+            case PlayerStateEnum.Throwing:
+                break;
+            case PlayerStateEnum.AfterThrow:
+                break;
+            case PlayerStateEnum.AfterLand:
+                SlideTopBarIn();
+                SlideLightsIn();
+                // The distance panel first appears when the discus lands and stays until selection
+                // or the event summary.
+                distanceDisplay.hidden = false;
+                distanceDisplayShouldBeShown = true;
+                break;
+            case PlayerStateEnum.ThrowSuccess:
+            case PlayerStateEnum.ThrowFailure:
+            case PlayerStateEnum.ThrowEarly:
+            case PlayerStateEnum.ThrowLate:
+                // All four outcomes refresh the lights so the new attempt's colour shows.
+                RefreshScoreLights();
+                break;
+            case PlayerStateEnum.Finished:
+                break;
+            default:
+                break;
+        }
+    }
+}

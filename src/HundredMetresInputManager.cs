@@ -1,0 +1,220 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Common.InGame;
+using HundredMetresEvent;
+
+/// <summary>
+/// Turns touches into NewSwipeInput, the start swipe, and NewStrokeInput, the running stroke,
+/// depending on the player state.
+/// </summary>
+public class HundredMetresInputManager : InputManagerBase, IHundredMetresInputManager
+{
+    private IHundredMetresPlayerManager playerManager;
+    private IHundredMetresSoundManager soundManager;
+	
+    private Vector2 fingerThrowReleasePoint;
+    private float leftRightSwipeCount;
+	
+	bool spinIsValid = false;
+	private float spinSpeed = 0.3f;
+	
+	Dictionary<int,Stroke> strokeDictionary = new Dictionary<int,Stroke>();
+	
+	public event NewSwipeInputEventHandler NewSwipeInput;
+    public event NewStrokeInputEventHandler NewStrokeInput;
+	
+	void Awake(){
+        gameManager = CommonSingletonManager.GetGameManager();
+		playerManager = SingletonManager.GetPlayerManager();
+	    soundManager = SingletonManager.GetHundredMetresSoundManager();
+
+        gameManager.GameStateChanged += new GameStateChangedEventHandler(OnGameStateChanged);
+    }
+
+    private void OnGameStateChanged(GameState gameState)
+    {
+        switch (gameState)
+        {
+            case GameState.None:
+                break;
+            case GameState.NewGame:
+                break;
+            case GameState.LoadGame:
+                break;
+            case GameState.PreGame:
+                break;
+            case GameState.Selection:
+                ResetManager();
+                break;
+            case GameState.Countdown:
+                break;
+            case GameState.InGame:
+                break;
+            case GameState.PostGame:
+                break;
+            case GameState.EventSummary:
+                break;
+            default:
+                break;
+        }
+    }
+
+    private void ResetManager()
+    {
+
+    }
+    #region properties
+    public Vector2 FingerThrowReleasePoint
+    {
+        get { return fingerThrowReleasePoint; }
+        set { fingerThrowReleasePoint = value; }
+    }
+	
+	/// <summary>
+	/// Wraps by only one turn, so inputs must lie in -360..720. For example, -90 gives 270, but
+	/// -450 gives -90.
+	/// </summary>
+	float LimitAngleTo360(float angle)
+	{
+		if(angle < 0)
+			angle += 360;
+		
+		if(angle >= 360)
+			angle -= 360;
+		
+		return angle;
+	}
+    #endregion
+
+	protected override void ProcessAllInGameInput()
+	{
+        if (playerManager.PlayerState == PlayerStateEnum.ReadyToSet || playerManager.PlayerState == PlayerStateEnum.WaitingToStart)
+		{
+            WaitingSwipeInput();
+        }
+        else if (playerManager.PlayerState == PlayerStateEnum.StartingToRun || playerManager.PlayerState == PlayerStateEnum.Running)
+		{
+			InGameInput();
+		}
+		
+	}
+	
+	/// <summary>
+	/// Only the first touch is read each frame. Strokes are keyed by finger id, so a finger that
+	/// ends while not first keeps its entry until it begins again and overwrites it.
+	/// </summary>
+	private void InGameInput(){
+        int touchCount = Input.touchCount;
+		
+		if (touchCount > 0){
+			
+			Touch touch = Input.touches[0];
+			
+			if (touch.phase == TouchPhase.Began )
+			{
+				Stroke stroke = new Stroke();
+				stroke.FingerId = touch.fingerId;
+				stroke.StartTime = Time.time;
+				strokeDictionary[stroke.FingerId] = stroke;
+				
+			}
+			
+			if (touch.phase == TouchPhase.Moved && strokeDictionary.ContainsKey(touch.fingerId) )
+			{
+				// Screen y grows upward, so DistanceY builds up from downward movement. Any single
+				// frame moving up by more than 36 pixels marks the stroke invalid, but its
+				// distance is still tracked.
+				if(touch.deltaPosition.y <= 36f ){
+					strokeDictionary[touch.fingerId].DistanceX -= touch.deltaPosition.x;
+					strokeDictionary[touch.fingerId].DistanceY -= touch.deltaPosition.y;
+				}
+				else{
+					strokeDictionary[touch.fingerId].Invalid = true;
+					strokeDictionary[touch.fingerId].DistanceX -= touch.deltaPosition.x;
+					strokeDictionary[touch.fingerId].DistanceY -= touch.deltaPosition.y;
+				}
+			}
+			
+			if (touch.phase == TouchPhase.Ended && strokeDictionary.ContainsKey(touch.fingerId) )
+			{
+				Stroke stroke = strokeDictionary[touch.fingerId];
+				strokeDictionary.Remove(touch.fingerId);
+				
+				if(! stroke.Invalid){
+					// A stroke needs more than 60 pixels of accumulated DistanceY to count. The
+					// time is measured from touch begin to end.
+					if(stroke.DistanceY > 60f)
+					{
+						float time = Time.time - stroke.StartTime;
+						
+						if(NewStrokeInput != null)
+							NewStrokeInput(stroke.DistanceY, time);
+					}
+				}
+			}
+			//Cancelled Touch
+			if (touch.phase == TouchPhase.Canceled && strokeDictionary.ContainsKey(touch.fingerId))
+				{
+						strokeDictionary.Remove(touch.fingerId);
+				}
+		}
+
+	}
+	
+	void WaitingSwipeInput(){
+        int touchCount = Input.touchCount;
+		// Input is ignored on the frame the game state changed, so the touch that caused the
+		// transition cannot count as a swipe.
+		if(!gameManager.JustChangedState){
+			if(touchCount > 0){
+				
+				for (int i = 0; i < touchCount; i++) {
+					Touch touch = Input.GetTouch(i);
+					
+					if(touch.deltaPosition.x > 0f)
+					{
+                        // Only rightward movement counts, summed across all touches and frames.
+                        // Each 426 pixels accumulated fires one swipe and resets the sum. If no
+                        // handler is attached, the count keeps growing.
+                        leftRightSwipeCount += touch.deltaPosition.x;
+
+                        if (leftRightSwipeCount > 426 && NewSwipeInput != null)
+                        {
+                        	NewSwipeInput();
+                            leftRightSwipeCount = 0f;
+                        }
+					}
+					
+				}
+				
+			}
+				
+		}
+
+	}
+	
+
+	
+	#region properties
+	public bool SpinIsValid{
+		get{return this.spinIsValid;}
+		set{spinIsValid = value;}
+	}
+	
+	public float SpinSpeed{
+		get{return this.spinSpeed;}
+		set{spinSpeed = value;}
+	}
+	#endregion
+	
+	public class Stroke
+	{
+	public int FingerId;
+	public float DistanceX;
+	public float DistanceY;
+	public float StartTime;
+	public bool Invalid;
+	}
+	
+
+}

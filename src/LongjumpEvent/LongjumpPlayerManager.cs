@@ -1,0 +1,14 @@
+using UnityEngine;
+using MHLab.PATCH.Utilities;
+using Common.Audio;
+using UnityEngine.SceneManagement;
+using Common.InGame;
+using MainMenu;
+
+namespace LongjumpEvent
+{
+	/// <summary>
+	/// Uses LongjumpEvent.PlayerStateEnum, not the pole vault or shot put enum of the same name.
+	/// </summary>
+	public delegate void PlayerStateChangedEventHandler(PlayerStateEnum playerState);
+}
