@@ -1,7 +1,6 @@
 using System.Collections;
 using Common.InGame;
 using Common.InGameInterfaces;
-using Common.Utils;
 using UnityEngine;
 
 /// <summary>

@@ -25,7 +25,7 @@ public class CharacterSelectionScrollableList : ScrollableListBase
 		this.AddNewCharacter(Resources.Load("iPad Resources/CharacterSelection/iPad_05_Thickilakis") as Texture2D, Resources.Load("iPad Resources/CharacterSelection/iPad_05_Thickilakis") as Texture2D, CharacterModel.Grandpa, "Grandpa");
 		this.AddNewCharacter(Resources.Load("iPad Resources/CharacterSelection/iPad_05_Leggylouris") as Texture2D, Resources.Load("iPad Resources/CharacterSelection/iPad_05_Leggylouris") as Texture2D, CharacterModel.Chick2, "Chick2");
 		this.AddNewCharacter(Resources.Load("iPad Resources/CharacterSelection/iPad_05_Colossalopoulos") as Texture2D, Resources.Load("iPad Resources/CharacterSelection/iPad_05_Colossalopoulos") as Texture2D, CharacterModel.Brutus, "Brutus");
-		this.scrollAxis = ScrollableListBase.ScrollAxis.Horizontal;
+		this.scrollAxis = ScrollAxis.Horizontal;
 		this.validScrollTouchArea = new Rect(0f, 0f, 1024f, 768f);
 		// This must follow the AddNewCharacter calls, because the bounds depend on
 		// numberOfOptions.
@@ -118,7 +118,7 @@ public class CharacterSelectionScrollableList : ScrollableListBase
 			{
 				// The host's pick is stored as player one and the client's as player two. Any
 				// other network mode throws from inside the GUI pass.
-				if (GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Host)
+				if (GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server)
 				{
 					GameModeSingleton.Instance.PlayerOneStats = this.characterStatsList[this.CurrentCharacter];
 				}

@@ -136,7 +136,7 @@ public abstract class ScoreManagerBase : ManagerBase, IScoreManager
         else if (gameManager.CurrentGameState == GameState.EventSummary)
         {
             PlayerOneScoreTotal = GetTotalScoreValue(CurrentPlayerEnum.PlayerOne);
-            if (GameModeSingleton.Instance.CurrentGameMode != GameMode.None)
+            if (GameModeSingleton.Instance.CurrentGameMode != GameMode.Training)
             {
                 SaveLoadManager.SaveGameHighScore(GetTotalScoreValue(CurrentPlayerEnum.PlayerOne), GetHighScoreString(CurrentPlayerEnum.PlayerOne), GameModeSingleton.Instance.CurrentEvent);
             }

@@ -20,7 +20,7 @@ using UnityEngine;
             for (var i = 0; i < 5; i++)
             {
                 s += Environment.NewLine;
-                s += string.Format("{0}. {1}", i + 1, events[i].EventEnumToString());
+                s += string.Format("{0}. {1}", i + 1, HelperMethod.EventEnumToString(events[i]));
             }
             s += Environment.NewLine;
             s += "    Total";

@@ -1,7 +1,4 @@
 using UnityEngine;
-using MHLab.PATCH.Utilities;
-using Common.Audio;
-using UnityEngine.SceneManagement;
 using Common.InGame;
 using MainMenu;
 

@@ -1,16 +1,6 @@
 using UnityEngine;
-using InControl;
-using Http;
-using UnityEngine.UI;
-using Common.Audio;
-using MHLab.PATCH.Utilities;
-using UnityEngine.SceneManagement;
-using GameCenter;
 using Common.InGame;
-using Common.Firebase;
-using GooglePlayGames;
 using MainMenu;
-using Common.Network;
 
 
 

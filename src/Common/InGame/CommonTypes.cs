@@ -2,7 +2,6 @@ using UnityEngine;
 
 public delegate void CameraTargetChangedEventHandler(Transform target);
 public delegate void GuiSpriteLoadedEventHandler();
-public delegate void PausedStateChangedEventHandler(bool paused);
 
 public enum BezierControlPointSide
 {
@@ -139,10 +138,7 @@ public interface IJavelinCameraManager
 namespace Common.InGame
 {
 	public delegate void GameStateChangedEventHandler(GameState gameState);
-	public delegate void MusicEnabledChangedEventHandler(bool enabled);
-	public delegate void MusicVolumeChangedEventHandler(float volume);
 	public delegate void NewSwipeInputEventHandler();
-	public delegate void SoundEnabledChangedEventHandler(bool enabled);
 
 	/// <summary>
 	/// None is 0, the value before any state is entered.
