@@ -85,7 +85,7 @@ public class HundredMetresGameManager : GameManagerBase, IGameManager
 			//Assumes the GUI will be autoloaded in the correct multiplayer
 			if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerWifi)
 			{
-				if (GameModeSingleton.Instance.NetworkMode == NetworkMode.Server)
+				if (GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server)
 				{
 					// Only the server starts the state flow; the client waits to be moved along by
 					// the network.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Utilities;
 using Common.InGame;
 using Common.InGameInterfaces;
 using HundredMetresEvent;

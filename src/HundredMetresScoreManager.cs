@@ -1,6 +1,5 @@
 using Common.InGame;
 using UnityEngine;
-using Common.Utilities;
 using Common.InGameInterfaces;
 using System;
 using GameCenterSupport;

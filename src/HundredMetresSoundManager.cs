@@ -2,8 +2,6 @@ using UnityEngine;
 using Common.InGame;
 using HundredMetresEvent;
 using Common.InGameInterfaces;
-using Common.ErrorHandling;
-using Common.Sounds;
 
     
 public class HundredMetresSoundManager:SoundManagerBase, HundredMetresEvent.IHundredMetresSoundManager
