@@ -63,6 +63,11 @@ namespace Host
 		{
 			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			// The instruction pictures (GUITextures) shown, by object name, inset and texture.
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled)
+					yield return string.Format(CultureInfo.InvariantCulture, "guitexture {0} [{1:0},{2:0} {3:0}x{4:0}] \"{5}\"", t.name,
+						t.pixelInset.x, t.pixelInset.y, t.pixelInset.width, t.pixelInset.height, t.texture == null ? "" : t.texture.name);
 		}
 
 		public static void Quit()
