@@ -411,7 +411,7 @@ public bool HaveTheyFinishedEvent {
 	
 	private void OnNewSwipeInput() {
 		if(gameManager.CurrentGameState == GameState.InGame 
-			&& (this.PlayerState == PlayerStateEnum.ReadyToSet || this.PlayerState == PlayerStateEnum.WaitingToStart)) {
+			&& this.PlayerState == PlayerStateEnum.WaitingToStart) {
 			// Unsubscribing makes the start fire only once. From here on, strokes are accepted.
 			inputManager.NewSwipeInput -=new NewSwipeInputEventHandler(OnNewSwipeInput);
 			inputManager.NewStrokeInput +=new NewStrokeInputEventHandler(OnNewStrokeInput);			
