@@ -103,7 +103,7 @@ public class DiscusGameManager : GameManagerBase, IGameManager
         else if ( GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerWifi )
         {
             // Only the server advances, so both peers get identical flythroughs.
-            if ( GameModeSingleton.Instance.NetworkMode == Network.NetworkMode.Server )
+            if ( GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server )
             {
                 TransitionGameState();
             }

@@ -1,13 +1,9 @@
-using CommonDiscusLib;
 using Common.InGame;
 using Common.InGameInterfaces;
 using Common;
 using DiscusEvent;
 using iPadCommon;
-using Anim;
-using UI.Components;
 using UnityEngine;
-using Rialto.DataObjects;
 
 /// <summary>
 /// Draws the discus overlay: name and distance bar, per-player summary with one light per throw,

@@ -1,10 +1,7 @@
-using CommonDiscusLib;
 using Common.InGame;
 using Common;
 using DiscusEvent;
 using iPadCommon;
-using Anim;
-using UI.Components;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using DiscusEvent;
 using Common;
 using Common.InGame;
-using Rialto;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Common.InGameInterfaces;
 using Common.InGame;
-using UnityEngine.SocialPlatforms;
 using DiscusEvent;
 
 public class DiscusNetworkManager : NetworkManagerBase
