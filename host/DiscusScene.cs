@@ -28,7 +28,7 @@ namespace Host
 			// The release force is applied for one fixed step: 55 x the summed spin speeds
 			// (DiscusPlayerStatManager), about 100 to 400 for a brisk spin. A light body turns that
 			// into a release speed of 20 to 80 m/s.
-			body.mass = 0.1f;
+			body.mass = 0.125f;
 			Resources.Register("Events/Discus/Discus", discus);
 			foreach (string model in new[] { "pectorius", "brutus", "girlSpartan_01", "girlSpartan_02", "oldSpartan" })
 				Resources.Register("Characters/" + model, DiscusAthlete(model));

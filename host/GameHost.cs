@@ -58,10 +58,14 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
+		/// <summary>What the last frame drew, the shown GUITextures (instruction pictures), then the
+		/// visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			foreach (GUITexture g in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (g.enabled && g.texture != null)
+					yield return string.Format("guitexture [{0:0},{1:0} {2:0}x{3:0}] \"{4}\"", g.pixelInset.x, g.pixelInset.y, g.pixelInset.width, g.pixelInset.height, g.texture.name);
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
 		}
 
