@@ -44,6 +44,9 @@ namespace Host
 				Engine.Frame();
 				last = p;
 			}
+			// One more frame with the finger lifted, so what the last frame drew shows the answer
+			// to the touch (a menu that a button opened) rather than the frame of the press.
+			Engine.Frame();
 		}
 
 		public static void Tap(float x, float y) { Swipe(x, y, x, y, Engine.FrameTime); }
@@ -61,7 +64,8 @@ namespace Host
 		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
-			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			// A button without text (a back or arrow button) is known by its style.
+			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
 		}
 

@@ -26,9 +26,44 @@ namespace Host
 			}
 		}
 
+		// The custom styles that the main menu's GUI calls name.
+		private static readonly string[] MainMenuStyles =
+		{
+			"BackButtonStyle", "CharSelectStyle", "ContinueButtonStyle", "CreditTextStyle", "CreditsFontStyle",
+			"EventButtonStyle", "EventToggleStyle", "GroupStyle", "LargeFontStyle", "LeftButtonStyle", "MedFontStyle",
+			"MedFontStyleBlack", "RightButtonStyle", "ScrollButtonStyle", "SliderBackAsButtonStyle", "SliderBackStyle",
+			"SliderThumbStyle", "SmallFontStyle"
+		};
+
 		[Scene("Main Menu Scene")]
 		private static void MainMenu()
 		{
+			GUISkin skin = new GUISkin { name = "MainMenuSkin" };
+			skin.customStyles = Array.ConvertAll(MainMenuStyles, n => new GUIStyle { name = n });
+
+			// The controller finds these with GetComponent on its own object.
+			GameObject menu = new GameObject("MainMenu");
+			MainMenuController controller = menu.AddComponent<MainMenuController>();
+			controller.myGuiSkin = skin;
+			controller.okClickAudioClip = new AudioClip { name = "okClick" };
+			menu.AddComponent<NewGUIStyleList>();
+			menu.AddComponent<HighScoreDisplay>();
+			menu.AddComponent<MainMenuSoundManager>().normalBackgroundAudioClip = new AudioClip { name = "menuMusic" };
+			menu.AddComponent<MainMenuNetworkController>();
+			// These it finds with FindObjectOfType.
+			menu.AddComponent<OptionsScreen>();
+			menu.AddComponent<PentathlonEventSelection>();
+			menu.AddComponent<CharacterSelectionScrollableList>();
+
+			GameObject sprites = new GameObject("GuiSprite") { tag = "GuiSprite" };
+			sprites.AddComponent<GUISpriteUI>();
+			sprites.AddComponent<MainMenuGuiSpriteUIComponent>();
+
+			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
+
+			// Kept across scene loads (DontDestroyOnLoad), so made once, on the first visit.
+			if (UnityEngine.Object.FindObjectOfType(typeof(StaticNetworkController)) == null)
+				new GameObject("StaticNetworkController").AddComponent<StaticNetworkController>();
 		}
 	}
 }
