@@ -138,10 +138,9 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 
 			case MainMenu.MenuOption.HighScoresMain:
 					print("Trying to show leaderboard");
-					// The Game Center leaderboard shows as an overlay, so the menu falls straight
-					// back to MainMenu instead of staying on a high scores screen.
+					// The Game Center leaderboard shows as an overlay over the high scores screen.
 					GameCenterBinding.showLeaderboardWithTimeScope(GameCenterLeaderboardTimeScope.AllTime);		
-					CurrentMenu = MainMenu.MenuOption.MainMenu;
+					scrollableList.SetMenuOptions(menuOption);
 				break;
 			case MainMenu.MenuOption.AchievementsMain:
 					print("Trying to show Achievements");

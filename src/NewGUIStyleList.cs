@@ -100,6 +100,7 @@ public class NewGUIStyleList : MonoBehaviour
 			case MenuOption.GameTypeSelect:
 				AddMenuOption("Single Event",MenuOption.SingleEventSelect);
 				AddMenuOption("Pentathlon",MenuOption.PentathlonEventSelect);
+				AddMenuOption("Training",MenuOption.Training);
 				BackButtonMenuOption = MenuOption.PlayerNumberSelect;
 				break;
 			
