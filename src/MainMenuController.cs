@@ -183,7 +183,7 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 			break;
 			case MainMenu.MenuOption.GameTypeSelect:
 				scrollableList.SetMenuOptions(menuOption);
-				if (scrollableList.CurrentSelectionObject != null) {
+				if (scrollableList.CurrentSelectionObject is PlayerMode) {
 					// The list's current selection holds a boxed int, unboxed to int before the
 					// enum cast, because a direct cast from object to the enum throws when the
 					// boxed type is int.
