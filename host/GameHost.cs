@@ -44,6 +44,9 @@ namespace Host
 				Engine.Frame();
 				last = p;
 			}
+			// One more frame with the finger lifted, so what the last frame drew shows the answer
+			// to the touch (a menu that a button opened) rather than the frame of the press.
+			Engine.Frame();
 		}
 
 		public static void Tap(float x, float y) { Swipe(x, y, x, y, Engine.FrameTime); }
@@ -62,7 +65,8 @@ namespace Host
 		/// visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
-			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			// A button without text (a back or arrow button) is known by its style.
+			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUITexture g in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
 				if (g.enabled && g.texture != null)
 					yield return string.Format("guitexture [{0:0},{1:0} {2:0}x{3:0}] \"{4}\"", g.pixelInset.x, g.pixelInset.y, g.pixelInset.width, g.pixelInset.height, g.texture.name);

@@ -138,10 +138,9 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 
 			case MainMenu.MenuOption.HighScoresMain:
 					print("Trying to show leaderboard");
-					// The Game Center leaderboard shows as an overlay, so the menu falls straight
-					// back to MainMenu instead of staying on a high scores screen.
+					// The Game Center leaderboard shows as an overlay over the high scores screen.
 					GameCenterBinding.showLeaderboardWithTimeScope(GameCenterLeaderboardTimeScope.AllTime);		
-					CurrentMenu = MainMenu.MenuOption.MainMenu;
+					scrollableList.SetMenuOptions(menuOption);
 				break;
 			case MainMenu.MenuOption.AchievementsMain:
 					print("Trying to show Achievements");
@@ -184,7 +183,7 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 			break;
 			case MainMenu.MenuOption.GameTypeSelect:
 				scrollableList.SetMenuOptions(menuOption);
-				if (scrollableList.CurrentSelectionObject != null) {
+				if (scrollableList.CurrentSelectionObject is PlayerMode) {
 					// The list's current selection holds a boxed int, unboxed to int before the
 					// enum cast, because a direct cast from object to the enum throws when the
 					// boxed type is int.
