@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Common.InGame;
-using Common.InGameInterfaces;
 using DiscusEvent;
 using Host;
 using UnityEngine;
@@ -12,8 +10,9 @@ namespace Games.Tests
 {
 	public class DiscusTests : EngineTest
 	{
-		// Screen points (top-left origin): where a spin starts, and release points around the
-		// centre of the screen (512, 384), 200 pixels out.
+		// Screen points (top-left origin): where a spin starts (in the start area), and release
+		// points around the
+		// centre of the screen (512, 384), 200 pixels out; the throw counts within 25 degrees of up.
 		private const string SpinStart = "512 250";
 		private const string StraightUp = "512 200";
 		private const string TwentyDegreesRight = "580 196";
@@ -30,15 +29,13 @@ namespace Games.Tests
 			return output.ToString();
 		}
 
-		/// <summary>One player, single event, discus, as the main menu leaves it.</summary>
+		/// <summary>From the program's start: one player, single event, discus, the first athlete.</summary>
 		private static void StartDiscus()
 		{
 			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.Discus;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = PlayerMode.SinglePlayer;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Pectorius, "Pectorius");
-			Engine.LoadLevelNow("Discus Scene");
+			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Discus", "iPad_05_Pectorius" })
+				Assert.True(GameHost.Click(button), button);
+			Assert.Equal("Discus Scene", Engine.LoadedLevel);
 		}
 
 		/// <summary>From the scene's start or a finished throw: touches past the flythrough or the
