@@ -11,8 +11,8 @@ namespace Games.Tests
 	public class DiscusTests : EngineTest
 	{
 		// Screen points (top-left origin): where a spin starts (in the start area), and release
-		// points around the
-		// centre of the screen (512, 384), 200 pixels out; the throw counts within 25 degrees of up.
+		// points 200 pixels from the centre of the screen (512, 384); a throw counts when released
+		// within 25 degrees of straight up.
 		private const string SpinStart = "512 250";
 		private const string StraightUp = "512 200";
 		private const string TwentyDegreesRight = "580 196";
