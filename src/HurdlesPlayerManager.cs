@@ -267,7 +267,7 @@ public class HurdlesPlayerManager : ManagerBase, IHurdlesPlayerManager {
 				
 				float RunningIntervalSeconds  = 0.4f / 30;
 				
-				if (this.PlayerJumpingState == PlayerJumpingStateEnum.None)
+				if (this.PlayerJumpingState == PlayerJumpingStateEnum.Running)
 				{
 					// Multiplying by 12 cycles the run animation faster than the path advances.
 					animationManager.SetAnimationTimePoint(PlayerState,PlayerPathRunLoopTimer * 12);

@@ -325,6 +325,7 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 relativeVelocity;
+		public Vector3 impactForceSum;
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
