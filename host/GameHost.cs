@@ -58,11 +58,14 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
+		/// <summary>What the last frame drew, then the visible sprites with their frames, then the
+		/// enabled GUITextures (the tutorial pictures) with their textures and insets.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.name + " \"" + t.texture.name + "\" " + t.pixelInset;
 		}
 
 		public static void Quit()
