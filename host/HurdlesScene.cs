@@ -44,9 +44,7 @@ namespace Host
 			new GameObject("Pictures", typeof(GUITexture));
 			new GameObject("Tutorial", typeof(GUITexture));
 
-			GameObject dummy = HurdlesTagged("Dummy", "Dummy");
-			dummy.transform.position = new Vector3(-2f, 0f, 0f);
-			dummy.AddComponent<HurdlesDummyPlayerManager>();
+			HurdlesTagged("Dummy", "Dummy").AddComponent<HurdlesDummyPlayerManager>();
 			HurdlesTagged("Sounds", "Sounds").AddComponent<HurdlesSoundManager>();
 			HurdlesTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
 			new GameObject("GUISpriteUI").AddComponent<GUISpriteUI>();

@@ -6,7 +6,7 @@ using Common.InGame;
 using Common.InGameInterfaces;
 
 /// <summary>
-/// Sprite overlay for the sprint: start horn, go sign, distance panel and progress bar. Each
+/// Sprite overlay for the hurdles race: start horn, go sign, distance panel and progress bar. Each
 /// ShouldBeShown flag records the intended visibility, so unpausing can restore it after pause
 /// hides everything.
 /// </summary>

@@ -56,7 +56,7 @@ public class HurdlesNetworkManager : NetworkManagerBase
             return;
         }
 
-        // After this removal, index 0 is the sprint message type and the arguments start at index
+        // After this removal, index 0 is the hurdles message type and the arguments start at index
         // 1.
         splitMessage.RemoveAt(0); // remove the key message
 
