@@ -44,6 +44,9 @@ namespace Host
 				Engine.Frame();
 				last = p;
 			}
+			// One more frame with the finger lifted, so what the last frame drew shows the answer
+			// to the touch (a menu that a button opened) rather than the frame of the press.
+			Engine.Frame();
 		}
 
 		public static void Tap(float x, float y) { Swipe(x, y, x, y, Engine.FrameTime); }
@@ -62,7 +65,8 @@ namespace Host
 		/// enabled GUITextures (the tutorial pictures) with their textures and insets.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
-			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			// A button without text (a back or arrow button) is known by its style.
+			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
 			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
 				if (t.enabled && t.texture != null) yield return "guitexture " + t.name + " \"" + t.texture.name + "\" " + t.pixelInset;
