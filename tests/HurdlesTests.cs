@@ -138,6 +138,7 @@ namespace Games.Tests
 			Assert.Equal(PlayerJumpingStateEnum.Running, Player.PlayerJumpingState);
 
 			while (Player.PlayerState != PlayerStateEnum.Running) Run(Stroke);
+			for (int i = 0; i < 10; i++) Run(Stroke);
 			Run(JumpSwipe);
 			Assert.Equal(PlayerJumpingStateEnum.Jumping, Player.PlayerJumpingState);
 			Run("wait 0.3");
