@@ -38,16 +38,17 @@ namespace Games.Tests
 			return string.Join("\n", GameHost.ScreenLines());
 		}
 
-		/// <summary>The main menu's choice (one player, single event, hurdles, an athlete), then the
-		/// scene it loads.</summary>
-		private static void StartHurdles()
+		/// <summary>From the main menu: one player, single event, hurdles, an athlete.</summary>
+		private void ChooseHurdles()
+		{
+			Run("click New Game", "click 1 Player", "click Single Event", "click 110m Hurdles", "click iPad_05_Pectorius");
+			Assert.Equal("Hurdles Scene", Engine.LoadedLevel);
+		}
+
+		private void StartHurdles()
 		{
 			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.Hurdles;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = PlayerMode.SinglePlayer;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Pectorius, "Pectorius");
-			Engine.LoadLevelNow("Hurdles Scene");
+			ChooseHurdles();
 		}
 
 		/// <summary>Through the flythrough and the countdown to the line, where the start is allowed.</summary>
@@ -92,13 +93,14 @@ namespace Games.Tests
 			Assert.Contains(string.Format("\"Race Time {0:0.00}s\"", time), Screen());
 			Assert.Equal(time, SaveLoadManager.LoadPBForEvent(EventEnum.Hurdles));
 
-			Run("click Play Again", "wait 1", "tap 500 400", "wait 0.5");
+			Run("click Exit", "wait 0.1");
+			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
+
+			ChooseHurdles();
+			Run("wait 1", "tap 500 400", "wait 0.5");
 			Assert.Equal(GameState.Countdown, Game.CurrentGameState);
 			Assert.Contains(string.Format("\"PB:{0:0.00}s\"", time), Screen());
 			Assert.Contains("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)", Screen());
-
-			Run("tap 27 20", "wait 0.5", "click Quit Game", "wait 0.1");
-			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -123,8 +125,6 @@ namespace Games.Tests
 			ToTheLine();
 			float stroked = Race(20);
 			Assert.True(stroked < idle - 5f, stroked + " against " + idle);
-			Run("wait 0.5", "tap 500 400", "click Exit", "wait 0.1");
-			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}
 
