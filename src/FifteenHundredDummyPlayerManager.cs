@@ -1,7 +1,6 @@
 using FifteenHundredEvent;
 using System;
 using UnityEngine;
-using CharacterEnums;
 
 /// <summary>
 /// Drives the second, mirrored runner in wireless play: it takes the path timer from network

@@ -2,6 +2,7 @@ using FifteenHundredEvent;
 
 using UnityEngine;
 using Common.InGame;
+using Common.InGameInterfaces;
 using iPadCommon;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Common.InGame;
-using Common.SpotGame;
 
 /// <summary>
 /// Draws the 1500m race HUD: start horn, GO sign, distance display and a progress bar. Each sprite
