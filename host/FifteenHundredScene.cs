@@ -1,0 +1,154 @@
+// The host's part: the scene builder for "Fifteen Hundred Scene", the 1500m. It creates, in their
+// plainest working form, the tagged objects that FifteenHundredEvent.SingletonManager and
+// CommonSingletonManager look up, the named markers and curves the scripts find (one lap laid as an
+// oval, the stretch past the line, two flythroughs), the athlete prefabs the character factory
+// loads and the inspector fields the scripts read. Art stays blank.
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		// The custom styles that the 1500m GUI and the common GUI base name.
+		private static readonly string[] FifteenHundredStyles =
+		{
+			"LargeFontStyle", "LargeFontStyleLeftAll", "MedFontRightAl", "MedFontStyle", "MedLargeFontStyle",
+			"MedLargeFontStyleLeft", "PauseBackgroundStyle", "ScrollButtonStyle"
+		};
+
+		// Each athlete's prefab path, as CharacterFactory names them.
+		private static readonly string[] FifteenHundredAthletes =
+		{
+			"Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02",
+			"Characters/oldSpartan"
+		};
+
+		[Scene("Fifteen Hundred Scene")]
+		private static void FifteenHundred()
+		{
+			// Athletes: an Animation (clips are added by the factory) and the footsteps bone that
+			// the player manager puts the PlayerModel on.
+			Engine.CreatingAssets = true;
+			foreach (string path in FifteenHundredAthletes)
+			{
+				GameObject athlete = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+				athlete.AddComponent<Animation>();
+				new GameObject("Bip01 Footsteps01").transform.parent = athlete.transform;
+				Resources.Register(path, athlete);
+			}
+			Engine.CreatingAssets = false;
+
+			// One lap round an oval, starting and ending on the line at the origin, and the stretch
+			// past the line.
+			FifteenHundredCurve("RunUpCurve", null, new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0),
+				new Vector3(80, 0, 16), new Vector3(80, 0, 36.5f), new Vector3(80, 0, 57),
+				new Vector3(30, 0, 73), new Vector3(0, 0, 73), new Vector3(-30, 0, 73),
+				new Vector3(-80, 0, 57), new Vector3(-80, 0, 36.5f), new Vector3(-80, 0, 16),
+				new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0));
+			FifteenHundredCurve("CrossLineCurve", null, new Vector3(-5, 0, 0), new Vector3(0, 0, 0), new Vector3(5, 0, 0),
+				new Vector3(15, 0, 0), new Vector3(20, 0, 0), new Vector3(25, 0, 0));
+			new GameObject("CentreOfArenaObject").transform.position = new Vector3(0, 0, 36.5f);
+			new GameObject("StartingCameraPosition").transform.position = new Vector3(5, 2, -10);
+
+			// Flythroughs: the manager finds each controller by its parent's name, and the
+			// controller follows the curve beside it.
+			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
+			flythroughs.AddComponent<FifteenHundredFlythroughManager>();
+			FifteenHundredFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(-60, 30, -40), new Vector3(0, 25, -60), new Vector3(60, 20, -40));
+			FifteenHundredFlythrough(flythroughs, "CountDownFlythrough", new Vector3(10, 3, -8), new Vector3(5, 2, -6), new Vector3(2, 1.5f, -4));
+
+			GameObject player = new GameObject("Player") { tag = "Player" };
+			player.AddComponent<FifteenHundredPlayerManager>();
+
+			GameObject dummy = new GameObject("Dummy") { tag = "Dummy" };
+			dummy.AddComponent<FifteenHundredDummyPlayerManager>();
+
+			GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.AddComponent<FifteenHundredCameraManager>();
+			camera.transform.position = new Vector3(5, 2, -10);
+
+			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
+			FifteenHundredSoundManager soundManager = sounds.AddComponent<FifteenHundredSoundManager>();
+			soundManager.okClickAudioClip = new AudioClip { name = "okClick" };
+			soundManager.epicBackgroundAudioClip = new AudioClip { name = "epicBackground" };
+			soundManager.normalBackgroundAudioClip = new AudioClip { name = "normalBackground" };
+			soundManager.footstep1 = new AudioClip { name = "footstep1" };
+			soundManager.footstep2 = new AudioClip { name = "footstep2" };
+			soundManager.cheerAudioClip = new AudioClip { name = "cheer" };
+			soundManager.ooohAudioClip = new AudioClip { name = "oooh" };
+			soundManager.jeerAudioClip = new AudioClip { name = "jeer" };
+			soundManager.maleStartRunGrunt = new AudioClip { name = "maleStartRunGrunt" };
+			soundManager.maleSuccessGrunt = new AudioClip { name = "maleSuccessGrunt" };
+			soundManager.femaleStartRunGrunt = new AudioClip { name = "femaleStartRunGrunt" };
+			soundManager.femaleSuccessGrunt = new AudioClip { name = "femaleSuccessGrunt" };
+
+			new GameObject("Footpath") { tag = "Footpath" }.AddComponent<FifteenHundredFootpathManager>();
+			new GameObject("Networking") { tag = "Networking" }.AddComponent<NetworkInterpolationBase>();
+			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
+			new GameObject("CharacterFactory").AddComponent<CharacterFactory>();
+
+			// The instruction pictures and texts that the GUI manager shows and hides.
+			new GameObject("Pictures").AddComponent<GUITexture>();
+			new GameObject("Tutorial").AddComponent<GUITexture>();
+
+			GameObject sprites = new GameObject("GuiSprite") { tag = "GuiSprite" };
+			sprites.AddComponent<GUISpriteUI>();
+			sprites.AddComponent<FifteenHundredGuiSpriteUIComponenet>();
+
+			GameObject managers = new GameObject("Managers") { tag = "Managers" };
+			managers.AddComponent<FifteenHundredGameManager>();
+			managers.AddComponent<FifteenHundredScoreManager>();
+			managers.AddComponent<FifteenHundredInputManager>();
+			managers.AddComponent<FifteenHundredNetworkManager>();
+			FifteenHundredGuiManager gui = managers.AddComponent<FifteenHundredGuiManager>();
+			gui.myGuiSkin = new GUISkin { name = "FifteenHundredSkin", customStyles = System.Array.ConvertAll(FifteenHundredStyles, n => new GUIStyle { name = n }) };
+			gui.PicturesTouchToContinue = new Texture2D(0, 0) { name = "PicturesTouchToContinue" };
+			gui.PicturesSwipeToStart = new Texture2D(0, 0) { name = "PicturesSwipeToStart" };
+			gui.PicturesSwipetoRun = new Texture2D(0, 0) { name = "PicturesSwipetoRun" };
+			gui.TutorialSwipetoStart = new Texture2D(0, 0) { name = "TutorialSwipetoStart" };
+			gui.TutorialSwipeToRun = new Texture2D(0, 0) { name = "TutorialSwipeToRun" };
+		}
+
+		/// <summary>A curve: waypoints given as (left control point, waypoint, right control point)
+		/// triples, in order.</summary>
+		private static GameObject FifteenHundredCurve(string name, Transform parent, params Vector3[] points)
+		{
+			GameObject curve = new GameObject(name);
+			curve.transform.parent = parent;
+			if (parent == null) curve.AddComponent<FifteenHundredPositionableBezierCurveManager>();
+			else curve.AddComponent<BezierCurveManager>();
+			for (int i = 0; i + 2 < points.Length; i += 3)
+			{
+				GameObject waypoint = new GameObject("Waypoint" + i / 3);
+				waypoint.transform.parent = curve.transform;
+				waypoint.transform.position = points[i + 1];
+				waypoint.AddComponent<BezierWaypoint>();
+				FifteenHundredControlPoint(waypoint, BezierControlPointSide.Left, points[i]);
+				FifteenHundredControlPoint(waypoint, BezierControlPointSide.Right, points[i + 2]);
+			}
+			return curve;
+		}
+
+		private static void FifteenHundredControlPoint(GameObject waypoint, BezierControlPointSide side, Vector3 position)
+		{
+			GameObject point = new GameObject(side.ToString());
+			point.transform.parent = waypoint.transform;
+			point.transform.position = position;
+			point.AddComponent<BezierControlPoint>().side = side;
+		}
+
+		/// <summary>A flythrough: under an object of that name, a straight curve through the three
+		/// points and the controller that moves the camera target along it.</summary>
+		private static void FifteenHundredFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 middle, Vector3 to)
+		{
+			GameObject parent = new GameObject(name);
+			parent.transform.parent = flythroughs.transform;
+			FifteenHundredCurve(name + "Curve", parent.transform, from, from, Vector3.Lerp(from, middle, 0.5f),
+				Vector3.Lerp(from, middle, 0.5f), middle, Vector3.Lerp(middle, to, 0.5f), Vector3.Lerp(middle, to, 0.5f), to, to);
+			GameObject controller = new GameObject("FlythroughController");
+			controller.transform.parent = parent.transform;
+			controller.AddComponent<FlythoughController>();
+		}
+	}
+}
