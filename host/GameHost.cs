@@ -63,6 +63,9 @@ namespace Host
 		{
 			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			// The shown GUITextures (instruction pictures and texts), by object and texture name.
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
 
 		public static void Quit()
