@@ -75,11 +75,9 @@ namespace Games.Tests
 			StringWriter screen = new StringWriter();
 			Func<string, string> run = line => { screen.GetStringBuilder().Clear(); GameHost.Run(line, screen); return screen.ToString(); };
 			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.FifteenHundred;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = PlayerMode.SinglePlayer;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Pectorius, "Pectorius");
-			Engine.LoadLevelNow(GameModeSingleton.Instance.GetEventSceneString(EventEnum.FifteenHundred));
+			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "1500m", "iPad_05_Pectorius" })
+				Assert.Equal("", run("click " + button));
+			Assert.Equal("Fifteen Hundred Scene", Engine.LoadedLevel);
 
 			run("wait 1");
 			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", run("screen"));
@@ -116,7 +114,7 @@ namespace Games.Tests
 			Assert.Equal(time, SaveLoadManager.LoadPBForEvent(EventEnum.FifteenHundred));
 			run("tap 27 20");
 			run("click Quit Game");
-			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
+			Assert.Contains("\"New Game\"", run("screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
