@@ -61,15 +61,15 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames, then the
-		/// enabled GUITextures (the tutorial pictures) with their textures and insets.</summary>
+		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			// A button without text (a back or arrow button) is known by its style.
 			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			// The shown GUITextures (instruction pictures and texts), by object and texture name.
 			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
-				if (t.enabled && t.texture != null) yield return "guitexture " + t.name + " \"" + t.texture.name + "\" " + t.pixelInset;
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
 
 		public static void Quit()
