@@ -71,6 +71,9 @@ namespace Host
 				if (g.enabled && g.texture != null)
 					yield return string.Format("guitexture [{0:0},{1:0} {2:0}x{3:0}] \"{4}\"", g.pixelInset.x, g.pixelInset.y, g.pixelInset.width, g.pixelInset.height, g.texture.name);
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			// The shown GUITextures (instruction pictures and texts), by object and texture name.
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
 
 		public static void Quit()
