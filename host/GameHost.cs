@@ -44,6 +44,9 @@ namespace Host
 				Engine.Frame();
 				last = p;
 			}
+			// One more frame with the finger lifted, so what the last frame drew shows the answer
+			// to the touch (a menu that a button opened) rather than the frame of the press.
+			Engine.Frame();
 		}
 
 		public static void Tap(float x, float y) { Swipe(x, y, x, y, Engine.FrameTime); }
@@ -58,16 +61,19 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
+		/// <summary>What the last frame drew, the shown GUITextures (instruction pictures), then the
+		/// visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
-			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			// A button without text (a back or arrow button) is known by its style.
+			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
+			foreach (GUITexture g in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (g.enabled && g.texture != null)
+					yield return string.Format("guitexture [{0:0},{1:0} {2:0}x{3:0}] \"{4}\"", g.pixelInset.x, g.pixelInset.y, g.pixelInset.width, g.pixelInset.height, g.texture.name);
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
-			// The instruction pictures (GUITextures) shown, by object name, inset and texture.
+			// The shown GUITextures (instruction pictures and texts), by object and texture name.
 			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
-				if (t.enabled)
-					yield return string.Format(CultureInfo.InvariantCulture, "guitexture {0} [{1:0},{2:0} {3:0}x{4:0}] \"{5}\"", t.name,
-						t.pixelInset.x, t.pixelInset.y, t.pixelInset.width, t.pixelInset.height, t.texture == null ? "" : t.texture.name);
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
 
 		public static void Quit()
