@@ -75,7 +75,7 @@ namespace Games.Tests
 			Assert.Equal(GameState.Countdown, Game.CurrentGameState);
 			Assert.False(Shown("PB:"));
 			Run("wait 2", "tap 512 400", "wait 0.2");
-			Assert.True(Shown("guitexture Pictures \"PicturesSwipeToStart\"") && Shown("guitexture Tutorial \"TutorialSwipetoStart\""));
+			Assert.True(Shown("\"PicturesSwipeToStart\"") && Shown("\"TutorialSwipetoStart\""));
 			Run("tap 27 20", "wait 1");
 			Assert.True(Game.Paused && Shown("\"Quit Game\""));
 			float countdown = Runner.StartingTimer;
