@@ -1,5 +1,4 @@
 using Common.InGame;
-using Common.Device;
 using LongjumpEvent;
 using Common;
 using UnityEngine;

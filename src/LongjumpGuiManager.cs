@@ -1,4 +1,5 @@
 using Common.InGame;
+using Common.InGameInterfaces;
 using iPadCommon;
 using LongjumpEvent;
 using UnityEngine;

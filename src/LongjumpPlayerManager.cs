@@ -1,6 +1,6 @@
 using UnityEngine;
 using Common.InGame;
-using PerformanceComponentEvent;
+using Common.InGameInterfaces;
 using LongjumpEvent;
 
 public class LongjumpPlayerManager : ManagerBase , ILongjumpPlayerManager

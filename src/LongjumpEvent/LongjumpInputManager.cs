@@ -1,5 +1,4 @@
 using UnityEngine;
-using InControl;
 using LongjumpEvent;
 
 namespace LongjumpEvent

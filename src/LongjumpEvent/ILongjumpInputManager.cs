@@ -1,0 +1,9 @@
+using UnityEngine;
+using LongjumpEvent;
+
+namespace LongjumpEvent
+{
+	public interface ILongjumpInputManager
+	{
+	}
+}
