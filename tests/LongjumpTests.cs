@@ -21,8 +21,7 @@ namespace Games.Tests
 			Assert.True(condition());
 		}
 
-		/// <summary>Into the scene as the main menu leaves it, then a touch past the flythrough and
-		/// one past the countdown.</summary>
+		/// <summary>Into the scene as the main menu loads it, on to the opening flythrough.</summary>
 		private static void EnterEvent()
 		{
 			GameHost.Start();
@@ -46,6 +45,68 @@ namespace Games.Tests
 
 		private static ValueSuccessAttempt Attempt(int number) { return Score.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][number]; }
 
+		private static bool Shown(string line) { return GameHost.ScreenLines().Contains(line); }
+
+		private static void StrokeDown() { GameHost.Swipe(500, 200, 500, 600, 0.2f); }
+
+		[Fact]
+		public void TheJobFromTheMainMenu()
+		{
+			GameHost.Start();
+			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Long Jump", "iPad_05_Pectorius" })
+				Assert.True(GameHost.Click(button), button);
+			Assert.Equal("Longjump Scene", Engine.LoadedLevel);
+			GameHost.Wait(1f);
+			Assert.True(Shown("guitexture Pictures \"PicturesTouchToContinue\""));
+
+			// A run-up sped by strokes, then the jump swipe when the jump prompt shows.
+			NextAttempt();
+			Assert.True(Shown("guitexture Tutorial \"TutorialSwipetoStart\""));
+			GameHost.Swipe(100, 400, 700, 400, 0.3f);
+			GameHost.Wait(1f);
+			for (int i = 0; i < 6; i++) StrokeDown();
+			// The pause button stops the run-up; the play button goes on with it.
+			GameHost.Tap(27, 20);
+			float timer = Player.PlayerPathTimer;
+			GameHost.Wait(1f);
+			Assert.True(Drawn("Quit Game"));
+			Assert.Equal(timer, Player.PlayerPathTimer);
+			GameHost.Tap(514, 684);
+			Assert.False(Player.Paused);
+			for (int i = 0; i < 50 && !Shown("guitexture Pictures \"PicturesSwipetoJump\""); i++) StrokeDown();
+			GameHost.Swipe(300, 600, 700, 200, 0.1f);
+			Until(() => Game.CurrentGameState == GameState.PostGame);
+			string distance = string.Format("{0:0.00}m", Attempt(1).Value);
+			Assert.True(Attempt(1).Value > 4f && Drawn(distance), distance);
+
+			// The next try shows the personal best; a run-up without a jump is a foul.
+			NextAttempt();
+			GameHost.Swipe(100, 400, 700, 400, 0.3f);
+			Until(() => Game.CurrentGameState == GameState.PostGame);
+			Assert.True(Drawn("Foul"));
+			Until(() => !Game.JustChangedState);
+			GameHost.Tap(500, 400);
+			Assert.True(Drawn("PB:" + distance));
+			Assert.Contains(GameHost.ScreenLines(), l => l.StartsWith("sprite GUISprite uv(836,549,152,66) frame(250,58,"));
+
+			// So is a jump long before the board.
+			Until(() => !Game.JustChangedState);
+			GameHost.Tap(500, 400);
+			Until(() => Player.PlayerState == LongjumpEvent.PlayerStateEnum.Waiting && !Game.JustChangedState);
+			GameHost.Swipe(100, 400, 700, 400, 0.3f);
+			Until(() => Player.PlayerState == LongjumpEvent.PlayerStateEnum.Running);
+			GameHost.Swipe(300, 600, 700, 200, 0.1f);
+			Until(() => Game.CurrentGameState == GameState.PostGame);
+
+			Until(() => !Game.JustChangedState);
+			GameHost.Tap(500, 400);
+			Assert.True(Drawn("Jump 1 - " + distance) && Drawn("Jump 2 - Foul") && Drawn("Jump 3 - Foul"));
+			Assert.True(Drawn("Total Score: " + Score.PlayerOneScoreTotal) && Score.PlayerOneScoreTotal > 0);
+			Assert.True(GameHost.Click("Exit"));
+			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
+			Assert.Empty(Engine.Exceptions);
+		}
+
 		[Fact]
 		public void TouchesStartTheRunUpSpeedItUpAndAFlatterTakeOffSwipeJumpsFarther()
 		{
@@ -61,7 +122,7 @@ namespace Games.Tests
 				Assert.Equal(LongjumpEvent.PlayerStateEnum.ReadyToRun, Player.PlayerState);
 				// Downward strokes raise the speed from its floor of 0.3.
 				Until(() => Player.PlayerPathTimer > 0.6f);
-				for (int i = 0; i < 6; i++) GameHost.Swipe(500, 200, 500, 600, 0.2f);
+				for (int i = 0; i < 6; i++) StrokeDown();
 				Assert.True(Player.PlayerScore > 0.8f, "speed " + Player.PlayerScore);
 				Until(() => Player.PlayerState == LongjumpEvent.PlayerStateEnum.Running && Player.PlayerPathTimer > 0.85f);
 				// A fast swipe up and to the right jumps at the swipe's angle: 63 degrees, then 27.
