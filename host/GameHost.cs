@@ -67,9 +67,6 @@ namespace Host
 		{
 			// A button without text (a back or arrow button) is known by its style.
 			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
-			foreach (GUITexture g in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
-				if (g.enabled && g.texture != null)
-					yield return string.Format("guitexture [{0:0},{1:0} {2:0}x{3:0}] \"{4}\"", g.pixelInset.x, g.pixelInset.y, g.pixelInset.width, g.pixelInset.height, g.texture.name);
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
 			// The shown GUITextures (instruction pictures and texts), by object and texture name.
 			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
