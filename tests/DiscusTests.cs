@@ -82,7 +82,7 @@ namespace Games.Tests
 		{
 			StartDiscus();
 			string countdown = ToThrowingCircle();
-			Assert.Contains("guitexture [668,100 258x137] \"PicturesTouchToContinue\"", countdown);
+			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", countdown);
 			Assert.Contains("\"PicturesSlideUpToStart\"", Run("screen"));
 
 			Spin(0.1f, StraightUp);
