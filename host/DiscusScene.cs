@@ -67,7 +67,9 @@ namespace Host
 			guiSprite.AddComponent<DiscusGuiSpriteUIComponenet>();
 
 			DiscusTagged("Sounds", "Sounds").AddComponent<DiscusSoundManager>();
-			DiscusTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
+			GameObject networking = DiscusTagged("Networking", "Networking");
+			networking.AddComponent<NetworkInterpolationBase>();
+			networking.AddComponent<NetworkTimeSync>();
 
 			GameObject camera = DiscusTagged("Main Camera", "MainCamera");
 			camera.AddComponent<Camera>();

@@ -84,7 +84,9 @@ namespace Host
 			soundManager.femaleSuccessGrunt = new AudioClip { name = "femaleSuccessGrunt" };
 
 			new GameObject("Footpath") { tag = "Footpath" }.AddComponent<FifteenHundredFootpathManager>();
-			new GameObject("Networking") { tag = "Networking" }.AddComponent<NetworkInterpolationBase>();
+			GameObject networking = new GameObject("Networking") { tag = "Networking" };
+			networking.AddComponent<NetworkInterpolationBase>();
+			networking.AddComponent<NetworkTimeSync>();
 			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
 			new GameObject("CharacterFactory").AddComponent<CharacterFactory>();
 

@@ -46,7 +46,9 @@ namespace Host
 
 			HurdlesTagged("Dummy", "Dummy").AddComponent<HurdlesDummyPlayerManager>();
 			HurdlesTagged("Sounds", "Sounds").AddComponent<HurdlesSoundManager>();
-			HurdlesTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
+			GameObject networking = HurdlesTagged("Networking", "Networking");
+			networking.AddComponent<NetworkInterpolationBase>();
+			networking.AddComponent<NetworkTimeSync>();
 			new GameObject("GUISpriteUI").AddComponent<GUISpriteUI>();
 			HurdlesTagged("GuiSprite", "GuiSprite").AddComponent<HurdlesGuiSpriteUIComponenet>();
 

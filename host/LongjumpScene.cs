@@ -52,7 +52,9 @@ namespace Host
 			LongjumpTagged("Footpath", "Footpath").AddComponent<LongjumpFootpathManager>();
 			LongjumpTagged("GuiSprite", "GuiSprite").AddComponent<LongjumpGuiSpriteUIComponenet>();
 			new GameObject("GUISpriteUI").AddComponent<GUISpriteUI>();
-			LongjumpTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
+			GameObject networking = LongjumpTagged("Networking", "Networking");
+			networking.AddComponent<NetworkInterpolationBase>();
+			networking.AddComponent<NetworkTimeSync>();
 
 			GameObject flythroughs = LongjumpTagged("Flythroughs", "Flythroughs");
 			flythroughs.AddComponent<LongjumpFlythroughManager>();
