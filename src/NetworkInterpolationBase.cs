@@ -139,7 +139,7 @@ public class NetworkInterpolationBase : MonoBehaviour
             // pushed one step past it by the difference of the last two samples. For example, 0.5
             // and 0.45 give 0.55. The score is held.
             State lhs= m_BufferedState[0];
-            if (m_BufferedState.Length > 1)
+            if (m_TimestampCount > 1)
             {
                 State rhs= m_BufferedState[1];
                 PlayerPathTimer = lhs.playerPathTimer + (lhs.playerPathTimer - rhs.playerPathTimer);

@@ -153,7 +153,7 @@ public class PolevaultNetworkManager : NetworkManagerBase {
         string messageToSend = PolevaultNetworkMessageType.SendBarPosition.ToString();
         messageToSend += " " + barPosition.x + " " + barPosition.y + " " + barPosition.z + " " + barRotation.x + " " + barRotation.y + " " + barRotation.z + " " + barRotation.w;
 
-        staticNetworkController.MySendMessage(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
+        staticNetworkController.MySendMessage(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
     }
     #endregion
     #endregion
