@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common.InGame;
 using Common.InGameInterfaces;
 using PolevaultEvent;
 using UnityEngine;

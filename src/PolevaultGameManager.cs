@@ -111,7 +111,7 @@ public class PolevaultGameManager : GameManagerBase, Common.InGameInterfaces.IGa
             // In wifi play only the server starts the state flow; clients wait for it.
             if(GameModeSingleton.Instance.CurrentPlayerMode ==  PlayerMode.MultiplayerWifi)
             {
-                if(GameModeSingleton.Instance.NetworkMode == NetworkMode.Server)
+                if(GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server)
                 {
                     TransitionGameState();
                 }

@@ -79,7 +79,7 @@ public class PolevaultGuiManager : GuiManagerBase {
 		// The name, bar height and event title are drawn only while the sprite component reports
 		// its top bar as in.
 		if(guiSpriteUIComponent.BarShouldBeIn) {
-			string currentPlayer = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.Player1) ? Player1 : Player2;
+			string currentPlayer = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.PlayerOne) ? Player1 : Player2;
 			GUI.Label(iPadCommon.ResConstants.PlayerNameText,currentPlayer, "MedFontStyle");
 			// Height is shown with two decimals, e.g. 4.5 becomes "4.50m".
 			GUI.Label(iPadCommon.ResConstants.DistanceStringTextLeft, string.Format("{0:0.00}m", equipmentManager.CurrentBarHeight), "MedLargeFontStyleLeft");
@@ -108,7 +108,7 @@ public class PolevaultGuiManager : GuiManagerBase {
 	{
 		GUI.BeginGroup(iPadCommon.ResConstants.GetSummaryPauseBackground(offset), string.Empty, "PauseBackgroundStyle");
 		
-		if(player == CurrentPlayerEnum.Player1) {
+		if(player == CurrentPlayerEnum.PlayerOne) {
 			GUI.Label(iPadCommon.ResConstants.SummaryPlayerOneText,"Player 1", "LargeFontStyle");
 			if(gameManager.CurrentGameState == GameState.EventSummary) {
 				GUI.Label(iPadCommon.ResConstants.SummaryPlayerOneTotal,"Total Score: " + scoreManager.PlayerOneScoreTotal, "MedFontStyle");

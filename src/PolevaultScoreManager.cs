@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Common.InGame;
 using Common.InGameInterfaces;
-using CurrentPlayer;
 
 /// <summary>
 /// Class for the recording of attempts in polevault and the resulting score.

@@ -11,4 +11,12 @@ namespace PolevaultEvent
 	public delegate void NewOKButtonPressEventHandler();
 	public delegate void NewHeightInputEventHandler(bool up);
 	public delegate void NewStrokeInputEventHandler(float length, float time);
+
+	/// <summary>
+	/// The pole vault input manager, looked up on the object tagged Managers; it hands strokes,
+	/// swipes and jumps straight to the player manager.
+	/// </summary>
+	public interface IPolevaultInputManager
+	{
+	}
 }
