@@ -1,0 +1,313 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common.InGame;
+using Host;
+using PolevaultEvent;
+using UnityEngine;
+using Xunit;
+
+namespace Games.Tests
+{
+	public class PolevaultTests : EngineTest
+	{
+		private static GameObject Managers { get { return GameObject.FindWithTag("Managers"); } }
+		private static PolevaultGameManager Game { get { return Managers.GetComponent<PolevaultGameManager>(); } }
+		private static PolevaultScoreManager Scores { get { return Managers.GetComponent<PolevaultScoreManager>(); } }
+		private static PolevaultPlayerManager Vaulter { get { return GameObject.FindWithTag("Player").GetComponent<PolevaultPlayerManager>(); } }
+		private static PolevaultEquipmentManager Equipment { get { return GameObject.FindWithTag("Equipment").GetComponent<PolevaultEquipmentManager>(); } }
+
+		/// <summary>The pole vault loaded as the main menu loads it, past the flythrough to the bar
+		/// height selection.</summary>
+		private static void ToTheBar(PlayerMode mode)
+		{
+			GameHost.Start();
+			GameModeSingleton.Instance.CurrentEvent = EventEnum.Polevault;
+			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
+			GameModeSingleton.Instance.CurrentPlayerMode = mode;
+			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Brutus, "Brutus");
+			GameModeSingleton.Instance.PlayerTwoStats = new CharacterStatistics(CharacterModel.Chick1, "Chick");
+			Engine.LoadLevelNow("Pole Vault Scene");
+			GameHost.Wait(1);
+			GameHost.Tap(500, 400);
+			GameHost.Wait(0.6f);
+			Assert.Equal(GameState.Selection, Game.CurrentGameState);
+		}
+
+		// The sprite buttons of the bar height selection, at their frames' centres.
+		private static void Up() { GameHost.Tap(923, 221); }
+		private static void Down() { GameHost.Tap(923, 321); }
+		private static void Ok() { GameHost.Tap(928, 615); }
+
+		/// <summary>From the selection: OK, then a tap through the countdown, then the swipe that
+		/// starts the run.</summary>
+		private static void Go()
+		{
+			Ok();
+			GameHost.Wait(0.6f);
+			GameHost.Tap(500, 400);
+			GameHost.Wait(0.6f);
+			Assert.Equal(GameState.InGame, Game.CurrentGameState);
+			GameHost.Swipe(100, 400, 700, 400, 0.3f);
+			Assert.Equal(PlayerStateEnum.IdelToReady, Vaulter.PlayerState);
+		}
+
+		private static void StrokeDown() { GameHost.Swipe(500, 200, 500, 600, 0.1f); }
+
+		private static void SwipeUp() { GameHost.Swipe(500, 600, 500, 200, 0.1f); }
+
+		private static void RunUntil(Func<bool> done)
+		{
+			for (int i = 0; i < 5000 && !done(); i++) GameHost.Frames(1);
+		}
+
+		/// <summary>Runs on until the pole is down and the path timer has reached that point of it.</summary>
+		private static void ToThePoleAt(float timer)
+		{
+			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.RunningPole && Vaulter.PlayerPathTimer >= timer);
+			Assert.Equal(PlayerStateEnum.RunningPole, Vaulter.PlayerState);
+		}
+
+		/// <summary>Runs on to the end of the vault, then taps on from the post-game screen.</summary>
+		private static void Land()
+		{
+			RunUntil(() => Game.CurrentGameState == GameState.PostGame);
+			GameHost.Wait(0.6f);
+			GameHost.Tap(500, 400);
+			GameHost.Wait(0.6f);
+		}
+
+		/// <summary>What the physics engine does when the athlete's bone collider enters one of the
+		/// bar's triggers; the engine stand-in simulates no collisions, so the tests deliver it.</summary>
+		private static void BoneEnters(string trigger)
+		{
+			GameObject bone = ((Component)Vaulter.GetComponentsInChildren(typeof(BoneColliderUnit))[0]).gameObject;
+			bone.SendMessage("OnTriggerEnter", GameObject.Find(trigger).collider);
+		}
+
+		/// <summary>A vault in the take-off window, with the given triggers entered while the athlete
+		/// goes over.</summary>
+		private static void Vault(params string[] triggers)
+		{
+			ToThePoleAt(0.6f);
+			SwipeUp();
+			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.JumpOver);
+			foreach (string t in triggers) BoneEnters(t);
+			Land();
+		}
+
+		private static int Points(float height) { return (int)(0.2797f * Mathf.Pow(height * 100 - 100, 1.35f)); }
+
+		[Fact]
+		public void TheJobThroughTheHost()
+		{
+			StringWriter screen = new StringWriter();
+			Func<string, string> run = line => { screen.GetStringBuilder().Clear(); GameHost.Run(line, screen); return screen.ToString(); };
+			GameHost.Start();
+			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Pole Vault", "iPad_05_Pectorius" })
+				Assert.Equal("", run("click " + button));
+			Assert.Equal("Pole Vault Scene", Engine.LoadedLevel);
+
+			run("wait 1");
+			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", run("screen"));
+			run("tap 500 400");
+			run("wait 1");
+			Assert.Contains("guitexture Tutorial \"TutorialChangeBarHeight\"", run("screen"));
+			run("tap 923 221");
+			run("tap 923 221");
+			Assert.Contains("\"5.54m\"", run("screen"));
+			run("tap 928 615");
+			run("wait 1");
+			run("tap 500 400");
+			run("wait 0.6");
+			Assert.Contains("guitexture Tutorial \"TutorialSwipetoStart\"", run("screen"));
+			run("swipe 100 400 700 400 0.3");
+			run("wait 4.5");
+			Assert.Contains("guitexture Tutorial \"TutorialSwipeToRun\"", run("screen"));
+			run("tap 27 20");
+			float stopped = Vaulter.PlayerPathTimer;
+			run("wait 2");
+			Assert.Contains("\"Quit Game\"", run("screen"));
+			Assert.Equal(stopped, Vaulter.PlayerPathTimer);
+			run("tap 514 684");
+			while (!run("screen").Contains("PicturesSwipetoJump")) run("swipe 500 200 500 600 0.1");
+			run("swipe 500 600 500 200 0.1");
+			Assert.Equal(PlayerStateEnum.StartJump, Vaulter.PlayerState);
+			run("wait 10");
+			Assert.Equal(GameState.PostGame, Game.CurrentGameState);
+			Assert.Contains("sprite GUISprite uv(442,222,32,32) frame(60,3,32,32)", run("screen"));
+
+			for (int attempt = 2; attempt <= 3; attempt++)
+			{
+				run("tap 500 400");
+				run("wait 1");
+				run("tap 928 615");
+				run("wait 1");
+				run("tap 500 400");
+				run("wait 0.6");
+				run("swipe 100 400 700 400 0.3");
+				run("wait 30");
+			}
+			run("tap 500 400");
+			run("wait 0.5");
+			string summary = run("screen");
+			Assert.Contains("\"Jump 3 - Foul\"", summary);
+			Assert.Contains("\"Total Score: 0\"", summary);
+			run("click Exit");
+			Assert.Contains("\"New Game\"", run("screen"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheBarMovesInStepsOfTwoCentimetresBetweenFiveThirtyAndSevenMetresOnlyWhileSelecting()
+		{
+			ToTheBar(PlayerMode.SinglePlayer);
+			Assert.Equal(5.5f, Equipment.CurrentBarHeight, 3);
+			Up();
+			Up();
+			Up();
+			Down();
+			Assert.Equal(5.54f, Equipment.CurrentBarHeight, 3);
+			// A drag moves it yChange / 3 + 1 steps a frame: nine frames of 10 pixels up give 36.
+			GameHost.Swipe(500, 400, 500, 300, 0.2f);
+			Assert.Equal(6.26f, Equipment.CurrentBarHeight, 3);
+			Assert.Equal(6.26f, GameObject.Find("Bar").transform.position.y, 3);
+			GameHost.Swipe(500, 500, 500, 100, 0.2f);
+			Assert.Equal(7f, Equipment.CurrentBarHeight, 3);
+			GameHost.Swipe(500, 300, 500, 700, 0.2f);
+			Assert.Equal(5.3f, Equipment.CurrentBarHeight, 3);
+			Up();
+			Ok();
+			Assert.Equal(GameState.Countdown, Game.CurrentGameState);
+			GameHost.Swipe(500, 400, 500, 300, 0.2f);
+			Up();
+			Assert.Equal(5.32f, Equipment.CurrentBarHeight, 3);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void AJumpSwipeBeforeTheTakeOffWindowIsEarlyNoneIsLateAndEitherIsAFoul()
+		{
+			ToTheBar(PlayerMode.SinglePlayer);
+			Go();
+			ToThePoleAt(0.3f);
+			SwipeUp();
+			Assert.Equal(PlayerStateEnum.JumpEarly, Vaulter.PlayerState);
+			SwipeUp();
+			Assert.Equal(PlayerStateEnum.JumpEarly, Vaulter.PlayerState);
+			Land();
+			Assert.False(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][1].Success);
+
+			Go();
+			ToThePoleAt(0.9f);
+			RunUntil(() => Vaulter.PlayerState != PlayerStateEnum.RunningPole);
+			Assert.Equal(PlayerStateEnum.JumpLate, Vaulter.PlayerState);
+			SwipeUp();
+			Assert.Equal(PlayerStateEnum.JumpLate, Vaulter.PlayerState);
+			Land();
+			Assert.False(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][2].Success);
+
+			Go();
+			ToThePoleAt(0.56f);
+			SwipeUp();
+			Assert.Equal(PlayerStateEnum.StartJump, Vaulter.PlayerState);
+			Land();
+			Assert.Equal(0f, Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][3].Value);
+			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
+			Assert.Contains(GUI.Drawn, d => d.Text == "Jump 1 - Foul");
+			Assert.Contains(GUI.Drawn, d => d.Text == "Jump 2 - Foul");
+			Assert.Equal(0, Scores.PlayerOneScoreTotal);
+			Assert.Equal(0f, SaveLoadManager.LoadPBForEvent(EventEnum.Polevault));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void AVaultClearsOnlyOverTheOverBarTriggerWithTheBarLeftAndScoresTheBestHeightClearedKeptAsThePersonalBest()
+		{
+			ToTheBar(PlayerMode.SinglePlayer);
+			Go();
+			Vault("overBarCollider", "underBarCollider");
+			Assert.False(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][1].Success);
+
+			Go();
+			ToThePoleAt(0.6f);
+			SwipeUp();
+			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.JumpOver);
+			BoneEnters("overBarCollider");
+			GameObject.Find("Bar").SendMessage("OnTriggerEnter", GameObject.Find("Bip01 Pelvis").collider);
+			Land();
+			Assert.False(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][2].Success);
+
+			for (int i = 0; i < 25; i++) Up();
+			Go();
+			Vault("overBarCollider");
+			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
+			float cleared = Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][3].Value;
+			Assert.True(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][3].Success);
+			Assert.Equal(6f, cleared, 3);
+			Assert.Contains(GUI.Drawn, d => d.Text == "Jump 3 - 6.00m");
+			Assert.Equal(Points(cleared), Scores.PlayerOneScoreTotal);
+			Assert.Contains(GUI.Drawn, d => d.Text == "Total Score: " + Points(cleared));
+			Assert.Equal(cleared, SaveLoadManager.LoadPBForEvent(EventEnum.Polevault));
+
+			Assert.True(GameHost.Click("Play Again"));
+			GameHost.Wait(1);
+			GameHost.Tap(500, 400);
+			GameHost.Wait(0.6f);
+			Assert.Contains(GUI.Drawn, d => d.Text == "PB:6.00m");
+			Assert.Contains(GUISpriteUI.VisibleSprites(), s => s.ToString().StartsWith("GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void StrokesDownTheScreenSpeedTheRunUpAndRaiseTheJump()
+		{
+			ToTheBar(PlayerMode.SinglePlayer);
+			Go();
+			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.Running);
+			int start = Engine.FrameCount;
+			ToThePoleAt(0.6f);
+			int jogged = Engine.FrameCount - start;
+			SwipeUp();
+			Assert.Equal(0.75f, Vaulter.DistanceToAlterCurves, 3);
+			Land();
+
+			Go();
+			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.Running);
+			start = Engine.FrameCount;
+			while (!(Vaulter.PlayerState == PlayerStateEnum.RunningPole && Vaulter.PlayerPathTimer >= 0.6f)) StrokeDown();
+			int stroked = Engine.FrameCount - start;
+			SwipeUp();
+			Assert.True(stroked < jogged / 2);
+			Assert.True(Vaulter.DistanceToAlterCurves > 2f);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void EachLocalPlayerVaultsThreeTimesInTurnThenTheSummaryScoresEachOnHisBestClearance()
+		{
+			ToTheBar(PlayerMode.MultiplayerLocal);
+			for (int round = 1; round <= 3; round++)
+			{
+				Assert.Equal(CurrentPlayerEnum.PlayerOne, GameModeSingleton.Instance.CurrentPlayer);
+				Go();
+				Vault();
+				Assert.Equal(CurrentPlayerEnum.PlayerTwo, GameModeSingleton.Instance.CurrentPlayer);
+				Assert.NotNull(GameObject.Find("PlayerTwo"));
+				if (round == 2) Up();
+				Go();
+				Vault(round == 1 ? new string[0] : new[] { "overBarCollider" });
+			}
+
+			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
+			Assert.Equal(3, Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne].Count);
+			Assert.Equal(3, Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerTwo].Count);
+			Assert.Equal(5.52f, Scores.GetHighestHeightForHeat(CurrentPlayerEnum.PlayerTwo), 3);
+			Assert.Equal(0, Scores.PlayerOneScoreTotal);
+			Assert.Equal(Points(5.52f), Scores.PlayerTwoScoreTotal);
+			Assert.True(GameHost.Click("Exit"));
+			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
