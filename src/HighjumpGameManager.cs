@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using TapGameMode;
+using HighjumpEvent;
 using Common.InGame;
 using Common.InGameInterfaces;
 
@@ -153,7 +153,7 @@ public class HighjumpGameManager : GameManagerBase, IGameManager
             if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerWifi)
             {
                 //same as singleplayer for get started
-                if (GameModeSingleton.Instance.NetworkMode == NetworkModeType.Server)
+                if (GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server)
                 {
                     TransitionGameState();
                 }

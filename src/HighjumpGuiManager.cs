@@ -78,7 +78,7 @@ public class HighjumpGuiManager : GuiManagerBase
         // bar that is sliding out.
         if (guiSpriteUIComponent.BarShouldBeIn)
         {
-            string curPlayer = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.Player1)
+            string curPlayer = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.PlayerOne)
                                    ? Player1
                                    : Player2;
 
@@ -162,7 +162,7 @@ public class HighjumpGuiManager : GuiManagerBase
     {
         GUI.BeginGroup(ResConstants.GetSummaryPauseBackground(offset), string.Empty, "PauseBackgroundStyle");
 
-        if (player == CurrentPlayerEnum.Player1)
+        if (player == CurrentPlayerEnum.PlayerOne)
         {
             GUI.Label(ResConstants.SummaryPlayerOneText, "Player 1", "LargeFontStyle");
 

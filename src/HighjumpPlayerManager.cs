@@ -445,7 +445,7 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 	private void CreateCharaacter(CurrentPlayerEnum currentPlayerEnum, CharacterStatistics charcterStats)
 	{
 		PlayerStatsSingleton.Instance.SetPlayer(charcterStats.Model);
-        GameObject player = characterFactory.GetCharacter(charcterStats.Model, CharacterUse.InGame);
+        GameObject player = characterFactory.GetCharacter(charcterStats.Model, CharacterUse.InGame, 0);
         player.name = currentPlayerEnum.ToString();
         // Parented at local origin so the model moves with this manager's transform along the
         // path.

@@ -301,6 +301,7 @@ namespace UnityEngine
 		public static Color color;
 		public static Matrix4x4 matrix;
 		public static void DrawIcon(Vector3 center, string name) { }
+		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
