@@ -61,12 +61,16 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
+		/// <summary>What the last frame drew, then the visible sprites with their frames and the
+		/// shown GUITextures.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			// A button without text (a back or arrow button) is known by its style.
 			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			// Shown GUITextures (the instruction pictures some scenes put up), by object and texture.
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
 
 		public static void Quit()

@@ -1,0 +1,165 @@
+// The host's part: the builder of "Highjump Scene", the objects that the scene file gives the high
+// jump's scripts, in their plainest working form. The run-up goes along +x to the bar at x = 0;
+// the mat lies beyond it. Art stays blank: the athlete and its clips are placeholders, so no bone
+// of the athlete ever touches the mat or the bar (the stand-in simulates no collisions).
+using System;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		// The custom styles that the high jump's GUI calls name.
+		private static readonly string[] HighjumpStyles =
+		{
+			"LargeFontStyle", "MedFontRightAl", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft",
+			"PauseBackgroundStyle", "ScrollButtonStyle"
+		};
+
+		[Scene("Highjump Scene")]
+		private static void Highjump()
+		{
+			// Managers: the game, score, input, height selection and network managers look each
+			// other up on this object.
+			GameObject managers = new GameObject("Managers") { tag = "Managers" };
+			managers.AddComponent<HighjumpGameManager>();
+			managers.AddComponent<HighjumpScoreManager>();
+			managers.AddComponent<HighjumpInputManager>();
+			managers.AddComponent<HighjumpHeightSelectionInput>();
+			managers.AddComponent<HighjumpHeightSelectionMananger>();
+			managers.AddComponent<HighjumpNetworkManager>();
+			managers.AddComponent<CharacterFactory>();
+
+			// The athlete is made under this object at each Selection; it starts at the run-up.
+			GameObject player = new GameObject("Player") { tag = "Player" };
+			player.transform.position = new Vector3(-12f, 0f, 0f);
+			player.AddComponent<HighjumpPlayerManager>();
+
+			new GameObject("CentreOfMat").transform.position = new Vector3(2f, 0.5f, 0f);
+			GameObject selectionCamera = new GameObject("SelectionCameraPosition");
+			selectionCamera.transform.position = new Vector3(-3f, 1.5f, -6f);
+
+			GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.AddComponent<HighjumpCameraManager>();
+
+			// Footpath: one curve a player state; the positionable ones are moved to the take-off
+			// point and turned toward the mat, so they are laid out from their origin along -z.
+			GameObject footpath = new GameObject("Footpath") { tag = "Footpath" };
+			footpath.AddComponent<HighjumpFootpathManager>();
+			HighjumpCurve<BezierCurveManager>(footpath, "RunningBezierCurve", new Vector3(-12f, 0f, 0f), new Vector3(-1f, 0f, 0f));
+			HighjumpCurve<BezierCurveManager>(footpath, "HitPostBezierCurve", new Vector3(-1f, 0f, 0f), new Vector3(-0.3f, 0f, 0f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "JumpEarlyBezierCurve", Vector3.zero, new Vector3(0f, 0f, -2f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "ReadyToJumpCurve", Vector3.zero, new Vector3(0f, 0f, -0.5f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "JumpUpCurve", Vector3.zero, new Vector3(0f, 1f, -0.8f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "HangInAirCurve", Vector3.zero, new Vector3(0f, 0.2f, -0.6f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "FallCurve", Vector3.zero, new Vector3(0f, -1f, -0.6f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "LandCurve", Vector3.zero, new Vector3(0f, -0.2f, -0.3f));
+			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "LandSuccessCurve", Vector3.zero, new Vector3(0f, 0f, -0.2f));
+
+			// Equipment: "ToMove" carries the bar and its pegs up and down at selection; the bar
+			// is a rigidbody resting on the pegs. The mat's colliders are named as the scripts
+			// (BoneColliderUnit, HighjumpEquipmentManager) match them.
+			GameObject equipment = new GameObject("Equipment") { tag = "Equipment" };
+			equipment.AddComponent<HighjumpEquipmentManager>();
+			GameObject toMove = HighjumpChild(equipment, "ToMove", new Vector3(0f, HighjumpEvent.HighjumpConstants.InitialBarHeight, 0f));
+			toMove.AddComponent<HighjumpEquipment>();
+			GameObject bar = HighjumpChild(toMove, "Bar", toMove.transform.position);
+			bar.AddComponent<Rigidbody>().isKinematic = true;
+			bar.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 4f);
+			bar.AddComponent<HighjumpBar>();
+			HighjumpChild(toMove, "Peg", new Vector3(0f, 1.38f, -2f)).AddComponent<BoxCollider>();
+			HighjumpChild(toMove, "Peg", new Vector3(0f, 1.38f, 2f)).AddComponent<BoxCollider>();
+			HighjumpChild(equipment, "BarCollider", new Vector3(0f, 0.5f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			GameObject mat = HighjumpChild(equipment, "Mat", new Vector3(2f, 0.25f, 0f));
+			HighjumpChild(mat, "MatCollider", mat.transform.position).AddComponent<BoxCollider>();
+			HighjumpChild(mat, "MatTriggerCollider", new Vector3(2f, 0.6f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			HighjumpChild(mat, "underMattCollider", new Vector3(0.5f, 0.25f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+
+			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
+			HighjumpSoundManager sound = sounds.AddComponent<HighjumpSoundManager>();
+			sound.okClickAudioClip = new AudioClip { name = "okClick" };
+			sound.normalBackgroundAudioClip = new AudioClip { name = "background" };
+			sound.epicBackgroundAudioClip = new AudioClip { name = "epicBackground" };
+			sound.footstep1 = new AudioClip { name = "footstep1" };
+			sound.footstep2 = new AudioClip { name = "footstep2" };
+			sound.playerHitPillar = new AudioClip { name = "playerHitPillar" };
+			sound.playerHitBar = new AudioClip { name = "playerHitBar" };
+			sound.jumpingAudioClip = new AudioClip { name = "jumping" };
+			sound.landingAudioClip = new AudioClip { name = "landing" };
+			sound.cheerAudioClip = new AudioClip { name = "cheer" };
+			sound.ooohAudioClip = new AudioClip { name = "oooh" };
+			sound.jeerAudioClip = new AudioClip { name = "jeer" };
+			sound.maleGruntSuccessfulJumpAudioClip = new AudioClip { name = "maleGruntSuccessfulJump" };
+			sound.maleGruntJumpAudioClip = new AudioClip { name = "maleGruntJump" };
+			sound.maleGruntEarlyJumpAudioClip = new AudioClip { name = "maleGruntEarlyJump" };
+			sound.femaleGruntSuccessfulJumpAudioClip = new AudioClip { name = "femaleGruntSuccessfulJump" };
+			sound.femaleGruntJumpAudioClip = new AudioClip { name = "femaleGruntJump" };
+			sound.femaleGruntEarlyJumpAudioClip = new AudioClip { name = "femaleGruntEarlyJump" };
+
+			// Flythroughs: a camera target (FlythoughController) beside a curve under each parent.
+			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
+			flythroughs.AddComponent<HighjumpFlythroughManager>();
+			HighjumpFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(-20f, 6f, -15f), new Vector3(10f, 4f, -10f));
+			HighjumpFlythrough(flythroughs, "CountDownFlythrough", new Vector3(-14f, 2f, -4f), new Vector3(-10f, 2f, -3f));
+
+			// The GUI draws the instruction pictures and texts on these two.
+			new GameObject("Pictures").AddComponent<GUITexture>();
+			new GameObject("Tutorial").AddComponent<GUITexture>();
+
+			GUISkin skin = new GUISkin { name = "HighjumpSkin" };
+			skin.customStyles = Array.ConvertAll(HighjumpStyles, n => new GUIStyle { name = n });
+			GameObject gui = new GameObject("Gui") { tag = "Gui" };
+			HighjumpGuiManager guiManager = gui.AddComponent<HighjumpGuiManager>();
+			guiManager.myGuiSkin = skin;
+			guiManager.InstructionTouchToContinue = new Texture2D(0, 0) { name = "InstructionTouchToContinue" };
+			guiManager.InstructionSlide = new Texture2D(0, 0) { name = "InstructionSlide" };
+			guiManager.InstructionSwipeAcross = new Texture2D(0, 0) { name = "InstructionSwipeAcross" };
+			guiManager.InstructionSwipeDown = new Texture2D(0, 0) { name = "InstructionSwipeDown" };
+			guiManager.InstructionSwipeUpToJump = new Texture2D(0, 0) { name = "InstructionSwipeUpToJump" };
+			guiManager.TutorialSlideBar = new Texture2D(0, 0) { name = "TutorialSlideBar" };
+			guiManager.TutorialSwipeStart = new Texture2D(0, 0) { name = "TutorialSwipeStart" };
+			guiManager.TutorialDownToRun = new Texture2D(0, 0) { name = "TutorialDownToRun" };
+			guiManager.TutorialUpwardsToJump = new Texture2D(0, 0) { name = "TutorialUpwardsToJump" };
+
+			GameObject sprites = new GameObject("GuiSprite") { tag = "GuiSprite" };
+			sprites.AddComponent<GUISpriteUI>();
+			sprites.AddComponent<HighjumpGuiSpriteUIComponenet>();
+
+			new GameObject("Networking") { tag = "Networking" }.AddComponent<NetworkInterpolationBase>();
+			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
+		}
+
+		private static GameObject HighjumpChild(GameObject parent, string name, Vector3 position)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = parent.transform;
+			child.transform.position = position;
+			return child;
+		}
+
+		/// <summary>A curve of two waypoints from start to end, each with its left and right control
+		/// points a third of the way along.</summary>
+		private static T HighjumpCurve<T>(GameObject parent, string name, Vector3 start, Vector3 end) where T : BezierCurveManager
+		{
+			GameObject curve = HighjumpChild(parent, name, Vector3.zero);
+			T manager = curve.AddComponent<T>();
+			Vector3 third = (end - start) / 3f;
+			foreach (Vector3 p in new[] { start, end })
+			{
+				GameObject waypoint = HighjumpChild(curve, "Waypoint", p);
+				waypoint.AddComponent<BezierWaypoint>();
+				HighjumpChild(waypoint, "Left", p - third).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Left;
+				HighjumpChild(waypoint, "Right", p + third).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Right;
+			}
+			return manager;
+		}
+
+		private static void HighjumpFlythrough(GameObject flythroughs, string name, Vector3 start, Vector3 end)
+		{
+			GameObject parent = HighjumpChild(flythroughs, name, Vector3.zero);
+			HighjumpCurve<BezierCurveManager>(parent, "Curve", start, end);
+			HighjumpChild(parent, "CameraTarget", start).AddComponent<FlythoughController>();
+		}
+	}
+}
