@@ -35,7 +35,7 @@ namespace Host
 			player.transform.position = new Vector3(-12f, 0f, 0f);
 			player.AddComponent<HighjumpPlayerManager>();
 
-			new GameObject("CentreOfMat").transform.position = new Vector3(2f, 0.5f, 0f);
+			new GameObject("CentreOfMat").transform.position = new Vector3(2f, 0f, 0f);
 			GameObject selectionCamera = new GameObject("SelectionCameraPosition");
 			selectionCamera.transform.position = new Vector3(-3f, 1.5f, -6f);
 
