@@ -61,14 +61,14 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames and the
-		/// shown GUITextures.</summary>
+		/// <summary>What the last frame drew, the shown GUITextures (instruction pictures), then the
+		/// visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			// A button without text (a back or arrow button) is known by its style.
 			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
-			// Shown GUITextures (the instruction pictures some scenes put up), by object and texture.
+			// The shown GUITextures (instruction pictures and texts), by object and texture name.
 			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
 				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
