@@ -1,4 +1,3 @@
-using AssemblyCSharp;
 using Common.InGame;
 using Common.InGameInterfaces;
 using FourHundredEvent;

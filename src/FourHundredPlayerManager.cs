@@ -467,7 +467,7 @@ using UnityEngine;
         {
             // Each mode removes the other slot's character and rebuilds its own one, so only one
             // controlled model remains under this transform.
-            if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.Single)
+            if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.SinglePlayer)
             {
                 this.DestroyCharacter(CurrentPlayerEnum.PlayerOne.ToString());
                 this.CreateCharaacter(CurrentPlayerEnum.PlayerOne, GameModeSingleton.Instance.PlayerOneStats);
