@@ -58,11 +58,14 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
+		/// <summary>What the last frame drew, then the visible sprites with their frames, then the
+		/// enabled GUITextures (the instruction pictures) with their textures and pixel insets.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled) yield return new GUIRecord { Kind = "guitexture " + t.name, Rect = t.pixelInset, Text = t.texture == null ? "" : t.texture.name, Enabled = true }.ToString();
 		}
 
 		public static void Quit()

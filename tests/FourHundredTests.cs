@@ -2,46 +2,207 @@ using System;
 using System.IO;
 using System.Linq;
 using Common.InGame;
+using Common.InGameInterfaces;
 using FourHundredEvent;
 using Host;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Games.Tests
 {
 	public class FourHundredTests : EngineTest
 	{
-		private readonly ITestOutputHelper output;
-		public FourHundredTests(ITestOutputHelper output) { this.output = output; }
-
-		private static GameState State
-		{
-			get { return ((GameManagerBase)CommonSingletonManager.GetGameManager()).CurrentGameState; }
-		}
+		private static GameManagerBase Game { get { return (GameManagerBase)CommonSingletonManager.GetGameManager(); } }
 
 		private static IFourHundredPlayerManager Runner { get { return SingletonManager.GetPlayerManager(); } }
 
-		[Fact]
-		public void Explore()
+		private static void Run(string line) { GameHost.Run(line, TextWriter.Null); }
+
+		private static bool Shown(string start) { return GameHost.ScreenLines().Any(l => l.StartsWith(start)); }
+
+		private static bool ShownText(string text) { return GUI.Drawn.Any(r => r.Text == text); }
+
+		/// <summary>Runs frames until the condition holds (at most the given seconds).</summary>
+		private static void Until(Func<bool> done, float seconds = 60f)
+		{
+			for (int i = 0; i < seconds / Engine.FrameTime && !done(); i++) Engine.Frame();
+			Assert.True(done(), "timed out in " + Game.CurrentGameState + " / " + Runner.PlayerState);
+		}
+
+		/// <summary>What the main menu does for New Game, players, single event, 400m and athletes.</summary>
+		private static void Enter(PlayerMode players)
 		{
 			GameHost.Start();
 			GameModeSingleton.Instance.CurrentEvent = EventEnum.FourHundredMetres;
 			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = PlayerMode.SinglePlayer;
+			GameModeSingleton.Instance.CurrentPlayerMode = players;
 			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Brutus, "Brutus");
+			GameModeSingleton.Instance.PlayerTwoStats = new CharacterStatistics(CharacterModel.Chick1, "Chick");
 			Engine.LoadLevelNow("Four Hundred Scene");
-			StringWriter w = new StringWriter();
-			for (int i = 0; i < 40; i++)
+		}
+
+		/// <summary>From the flythrough (or post game) through selection and the countdown to the
+		/// blocks: a touch once the flythrough runs and once the athlete is ready.</summary>
+		private static void ToTheBlocks()
+		{
+			Until(() => Game.CurrentGameState == GameState.PreGame && !Game.JustChangedState);
+			Run("tap 500 400");
+			Until(() => Game.CurrentGameState == GameState.Countdown && Runner.StartingAnimationsFinished && !Game.JustChangedState);
+			Run("tap 500 400");
+			Assert.Equal(PlayerStateEnum.ReadyToSet, Runner.PlayerState);
+		}
+
+		private static void StartSwipe() { Run("swipe 100 400 700 400"); }
+
+		private static void Stroke() { Run("swipe 500 200 500 500 0.1"); }
+
+		/// <summary>Strokes (or none) until the runner is over the line and the game is in post game.</summary>
+		private static float RaceToTheLine(bool stroking)
+		{
+			Until(() => Runner.PlayerState == PlayerStateEnum.WaitingToStart);
+			StartSwipe();
+			Assert.Equal(PlayerStateEnum.StartingToRun, Runner.PlayerState);
+			while (stroking && Runner.PlayerState <= PlayerStateEnum.Running) Stroke();
+			Until(() => Game.CurrentGameState == GameState.PostGame && !Game.JustChangedState);
+			return Runner.GetAttempt();
+		}
+
+		[Fact]
+		public void RaceFromTheStartIsTimedScoredKeptAsBestShownAsBadgeNextTimeAndLeadsBackToTheMenu()
+		{
+			Enter(PlayerMode.SinglePlayer);
+			Run("wait 1");
+			Transform camera = GameObject.FindWithTag("MainCamera").transform;
+			Vector3 before = camera.position;
+			Run("wait 0.5");
+			Assert.NotEqual(before, camera.position);
+			Assert.True(Shown("guitexture Pictures [668,100 258x137] \"pictures_touch_to_continue\""));
+			ToTheBlocks();
+			Assert.True(Shown("guitexture Tutorial [291,600 442x68] \"tutorial_swipe_to_start\""));
+			Run("wait 3");
+			StartSwipe();
+			Run("tap 27 22");
+			float clock = Runner.RaceTime;
+			Run("wait 2");
+			Assert.True(Game.Paused && Shown("button [10,590 426x168] \"Quit Game\""));
+			Assert.Equal(clock, Runner.RaceTime);
+			Run("tap 514 684");
+			Assert.False(Game.Paused);
+			while (Runner.PlayerState <= PlayerStateEnum.Running) Stroke();
+			Until(() => Game.CurrentGameState == GameState.PostGame && !Game.JustChangedState);
+			float first = Runner.GetAttempt();
+			Run("tap 500 400");
+			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
+			Assert.True(Shown(string.Format("label [420,284 120x30] \"Race Time {0:0.00}s\"", first)));
+			Assert.Equal(first, SaveLoadManager.LoadPBForEvent(EventEnum.FourHundredMetres));
+
+			Run("click Play Again");
+			Until(() => Game.CurrentGameState == GameState.PreGame && !Game.JustChangedState);
+			Run("tap 500 400");
+			Assert.True(Shown("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
+			Assert.True(Shown(string.Format("label [0,95 50x15] \"PB:{0:0.00}s\"", first)));
+			Until(() => Game.CurrentGameState == GameState.Countdown && Runner.StartingAnimationsFinished && !Game.JustChangedState);
+			Run("tap 500 400");
+			float second = RaceToTheLine(false);
+			Assert.True(second > first + 10f, first + " then " + second);
+			Assert.Equal(first, SaveLoadManager.LoadPBForEvent(EventEnum.FourHundredMetres));
+			Run("tap 500 400");
+			Run("click Exit");
+			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheTimeScoredIsTheClockAtTheLineAndPointsGrowAsTheTimeFalls()
+		{
+			Enter(PlayerMode.SinglePlayer);
+			ToTheBlocks();
+			Until(() => Runner.PlayerState == PlayerStateEnum.WaitingToStart);
+			StartSwipe();
+			Until(() => Runner.PlayerState == PlayerStateEnum.CrossLine);
+			float atTheLine = Runner.RaceTime;
+			Until(() => Game.CurrentGameState == GameState.PostGame && !Game.JustChangedState);
+			Assert.True(Runner.RaceTime > atTheLine + 1f);
+			Assert.Equal(atTheLine, Runner.GetAttempt());
+			IScoreManager score = CommonSingletonManager.GetScoreManager();
+			Assert.Equal(atTheLine, score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne]);
+			Run("tap 500 400");
+			Assert.Equal((int)(0.03768f * Mathf.Pow(480f - atTheLine, 1.85f)), score.PlayerOneScoreTotal);
+			Assert.True(Shown("label [460,454 120x30] \"Total Score: " + score.PlayerOneScoreTotal + "\""));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void ASwipeBeforeTheGunDoesNotStartTheRunnerAndTheClockRunsFromTheGun()
+		{
+			Enter(PlayerMode.SinglePlayer);
+			ToTheBlocks();
+			Run("wait 1");
+			StartSwipe();
+			Assert.Equal(PlayerStateEnum.ReadyToSet, Runner.PlayerState);
+			Assert.True(Shown("sprite GUISprite uv(35,760,267,246)"));
+			Until(() => Runner.PlayerState == PlayerStateEnum.WaitingToStart);
+			Assert.Equal(0f, Runner.RaceTime, 1);
+			Run("wait 1");
+			StartSwipe();
+			Assert.Equal(PlayerStateEnum.StartingToRun, Runner.PlayerState);
+			Assert.InRange(Runner.RaceTime, 1f, 1.3f);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		/// <summary>Moves one finger through the given screen points (top-left origin), a frame each.</summary>
+		private static void Drag(params float[] ys)
+		{
+			for (int i = 0; i < ys.Length; i++)
 			{
-				GameHost.Wait(0.5f);
-				w.WriteLine("t=" + Time.time + " " + State + " " + Runner.PlayerState);
-				if (State == GameState.PreGame || State == GameState.Countdown || State == GameState.PostGame) GameHost.Tap(500, 400);
-				if (Runner.PlayerState == PlayerStateEnum.WaitingToStart) GameHost.Swipe(100, 400, 700, 400, 0.2f);
-				if (Runner.PlayerState == PlayerStateEnum.StartingToRun || Runner.PlayerState == PlayerStateEnum.Running) for (int k = 0; k < 5; k++) GameHost.Swipe(500, 200, 500, 500, 0.1f);
+				Vector2 p = new Vector2(500, Screen.height - ys[i]);
+				Vector2 d = i == 0 ? Vector2.zero : p - new Vector2(500, Screen.height - ys[i - 1]);
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i == ys.Length - 1 ? TouchPhase.Ended : TouchPhase.Moved;
+				Input.SetTouches(new Touch(0, p, d, Engine.FrameTime, phase));
+				Engine.Frame();
 			}
-			foreach (string s in GameHost.ScreenLines()) w.WriteLine(s);
-			output.WriteLine(w.ToString());
+			Input.SetTouches();
+			Engine.Frame();
+		}
+
+		[Fact]
+		public void OnlyADownwardStrokeOfOver60PixelsWithNoQuickUpwardJerkRaisesTheRunnersSpeedWhichFallsBackWithout()
+		{
+			Enter(PlayerMode.SinglePlayer);
+			ToTheBlocks();
+			Until(() => Runner.PlayerState == PlayerStateEnum.WaitingToStart);
+			StartSwipe();
+			FourHundredPlayerStatManager stats = FourHundredPlayerStatManager.Instance;
+			Drag(300, 330, 355, 358, 358);
+			Drag(500, 400, 300, 200, 200);
+			Drag(300, 260, 360, 460, 560, 560);
+			Assert.Equal(FourHundredConstants.MinimumScoreForPlayer, stats.ScoreTotal);
+			Drag(300, 340, 380, 420, 460, 460);
+			Assert.True(stats.ScoreTotal > FourHundredConstants.MinimumScoreForPlayer);
+			Run("wait 4");
+			Assert.Equal(FourHundredConstants.MinimumScoreForPlayer, stats.ScoreTotal);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TwoPlayersRunOneRaceEachAndTheSummaryShowsBothTimes()
+		{
+			Enter(PlayerMode.MultiplayerLocal);
+			ToTheBlocks();
+			float one = RaceToTheLine(true);
+			Run("tap 500 400");
+			Assert.Equal(GameState.Countdown, Game.CurrentGameState);
+			Assert.Equal(CurrentPlayerEnum.PlayerTwo, Game.CurrentPlayer);
+			Until(() => Game.CurrentGameState == GameState.Countdown && Runner.StartingAnimationsFinished && !Game.JustChangedState);
+			Run("tap 500 400");
+			float two = RaceToTheLine(false);
+			Run("tap 500 400");
+			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
+			IScoreManager score = CommonSingletonManager.GetScoreManager();
+			Assert.Equal(one, score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne]);
+			Assert.Equal(two, score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerTwo]);
+			Assert.True(score.PlayerOneScoreTotal > score.PlayerTwoScoreTotal);
+			Assert.True(ShownText(string.Format("Race Time {0:0.00}s", one)) && ShownText(string.Format("Race Time {0:0.00}s", two)));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
