@@ -89,6 +89,9 @@ namespace Host
 
 			new GameObject("Footpath") { tag = "Footpath" }.AddComponent<FourHundredFootpathManager>();
 
+			// Looked up by the dummy and the network manager in two-device play.
+			new GameObject("Networking") { tag = "Networking" }.AddComponent<NetworkInterpolationBase>();
+
 			new GameObject("GUISpriteUI").AddComponent<GUISpriteUI>();
 			new GameObject("GuiSprite") { tag = "GuiSprite" }.AddComponent<FourHundredGuiSpriteUIComponenet>();
 		}
