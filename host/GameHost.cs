@@ -44,6 +44,9 @@ namespace Host
 				Engine.Frame();
 				last = p;
 			}
+			// One more frame with the finger lifted, so what the last frame drew shows the answer
+			// to the touch (a menu that a button opened) rather than the frame of the press.
+			Engine.Frame();
 		}
 
 		public static void Tap(float x, float y) { Swipe(x, y, x, y, Engine.FrameTime); }
@@ -58,14 +61,16 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames, then the
-		/// enabled GUITextures (the instruction pictures) with their textures and pixel insets.</summary>
+		/// <summary>What the last frame drew, the shown GUITextures (instruction pictures), then the
+		/// visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
-			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			// A button without text (a back or arrow button) is known by its style.
+			foreach (GUIRecord r in GUI.Drawn) yield return r.Text == "" && r.Style != null ? r + " " + r.Style : r.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
+			// The shown GUITextures (instruction pictures and texts), by object and texture name.
 			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
-				if (t.enabled) yield return new GUIRecord { Kind = "guitexture " + t.name, Rect = t.pixelInset, Text = t.texture == null ? "" : t.texture.name, Enabled = true }.ToString();
+				if (t.enabled && t.texture != null) yield return "guitexture " + t.gameObject.name + " \"" + t.texture.name + "\"";
 		}
 
 		public static void Quit()

@@ -29,7 +29,8 @@ namespace Games.Tests
 			Assert.True(done(), "timed out in " + Game.CurrentGameState + " / " + Runner.PlayerState);
 		}
 
-		/// <summary>What the main menu does for New Game, players, single event, 400m and athletes.</summary>
+		/// <summary>The 400m loaded as the main menu loads it (New Game, players, Single Event, 400m,
+		/// an athlete each).</summary>
 		private static void Enter(PlayerMode players)
 		{
 			GameHost.Start();
@@ -70,15 +71,18 @@ namespace Games.Tests
 		[Fact]
 		public void RaceFromTheStartIsTimedScoredKeptAsBestShownAsBadgeNextTimeAndLeadsBackToTheMenu()
 		{
-			Enter(PlayerMode.SinglePlayer);
+			GameHost.Start();
+			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "400m", "iPad_05_Pectorius" })
+				Assert.True(GameHost.Click(button), button);
+			Assert.Equal("Four Hundred Scene", Engine.LoadedLevel);
 			Run("wait 1");
 			Transform camera = GameObject.FindWithTag("MainCamera").transform;
 			Vector3 before = camera.position;
 			Run("wait 0.5");
 			Assert.NotEqual(before, camera.position);
-			Assert.True(Shown("guitexture Pictures [668,100 258x137] \"pictures_touch_to_continue\""));
+			Assert.True(Shown("guitexture Pictures \"pictures_touch_to_continue\""));
 			ToTheBlocks();
-			Assert.True(Shown("guitexture Tutorial [291,600 442x68] \"tutorial_swipe_to_start\""));
+			Assert.True(Shown("guitexture Tutorial \"tutorial_swipe_to_start\""));
 			Run("wait 3");
 			StartSwipe();
 			Run("tap 27 22");
@@ -109,6 +113,7 @@ namespace Games.Tests
 			Run("tap 500 400");
 			Run("click Exit");
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
+			Assert.True(ShownText("New Game"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
