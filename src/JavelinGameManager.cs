@@ -117,7 +117,7 @@ public class JavelinGameManager : GameManagerBase, IGameManager {
 			
 			// A Wi-Fi client does not advance on its own and waits for the server to move the
 			// state.
-			if(GameModeSingleton.Instance.NetworkMode == NetworkMode.Server){
+			if(GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server){
 				TransitionGameState();
 			}else{
 				//Wait for the Server
@@ -203,7 +203,7 @@ public class JavelinGameManager : GameManagerBase, IGameManager {
 		}
 	}
 
-	Common.InGame.CurrentPlayerEnum IGameManager.CurrentPlayer {
+	CurrentPlayerEnum IGameManager.CurrentPlayer {
 		get {
 			return CurrentPlayer;
 		}

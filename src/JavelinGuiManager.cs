@@ -68,7 +68,7 @@ public class JavelinGuiManager : GuiManagerBase
         // its top bar as in, so they appear together with that bar.
         if (guiSpriteUIComponent.BarShouldBeIn)
         {
-            string p1Name = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.Player1) ? Player1 : Player2;
+            string p1Name = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.PlayerOne) ? Player1 : Player2;
             GUI.Label(ResConstants.PlayerNameText, p1Name, "MedFontStyle");
             GUI.Label(ResConstants.DistanceStringTextLeft, playerManager.DistanceAttemptString, "MedLargeFontStyleLeft");
             GUI.Label(ResConstants.EventNameText, "Javelin", "MedLargeFontStyle");
@@ -119,7 +119,7 @@ public class JavelinGuiManager : GuiManagerBase
     {
 
         GUI.BeginGroup(ResConstants.GetSummaryPauseBackground(offset), string.Empty, "PauseBackgroundStyle");
-        if (player == CurrentPlayerEnum.Player1)
+        if (player == CurrentPlayerEnum.PlayerOne)
         {
             GUI.Label(ResConstants.SummaryPlayerOneText, "Player 1", "LargeFontStyle");
 
