@@ -94,7 +94,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
 		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
 		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
-		public AnimationClip GetClip(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s == null ? null : s.clip; }
+		public AnimationClip GetClip(string name) { return State(name).clip; }
 
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }

@@ -1,0 +1,141 @@
+// The host's part: the scene builder of "Javelin Scene", in its plainest working form. The tagged
+// managers, the markers and flythrough curves the scripts find by name, the athlete and javelin
+// prefabs they load, and the inspector fields they read. Art stays blank: the athlete is a root
+// with the two bones the scripts look for, and the run-up clip moves nobody, so the athlete throws
+// from where it stands, on the throw line.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		// The custom styles that the javelin's GUI calls name.
+		private static readonly string[] JavelinStyles =
+		{
+			"LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "PauseBackgroundStyle",
+			"ScrollButtonStyle"
+		};
+
+		// The paths CharacterFactory loads the athletes from, one a CharacterModel.
+		private static readonly string[] JavelinAthletes =
+		{
+			"Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02",
+			"Characters/oldSpartan"
+		};
+
+		[Scene("Javelin Scene")]
+		private static void Javelin()
+		{
+			JavelinPrefabs();
+
+			GUISkin skin = new GUISkin { name = "JavelinSkin" };
+			skin.customStyles = Array.ConvertAll(JavelinStyles, n => new GUIStyle { name = n });
+
+			GameObject managers = new GameObject("Managers") { tag = "Managers" };
+			managers.AddComponent<JavelinGameManager>();
+			managers.AddComponent<JavelinScoreManager>();
+			managers.AddComponent<JavelinInputManager>();
+			JavelinGuiManager gui = managers.AddComponent<JavelinGuiManager>();
+			gui.myGuiSkin = skin;
+			JavelinFill<Texture2D>(gui, n => new Texture2D(0, 0) { name = n });
+			managers.AddComponent<JavelinNetworkManager>();
+			managers.AddComponent<MyGameCenterManager>();
+
+			// The athlete stands on the throw line (PlayerEnd), facing down the field (+z); the
+			// distance is measured from PlayerEnd, the direction runs from PlayerStart to PlayerEnd.
+			GameObject player = new GameObject("Player") { tag = "Player" };
+			player.AddComponent<JavelinPlayerManager>();
+			player.AddComponent<CharacterFactory>();
+			JavelinMarker("PlayerStart", new Vector3(0, 0, -1));
+			JavelinMarker("PlayerEnd", Vector3.zero);
+
+			GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.AddComponent<JavelinCameraManager>();
+			JavelinMarker("StartingCameraPosition", new Vector3(3, 1.5f, -3));
+			JavelinMarker("FinishedThrowCameraPosition", new Vector3(4, 2, 4));
+
+			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
+			JavelinFill<AudioClip>(sounds.AddComponent<JavelinSoundManager>(), n => new AudioClip { name = n });
+
+			// The flythroughs are told apart by their parent's name; each parent holds the camera
+			// target that runs along the curve beside it.
+			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
+			flythroughs.AddComponent<JavelinFlythroughManager>();
+			JavelinFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(-20, 10, -20), new Vector3(0, 8, 20), new Vector3(20, 5, 60));
+			JavelinFlythrough(flythroughs, "CountDownFlythrough", new Vector3(5, 2, 5), new Vector3(3, 1.5f, -3));
+
+			GameObject sprites = new GameObject("GuiSprite") { tag = "GuiSprite" };
+			sprites.AddComponent<GUISpriteUI>();
+			sprites.AddComponent<JavelinGuiSpriteUIComponenet>();
+
+			new GameObject("Pictures").AddComponent<GUITexture>();
+			new GameObject("Tutorial").AddComponent<GUITexture>();
+		}
+
+		/// <summary>The athletes (a root with the bones the player manager looks for) and the
+		/// javelin, whose rigidbody is kinematic until the throw lets it go.</summary>
+		private static void JavelinPrefabs()
+		{
+			Engine.CreatingAssets = true;
+			GameObject athlete = new GameObject("athlete", typeof(Animation));
+			new GameObject("Bip01 Footsteps01").transform.parent = athlete.transform;
+			GameObject hand = new GameObject("Bip01 R Hand01");
+			hand.transform.parent = athlete.transform;
+			hand.transform.localPosition = new Vector3(0.3f, 1.6f, 0);
+			GameObject javelin = new GameObject("JavelinPrefabNew");
+			javelin.AddComponent<Rigidbody>().isKinematic = true;
+			Engine.CreatingAssets = false;
+			foreach (string path in JavelinAthletes) Resources.Register(path, athlete);
+			Resources.Register("Events/Javelin/JavelinPrefabNew", javelin);
+		}
+
+		private static GameObject JavelinMarker(string name, Vector3 position)
+		{
+			GameObject marker = new GameObject(name);
+			marker.transform.position = position;
+			return marker;
+		}
+
+		/// <summary>A flythrough: its camera target and a curve through the given points, each
+		/// waypoint with its left and right control points on the line between its neighbours.</summary>
+		private static void JavelinFlythrough(GameObject parent, string name, params Vector3[] points)
+		{
+			GameObject flythrough = new GameObject(name);
+			flythrough.transform.parent = parent.transform;
+			GameObject target = new GameObject("CameraTarget");
+			target.transform.parent = flythrough.transform;
+			target.AddComponent<FlythoughController>().secondsForFullLoop = 10;
+			GameObject curve = new GameObject("Curve");
+			curve.transform.parent = flythrough.transform;
+			curve.AddComponent<BezierCurveManager>();
+			for (int i = 0; i < points.Length; i++)
+			{
+				Vector3 before = points[Math.Max(i - 1, 0)], after = points[Math.Min(i + 1, points.Length - 1)];
+				GameObject waypoint = new GameObject("Waypoint" + i);
+				waypoint.transform.parent = curve.transform;
+				waypoint.transform.position = points[i];
+				waypoint.AddComponent<BezierWaypoint>();
+				JavelinControlPoint(waypoint, BezierControlPointSide.Left, Vector3.Lerp(points[i], before, 0.3f));
+				JavelinControlPoint(waypoint, BezierControlPointSide.Right, Vector3.Lerp(points[i], after, 0.3f));
+			}
+		}
+
+		private static void JavelinControlPoint(GameObject waypoint, BezierControlPointSide side, Vector3 position)
+		{
+			GameObject point = new GameObject(side + "Point");
+			point.transform.parent = waypoint.transform;
+			point.transform.position = position;
+			point.AddComponent<BezierControlPoint>().side = side;
+		}
+
+		/// <summary>Sets each public inspector field of type T that the scene leaves empty.</summary>
+		private static void JavelinFill<T>(object script, Func<string, T> make) where T : UnityEngine.Object
+		{
+			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (f.FieldType == typeof(T) && f.GetValue(script) == null) f.SetValue(script, make(f.Name));
+		}
+	}
+}
