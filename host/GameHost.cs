@@ -62,6 +62,10 @@ namespace Host
 		public static IEnumerable<string> ScreenLines()
 		{
 			foreach (GUIRecord r in GUI.Drawn) yield return r.ToString();
+			// The engine draws enabled GUITextures (the instruction pictures) at their pixel inset.
+			foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+				if (t.enabled && t.texture != null)
+					yield return new GUIRecord { Kind = "guitexture", Rect = t.pixelInset, Text = t.texture.name, Enabled = true }.ToString();
 			foreach (GUISprite s in GUISpriteUI.VisibleSprites()) yield return "sprite " + s;
 		}
 

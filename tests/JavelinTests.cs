@@ -5,12 +5,15 @@ using Host;
 using JavelinEvent;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Games.Tests
 {
 	public class JavelinTests : EngineTest
 	{
+		static JavelinGameManager gm; static JavelinPlayerManager pm;
+		static void S(string m) { Console.WriteLine("== " + m + ": " + gm.CurrentGameState + " " + pm.PlayerState + " t=" + pm.PlayerPathTimer.ToString("0.00") + " " + pm.DistanceAttemptString); }
+		static void Until(Func<bool> c, float max = 20) { for (float t = 0; t < max && !c(); t += 0.1f) GameHost.Wait(0.1f); }
+		static void Screen() { foreach (var l in GameHost.ScreenLines()) Console.WriteLine("   " + l); }
 		[Fact]
 		public void Scratch()
 		{
@@ -21,19 +24,49 @@ namespace Games.Tests
 			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Pectorius, "Pec");
 			Engine.LoadLevelNow("Javelin Scene");
 			GameHost.Wait(1);
-			var gm = (JavelinGameManager)UnityEngine.Object.FindObjectOfType(typeof(JavelinGameManager));
-			var pm = (JavelinPlayerManager)UnityEngine.Object.FindObjectOfType(typeof(JavelinPlayerManager));
-			Console.WriteLine("STATE " + gm.CurrentGameState);
+			gm = (JavelinGameManager)UnityEngine.Object.FindObjectOfType(typeof(JavelinGameManager));
+			pm = (JavelinPlayerManager)UnityEngine.Object.FindObjectOfType(typeof(JavelinPlayerManager));
+			S("pregame"); Screen();
 			GameHost.Tap(500, 400);
 			GameHost.Wait(2);
-			Console.WriteLine("STATE " + gm.CurrentGameState + " " + pm.PlayerState);
+			S("waiting"); Screen();
 			GameHost.Swipe(100, 400, 900, 400, 0.3f);
-			Console.WriteLine("STATE " + gm.CurrentGameState + " " + pm.PlayerState);
-			for (int i = 0; i < 40 && pm.PlayerPathTimer < 0.75f; i++) { GameHost.Swipe(500, 200, 500, 600, 0.2f); Console.WriteLine("t " + pm.PlayerPathTimer + " s " + JavelinPlayerStatManager.Instance.ScoreTotal); }
+			S("run");
+			// no strokes: throw at 0.75
+			Until(() => pm.PlayerPathTimer >= 0.75f);
 			GameHost.Swipe(300, 600, 700, 200, 0.1f);
-			Console.WriteLine("STATE " + gm.CurrentGameState + " " + pm.PlayerState);
-			for (int i = 0; i < 20; i++) { GameHost.Wait(0.5f); Console.WriteLine("STATE " + gm.CurrentGameState + " " + pm.PlayerState + " " + (pm.RealJavelinManager == null ? "" : pm.RealJavelinManager.transform.position.ToString()) + " " + pm.DistanceAttemptString); }
-			foreach (var l in GameHost.ScreenLines()) Console.WriteLine(l);
+			S("thrown");
+			Until(() => gm.CurrentGameState != GameState.InGame);
+			GameHost.Wait(0.6f);
+			S("post"); Screen();
+			GameHost.Tap(500, 400);
+			GameHost.Wait(2);
+			S("attempt2 waiting"); Screen();
+			GameHost.Tap(27, 20);
+			S("paused"); Screen();
+			GameHost.Tap(514, 684);
+			S("resumed"); Screen();
+			Until(() => pm.PlayerState == PlayerStateEnum.Waiting); GameHost.Wait(0.6f);
+			GameHost.Swipe(100, 400, 900, 400, 0.3f);
+			Until(() => pm.PlayerPathTimer >= 0.5f);
+			GameHost.Swipe(300, 600, 700, 200, 0.1f);
+			S("early");
+			GameHost.Wait(1.5f);
+			S("early later");
+			GameHost.Tap(500, 400);
+			GameHost.Wait(2);
+			S("attempt3 waiting"); Screen();
+			GameHost.Swipe(100, 400, 900, 400, 0.3f);
+			Until(() => pm.PlayerState != PlayerStateEnum.RunUp);
+			S("late");
+			Until(() => gm.CurrentGameState != GameState.InGame);
+			GameHost.Wait(0.6f);
+			S("post3"); Screen();
+			GameHost.Tap(500, 400);
+			GameHost.Wait(0.5f);
+			S("summary"); Screen();
+			GameHost.Click("Exit"); GameHost.Wait(0.1f);
+			Console.WriteLine("LEVEL " + Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
