@@ -4,7 +4,6 @@
 // with the two bones the scripts look for, and the run-up clip moves nobody, so the athlete throws
 // from where it stands, on the throw line.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -39,7 +38,13 @@ namespace Host
 			managers.AddComponent<JavelinInputManager>();
 			JavelinGuiManager gui = managers.AddComponent<JavelinGuiManager>();
 			gui.myGuiSkin = skin;
-			JavelinFill<Texture2D>(gui, n => new Texture2D(0, 0) { name = n });
+			gui.PicturesTouchToContinue = new Texture2D(258, 137) { name = "PicturesTouchToContinue" };
+			gui.PicturesSwipeToStart = new Texture2D(526, 107) { name = "PicturesSwipeToStart" };
+			gui.PicturesSwipetoRun = new Texture2D(107, 517) { name = "PicturesSwipetoRun" };
+			gui.PicturesSwipetoThrow = new Texture2D(300, 300) { name = "PicturesSwipetoThrow" };
+			gui.TutorialSwipetoStart = new Texture2D(328, 68) { name = "TutorialSwipetoStart" };
+			gui.TutorialSwipeToRun = new Texture2D(292, 107) { name = "TutorialSwipeToRun" };
+			gui.TutorialSwipeToThow = new Texture2D(328, 68) { name = "TutorialSwipeToThow" };
 			managers.AddComponent<JavelinNetworkManager>();
 			managers.AddComponent<MyGameCenterManager>();
 
@@ -58,7 +63,7 @@ namespace Host
 			JavelinMarker("FinishedThrowCameraPosition", new Vector3(4, 2, 4));
 
 			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
-			JavelinFill<AudioClip>(sounds.AddComponent<JavelinSoundManager>(), n => new AudioClip { name = n });
+			sounds.AddComponent<JavelinSoundManager>();
 
 			// The flythroughs are told apart by their parent's name; each parent holds the camera
 			// target that runs along the curve beside it.
@@ -71,8 +76,8 @@ namespace Host
 			sprites.AddComponent<GUISpriteUI>();
 			sprites.AddComponent<JavelinGuiSpriteUIComponenet>();
 
-			new GameObject("Pictures").AddComponent<GUITexture>();
-			new GameObject("Tutorial").AddComponent<GUITexture>();
+			new GameObject("Pictures").AddComponent<GUITexture>().enabled = false;
+			new GameObject("Tutorial").AddComponent<GUITexture>().enabled = false;
 		}
 
 		/// <summary>The athletes (a root with the bones the player manager looks for) and the
@@ -107,7 +112,7 @@ namespace Host
 			flythrough.transform.parent = parent.transform;
 			GameObject target = new GameObject("CameraTarget");
 			target.transform.parent = flythrough.transform;
-			target.AddComponent<FlythoughController>().secondsForFullLoop = 10;
+			target.AddComponent<FlythoughController>();
 			GameObject curve = new GameObject("Curve");
 			curve.transform.parent = flythrough.transform;
 			curve.AddComponent<BezierCurveManager>();
@@ -129,13 +134,6 @@ namespace Host
 			point.transform.parent = waypoint.transform;
 			point.transform.position = position;
 			point.AddComponent<BezierControlPoint>().side = side;
-		}
-
-		/// <summary>Sets each public inspector field of type T that the scene leaves empty.</summary>
-		private static void JavelinFill<T>(object script, Func<string, T> make) where T : UnityEngine.Object
-		{
-			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (f.FieldType == typeof(T) && f.GetValue(script) == null) f.SetValue(script, make(f.Name));
 		}
 	}
 }
