@@ -1,8 +1,9 @@
-// The host's part: the scene builder of "Javelin Scene", in its plainest working form. The tagged
-// managers, the markers and flythrough curves the scripts find by name, the athlete and javelin
-// prefabs they load, and the inspector fields they read. Art stays blank: the athlete is a root
-// with the two bones the scripts look for, and the run-up clip moves nobody, so the athlete throws
-// from where it stands, on the throw line.
+// The host's part: the builder of "Javelin Scene", in its plainest working form: the tagged
+// managers, the markers and flythrough curves the scripts find by name, the athletes' and the
+// javelin's prefabs they load, and the inspector fields they read. Art stays blank: an athlete is a
+// root with the two bones the scripts look for, and the blank run-up clip carries it nowhere, so it
+// throws from where it stands, on the throw line. The ground is the plane y = 0: RealJavelin counts
+// a thrown javelin as landed on the first frame it is below y = 0.1, so nothing has to catch it.
 using System;
 using UnityEngine;
 
@@ -76,12 +77,17 @@ namespace Host
 			sprites.AddComponent<GUISpriteUI>();
 			sprites.AddComponent<JavelinGuiSpriteUIComponenet>();
 
+			new GameObject("Networking") { tag = "Networking" }.AddComponent<NetworkInterpolationBase>();
+
 			new GameObject("Pictures").AddComponent<GUITexture>().enabled = false;
 			new GameObject("Tutorial").AddComponent<GUITexture>().enabled = false;
 		}
 
 		/// <summary>The athletes (a root with the bones the player manager looks for) and the
-		/// javelin, whose rigidbody is kinematic until the throw lets it go.</summary>
+		/// javelin. The same prefab is the javelin held in the hand and the one thrown: its rigidbody
+		/// is kinematic until the release sets it free, and the release adds RealJavelin itself. The
+		/// throw's force (720 to 1350, JavelinPlayerStatManager) acts for one fixed step, which with
+		/// the rigidbody's mass of 1 gives a release speed of 14 to 27 m/s.</summary>
 		private static void JavelinPrefabs()
 		{
 			Engine.CreatingAssets = true;
