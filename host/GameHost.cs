@@ -61,7 +61,8 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>What the last frame drew, then the visible sprites with their frames.</summary>
+		/// <summary>What the last frame drew, the shown GUITextures (instruction pictures), then the
+		/// visible sprites with their frames.</summary>
 		public static IEnumerable<string> ScreenLines()
 		{
 			// A button without text (a back or arrow button) is known by its style.
