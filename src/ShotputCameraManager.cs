@@ -3,8 +3,6 @@ using System.Collections;
 using ShotputEvent;
 using Common.InGame;
 using Common.InGameInterfaces;
-using ShotputNetworkMessages;
-using Common.CrossScene;
 
 /// <summary>
 /// Drives the scene camera by game state, and during play by player state: it follows flythrough

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common.Menu;
-using Common.Object;
 
 /// <summary>
 /// Maps flythrough controllers to game phases by the name of their parent object.

@@ -1,9 +1,7 @@
 using UnityEngine;
-using Common.Menu;
 using Common.InGameInterfaces;
 using ShotputEvent;
 using Common.InGame;
-using ShotputNetworkMessages;
 
 /// <summary>
 /// Shotput game manager: scores throws, syncs attempts to the peer in wifi play, and lets touch
@@ -97,7 +95,7 @@ public class ShotputGameManager : GameManagerBase, IGameManager
 		{
 			// A wifi client does not advance on its own here; only the server moves the game state
 			// forward.
-			if (GameModeSingleton.Instance.NetworkMode == NetworkMode.Server)
+			if (GameModeSingleton.Instance.NetworkMode == NetworkModeEnum.Server)
 			{
 				TransitionGameState();
 			}

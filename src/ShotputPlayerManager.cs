@@ -956,7 +956,7 @@ public class ShotputPlayerManager : ManagerBase, IShotputPlayerManager
     {
         PlayerStatsSingleton.Instance.SetPlayer(charcterStats.Model);
 
-        GameObject character = characterFactory.GetCharacter(charcterStats.Model, CharacterUse.InGame);
+        GameObject character = characterFactory.GetCharacter(charcterStats.Model, CharacterUse.InGame, 0);
         character.name = currentPlayerEnum.ToString();
         character.transform.parent = transform;
         character.transform.localPosition = Vector3.zero;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems; 
 using Common.InGame;
 
 namespace ShotputEvent

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Network;
 using Common.InGame;
 
 namespace ShotputEvent

@@ -256,6 +256,7 @@ namespace UnityEngine
 		public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f), ForceMode.Force); }
 		public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
 		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
+		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddTorque(Vector3 t, ForceMode mode)
 		{
 			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += t;
