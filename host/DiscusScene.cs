@@ -30,16 +30,17 @@ namespace Host
 			// into a release speed of 20 to 80 m/s.
 			body.mass = 0.125f;
 			Resources.Register("Events/Discus/Discus", discus);
-			foreach (string model in new[] { "pectorius", "brutus", "girlSpartan_01", "girlSpartan_02", "oldSpartan" })
-				Resources.Register("Characters/" + model, DiscusAthlete(model));
 			Engine.CreatingAssets = false;
+			// The right hand at shoulder height, a little in front of the body.
+			foreach (GameObject athlete in Athletes("Bip01 Footsteps01", "Bip01 R Hand01"))
+				athlete.transform.Find("Bip01 R Hand01").localPosition = new Vector3(0.3f, 1.5f, 0.3f);
 
 			// The Player first: its handlers then run before the managers' on each player state
 			// change, so a throw is judged before it is scored.
-			GameObject player = DiscusTagged("Player", "Player");
+			GameObject player = Tagged("Player", "Player");
 			player.AddComponent<DiscusPlayerManager>();
 
-			GameObject managers = DiscusTagged("Managers", "Managers");
+			GameObject managers = Tagged("Managers", "Managers");
 			managers.AddComponent<DiscusGameManager>();
 			managers.AddComponent<DiscusScoreManager>();
 			managers.AddComponent<DiscusInputManager>();
@@ -47,7 +48,7 @@ namespace Host
 			managers.AddComponent<CharacterFactory>();
 			managers.AddComponent<MyGameCenterManager>();
 			DiscusGuiManager gui = managers.AddComponent<DiscusGuiManager>();
-			gui.myGuiSkin = DiscusSkin();
+			gui.myGuiSkin = Skin("", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "LargeFontStyle", "PauseBackgroundStyle", "ScrollButtonStyle", "MedFontRightAl");
 			gui.PicturesTouchToContinue = new Texture2D(258, 137) { name = "PicturesTouchToContinue" };
 			gui.PicturesSlideUpToStart = new Texture2D(300, 300) { name = "PicturesSlideUpToStart" };
 			gui.PicturesSlideAntiClock = new Texture2D(300, 300) { name = "PicturesSlideAntiClock" };
@@ -62,14 +63,14 @@ namespace Host
 			new GameObject("Pictures").AddComponent<GUITexture>().enabled = false;
 			new GameObject("Tutorial").AddComponent<GUITexture>().enabled = false;
 
-			GameObject guiSprite = DiscusTagged("GuiSprite", "GuiSprite");
+			GameObject guiSprite = Tagged("GuiSprite", "GuiSprite");
 			guiSprite.AddComponent<GUISpriteUI>();
 			guiSprite.AddComponent<DiscusGuiSpriteUIComponenet>();
 
-			DiscusTagged("Sounds", "Sounds").AddComponent<DiscusSoundManager>();
-			DiscusTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
+			Tagged("Sounds", "Sounds").AddComponent<DiscusSoundManager>();
+			Tagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
 
-			GameObject camera = DiscusTagged("Main Camera", "MainCamera");
+			GameObject camera = Tagged("Main Camera", "MainCamera");
 			camera.AddComponent<Camera>();
 			camera.AddComponent<DiscusCameraManager>();
 			camera.transform.position = new Vector3(8f, 3f, -8f);
@@ -77,86 +78,35 @@ namespace Host
 			// The throwing circle (radius 1.25 m) and the sector towards +z. The throw's direction
 			// runs from StartOfThrow to EndOfThrow; distances are measured from the front edge of
 			// the circle.
-			DiscusMarker("CentreOfMat", DiscusCircleCentre);
-			DiscusMarker("StartOfThrow", DiscusCircleCentre);
-			DiscusMarker("EndOfThrow", DiscusCircleCentre + new Vector3(0f, 0f, 80f));
-			DiscusMarker("StartOfDiscusFieldPosition", DiscusCircleCentre + new Vector3(0f, 0f, 1.25f));
-			DiscusMarker("CameraCentrePosition", DiscusCircleCentre + new Vector3(0f, 0f, 5f));
-			DiscusMarker("FinishedThrowCameraPosition", DiscusCircleCentre + new Vector3(3f, 2f, -4f));
+			Marker("CentreOfMat", DiscusCircleCentre);
+			Marker("StartOfThrow", DiscusCircleCentre);
+			Marker("EndOfThrow", DiscusCircleCentre + new Vector3(0f, 0f, 80f));
+			Marker("StartOfDiscusFieldPosition", DiscusCircleCentre + new Vector3(0f, 0f, 1.25f));
+			Marker("CameraCentrePosition", DiscusCircleCentre + new Vector3(0f, 0f, 5f));
+			Marker("FinishedThrowCameraPosition", DiscusCircleCentre + new Vector3(3f, 2f, -4f));
 
-			GameObject flythroughs = DiscusTagged("Flythroughs", "Flythroughs");
+			GameObject flythroughs = Tagged("Flythroughs", "Flythroughs");
 			flythroughs.AddComponent<DiscusFlythroughManager>();
-			DiscusFlythrough("SceneStartFlythrough", flythroughs.transform,
+			DiscusFlythrough(flythroughs, "SceneStartFlythrough",
 				new Vector3(-20f, 15f, 70f), new Vector3(20f, 8f, 30f), new Vector3(6f, 3f, -6f));
-			DiscusFlythrough("CountDownFlythrough", flythroughs.transform,
+			DiscusFlythrough(flythroughs, "CountDownFlythrough",
 				DiscusCircleCentre + new Vector3(6f, 2f, 6f), DiscusCircleCentre + new Vector3(4f, 2f, -4f));
 		}
 
-		private static GameObject DiscusTagged(string name, string tag)
-		{
-			GameObject go = new GameObject(name);
-			go.tag = tag;
-			return go;
-		}
-
-		private static void DiscusMarker(string name, Vector3 position)
-		{
-			new GameObject(name).transform.position = position;
-		}
-
-		/// <summary>An athlete prefab: an Animation, the footsteps bone on the ground and the right
-		/// hand at shoulder height, a little in front of the body.</summary>
-		private static GameObject DiscusAthlete(string name)
-		{
-			GameObject athlete = new GameObject(name);
-			athlete.AddComponent<Animation>();
-			GameObject footsteps = new GameObject("Bip01 Footsteps01");
-			footsteps.transform.parent = athlete.transform;
-			GameObject hand = new GameObject("Bip01 R Hand01");
-			hand.transform.parent = athlete.transform;
-			hand.transform.localPosition = new Vector3(0.3f, 1.5f, 0.3f);
-			return athlete;
-		}
-
 		/// <summary>A flythrough: under one parent, the camera target (FlythoughController) and a
-		/// curve through the given points, each waypoint with its two control points.</summary>
-		private static void DiscusFlythrough(string name, Transform parent, params Vector3[] points)
+		/// curve through the given points, each waypoint with its two control points along the line
+		/// between its neighbours, a quarter of that line away.</summary>
+		private static void DiscusFlythrough(GameObject flythroughs, string name, params Vector3[] points)
 		{
-			GameObject flythrough = new GameObject(name);
-			flythrough.transform.parent = parent;
-			GameObject target = new GameObject(name + "Target");
-			target.transform.parent = flythrough.transform;
-			target.AddComponent<FlythoughController>();
-			GameObject curve = new GameObject(name + "Curve");
-			curve.transform.parent = flythrough.transform;
-			curve.AddComponent<BezierCurveManager>();
+			Vector3[] triples = new Vector3[points.Length * 3];
 			for (int i = 0; i < points.Length; i++)
 			{
 				Vector3 along = (points[Mathf.Min(i + 1, points.Length - 1)] - points[Mathf.Max(i - 1, 0)]) * 0.25f;
-				GameObject waypoint = new GameObject("Waypoint" + i);
-				waypoint.transform.parent = curve.transform;
-				waypoint.transform.position = points[i];
-				waypoint.AddComponent<BezierWaypoint>();
-				DiscusControlPoint(waypoint.transform, BezierControlPointSide.Left, points[i] - along);
-				DiscusControlPoint(waypoint.transform, BezierControlPointSide.Right, points[i] + along);
+				triples[3 * i] = points[i] - along;
+				triples[3 * i + 1] = points[i];
+				triples[3 * i + 2] = points[i] + along;
 			}
-		}
-
-		private static void DiscusControlPoint(Transform waypoint, BezierControlPointSide side, Vector3 position)
-		{
-			GameObject point = new GameObject(side + "Point");
-			point.transform.parent = waypoint;
-			point.transform.position = position;
-			point.AddComponent<BezierControlPoint>().side = side;
-		}
-
-		private static GUISkin DiscusSkin()
-		{
-			GUISkin skin = new GUISkin();
-			string[] styles = { "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "LargeFontStyle", "PauseBackgroundStyle", "ScrollButtonStyle", "MedFontRightAl" };
-			skin.customStyles = new GUIStyle[styles.Length];
-			for (int i = 0; i < styles.Length; i++) skin.customStyles[i] = new GUIStyle { name = styles[i] };
-			return skin;
+			Flythrough(flythroughs, name, name + "Curve", name + "Target", Layout.PointSuffix | Layout.TargetFirst, triples);
 		}
 	}
 }

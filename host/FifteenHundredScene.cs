@@ -16,36 +16,23 @@ namespace Host
 			"MedLargeFontStyleLeft", "PauseBackgroundStyle", "ScrollButtonStyle"
 		};
 
-		// Each athlete's prefab path, as CharacterFactory names them.
-		private static readonly string[] FifteenHundredAthletes =
-		{
-			"Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02",
-			"Characters/oldSpartan"
-		};
-
 		[Scene("Fifteen Hundred Scene")]
 		private static void FifteenHundred()
 		{
 			// Athletes: an Animation (clips are added by the factory) and the footsteps bone that
 			// the player manager puts the PlayerModel on.
-			Engine.CreatingAssets = true;
-			foreach (string path in FifteenHundredAthletes)
-			{
-				GameObject athlete = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-				athlete.AddComponent<Animation>();
-				new GameObject("Bip01 Footsteps01").transform.parent = athlete.transform;
-				Resources.Register(path, athlete);
-			}
-			Engine.CreatingAssets = false;
+			Athletes("Bip01 Footsteps01");
 
 			// One lap round an oval, starting and ending on the line at the origin, and the stretch
 			// past the line.
-			FifteenHundredCurve("RunUpCurve", null, new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0),
+			Curve<FifteenHundredPositionableBezierCurveManager>("RunUpCurve", null, Layout.Plain,
+				new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0),
 				new Vector3(80, 0, 16), new Vector3(80, 0, 36.5f), new Vector3(80, 0, 57),
 				new Vector3(30, 0, 73), new Vector3(0, 0, 73), new Vector3(-30, 0, 73),
 				new Vector3(-80, 0, 57), new Vector3(-80, 0, 36.5f), new Vector3(-80, 0, 16),
 				new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0));
-			FifteenHundredCurve("CrossLineCurve", null, new Vector3(-5, 0, 0), new Vector3(0, 0, 0), new Vector3(5, 0, 0),
+			Curve<FifteenHundredPositionableBezierCurveManager>("CrossLineCurve", null, Layout.Plain,
+				new Vector3(-5, 0, 0), new Vector3(0, 0, 0), new Vector3(5, 0, 0),
 				new Vector3(15, 0, 0), new Vector3(20, 0, 0), new Vector3(25, 0, 0));
 			new GameObject("CentreOfArenaObject").transform.position = new Vector3(0, 0, 36.5f);
 			new GameObject("StartingCameraPosition").transform.position = new Vector3(5, 2, -10);
@@ -54,8 +41,10 @@ namespace Host
 			// controller follows the curve beside it.
 			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
 			flythroughs.AddComponent<FifteenHundredFlythroughManager>();
-			FifteenHundredFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(-60, 30, -40), new Vector3(0, 25, -60), new Vector3(60, 20, -40));
-			FifteenHundredFlythrough(flythroughs, "CountDownFlythrough", new Vector3(10, 3, -8), new Vector3(5, 2, -6), new Vector3(2, 1.5f, -4));
+			Flythrough(flythroughs, "SceneStartFlythrough", "SceneStartFlythroughCurve", "FlythroughController", Layout.Plain,
+				Halfway(new Vector3(-60, 30, -40), new Vector3(0, 25, -60), new Vector3(60, 20, -40)));
+			Flythrough(flythroughs, "CountDownFlythrough", "CountDownFlythroughCurve", "FlythroughController", Layout.Plain,
+				Halfway(new Vector3(10, 3, -8), new Vector3(5, 2, -6), new Vector3(2, 1.5f, -4)));
 
 			GameObject player = new GameObject("Player") { tag = "Player" };
 			player.AddComponent<FifteenHundredPlayerManager>();
@@ -102,53 +91,12 @@ namespace Host
 			managers.AddComponent<FifteenHundredInputManager>();
 			managers.AddComponent<FifteenHundredNetworkManager>();
 			FifteenHundredGuiManager gui = managers.AddComponent<FifteenHundredGuiManager>();
-			gui.myGuiSkin = new GUISkin { name = "FifteenHundredSkin", customStyles = System.Array.ConvertAll(FifteenHundredStyles, n => new GUIStyle { name = n }) };
+			gui.myGuiSkin = Skin("FifteenHundredSkin", FifteenHundredStyles);
 			gui.PicturesTouchToContinue = new Texture2D(0, 0) { name = "PicturesTouchToContinue" };
 			gui.PicturesSwipeToStart = new Texture2D(0, 0) { name = "PicturesSwipeToStart" };
 			gui.PicturesSwipetoRun = new Texture2D(0, 0) { name = "PicturesSwipetoRun" };
 			gui.TutorialSwipetoStart = new Texture2D(0, 0) { name = "TutorialSwipetoStart" };
 			gui.TutorialSwipeToRun = new Texture2D(0, 0) { name = "TutorialSwipeToRun" };
-		}
-
-		/// <summary>A curve: waypoints given as (left control point, waypoint, right control point)
-		/// triples, in order.</summary>
-		private static GameObject FifteenHundredCurve(string name, Transform parent, params Vector3[] points)
-		{
-			GameObject curve = new GameObject(name);
-			curve.transform.parent = parent;
-			if (parent == null) curve.AddComponent<FifteenHundredPositionableBezierCurveManager>();
-			else curve.AddComponent<BezierCurveManager>();
-			for (int i = 0; i + 2 < points.Length; i += 3)
-			{
-				GameObject waypoint = new GameObject("Waypoint" + i / 3);
-				waypoint.transform.parent = curve.transform;
-				waypoint.transform.position = points[i + 1];
-				waypoint.AddComponent<BezierWaypoint>();
-				FifteenHundredControlPoint(waypoint, BezierControlPointSide.Left, points[i]);
-				FifteenHundredControlPoint(waypoint, BezierControlPointSide.Right, points[i + 2]);
-			}
-			return curve;
-		}
-
-		private static void FifteenHundredControlPoint(GameObject waypoint, BezierControlPointSide side, Vector3 position)
-		{
-			GameObject point = new GameObject(side.ToString());
-			point.transform.parent = waypoint.transform;
-			point.transform.position = position;
-			point.AddComponent<BezierControlPoint>().side = side;
-		}
-
-		/// <summary>A flythrough: under an object of that name, a straight curve through the three
-		/// points and the controller that moves the camera target along it.</summary>
-		private static void FifteenHundredFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 middle, Vector3 to)
-		{
-			GameObject parent = new GameObject(name);
-			parent.transform.parent = flythroughs.transform;
-			FifteenHundredCurve(name + "Curve", parent.transform, from, from, Vector3.Lerp(from, middle, 0.5f),
-				Vector3.Lerp(from, middle, 0.5f), middle, Vector3.Lerp(middle, to, 0.5f), Vector3.Lerp(middle, to, 0.5f), to, to);
-			GameObject controller = new GameObject("FlythroughController");
-			controller.transform.parent = parent.transform;
-			controller.AddComponent<FlythoughController>();
 		}
 	}
 }

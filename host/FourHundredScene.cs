@@ -15,7 +15,10 @@ namespace Host
 		[Scene("Four Hundred Scene")]
 		private static void FourHundred()
 		{
-			FourHundredCharacterPrefabs();
+			// The character prefabs CharacterFactory loads, with the foot bone whose up vector the
+			// player manager steers by.
+			foreach (GameObject character in Athletes("Bip01 Footsteps01"))
+				character.transform.Find("Bip01 Footsteps01").localRotation = Quaternion.Euler(90f, 0f, 0f);
 
 			new GameObject("CentreOfArenaObject");
 			GameObject startingCamera = new GameObject("StartingCameraPosition");
@@ -34,16 +37,16 @@ namespace Host
 				lap[i] = new Vector3(Mathf.Cos(a), 0f, Mathf.Sin(a)) * FourHundredLapRadius;
 			}
 			lap[4] = lap[0];
-			FourHundredCurve<FourHundredPositionableBezierCurveManager>("RunUpCurve", null, lap);
-			FourHundredCurve<FourHundredPositionableBezierCurveManager>("CrossLineCurve", null,
-				lap[4], lap[4] + new Vector3(5f, 0f, 0f), lap[4] + new Vector3(10f, 0f, 0f));
+			Curve<FourHundredPositionableBezierCurveManager>("RunUpCurve", null, Layout.ManagerLast, FourHundredTangents(lap));
+			Curve<FourHundredPositionableBezierCurveManager>("CrossLineCurve", null, Layout.ManagerLast,
+				FourHundredTangents(lap[4], lap[4] + new Vector3(5f, 0f, 0f), lap[4] + new Vector3(10f, 0f, 0f)));
 
 			// The flythroughs: each a controller and a curve under one named parent.
 			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
 			flythroughs.AddComponent<FourHundredFlythroughManager>();
-			FourHundredFlythrough(flythroughs.transform, "SceneStartFlythrough", 20f,
+			FourHundredFlythrough(flythroughs, "SceneStartFlythrough", 20f,
 				new Vector3(-80f, 30f, -80f), new Vector3(80f, 30f, -80f), new Vector3(80f, 30f, 80f));
-			FourHundredFlythrough(flythroughs.transform, "CountDownFlythrough", 5f,
+			FourHundredFlythrough(flythroughs, "CountDownFlythrough", 5f,
 				lap[0] + new Vector3(-10f, 2f, -5f), lap[0] + new Vector3(-4f, 1.5f, 0f), lap[0] + new Vector3(-2f, 1.2f, 2f));
 
 			// The player first: its own state handler, which stamps the finish time at CrossLine,
@@ -57,7 +60,8 @@ namespace Host
 			managers.AddComponent<FourHundredScoreManager>();
 			managers.AddComponent<FourHundredInputManager>();
 			FourHundredGuiManager gui = managers.AddComponent<FourHundredGuiManager>();
-			gui.myGuiSkin = FourHundredSkin();
+			gui.myGuiSkin = Skin("FourHundredSkin", "LargeFontStyle", "LargeFontStyleLeftAll", "MedFontStyle", "MedFontRightAl",
+				"MedLargeFontStyle", "MedLargeFontStyleLeft", "PauseBackgroundStyle", "ScrollButtonStyle");
 			gui.PicturesTouchToContinue = new Texture2D(0, 0) { name = "pictures_touch_to_continue" };
 			gui.PicturesSwipeToStart = new Texture2D(0, 0) { name = "pictures_swipe_to_start" };
 			gui.PicturesSwipetoRun = new Texture2D(0, 0) { name = "pictures_swipe_to_run" };
@@ -96,12 +100,11 @@ namespace Host
 			new GameObject("GuiSprite") { tag = "GuiSprite" }.AddComponent<FourHundredGuiSpriteUIComponenet>();
 		}
 
-		/// <summary>A curve of the given type through the points, each waypoint with its Left and
-		/// Right control points along the line between its neighbours.</summary>
-		private static T FourHundredCurve<T>(string name, Transform parent, params Vector3[] points) where T : BezierCurveManager
+		/// <summary>The triples of a curve through the points, each waypoint with its Left and Right
+		/// control points along the line between its neighbours.</summary>
+		private static Vector3[] FourHundredTangents(params Vector3[] points)
 		{
-			GameObject curve = new GameObject(name);
-			curve.transform.parent = parent;
+			Vector3[] triples = new Vector3[points.Length * 3];
 			int last = points.Length - 1;
 			bool closed = points[0] == points[last];
 			for (int i = 0; i < points.Length; i++)
@@ -110,63 +113,19 @@ namespace Host
 				Vector3 next = i < last ? points[i + 1] : closed ? points[1] : points[last];
 				Vector3 previous = i > 0 ? points[i - 1] : closed ? points[last - 1] : points[0];
 				Vector3 tangent = (next - previous) / (i == 0 && !closed || i == last && !closed ? 3f : 6f);
-				GameObject waypoint = new GameObject("Waypoint" + i);
-				waypoint.transform.parent = curve.transform;
-				waypoint.transform.position = points[i];
-				waypoint.AddComponent<BezierWaypoint>();
-				FourHundredControlPoint(waypoint.transform, "Left", BezierControlPointSide.Left, points[i] - tangent);
-				FourHundredControlPoint(waypoint.transform, "Right", BezierControlPointSide.Right, points[i] + tangent);
+				triples[3 * i] = points[i] - tangent;
+				triples[3 * i + 1] = points[i];
+				triples[3 * i + 2] = points[i] + tangent;
 			}
-			return curve.AddComponent<T>();
+			return triples;
 		}
 
-		private static void FourHundredControlPoint(Transform waypoint, string name, BezierControlPointSide side, Vector3 position)
+		private static void FourHundredFlythrough(GameObject flythroughs, string name, float seconds, params Vector3[] points)
 		{
-			GameObject point = new GameObject(name);
-			point.transform.parent = waypoint;
-			point.transform.position = position;
-			point.AddComponent<BezierControlPoint>().side = side;
-		}
-
-		private static void FourHundredFlythrough(Transform parent, string name, float seconds, params Vector3[] points)
-		{
-			GameObject flythrough = new GameObject(name);
-			flythrough.transform.parent = parent;
-			FourHundredCurve<BezierCurveManager>(name + "Curve", flythrough.transform, points);
-			GameObject controller = new GameObject(name + "Camera");
-			controller.transform.parent = flythrough.transform;
-			FlythoughController flythoughController = controller.AddComponent<FlythoughController>();
-			flythoughController.secondsForFullLoop = seconds;
-			flythoughController.timelimit = seconds;
-			flythoughController.looping = false;
-		}
-
-		/// <summary>The character prefabs CharacterFactory loads, each with an Animation and the foot
-		/// bone ("Bip01 Footsteps01") whose up vector the player manager steers by.</summary>
-		private static void FourHundredCharacterPrefabs()
-		{
-			Engine.CreatingAssets = true;
-			foreach (string model in new[] { "pectorius", "brutus", "girlSpartan_01", "girlSpartan_02", "oldSpartan" })
-			{
-				GameObject character = new GameObject(model);
-				character.AddComponent<Animation>();
-				GameObject footsteps = new GameObject("Bip01 Footsteps01");
-				footsteps.transform.parent = character.transform;
-				footsteps.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-				Resources.Register("Characters/" + model, character);
-			}
-			Engine.CreatingAssets = false;
-		}
-
-		/// <summary>The skin with the custom styles the 400m GUI names.</summary>
-		private static GUISkin FourHundredSkin()
-		{
-			string[] names = { "LargeFontStyle", "LargeFontStyleLeftAll", "MedFontStyle", "MedFontRightAl", "MedLargeFontStyle",
-				"MedLargeFontStyleLeft", "PauseBackgroundStyle", "ScrollButtonStyle" };
-			GUISkin skin = new GUISkin { name = "FourHundredSkin" };
-			skin.customStyles = new GUIStyle[names.Length];
-			for (int i = 0; i < names.Length; i++) skin.customStyles[i] = new GUIStyle { name = names[i] };
-			return skin;
+			FlythoughController controller = Flythrough(flythroughs, name, name + "Curve", name + "Camera", Layout.ManagerLast, FourHundredTangents(points));
+			controller.secondsForFullLoop = seconds;
+			controller.timelimit = seconds;
+			controller.looping = false;
 		}
 	}
 }

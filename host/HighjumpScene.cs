@@ -2,7 +2,6 @@
 // jump's scripts, in their plainest working form. The run-up goes along +x to the bar at x = 0;
 // the mat lies beyond it. Art stays blank: the athlete and its clips are placeholders, so no bone
 // of the athlete ever touches the mat or the bar (the stand-in simulates no collisions).
-using System;
 using UnityEngine;
 
 namespace Host
@@ -47,34 +46,34 @@ namespace Host
 			// point and turned toward the mat, so they are laid out from their origin along -z.
 			GameObject footpath = new GameObject("Footpath") { tag = "Footpath" };
 			footpath.AddComponent<HighjumpFootpathManager>();
-			HighjumpCurve<BezierCurveManager>(footpath, "RunningBezierCurve", new Vector3(-12f, 0f, 0f), new Vector3(-1f, 0f, 0f));
-			HighjumpCurve<BezierCurveManager>(footpath, "HitPostBezierCurve", new Vector3(-1f, 0f, 0f), new Vector3(-0.3f, 0f, 0f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "JumpEarlyBezierCurve", Vector3.zero, new Vector3(0f, 0f, -2f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "ReadyToJumpCurve", Vector3.zero, new Vector3(0f, 0f, -0.5f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "JumpUpCurve", Vector3.zero, new Vector3(0f, 1f, -0.8f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "HangInAirCurve", Vector3.zero, new Vector3(0f, 0.2f, -0.6f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "FallCurve", Vector3.zero, new Vector3(0f, -1f, -0.6f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "LandCurve", Vector3.zero, new Vector3(0f, -0.2f, -0.3f));
-			HighjumpCurve<HighjumpPositionableBezierCurveManager>(footpath, "LandSuccessCurve", Vector3.zero, new Vector3(0f, 0f, -0.2f));
+			Curve<BezierCurveManager>("RunningBezierCurve", footpath, Layout.Unnumbered, Ends(new Vector3(-12f, 0f, 0f), new Vector3(-1f, 0f, 0f)));
+			Curve<BezierCurveManager>("HitPostBezierCurve", footpath, Layout.Unnumbered, Ends(new Vector3(-1f, 0f, 0f), new Vector3(-0.3f, 0f, 0f)));
+			Curve<HighjumpPositionableBezierCurveManager>("JumpEarlyBezierCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0f, -2f)));
+			Curve<HighjumpPositionableBezierCurveManager>("ReadyToJumpCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0f, -0.5f)));
+			Curve<HighjumpPositionableBezierCurveManager>("JumpUpCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 1f, -0.8f)));
+			Curve<HighjumpPositionableBezierCurveManager>("HangInAirCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0.2f, -0.6f)));
+			Curve<HighjumpPositionableBezierCurveManager>("FallCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, -1f, -0.6f)));
+			Curve<HighjumpPositionableBezierCurveManager>("LandCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, -0.2f, -0.3f)));
+			Curve<HighjumpPositionableBezierCurveManager>("LandSuccessCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0f, -0.2f)));
 
 			// Equipment: "ToMove" carries the bar and its pegs up and down at selection; the bar
 			// is a rigidbody resting on the pegs. The mat's colliders are named as the scripts
 			// (BoneColliderUnit, HighjumpEquipmentManager) match them.
 			GameObject equipment = new GameObject("Equipment") { tag = "Equipment" };
 			equipment.AddComponent<HighjumpEquipmentManager>();
-			GameObject toMove = HighjumpChild(equipment, "ToMove", new Vector3(0f, HighjumpEvent.HighjumpConstants.InitialBarHeight, 0f));
+			GameObject toMove = Child(equipment, "ToMove", new Vector3(0f, HighjumpEvent.HighjumpConstants.InitialBarHeight, 0f));
 			toMove.AddComponent<HighjumpEquipment>();
-			GameObject bar = HighjumpChild(toMove, "Bar", toMove.transform.position);
+			GameObject bar = Child(toMove, "Bar", toMove.transform.position);
 			bar.AddComponent<Rigidbody>().isKinematic = true;
 			bar.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 4f);
 			bar.AddComponent<HighjumpBar>();
-			HighjumpChild(toMove, "Peg", new Vector3(0f, 1.38f, -2f)).AddComponent<BoxCollider>();
-			HighjumpChild(toMove, "Peg", new Vector3(0f, 1.38f, 2f)).AddComponent<BoxCollider>();
-			HighjumpChild(equipment, "BarCollider", new Vector3(0f, 0.5f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
-			GameObject mat = HighjumpChild(equipment, "Mat", new Vector3(2f, 0.25f, 0f));
-			HighjumpChild(mat, "MatCollider", mat.transform.position).AddComponent<BoxCollider>();
-			HighjumpChild(mat, "MatTriggerCollider", new Vector3(2f, 0.6f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
-			HighjumpChild(mat, "underMattCollider", new Vector3(0.5f, 0.25f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			Child(toMove, "Peg", new Vector3(0f, 1.38f, -2f)).AddComponent<BoxCollider>();
+			Child(toMove, "Peg", new Vector3(0f, 1.38f, 2f)).AddComponent<BoxCollider>();
+			Child(equipment, "BarCollider", new Vector3(0f, 0.5f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			GameObject mat = Child(equipment, "Mat", new Vector3(2f, 0.25f, 0f));
+			Child(mat, "MatCollider", mat.transform.position).AddComponent<BoxCollider>();
+			Child(mat, "MatTriggerCollider", new Vector3(2f, 0.6f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			Child(mat, "underMattCollider", new Vector3(0.5f, 0.25f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
 
 			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
 			HighjumpSoundManager sound = sounds.AddComponent<HighjumpSoundManager>();
@@ -107,8 +106,7 @@ namespace Host
 			new GameObject("Pictures").AddComponent<GUITexture>();
 			new GameObject("Tutorial").AddComponent<GUITexture>();
 
-			GUISkin skin = new GUISkin { name = "HighjumpSkin" };
-			skin.customStyles = Array.ConvertAll(HighjumpStyles, n => new GUIStyle { name = n });
+			GUISkin skin = Skin("HighjumpSkin", HighjumpStyles);
 			GameObject gui = new GameObject("Gui") { tag = "Gui" };
 			HighjumpGuiManager guiManager = gui.AddComponent<HighjumpGuiManager>();
 			guiManager.myGuiSkin = skin;
@@ -130,36 +128,9 @@ namespace Host
 			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
 		}
 
-		private static GameObject HighjumpChild(GameObject parent, string name, Vector3 position)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.parent = parent.transform;
-			child.transform.position = position;
-			return child;
-		}
-
-		/// <summary>A curve of two waypoints from start to end, each with its left and right control
-		/// points a third of the way along.</summary>
-		private static T HighjumpCurve<T>(GameObject parent, string name, Vector3 start, Vector3 end) where T : BezierCurveManager
-		{
-			GameObject curve = HighjumpChild(parent, name, Vector3.zero);
-			T manager = curve.AddComponent<T>();
-			Vector3 third = (end - start) / 3f;
-			foreach (Vector3 p in new[] { start, end })
-			{
-				GameObject waypoint = HighjumpChild(curve, "Waypoint", p);
-				waypoint.AddComponent<BezierWaypoint>();
-				HighjumpChild(waypoint, "Left", p - third).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Left;
-				HighjumpChild(waypoint, "Right", p + third).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Right;
-			}
-			return manager;
-		}
-
 		private static void HighjumpFlythrough(GameObject flythroughs, string name, Vector3 start, Vector3 end)
 		{
-			GameObject parent = HighjumpChild(flythroughs, name, Vector3.zero);
-			HighjumpCurve<BezierCurveManager>(parent, "Curve", start, end);
-			HighjumpChild(parent, "CameraTarget", start).AddComponent<FlythoughController>();
+			Flythrough(flythroughs, name, "Curve", "CameraTarget", Layout.Unnumbered, Ends(start, end)).transform.position = start;
 		}
 	}
 }

@@ -12,20 +12,13 @@ namespace Host
 		{
 			// The athletes: CharacterFactory loads them by model; PlayerModel goes on their
 			// "Bip01 Footsteps01" bone, which the camera follows.
-			Engine.CreatingAssets = true;
-			foreach (string path in new[] { "Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02", "Characters/oldSpartan" })
-			{
-				GameObject character = new GameObject(path.Substring(path.LastIndexOf('/') + 1), typeof(Animation));
-				HurdlesChild(character, "Bip01 Footsteps01", Vector3.zero);
-				Resources.Register(path, character);
-			}
-			Engine.CreatingAssets = false;
+			Athletes("Bip01 Footsteps01");
 
 			// The player first: its own state handler (which freezes the finishing time) must run
 			// before the game manager's, which registers that time as the attempt.
-			HurdlesTagged("Player", "Player").AddComponent<HurdlesPlayerManager>();
+			Tagged("Player", "Player").AddComponent<HurdlesPlayerManager>();
 
-			GameObject managers = HurdlesTagged("Managers", "Managers");
+			GameObject managers = Tagged("Managers", "Managers");
 			managers.AddComponent<HurdlesGameManager>();
 			managers.AddComponent<HurdlesScoreManager>();
 			managers.AddComponent<HurdlesInputManager>();
@@ -33,33 +26,35 @@ namespace Host
 			managers.AddComponent<CharacterFactory>();
 			managers.AddComponent<MyGameCenterManager>();
 			HurdlesGuiManager gui = managers.AddComponent<HurdlesGuiManager>();
-			gui.myGuiSkin = HurdlesSkin();
-			gui.PicturesTouchToContinue = HurdlesTexture("PicturesTouchToContinue");
-			gui.PicturesSwipeToStart = HurdlesTexture("PicturesSwipeToStart");
-			gui.PicturesSwipetoRun = HurdlesTexture("PicturesSwipetoRun");
-			gui.PicturesSwipeUpToJump = HurdlesTexture("PicturesSwipeUpToJump");
-			gui.TutorialSwipetoStart = HurdlesTexture("TutorialSwipetoStart");
-			gui.TutorialSwipeToRun = HurdlesTexture("TutorialSwipeToRun");
-			gui.TutorialSwipeUpToJump = HurdlesTexture("TutorialSwipeUpToJump");
+			gui.myGuiSkin = Skin("", "LargeFontStyle", "LargeFontStyleLeftAll", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "MedFontRightAl", "PauseBackgroundStyle", "ScrollButtonStyle");
+			gui.PicturesTouchToContinue = Texture("PicturesTouchToContinue");
+			gui.PicturesSwipeToStart = Texture("PicturesSwipeToStart");
+			gui.PicturesSwipetoRun = Texture("PicturesSwipetoRun");
+			gui.PicturesSwipeUpToJump = Texture("PicturesSwipeUpToJump");
+			gui.TutorialSwipetoStart = Texture("TutorialSwipetoStart");
+			gui.TutorialSwipeToRun = Texture("TutorialSwipeToRun");
+			gui.TutorialSwipeUpToJump = Texture("TutorialSwipeUpToJump");
 			new GameObject("Pictures", typeof(GUITexture));
 			new GameObject("Tutorial", typeof(GUITexture));
 
-			HurdlesTagged("Dummy", "Dummy").AddComponent<HurdlesDummyPlayerManager>();
-			HurdlesTagged("Sounds", "Sounds").AddComponent<HurdlesSoundManager>();
-			HurdlesTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
+			Tagged("Dummy", "Dummy").AddComponent<HurdlesDummyPlayerManager>();
+			Tagged("Sounds", "Sounds").AddComponent<HurdlesSoundManager>();
+			Tagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
 			new GameObject("GUISpriteUI").AddComponent<GUISpriteUI>();
-			HurdlesTagged("GuiSprite", "GuiSprite").AddComponent<HurdlesGuiSpriteUIComponenet>();
+			Tagged("GuiSprite", "GuiSprite").AddComponent<HurdlesGuiSpriteUIComponenet>();
 
-			GameObject camera = HurdlesTagged("Main Camera", "MainCamera");
+			GameObject camera = Tagged("Main Camera", "MainCamera");
 			camera.transform.position = new Vector3(4f, 1.5f, -2f);
 			camera.AddComponent<Camera>();
 			camera.AddComponent<HurdlesCameraManager>();
 			new GameObject("StartingCameraPosition").transform.position = camera.transform.position;
 
 			// The run up to the line and the run through it.
-			HurdlesTagged("Footpath", "Footpath").AddComponent<HurdlesFootpathManager>();
-			HurdlesCurve<HurdlesPositionableBezierCurveManager>(null, "RunUpCurve", new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 110f));
-			HurdlesCurve<HurdlesPositionableBezierCurveManager>(null, "CrossLineCurve", new Vector3(0f, 0f, 110f), new Vector3(0f, 0f, 125f));
+			Tagged("Footpath", "Footpath").AddComponent<HurdlesFootpathManager>();
+			Curve<HurdlesPositionableBezierCurveManager>("RunUpCurve", null, Layout.ManagerLast,
+				Straight(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 110f)));
+			Curve<HurdlesPositionableBezierCurveManager>("CrossLineCurve", null, Layout.ManagerLast,
+				Straight(new Vector3(0f, 0f, 110f), new Vector3(0f, 0f, 125f)));
 
 			// Ten hurdles: the first 13.72 m from the start, 9.14 m apart, the last 14.02 m before
 			// the line. No ground is simulated, so they are kept up without gravity.
@@ -74,62 +69,19 @@ namespace Host
 			}
 
 			// The flythroughs: a pass along the track before the race, then one to the blocks.
-			GameObject flythroughs = HurdlesTagged("Flythroughs", "Flythroughs");
+			GameObject flythroughs = Tagged("Flythroughs", "Flythroughs");
 			flythroughs.AddComponent<HurdlesFlythroughManager>();
 			HurdlesFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(8f, 6f, 120f), new Vector3(8f, 3f, 0f));
 			HurdlesFlythrough(flythroughs, "CountDownFlythrough", new Vector3(6f, 2f, 10f), new Vector3(3f, 1.5f, 1f));
 		}
 
-		private static GameObject HurdlesTagged(string name, string tag)
-		{
-			GameObject go = new GameObject(name);
-			go.tag = tag;
-			return go;
-		}
-
-		private static GameObject HurdlesChild(GameObject parent, string name, Vector3 position)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			go.transform.position = position;
-			return go;
-		}
-
-		private static Texture2D HurdlesTexture(string name)
-		{
-			return new Texture2D(0, 0) { name = name };
-		}
-
-		private static GUISkin HurdlesSkin()
-		{
-			string[] names = { "LargeFontStyle", "LargeFontStyleLeftAll", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "MedFontRightAl", "PauseBackgroundStyle", "ScrollButtonStyle" };
-			GUIStyle[] styles = new GUIStyle[names.Length];
-			for (int i = 0; i < names.Length; i++) styles[i] = new GUIStyle { name = names[i] };
-			return new GUISkin { customStyles = styles };
-		}
-
-		/// <summary>A straight curve of three segments from one point to another: each waypoint has
-		/// its Left and Right control points a sixth of the way towards its neighbours.</summary>
-		private static T HurdlesCurve<T>(GameObject parent, string name, Vector3 from, Vector3 to) where T : BezierCurveManager
-		{
-			GameObject curve = new GameObject(name);
-			if (parent != null) curve.transform.parent = parent.transform;
-			Vector3 step = (to - from) / 3f;
-			for (int i = 0; i <= 3; i++)
-			{
-				GameObject waypoint = HurdlesChild(curve, "Waypoint" + i, from + step * i);
-				waypoint.AddComponent<BezierWaypoint>();
-				HurdlesChild(waypoint, "Left", from + step * (i - 1f / 3f)).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Left;
-				HurdlesChild(waypoint, "Right", from + step * (i + 1f / 3f)).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Right;
-			}
-			return curve.AddComponent<T>();
-		}
-
+		/// <summary>A flythrough that starts where its camera target stands, on the curve's first
+		/// point.</summary>
 		private static void HurdlesFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 to)
 		{
-			GameObject flythrough = HurdlesChild(flythroughs, name, from);
-			HurdlesCurve<BezierCurveManager>(flythrough, name + "Curve", from, to);
-			FlythoughController controller = HurdlesChild(flythrough, "CameraTarget", from).AddComponent<FlythoughController>();
+			GameObject flythrough = Child(flythroughs, name, from);
+			Curve<BezierCurveManager>(name + "Curve", flythrough, Layout.ManagerLast, Straight(from, to));
+			FlythoughController controller = Child(flythrough, "CameraTarget", from).AddComponent<FlythoughController>();
 			controller.secondsForFullLoop = 10f;
 		}
 	}

@@ -4,7 +4,6 @@
 // root with the two bones the scripts look for, and the blank run-up clip carries it nowhere, so it
 // throws from where it stands, on the throw line. The ground is the plane y = 0: RealJavelin counts
 // a thrown javelin as landed on the first frame it is below y = 0.1, so nothing has to catch it.
-using System;
 using UnityEngine;
 
 namespace Host
@@ -18,20 +17,12 @@ namespace Host
 			"ScrollButtonStyle"
 		};
 
-		// The paths CharacterFactory loads the athletes from, one a CharacterModel.
-		private static readonly string[] JavelinAthletes =
-		{
-			"Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02",
-			"Characters/oldSpartan"
-		};
-
 		[Scene("Javelin Scene")]
 		private static void Javelin()
 		{
 			JavelinPrefabs();
 
-			GUISkin skin = new GUISkin { name = "JavelinSkin" };
-			skin.customStyles = Array.ConvertAll(JavelinStyles, n => new GUIStyle { name = n });
+			GUISkin skin = Skin("JavelinSkin", JavelinStyles);
 
 			GameObject managers = new GameObject("Managers") { tag = "Managers" };
 			managers.AddComponent<JavelinGameManager>();
@@ -54,14 +45,14 @@ namespace Host
 			GameObject player = new GameObject("Player") { tag = "Player" };
 			player.AddComponent<JavelinPlayerManager>();
 			player.AddComponent<CharacterFactory>();
-			JavelinMarker("PlayerStart", new Vector3(0, 0, -1));
-			JavelinMarker("PlayerEnd", Vector3.zero);
+			Marker("PlayerStart", new Vector3(0, 0, -1));
+			Marker("PlayerEnd", Vector3.zero);
 
 			GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
 			camera.AddComponent<JavelinCameraManager>();
-			JavelinMarker("StartingCameraPosition", new Vector3(3, 1.5f, -3));
-			JavelinMarker("FinishedThrowCameraPosition", new Vector3(4, 2, 4));
+			Marker("StartingCameraPosition", new Vector3(3, 1.5f, -3));
+			Marker("FinishedThrowCameraPosition", new Vector3(4, 2, 4));
 
 			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
 			sounds.AddComponent<JavelinSoundManager>();
@@ -99,47 +90,16 @@ namespace Host
 			GameObject javelin = new GameObject("JavelinPrefabNew");
 			javelin.AddComponent<Rigidbody>().isKinematic = true;
 			Engine.CreatingAssets = false;
-			foreach (string path in JavelinAthletes) Resources.Register(path, athlete);
+			foreach (string model in AthleteModels) Resources.Register("Characters/" + model, athlete);
 			Resources.Register("Events/Javelin/JavelinPrefabNew", javelin);
-		}
-
-		private static GameObject JavelinMarker(string name, Vector3 position)
-		{
-			GameObject marker = new GameObject(name);
-			marker.transform.position = position;
-			return marker;
 		}
 
 		/// <summary>A flythrough: its camera target and a curve through the given points, each
 		/// waypoint with its left and right control points on the line between its neighbours.</summary>
 		private static void JavelinFlythrough(GameObject parent, string name, params Vector3[] points)
 		{
-			GameObject flythrough = new GameObject(name);
-			flythrough.transform.parent = parent.transform;
-			GameObject target = new GameObject("CameraTarget");
-			target.transform.parent = flythrough.transform;
-			target.AddComponent<FlythoughController>();
-			GameObject curve = new GameObject("Curve");
-			curve.transform.parent = flythrough.transform;
-			curve.AddComponent<BezierCurveManager>();
-			for (int i = 0; i < points.Length; i++)
-			{
-				Vector3 before = points[Math.Max(i - 1, 0)], after = points[Math.Min(i + 1, points.Length - 1)];
-				GameObject waypoint = new GameObject("Waypoint" + i);
-				waypoint.transform.parent = curve.transform;
-				waypoint.transform.position = points[i];
-				waypoint.AddComponent<BezierWaypoint>();
-				JavelinControlPoint(waypoint, BezierControlPointSide.Left, Vector3.Lerp(points[i], before, 0.3f));
-				JavelinControlPoint(waypoint, BezierControlPointSide.Right, Vector3.Lerp(points[i], after, 0.3f));
-			}
-		}
-
-		private static void JavelinControlPoint(GameObject waypoint, BezierControlPointSide side, Vector3 position)
-		{
-			GameObject point = new GameObject(side + "Point");
-			point.transform.parent = waypoint.transform;
-			point.transform.position = position;
-			point.AddComponent<BezierControlPoint>().side = side;
+			Flythrough(parent, name, "Curve", "CameraTarget", Layout.PointSuffix | Layout.TargetFirst,
+				Through(points, (point, neighbour) => Vector3.Lerp(point, neighbour, 0.3f)));
 		}
 	}
 }

@@ -6,7 +6,6 @@
 // pole prefabs the player manager loads and the inspector fields the scripts read. Art stays blank.
 // The engine stand-in simulates no collisions, so the triggers are laid where the scripts expect
 // them but never fire on their own.
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -20,33 +19,21 @@ namespace Host
 			"ScrollButtonStyle"
 		};
 
-		// Each athlete's prefab path, as CharacterFactory names them.
-		private static readonly string[] PolevaultAthletes =
-		{
-			"Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02",
-			"Characters/oldSpartan"
-		};
-
 		[Scene("Pole Vault Scene")]
 		private static void Polevault()
 		{
-			Engine.CreatingAssets = true;
 			// Athletes: an Animation (clips are added by the factory), the footsteps bone that the
 			// player manager puts the PlayerModel on, and a bone with a collider and the
 			// BoneColliderUnit that reports the bar triggers it enters (the factory keeps colliders
 			// for the pole vault).
-			foreach (string path in PolevaultAthletes)
+			foreach (GameObject athlete in Athletes("Bip01 Footsteps01", "Bip01 Pelvis"))
 			{
-				GameObject athlete = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-				athlete.AddComponent<Animation>();
-				new GameObject("Bip01 Footsteps01").transform.parent = athlete.transform;
-				GameObject pelvis = new GameObject("Bip01 Pelvis");
-				pelvis.transform.parent = athlete.transform;
-				pelvis.transform.localPosition = new Vector3(0, 1, 0);
-				pelvis.AddComponent<CapsuleCollider>();
-				pelvis.AddComponent<BoneColliderUnit>();
-				Resources.Register(path, athlete);
+				Transform pelvis = athlete.transform.Find("Bip01 Pelvis");
+				pelvis.localPosition = new Vector3(0, 1, 0);
+				pelvis.gameObject.AddComponent<CapsuleCollider>();
+				pelvis.gameObject.AddComponent<BoneColliderUnit>();
 			}
+			Engine.CreatingAssets = true;
 			// The pole the athlete carries: an Animation for its clips and a mesh child, whose pose
 			// the physics pole takes; and the physics pole it is swapped for.
 			GameObject pole = new GameObject("pole_vault_pole");
@@ -65,16 +52,21 @@ namespace Host
 			// The run-up along +z to the box at the origin: run, lower the pole, run with it down.
 			// The jump and fall curves are moved onto the athlete when he takes off; the jump
 			// curve's second waypoint is raised by the jump height, the fall curve's lowered.
-			PolevaultCurve("StartRunCurve", null, new Vector3(0, 0, -42), new Vector3(0, 0, -40), new Vector3(0, 0, -35),
+			Curve<PolevaultPositionableBezierCurveManager>("StartRunCurve", null, Layout.Plain,
+				new Vector3(0, 0, -42), new Vector3(0, 0, -40), new Vector3(0, 0, -35),
 				new Vector3(0, 0, -25), new Vector3(0, 0, -20), new Vector3(0, 0, -18));
-			PolevaultCurve("LowerPoleCurve", null, new Vector3(0, 0, -22), new Vector3(0, 0, -20), new Vector3(0, 0, -18),
+			Curve<PolevaultPositionableBezierCurveManager>("LowerPoleCurve", null, Layout.Plain,
+				new Vector3(0, 0, -22), new Vector3(0, 0, -20), new Vector3(0, 0, -18),
 				new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -10));
-			PolevaultCurve("RunPoleCurve", null, new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -9),
+			Curve<PolevaultPositionableBezierCurveManager>("RunPoleCurve", null, Layout.Plain,
+				new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -9),
 				new Vector3(0, 0, -6), new Vector3(0, 0, -4), new Vector3(0, 0, -3));
-			PolevaultCurve("JumpCurve", null, new Vector3(0, 0, -5), new Vector3(0, 0, -4), new Vector3(0, 1.5f, -3.5f),
+			Curve<PolevaultPositionableBezierCurveManager>("JumpCurve", null, Layout.Plain,
+				new Vector3(0, 0, -5), new Vector3(0, 0, -4), new Vector3(0, 1.5f, -3.5f),
 				new Vector3(0, 4, -1.5f), new Vector3(0, 4, -0.5f), new Vector3(0, 4, 0.5f),
 				new Vector3(0, 4, 0.5f), new Vector3(0, 4, 1), new Vector3(0, 4, 1));
-			PolevaultCurve("FallCurve", null, new Vector3(0, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 1, 0.5f),
+			Curve<PolevaultPositionableBezierCurveManager>("FallCurve", null, Layout.Plain,
+				new Vector3(0, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 1, 0.5f),
 				new Vector3(0, 2, 0.5f), new Vector3(0, 2, 1), new Vector3(0, 2, 1.5f),
 				new Vector3(0, 0.5f, 2.5f), new Vector3(0, 0, 3), new Vector3(0, 0, 3));
 			new GameObject("StartOfSandPit").transform.position = new Vector3(0, 0, -4);
@@ -112,8 +104,10 @@ namespace Host
 			// controller follows the curve beside it.
 			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
 			flythroughs.AddComponent<PolevaultFlythroughManager>();
-			PolevaultFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(-30, 20, -50), new Vector3(-20, 12, -10), new Vector3(-10, 8, 10));
-			PolevaultFlythrough(flythroughs, "CountDownFlythrough", new Vector3(-6, 3, -36), new Vector3(-4, 2, -38), new Vector3(-2, 1.5f, -40));
+			Flythrough(flythroughs, "SceneStartFlythrough", "SceneStartFlythroughCurve", "FlythroughController", Layout.Plain,
+				Halfway(new Vector3(-30, 20, -50), new Vector3(-20, 12, -10), new Vector3(-10, 8, 10)));
+			Flythrough(flythroughs, "CountDownFlythrough", "CountDownFlythroughCurve", "FlythroughController", Layout.Plain,
+				Halfway(new Vector3(-6, 3, -36), new Vector3(-4, 2, -38), new Vector3(-2, 1.5f, -40)));
 
 			GameObject player = new GameObject("Player") { tag = "Player" };
 			player.transform.position = new Vector3(0, 0, -40);
@@ -125,9 +119,7 @@ namespace Host
 			camera.transform.position = new Vector3(-8, 3, -44);
 
 			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
-			PolevaultSoundManager soundManager = sounds.AddComponent<PolevaultSoundManager>();
-			foreach (FieldInfo f in typeof(PolevaultSoundManager).GetFields())
-				if (f.FieldType == typeof(AudioClip)) f.SetValue(soundManager, new AudioClip { name = f.Name });
+			BlankFields(sounds.AddComponent<PolevaultSoundManager>());
 
 			new GameObject("Footpath") { tag = "Footpath" }.AddComponent<PolevaultFootpathManager>();
 			new GameObject("Networking") { tag = "Networking" }.AddComponent<NetworkInterpolationBase>();
@@ -150,7 +142,7 @@ namespace Host
 			managers.AddComponent<PolevaultHeightSelectionInput>();
 			managers.AddComponent<PolevaultHeightSelectionMananger>();
 			PolevaultGuiManager gui = managers.AddComponent<PolevaultGuiManager>();
-			gui.myGuiSkin = new GUISkin { name = "PolevaultSkin", customStyles = System.Array.ConvertAll(PolevaultStyles, n => new GUIStyle { name = n }) };
+			gui.myGuiSkin = Skin("PolevaultSkin", PolevaultStyles);
 			gui.PicturesTouchToContinue = new Texture2D(0, 0) { name = "PicturesTouchToContinue" };
 			gui.PicturesSwipeToStart = new Texture2D(0, 0) { name = "PicturesSwipeToStart" };
 			gui.PicturesSwipetoRun = new Texture2D(0, 0) { name = "PicturesSwipetoRun" };
@@ -171,47 +163,6 @@ namespace Host
 			BoxCollider box = trigger.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = size;
-		}
-
-		/// <summary>A curve: waypoints given as (left control point, waypoint, right control point)
-		/// triples, in order.</summary>
-		private static GameObject PolevaultCurve(string name, Transform parent, params Vector3[] points)
-		{
-			GameObject curve = new GameObject(name);
-			curve.transform.parent = parent;
-			if (parent == null) curve.AddComponent<PolevaultPositionableBezierCurveManager>();
-			else curve.AddComponent<BezierCurveManager>();
-			for (int i = 0; i + 2 < points.Length; i += 3)
-			{
-				GameObject waypoint = new GameObject("Waypoint" + i / 3);
-				waypoint.transform.parent = curve.transform;
-				waypoint.transform.position = points[i + 1];
-				waypoint.AddComponent<BezierWaypoint>();
-				PolevaultControlPoint(waypoint, BezierControlPointSide.Left, points[i]);
-				PolevaultControlPoint(waypoint, BezierControlPointSide.Right, points[i + 2]);
-			}
-			return curve;
-		}
-
-		private static void PolevaultControlPoint(GameObject waypoint, BezierControlPointSide side, Vector3 position)
-		{
-			GameObject point = new GameObject(side.ToString());
-			point.transform.parent = waypoint.transform;
-			point.transform.position = position;
-			point.AddComponent<BezierControlPoint>().side = side;
-		}
-
-		/// <summary>A flythrough: under an object of that name, a straight curve through the three
-		/// points and the controller that moves the camera target along it.</summary>
-		private static void PolevaultFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 middle, Vector3 to)
-		{
-			GameObject parent = new GameObject(name);
-			parent.transform.parent = flythroughs.transform;
-			PolevaultCurve(name + "Curve", parent.transform, from, from, Vector3.Lerp(from, middle, 0.5f),
-				Vector3.Lerp(from, middle, 0.5f), middle, Vector3.Lerp(middle, to, 0.5f), Vector3.Lerp(middle, to, 0.5f), to, to);
-			GameObject controller = new GameObject("FlythroughController");
-			controller.transform.parent = parent.transform;
-			controller.AddComponent<FlythoughController>();
 		}
 	}
 }

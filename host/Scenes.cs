@@ -38,8 +38,7 @@ namespace Host
 		[Scene("Main Menu Scene")]
 		private static void MainMenu()
 		{
-			GUISkin skin = new GUISkin { name = "MainMenuSkin" };
-			skin.customStyles = Array.ConvertAll(MainMenuStyles, n => new GUIStyle { name = n });
+			GUISkin skin = Skin("MainMenuSkin", MainMenuStyles);
 
 			// The controller finds these with GetComponent on its own object.
 			GameObject menu = new GameObject("MainMenu");
@@ -64,6 +63,184 @@ namespace Host
 			// Kept across scene loads (DontDestroyOnLoad), so made once, on the first visit.
 			if (UnityEngine.Object.FindObjectOfType(typeof(StaticNetworkController)) == null)
 				new GameObject("StaticNetworkController").AddComponent<StaticNetworkController>();
+		}
+
+		// ---- The pieces the scene builders share ----
+
+		/// <summary>The models CharacterFactory loads, each from "Characters/" and the model.</summary>
+		private static readonly string[] AthleteModels = { "pectorius", "brutus", "girlSpartan_01", "girlSpartan_02", "oldSpartan" };
+
+		/// <summary>How a scene lays out its curves and flythroughs. The builders were written apart,
+		/// each its own way, and each scene keeps its own: the names, and the order in which the
+		/// objects and components are made.</summary>
+		[Flags]
+		private enum Layout
+		{
+			/// <summary>Waypoints "Waypoint0", "Waypoint1"..., control points "Left" and "Right", the
+			/// curve's manager added before its waypoints, a flythrough's curve made before its camera
+			/// target.</summary>
+			Plain = 0,
+			/// <summary>Every waypoint named "Waypoint".</summary>
+			Unnumbered = 1,
+			/// <summary>Control points "LeftPoint" and "RightPoint".</summary>
+			PointSuffix = 2,
+			/// <summary>The curve's manager added after its waypoints.</summary>
+			ManagerLast = 4,
+			/// <summary>A flythrough's camera target made before its curve.</summary>
+			TargetFirst = 8
+		}
+
+		private static GameObject Tagged(string name, string tag)
+		{
+			GameObject go = new GameObject(name);
+			go.tag = tag;
+			return go;
+		}
+
+		/// <summary>An object of that name under the parent (at the root where there is none), placed
+		/// at that point of the world.</summary>
+		private static GameObject Child(GameObject parent, string name, Vector3 position = default(Vector3))
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null) go.transform.parent = parent.transform;
+			go.transform.position = position;
+			return go;
+		}
+
+		/// <summary>A named marker at the root, which the scripts find by name.</summary>
+		private static GameObject Marker(string name, Vector3 position)
+		{
+			return Child(null, name, position);
+		}
+
+		private static Texture2D Texture(string name)
+		{
+			return new Texture2D(0, 0) { name = name };
+		}
+
+		/// <summary>Sets the texture and sound fields that the inspector fills to blank art named
+		/// after the field.</summary>
+		private static void BlankFields(Component component)
+		{
+			foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (f.FieldType == typeof(Texture2D)) f.SetValue(component, Texture(f.Name));
+				else if (f.FieldType == typeof(AudioClip)) f.SetValue(component, new AudioClip { name = f.Name });
+			}
+		}
+
+		/// <summary>A skin with the custom styles, in that order, that a scene's GUI calls name (the
+		/// skins of a few scenes have no name: "").</summary>
+		private static GUISkin Skin(string name, params string[] styles)
+		{
+			GUISkin skin = new GUISkin { name = name };
+			skin.customStyles = Array.ConvertAll(styles, n => new GUIStyle { name = n });
+			return skin;
+		}
+
+		/// <summary>The athlete prefabs, one a model: each a root with an Animation for the clips and,
+		/// in order, a child bone of each name at its origin. They are returned so that a scene can
+		/// place or dress a bone.</summary>
+		private static GameObject[] Athletes(params string[] bones)
+		{
+			Engine.CreatingAssets = true;
+			GameObject[] athletes = new GameObject[AthleteModels.Length];
+			for (int i = 0; i < athletes.Length; i++)
+			{
+				athletes[i] = new GameObject(AthleteModels[i]);
+				athletes[i].AddComponent<Animation>();
+				foreach (string bone in bones) new GameObject(bone).transform.parent = athletes[i].transform;
+				Resources.Register("Characters/" + AthleteModels[i], athletes[i]);
+			}
+			Engine.CreatingAssets = false;
+			return athletes;
+		}
+
+		/// <summary>A curve: the manager T and its waypoints, given as (left control point, waypoint,
+		/// right control point) triples, in order.</summary>
+		private static T Curve<T>(string name, GameObject parent, Layout layout, params Vector3[] triples) where T : BezierCurveManager
+		{
+			GameObject curve = Child(parent, name);
+			T manager = (layout & Layout.ManagerLast) == 0 ? curve.AddComponent<T>() : null;
+			Waypoints(curve, layout, triples);
+			return manager != null ? manager : curve.AddComponent<T>();
+		}
+
+		/// <summary>Under the curve, a waypoint a (left control point, waypoint, right control point)
+		/// triple, each with its two control points.</summary>
+		private static void Waypoints(GameObject curve, Layout layout, Vector3[] triples)
+		{
+			for (int i = 0; i + 2 < triples.Length; i += 3)
+			{
+				GameObject waypoint = Child(curve, (layout & Layout.Unnumbered) != 0 ? "Waypoint" : "Waypoint" + i / 3, triples[i + 1]);
+				waypoint.AddComponent<BezierWaypoint>();
+				ControlPoint(waypoint, layout, BezierControlPointSide.Left, triples[i]);
+				ControlPoint(waypoint, layout, BezierControlPointSide.Right, triples[i + 2]);
+			}
+		}
+
+		private static void ControlPoint(GameObject waypoint, Layout layout, BezierControlPointSide side, Vector3 position)
+		{
+			string name = (layout & Layout.PointSuffix) != 0 ? side + "Point" : side.ToString();
+			Child(waypoint, name, position).AddComponent<BezierControlPoint>().side = side;
+		}
+
+		/// <summary>The triples of a curve through the points: each control point placed by the rule
+		/// from its waypoint towards the neighbour on its side (the waypoint itself at the ends).</summary>
+		private static Vector3[] Through(Vector3[] points, Func<Vector3, Vector3, Vector3> toward)
+		{
+			Vector3[] triples = new Vector3[points.Length * 3];
+			for (int i = 0; i < points.Length; i++)
+			{
+				Vector3 before = points[Mathf.Max(i - 1, 0)], after = points[Mathf.Min(i + 1, points.Length - 1)];
+				triples[3 * i] = toward(points[i], before);
+				triples[3 * i + 1] = points[i];
+				triples[3 * i + 2] = toward(points[i], after);
+			}
+			return triples;
+		}
+
+		/// <summary>The triples of a straight curve of two waypoints, each with its control points a
+		/// third of the way along before and after it.</summary>
+		private static Vector3[] Ends(Vector3 from, Vector3 to)
+		{
+			Vector3 third = (to - from) / 3f;
+			return new[] { from - third, from, from + third, to - third, to, to + third };
+		}
+
+		/// <summary>The triples of a straight curve of three segments from one point to another: each
+		/// waypoint has its Left and Right control points a sixth of the way towards its
+		/// neighbours.</summary>
+		private static Vector3[] Straight(Vector3 from, Vector3 to)
+		{
+			Vector3 step = (to - from) / 3f;
+			Vector3[] triples = new Vector3[12];
+			for (int i = 0; i <= 3; i++)
+			{
+				triples[3 * i] = from + step * (i - 1f / 3f);
+				triples[3 * i + 1] = from + step * i;
+				triples[3 * i + 2] = from + step * (i + 1f / 3f);
+			}
+			return triples;
+		}
+
+		/// <summary>The triples of a curve through three points, each control point halfway towards
+		/// the waypoint on its side (on its own waypoint at the ends).</summary>
+		private static Vector3[] Halfway(Vector3 from, Vector3 middle, Vector3 to)
+		{
+			return new[] { from, from, Vector3.Lerp(from, middle, 0.5f), Vector3.Lerp(from, middle, 0.5f), middle,
+				Vector3.Lerp(middle, to, 0.5f), Vector3.Lerp(middle, to, 0.5f), to, to };
+		}
+
+		/// <summary>A flythrough: under an object of that name, the curve (a BezierCurveManager) and
+		/// the camera target (a FlythoughController) that runs along it; the flythrough manager finds
+		/// each target by its parent's name.</summary>
+		private static FlythoughController Flythrough(GameObject flythroughs, string name, string curve, string target, Layout layout, params Vector3[] triples)
+		{
+			GameObject flythrough = Child(flythroughs, name);
+			FlythoughController controller = (layout & Layout.TargetFirst) != 0 ? Child(flythrough, target).AddComponent<FlythoughController>() : null;
+			Curve<BezierCurveManager>(curve, flythrough, layout, triples);
+			return controller != null ? controller : Child(flythrough, target).AddComponent<FlythoughController>();
 		}
 	}
 }

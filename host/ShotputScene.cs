@@ -11,16 +11,11 @@ namespace Host
 		[Scene("ShotPut Scene")]
 		private static void Shotput()
 		{
-			Engine.CreatingAssets = true;
 			// The athletes: CharacterFactory loads them by model. PlayerModel goes on their
 			// "Bip01 Footsteps01" bone, the held shot on their "Bip01 R Hand01" bone.
-			foreach (string path in new[] { "Characters/pectorius", "Characters/brutus", "Characters/girlSpartan_01", "Characters/girlSpartan_02", "Characters/oldSpartan" })
-			{
-				GameObject character = new GameObject(path.Substring(path.LastIndexOf('/') + 1), typeof(Animation));
-				ShotputChild(character, "Bip01 Footsteps01", Vector3.zero);
-				ShotputChild(character, "Bip01 R Hand01", new Vector3(0f, 1.9f, 0.6f));
-				Resources.Register(path, character);
-			}
+			foreach (GameObject character in Athletes("Bip01 Footsteps01", "Bip01 R Hand01"))
+				character.transform.Find("Bip01 R Hand01").position = new Vector3(0f, 1.9f, 0.6f);
+			Engine.CreatingAssets = true;
 			// The shot: held in the hand it stays kinematic; the thrown copy is made free to fly.
 			// Its mass (an inspector value) turns the throw's force into a launch speed of about
 			// 13 m/s for a brisk spin.
@@ -34,9 +29,9 @@ namespace Host
 
 			// The player first: its own state handler (which sets an early or late result) must
 			// run before the game manager's, which registers the attempt.
-			ShotputTagged("Player", "Player").AddComponent<ShotputPlayerManager>();
+			Tagged("Player", "Player").AddComponent<ShotputPlayerManager>();
 
-			GameObject managers = ShotputTagged("Managers", "Managers");
+			GameObject managers = Tagged("Managers", "Managers");
 			managers.AddComponent<ShotputGameManager>();
 			managers.AddComponent<ShotputScoreManager>();
 			managers.AddComponent<ShotputInputManager>();
@@ -44,25 +39,25 @@ namespace Host
 			managers.AddComponent<CharacterFactory>();
 			managers.AddComponent<MyGameCenterManager>();
 			ShotputGuiManager gui = managers.AddComponent<ShotputGuiManager>();
-			gui.myGuiSkin = ShotputSkin();
-			gui.PicturesTouchToContinue = ShotputTexture("PicturesTouchToContinue");
-			gui.PicturesSlideUpToStart = ShotputTexture("PicturesSlideUpToStart");
-			gui.PicturesSlideAntiClock = ShotputTexture("PicturesSlideAntiClock");
-			gui.PicturesSlideClock = ShotputTexture("PicturesSlideClock");
-			gui.PicturesSlideUpLetGo = ShotputTexture("PicturesSlideUpLetGo");
-			gui.TutorialSlideUpToStart = ShotputTexture("TutorialSlideUpToStart");
-			gui.TutorialSlideAntiClock = ShotputTexture("TutorialSlideAntiClock");
-			gui.TutorialSlideClock = ShotputTexture("TutorialSlideClock");
-			gui.TutorialSlideUpLetGo = ShotputTexture("TutorialSlideUpLetGo");
+			gui.myGuiSkin = Skin("", "LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "MedFontRightAl", "PauseBackgroundStyle", "ScrollButtonStyle");
+			gui.PicturesTouchToContinue = Texture("PicturesTouchToContinue");
+			gui.PicturesSlideUpToStart = Texture("PicturesSlideUpToStart");
+			gui.PicturesSlideAntiClock = Texture("PicturesSlideAntiClock");
+			gui.PicturesSlideClock = Texture("PicturesSlideClock");
+			gui.PicturesSlideUpLetGo = Texture("PicturesSlideUpLetGo");
+			gui.TutorialSlideUpToStart = Texture("TutorialSlideUpToStart");
+			gui.TutorialSlideAntiClock = Texture("TutorialSlideAntiClock");
+			gui.TutorialSlideClock = Texture("TutorialSlideClock");
+			gui.TutorialSlideUpLetGo = Texture("TutorialSlideUpLetGo");
 			new GameObject("Pictures", typeof(GUITexture));
 			new GameObject("Tutorial", typeof(GUITexture));
 
-			ShotputTagged("Sounds", "Sounds").AddComponent<ShotputSoundManager>();
-			ShotputTagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
+			Tagged("Sounds", "Sounds").AddComponent<ShotputSoundManager>();
+			Tagged("Networking", "Networking").AddComponent<NetworkInterpolationBase>();
 			new GameObject("GUISpriteUI").AddComponent<GUISpriteUI>();
-			ShotputTagged("GuiSprite", "GuiSprite").AddComponent<ShotputGuiSpriteUIComponenet>();
+			Tagged("GuiSprite", "GuiSprite").AddComponent<ShotputGuiSpriteUIComponenet>();
 
-			GameObject camera = ShotputTagged("Main Camera", "MainCamera");
+			GameObject camera = Tagged("Main Camera", "MainCamera");
 			camera.transform.position = new Vector3(3f, 2f, -4f);
 			camera.AddComponent<Camera>();
 			camera.AddComponent<ShotputCameraManager>();
@@ -77,57 +72,22 @@ namespace Host
 			new GameObject("FinishedThrowCameraPosition").transform.position = new Vector3(3f, 2f, -3f);
 
 			// The flythroughs: a pass over the sector before the event, then one to the circle.
-			GameObject flythroughs = ShotputTagged("Flythroughs", "Flythroughs");
+			GameObject flythroughs = Tagged("Flythroughs", "Flythroughs");
 			flythroughs.AddComponent<ShotputFlythroughManager>();
 			ShotputFlythrough(flythroughs, "SceneStartFlythrough", new Vector3(12f, 8f, 30f), new Vector3(6f, 3f, 0f));
 			ShotputFlythrough(flythroughs, "CountDownFlythrough", new Vector3(5f, 2.5f, 5f), new Vector3(2f, 1.8f, -3f));
 		}
 
-		private static GameObject ShotputTagged(string name, string tag)
-		{
-			GameObject go = new GameObject(name);
-			go.tag = tag;
-			return go;
-		}
-
-		private static GameObject ShotputChild(GameObject parent, string name, Vector3 position)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			go.transform.position = position;
-			return go;
-		}
-
-		private static Texture2D ShotputTexture(string name)
-		{
-			return new Texture2D(0, 0) { name = name };
-		}
-
-		private static GUISkin ShotputSkin()
-		{
-			string[] names = { "LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "MedFontRightAl", "PauseBackgroundStyle", "ScrollButtonStyle" };
-			GUIStyle[] styles = new GUIStyle[names.Length];
-			for (int i = 0; i < names.Length; i++) styles[i] = new GUIStyle { name = names[i] };
-			return new GUISkin { customStyles = styles };
-		}
-
-		/// <summary>A flythrough: a straight curve of three segments from one point to another
-		/// (each waypoint with its Left and Right control points a sixth of the way towards its
-		/// neighbours) and the camera target that travels it.</summary>
+		/// <summary>A flythrough that starts where its camera target stands: a straight curve of
+		/// three segments from one point to another, the curve too placed at its start, and the
+		/// camera target that travels it.</summary>
 		private static void ShotputFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 to)
 		{
-			GameObject flythrough = ShotputChild(flythroughs, name, from);
-			GameObject curve = ShotputChild(flythrough, name + "Curve", from);
-			Vector3 step = (to - from) / 3f;
-			for (int i = 0; i <= 3; i++)
-			{
-				GameObject waypoint = ShotputChild(curve, "Waypoint" + i, from + step * i);
-				waypoint.AddComponent<BezierWaypoint>();
-				ShotputChild(waypoint, "Left", from + step * (i - 1f / 3f)).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Left;
-				ShotputChild(waypoint, "Right", from + step * (i + 1f / 3f)).AddComponent<BezierControlPoint>().side = BezierControlPointSide.Right;
-			}
+			GameObject flythrough = Child(flythroughs, name, from);
+			GameObject curve = Child(flythrough, name + "Curve", from);
+			Waypoints(curve, Layout.Plain, Straight(from, to));
 			curve.AddComponent<BezierCurveManager>();
-			FlythoughController controller = ShotputChild(flythrough, "CameraTarget", from).AddComponent<FlythoughController>();
+			FlythoughController controller = Child(flythrough, "CameraTarget", from).AddComponent<FlythoughController>();
 			controller.secondsForFullLoop = 10f;
 		}
 	}
