@@ -201,6 +201,8 @@ public abstract class GameManagerBase : ManagerBase
 	{
 		// Listeners see LoadingEvent before the scene is unloaded.
 		CurrentGameState = GameState.LoadingEvent;
+		// A game left in player two's turn must not hand that turn to the next game.
+		CurrentPlayer = CurrentPlayerEnum.PlayerOne;
 
 		Application.LoadLevel("Main Menu Scene");
 	}
