@@ -106,7 +106,6 @@ namespace Games.Tests
 			Assert.Empty(SaveLoadManager.GetScoresForPentathlon());
 
 			// A new pentathlon starts again at its own first event, with no points carried over.
-			Engine.Scenes["Javelin Scene"] = () => { };
 			Choose("1 Player", new[] { "Javelin", "Discus", "100m", "Long Jump", "1500m" });
 			Click("iPad_05_Pectorius");
 			Assert.Equal("Javelin Scene", Engine.LoadedLevel);
