@@ -15,7 +15,7 @@ namespace Host
 		private static readonly string[] JavelinStyles =
 		{
 			"LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "PauseBackgroundStyle",
-			"ScrollButtonStyle"
+			"ScrollButtonStyle", "MedFontRightAl"
 		};
 
 		// The paths CharacterFactory loads the athletes from, one a CharacterModel.

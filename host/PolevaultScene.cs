@@ -17,7 +17,7 @@ namespace Host
 		private static readonly string[] PolevaultStyles =
 		{
 			"LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "PauseBackgroundStyle",
-			"ScrollButtonStyle"
+			"ScrollButtonStyle", "MedFontRightAl"
 		};
 
 		// Each athlete's prefab path, as CharacterFactory names them.
