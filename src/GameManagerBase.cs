@@ -159,6 +159,8 @@ public abstract class GameManagerBase : ManagerBase
 	void OnApplicationQuit()  //Will get only called when app is quit.
 	{
 		GameModeSingleton.Instance.SaveValues();
+		if (GameInSaveableState)
+			SaveGameState();
 
 	}
 
@@ -302,6 +304,7 @@ public abstract class GameManagerBase : ManagerBase
 			LoadGameStateSingleEvent();
 			LoadGameStatePentathlon();
 		}
+		CurrentGameState = GameState.LoadGame;
 		// Cleared so that a later new game does not restore the save again.
 		GameModeSingleton.Instance.LoadSavedGame = false;
 	}

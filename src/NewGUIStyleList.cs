@@ -94,6 +94,8 @@ public class NewGUIStyleList : MonoBehaviour
 				AddMenuOption("1 Player",MenuOption.GameTypeSelect,PlayerMode.SinglePlayer);
 				AddMenuOption("2 Player",MenuOption.GameTypeSelect,PlayerMode.MultiplayerLocal);
 				AddMenuOption("2P - Bluetooth",MenuOption.NetworkModeSelect,PlayerMode.MultiplayerWifi);
+				if (PlayerPrefs.HasKey(Constants.SavedGameIsPresent))
+					AddMenuOption("Load Game",MenuOption.LoadGame);
 				BackButtonMenuOption = MenuOption.MainMenu;
 				break;
 			
