@@ -290,7 +290,7 @@ public abstract class GameManagerBase : ManagerBase
 		else if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerLocal)
 		{
 			SaveLoadManager.SaveState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerOne, GameModeSingleton.Instance.PentathlonScoresPlayerOne);
-			SaveLoadManager.SaveState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo, GameModeSingleton.Instance.PentathlonScoresPlayerOne);
+			SaveLoadManager.SaveState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo, GameModeSingleton.Instance.PentathlonScoresPlayerTwo);
 		}
 	}
 	protected void LoadGameState()
@@ -337,8 +337,10 @@ public abstract class GameManagerBase : ManagerBase
 		else if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerLocal)
 		{
 			GameModeSingleton.Instance.PentathlonScoresPlayerOne = SaveLoadManager.LoadState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerOne);
-			GameModeSingleton.Instance.PentathlonScoresPlayerOne = SaveLoadManager.LoadState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo);
+			GameModeSingleton.Instance.PentathlonScoresPlayerTwo = SaveLoadManager.LoadState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo);
 		}
+		// Each finished event added its points, so their count is the current event's index.
+		GameModeSingleton.Instance.currentEventIndex = GameModeSingleton.Instance.PentathlonScoresPlayerOne.Count;
 	}
 
 	public CurrentPlayerEnum CurrentPlayer

@@ -291,7 +291,7 @@ public class GameModeSingleton
 		}
 	}
 
-	int currentEventIndex;
+	internal int currentEventIndex;
 	/// <summary>
 	/// The index is incremented before it is read. After SetUpForPentathlon, the first call moves
 	/// from index 0 to index 1. EventList must hold an entry at the new index or the lookup throws.
