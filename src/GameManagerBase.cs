@@ -159,7 +159,7 @@ public abstract class GameManagerBase : ManagerBase
 	void OnApplicationQuit()  //Will get only called when app is quit.
 	{
 		GameModeSingleton.Instance.SaveValues();
-		if (GameInSaveableState && GameModeSingleton.Instance.CurrentGameMode != GameMode.Training)
+		if (GameInSaveableState)
 			SaveGameState();
 
 	}

@@ -153,14 +153,6 @@ namespace Games.Tests
 			FromTheMenu("New Game");
 			Assert.DoesNotContain("\"Load Game\"", Run("screen"));
 
-			// Nor does leaving a training run.
-			Run("click 1 Player", "click Training", "click 1500m", "click iPad_05_Pectorius");
-			ToTheTurn();
-			Run("quit");
-			NewRun();
-			FromTheMenu("New Game");
-			Assert.DoesNotContain("\"Load Game\"", Run("screen"));
-
 			// Leaving before the line does.
 			Run("click 1 Player", "click Single Event", "click 1500m", "click iPad_05_Pectorius");
 			ToTheTurn();
