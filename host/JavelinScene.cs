@@ -14,7 +14,7 @@ namespace Host
 		private static readonly string[] JavelinStyles =
 		{
 			"LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "PauseBackgroundStyle",
-			"ScrollButtonStyle"
+			"ScrollButtonStyle", "MedFontRightAl"
 		};
 
 		[Scene("Javelin Scene")]

@@ -16,7 +16,7 @@ namespace Host
 		private static readonly string[] PolevaultStyles =
 		{
 			"LargeFontStyle", "MedFontStyle", "MedLargeFontStyle", "MedLargeFontStyleLeft", "PauseBackgroundStyle",
-			"ScrollButtonStyle"
+			"ScrollButtonStyle", "MedFontRightAl"
 		};
 
 		[Scene("Pole Vault Scene")]

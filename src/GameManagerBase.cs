@@ -159,6 +159,8 @@ public abstract class GameManagerBase : ManagerBase
 	void OnApplicationQuit()  //Will get only called when app is quit.
 	{
 		GameModeSingleton.Instance.SaveValues();
+		if (GameInSaveableState)
+			SaveGameState();
 
 	}
 
@@ -201,6 +203,8 @@ public abstract class GameManagerBase : ManagerBase
 	{
 		// Listeners see LoadingEvent before the scene is unloaded.
 		CurrentGameState = GameState.LoadingEvent;
+		// A game left in player two's turn must not hand that turn to the next game.
+		CurrentPlayer = CurrentPlayerEnum.PlayerOne;
 
 		Application.LoadLevel("Main Menu Scene");
 	}
@@ -288,7 +292,7 @@ public abstract class GameManagerBase : ManagerBase
 		else if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerLocal)
 		{
 			SaveLoadManager.SaveState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerOne, GameModeSingleton.Instance.PentathlonScoresPlayerOne);
-			SaveLoadManager.SaveState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo, GameModeSingleton.Instance.PentathlonScoresPlayerOne);
+			SaveLoadManager.SaveState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo, GameModeSingleton.Instance.PentathlonScoresPlayerTwo);
 		}
 	}
 	protected void LoadGameState()
@@ -302,6 +306,7 @@ public abstract class GameManagerBase : ManagerBase
 			LoadGameStateSingleEvent();
 			LoadGameStatePentathlon();
 		}
+		CurrentGameState = GameState.LoadGame;
 		// Cleared so that a later new game does not restore the save again.
 		GameModeSingleton.Instance.LoadSavedGame = false;
 	}
@@ -334,8 +339,10 @@ public abstract class GameManagerBase : ManagerBase
 		else if (GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerLocal)
 		{
 			GameModeSingleton.Instance.PentathlonScoresPlayerOne = SaveLoadManager.LoadState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerOne);
-			GameModeSingleton.Instance.PentathlonScoresPlayerOne = SaveLoadManager.LoadState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo);
+			GameModeSingleton.Instance.PentathlonScoresPlayerTwo = SaveLoadManager.LoadState_PlayerPentathlonScores(CurrentPlayerEnum.PlayerTwo);
 		}
+		// Each finished event added its points, so their count is the current event's index.
+		GameModeSingleton.Instance.currentEventIndex = GameModeSingleton.Instance.PentathlonScoresPlayerOne.Count;
 	}
 
 	public CurrentPlayerEnum CurrentPlayer
