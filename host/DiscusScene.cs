@@ -106,7 +106,7 @@ namespace Host
 				triples[3 * i + 1] = points[i];
 				triples[3 * i + 2] = points[i] + along;
 			}
-			Flythrough(flythroughs, name, name + "Curve", name + "Target", Layout.PointSuffix | Layout.TargetFirst, triples);
+			Flythrough(flythroughs, name, name + "Curve", name + "Target", triples);
 		}
 	}
 }

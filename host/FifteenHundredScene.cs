@@ -25,13 +25,13 @@ namespace Host
 
 			// One lap round an oval, starting and ending on the line at the origin, and the stretch
 			// past the line.
-			Curve<FifteenHundredPositionableBezierCurveManager>("RunUpCurve", null, Layout.Plain,
+			Curve<FifteenHundredPositionableBezierCurveManager>("RunUpCurve", null,
 				new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0),
 				new Vector3(80, 0, 16), new Vector3(80, 0, 36.5f), new Vector3(80, 0, 57),
 				new Vector3(30, 0, 73), new Vector3(0, 0, 73), new Vector3(-30, 0, 73),
 				new Vector3(-80, 0, 57), new Vector3(-80, 0, 36.5f), new Vector3(-80, 0, 16),
 				new Vector3(-30, 0, 0), new Vector3(0, 0, 0), new Vector3(30, 0, 0));
-			Curve<FifteenHundredPositionableBezierCurveManager>("CrossLineCurve", null, Layout.Plain,
+			Curve<FifteenHundredPositionableBezierCurveManager>("CrossLineCurve", null,
 				new Vector3(-5, 0, 0), new Vector3(0, 0, 0), new Vector3(5, 0, 0),
 				new Vector3(15, 0, 0), new Vector3(20, 0, 0), new Vector3(25, 0, 0));
 			new GameObject("CentreOfArenaObject").transform.position = new Vector3(0, 0, 36.5f);
@@ -41,9 +41,9 @@ namespace Host
 			// controller follows the curve beside it.
 			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
 			flythroughs.AddComponent<FifteenHundredFlythroughManager>();
-			Flythrough(flythroughs, "SceneStartFlythrough", "SceneStartFlythroughCurve", "FlythroughController", Layout.Plain,
+			Flythrough(flythroughs, "SceneStartFlythrough", "SceneStartFlythroughCurve", "FlythroughController",
 				Halfway(new Vector3(-60, 30, -40), new Vector3(0, 25, -60), new Vector3(60, 20, -40)));
-			Flythrough(flythroughs, "CountDownFlythrough", "CountDownFlythroughCurve", "FlythroughController", Layout.Plain,
+			Flythrough(flythroughs, "CountDownFlythrough", "CountDownFlythroughCurve", "FlythroughController",
 				Halfway(new Vector3(10, 3, -8), new Vector3(5, 2, -6), new Vector3(2, 1.5f, -4)));
 
 			GameObject player = new GameObject("Player") { tag = "Player" };

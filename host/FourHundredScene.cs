@@ -37,8 +37,8 @@ namespace Host
 				lap[i] = new Vector3(Mathf.Cos(a), 0f, Mathf.Sin(a)) * FourHundredLapRadius;
 			}
 			lap[4] = lap[0];
-			Curve<FourHundredPositionableBezierCurveManager>("RunUpCurve", null, Layout.ManagerLast, FourHundredTangents(lap));
-			Curve<FourHundredPositionableBezierCurveManager>("CrossLineCurve", null, Layout.ManagerLast,
+			Curve<FourHundredPositionableBezierCurveManager>("RunUpCurve", null, FourHundredTangents(lap));
+			Curve<FourHundredPositionableBezierCurveManager>("CrossLineCurve", null,
 				FourHundredTangents(lap[4], lap[4] + new Vector3(5f, 0f, 0f), lap[4] + new Vector3(10f, 0f, 0f)));
 
 			// The flythroughs: each a controller and a curve under one named parent.
@@ -122,7 +122,7 @@ namespace Host
 
 		private static void FourHundredFlythrough(GameObject flythroughs, string name, float seconds, params Vector3[] points)
 		{
-			FlythoughController controller = Flythrough(flythroughs, name, name + "Curve", name + "Camera", Layout.ManagerLast, FourHundredTangents(points));
+			FlythoughController controller = Flythrough(flythroughs, name, name + "Curve", name + "Camera", FourHundredTangents(points));
 			controller.secondsForFullLoop = seconds;
 			controller.timelimit = seconds;
 			controller.looping = false;

@@ -46,15 +46,15 @@ namespace Host
 			// point and turned toward the mat, so they are laid out from their origin along -z.
 			GameObject footpath = new GameObject("Footpath") { tag = "Footpath" };
 			footpath.AddComponent<HighjumpFootpathManager>();
-			Curve<BezierCurveManager>("RunningBezierCurve", footpath, Layout.Unnumbered, Ends(new Vector3(-12f, 0f, 0f), new Vector3(-1f, 0f, 0f)));
-			Curve<BezierCurveManager>("HitPostBezierCurve", footpath, Layout.Unnumbered, Ends(new Vector3(-1f, 0f, 0f), new Vector3(-0.3f, 0f, 0f)));
-			Curve<HighjumpPositionableBezierCurveManager>("JumpEarlyBezierCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0f, -2f)));
-			Curve<HighjumpPositionableBezierCurveManager>("ReadyToJumpCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0f, -0.5f)));
-			Curve<HighjumpPositionableBezierCurveManager>("JumpUpCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 1f, -0.8f)));
-			Curve<HighjumpPositionableBezierCurveManager>("HangInAirCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0.2f, -0.6f)));
-			Curve<HighjumpPositionableBezierCurveManager>("FallCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, -1f, -0.6f)));
-			Curve<HighjumpPositionableBezierCurveManager>("LandCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, -0.2f, -0.3f)));
-			Curve<HighjumpPositionableBezierCurveManager>("LandSuccessCurve", footpath, Layout.Unnumbered, Ends(Vector3.zero, new Vector3(0f, 0f, -0.2f)));
+			Curve<BezierCurveManager>("RunningBezierCurve", footpath, Ends(new Vector3(-12f, 0f, 0f), new Vector3(-1f, 0f, 0f)));
+			Curve<BezierCurveManager>("HitPostBezierCurve", footpath, Ends(new Vector3(-1f, 0f, 0f), new Vector3(-0.3f, 0f, 0f)));
+			Curve<HighjumpPositionableBezierCurveManager>("JumpEarlyBezierCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0f, -2f)));
+			Curve<HighjumpPositionableBezierCurveManager>("ReadyToJumpCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0f, -0.5f)));
+			Curve<HighjumpPositionableBezierCurveManager>("JumpUpCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 1f, -0.8f)));
+			Curve<HighjumpPositionableBezierCurveManager>("HangInAirCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0.2f, -0.6f)));
+			Curve<HighjumpPositionableBezierCurveManager>("FallCurve", footpath, Ends(Vector3.zero, new Vector3(0f, -1f, -0.6f)));
+			Curve<HighjumpPositionableBezierCurveManager>("LandCurve", footpath, Ends(Vector3.zero, new Vector3(0f, -0.2f, -0.3f)));
+			Curve<HighjumpPositionableBezierCurveManager>("LandSuccessCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0f, -0.2f)));
 
 			// Equipment: "ToMove" carries the bar and its pegs up and down at selection; the bar
 			// is a rigidbody resting on the pegs. The mat's colliders are named as the scripts
@@ -130,7 +130,7 @@ namespace Host
 
 		private static void HighjumpFlythrough(GameObject flythroughs, string name, Vector3 start, Vector3 end)
 		{
-			Flythrough(flythroughs, name, "Curve", "CameraTarget", Layout.Unnumbered, Ends(start, end)).transform.position = start;
+			Flythrough(flythroughs, name, "Curve", "CameraTarget", Ends(start, end)).transform.position = start;
 		}
 	}
 }

@@ -71,9 +71,9 @@ namespace Host
 			// The runner's path: the start to the line at 100 m, then past it.
 			GameObject footpath = new GameObject("Footpath") { tag = "Footpath" };
 			footpath.AddComponent<HundredMetresFootpathManager>();
-			Curve<HundredMetresPositionableBezierCurveManager>("RunUpCurve", footpath, Layout.Plain,
+			Curve<HundredMetresPositionableBezierCurveManager>("RunUpCurve", footpath,
 				HundredMetresThirds(new Vector3(0, 0, 0), new Vector3(0, 0, 50), new Vector3(0, 0, 100)));
-			Curve<HundredMetresPositionableBezierCurveManager>("CrossLineCurve", footpath, Layout.Plain,
+			Curve<HundredMetresPositionableBezierCurveManager>("CrossLineCurve", footpath,
 				HundredMetresThirds(new Vector3(0, 0, 100), new Vector3(0, 0, 108), new Vector3(0, 0, 115)));
 
 			// The flythroughs: each a curve with its camera target under one named parent.
@@ -99,7 +99,7 @@ namespace Host
 		/// <summary>A flythrough whose camera target starts at the curve's first point.</summary>
 		private static void HundredMetresFlythrough(GameObject flythroughs, string name, params Vector3[] points)
 		{
-			Flythrough(flythroughs, name, name + "Curve", name + "Target", Layout.Plain, HundredMetresThirds(points))
+			Flythrough(flythroughs, name, name + "Curve", name + "Target", HundredMetresThirds(points))
 				.transform.position = points[0];
 		}
 

@@ -51,9 +51,9 @@ namespace Host
 
 			// The run up to the line and the run through it.
 			Tagged("Footpath", "Footpath").AddComponent<HurdlesFootpathManager>();
-			Curve<HurdlesPositionableBezierCurveManager>("RunUpCurve", null, Layout.ManagerLast,
+			Curve<HurdlesPositionableBezierCurveManager>("RunUpCurve", null,
 				Straight(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 110f)));
-			Curve<HurdlesPositionableBezierCurveManager>("CrossLineCurve", null, Layout.ManagerLast,
+			Curve<HurdlesPositionableBezierCurveManager>("CrossLineCurve", null,
 				Straight(new Vector3(0f, 0f, 110f), new Vector3(0f, 0f, 125f)));
 
 			// Ten hurdles: the first 13.72 m from the start, 9.14 m apart, the last 14.02 m before
@@ -80,7 +80,7 @@ namespace Host
 		private static void HurdlesFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 to)
 		{
 			GameObject flythrough = Child(flythroughs, name, from);
-			Curve<BezierCurveManager>(name + "Curve", flythrough, Layout.ManagerLast, Straight(from, to));
+			Curve<BezierCurveManager>(name + "Curve", flythrough, Straight(from, to));
 			FlythoughController controller = Child(flythrough, "CameraTarget", from).AddComponent<FlythoughController>();
 			controller.secondsForFullLoop = 10f;
 		}

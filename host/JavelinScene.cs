@@ -98,7 +98,7 @@ namespace Host
 		/// waypoint with its left and right control points on the line between its neighbours.</summary>
 		private static void JavelinFlythrough(GameObject parent, string name, params Vector3[] points)
 		{
-			Flythrough(parent, name, "Curve", "CameraTarget", Layout.PointSuffix | Layout.TargetFirst,
+			Flythrough(parent, name, "Curve", "CameraTarget",
 				Through(points, (point, neighbour) => Vector3.Lerp(point, neighbour, 0.3f)));
 		}
 	}

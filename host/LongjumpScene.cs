@@ -17,7 +17,6 @@ namespace Host
 		/// <summary>The long jump's curves: waypoints all named "Waypoint", control points
 		/// "LeftPoint" and "RightPoint", the manager added last; a flythrough's controller comes
 		/// before its curve.</summary>
-		private const Layout LongjumpLayout = Layout.Unnumbered | Layout.PointSuffix | Layout.ManagerLast | Layout.TargetFirst;
 
 		[Scene("Longjump Scene")]
 		private static void Longjump()
@@ -57,9 +56,9 @@ namespace Host
 
 			// The run-up ends where the sand pit starts; the jump curve is reshaped and moved to the
 			// take-off point on each valid jump.
-			Curve<LongjumpPositionableBezierCurveManager>("RunUpCurve", null, LongjumpLayout,
+			Curve<LongjumpPositionableBezierCurveManager>("RunUpCurve", null,
 				Ends(LongjumpPathOffset, LongjumpPathOffset + new Vector3(0f, 0f, LongjumpRunUpLength)));
-			Curve<LongjumpPositionableBezierCurveManager>("JumpingCurve", null, LongjumpLayout,
+			Curve<LongjumpPositionableBezierCurveManager>("JumpingCurve", null,
 				Ends(LongjumpPathOffset + new Vector3(0f, 0f, LongjumpRunUpLength), LongjumpPathOffset + new Vector3(0f, 0f, LongjumpRunUpLength + 6f)));
 			new GameObject("StartOfSandPit").transform.position = new Vector3(0f, 0f, LongjumpRunUpLength);
 			new GameObject("StartingCameraPosition").transform.position = new Vector3(6f, 1.5f, 0f);
@@ -72,7 +71,7 @@ namespace Host
 		/// curve between two points.</summary>
 		private static void LongjumpFlythrough(GameObject flythroughs, string name, Vector3 from, Vector3 to)
 		{
-			Flythrough(flythroughs, name, name + "Curve", "Controller", LongjumpLayout, Ends(from, to));
+			Flythrough(flythroughs, name, name + "Curve", "Controller", Ends(from, to));
 		}
 	}
 }

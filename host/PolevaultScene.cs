@@ -52,20 +52,20 @@ namespace Host
 			// The run-up along +z to the box at the origin: run, lower the pole, run with it down.
 			// The jump and fall curves are moved onto the athlete when he takes off; the jump
 			// curve's second waypoint is raised by the jump height, the fall curve's lowered.
-			Curve<PolevaultPositionableBezierCurveManager>("StartRunCurve", null, Layout.Plain,
+			Curve<PolevaultPositionableBezierCurveManager>("StartRunCurve", null,
 				new Vector3(0, 0, -42), new Vector3(0, 0, -40), new Vector3(0, 0, -35),
 				new Vector3(0, 0, -25), new Vector3(0, 0, -20), new Vector3(0, 0, -18));
-			Curve<PolevaultPositionableBezierCurveManager>("LowerPoleCurve", null, Layout.Plain,
+			Curve<PolevaultPositionableBezierCurveManager>("LowerPoleCurve", null,
 				new Vector3(0, 0, -22), new Vector3(0, 0, -20), new Vector3(0, 0, -18),
 				new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -10));
-			Curve<PolevaultPositionableBezierCurveManager>("RunPoleCurve", null, Layout.Plain,
+			Curve<PolevaultPositionableBezierCurveManager>("RunPoleCurve", null,
 				new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -9),
 				new Vector3(0, 0, -6), new Vector3(0, 0, -4), new Vector3(0, 0, -3));
-			Curve<PolevaultPositionableBezierCurveManager>("JumpCurve", null, Layout.Plain,
+			Curve<PolevaultPositionableBezierCurveManager>("JumpCurve", null,
 				new Vector3(0, 0, -5), new Vector3(0, 0, -4), new Vector3(0, 1.5f, -3.5f),
 				new Vector3(0, 4, -1.5f), new Vector3(0, 4, -0.5f), new Vector3(0, 4, 0.5f),
 				new Vector3(0, 4, 0.5f), new Vector3(0, 4, 1), new Vector3(0, 4, 1));
-			Curve<PolevaultPositionableBezierCurveManager>("FallCurve", null, Layout.Plain,
+			Curve<PolevaultPositionableBezierCurveManager>("FallCurve", null,
 				new Vector3(0, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 1, 0.5f),
 				new Vector3(0, 2, 0.5f), new Vector3(0, 2, 1), new Vector3(0, 2, 1.5f),
 				new Vector3(0, 0.5f, 2.5f), new Vector3(0, 0, 3), new Vector3(0, 0, 3));
@@ -104,9 +104,9 @@ namespace Host
 			// controller follows the curve beside it.
 			GameObject flythroughs = new GameObject("Flythroughs") { tag = "Flythroughs" };
 			flythroughs.AddComponent<PolevaultFlythroughManager>();
-			Flythrough(flythroughs, "SceneStartFlythrough", "SceneStartFlythroughCurve", "FlythroughController", Layout.Plain,
+			Flythrough(flythroughs, "SceneStartFlythrough", "SceneStartFlythroughCurve", "FlythroughController",
 				Halfway(new Vector3(-30, 20, -50), new Vector3(-20, 12, -10), new Vector3(-10, 8, 10)));
-			Flythrough(flythroughs, "CountDownFlythrough", "CountDownFlythroughCurve", "FlythroughController", Layout.Plain,
+			Flythrough(flythroughs, "CountDownFlythrough", "CountDownFlythroughCurve", "FlythroughController",
 				Halfway(new Vector3(-6, 3, -36), new Vector3(-4, 2, -38), new Vector3(-2, 1.5f, -40)));
 
 			GameObject player = new GameObject("Player") { tag = "Player" };

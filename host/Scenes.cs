@@ -70,26 +70,6 @@ namespace Host
 		/// <summary>The models CharacterFactory loads, each from "Characters/" and the model.</summary>
 		private static readonly string[] AthleteModels = { "pectorius", "brutus", "girlSpartan_01", "girlSpartan_02", "oldSpartan" };
 
-		/// <summary>How a scene lays out its curves and flythroughs. The builders were written apart,
-		/// each its own way, and each scene keeps its own: the names, and the order in which the
-		/// objects and components are made.</summary>
-		[Flags]
-		private enum Layout
-		{
-			/// <summary>Waypoints "Waypoint0", "Waypoint1"..., control points "Left" and "Right", the
-			/// curve's manager added before its waypoints, a flythrough's curve made before its camera
-			/// target.</summary>
-			Plain = 0,
-			/// <summary>Every waypoint named "Waypoint".</summary>
-			Unnumbered = 1,
-			/// <summary>Control points "LeftPoint" and "RightPoint".</summary>
-			PointSuffix = 2,
-			/// <summary>The curve's manager added after its waypoints.</summary>
-			ManagerLast = 4,
-			/// <summary>A flythrough's camera target made before its curve.</summary>
-			TargetFirst = 8
-		}
-
 		private static GameObject Tagged(string name, string tag)
 		{
 			GameObject go = new GameObject(name);
@@ -158,31 +138,30 @@ namespace Host
 
 		/// <summary>A curve: the manager T and its waypoints, given as (left control point, waypoint,
 		/// right control point) triples, in order.</summary>
-		private static T Curve<T>(string name, GameObject parent, Layout layout, params Vector3[] triples) where T : BezierCurveManager
+		private static T Curve<T>(string name, GameObject parent, params Vector3[] triples) where T : BezierCurveManager
 		{
 			GameObject curve = Child(parent, name);
-			T manager = (layout & Layout.ManagerLast) == 0 ? curve.AddComponent<T>() : null;
-			Waypoints(curve, layout, triples);
-			return manager != null ? manager : curve.AddComponent<T>();
+			T manager = curve.AddComponent<T>();
+			Waypoints(curve, triples);
+			return manager;
 		}
 
 		/// <summary>Under the curve, a waypoint a (left control point, waypoint, right control point)
 		/// triple, each with its two control points.</summary>
-		private static void Waypoints(GameObject curve, Layout layout, Vector3[] triples)
+		private static void Waypoints(GameObject curve, Vector3[] triples)
 		{
 			for (int i = 0; i + 2 < triples.Length; i += 3)
 			{
-				GameObject waypoint = Child(curve, (layout & Layout.Unnumbered) != 0 ? "Waypoint" : "Waypoint" + i / 3, triples[i + 1]);
+				GameObject waypoint = Child(curve, "Waypoint" + i / 3, triples[i + 1]);
 				waypoint.AddComponent<BezierWaypoint>();
-				ControlPoint(waypoint, layout, BezierControlPointSide.Left, triples[i]);
-				ControlPoint(waypoint, layout, BezierControlPointSide.Right, triples[i + 2]);
+				ControlPoint(waypoint, BezierControlPointSide.Left, triples[i]);
+				ControlPoint(waypoint, BezierControlPointSide.Right, triples[i + 2]);
 			}
 		}
 
-		private static void ControlPoint(GameObject waypoint, Layout layout, BezierControlPointSide side, Vector3 position)
+		private static void ControlPoint(GameObject waypoint, BezierControlPointSide side, Vector3 position)
 		{
-			string name = (layout & Layout.PointSuffix) != 0 ? side + "Point" : side.ToString();
-			Child(waypoint, name, position).AddComponent<BezierControlPoint>().side = side;
+			Child(waypoint, side.ToString(), position).AddComponent<BezierControlPoint>().side = side;
 		}
 
 		/// <summary>The triples of a curve through the points: each control point placed by the rule
@@ -235,12 +214,11 @@ namespace Host
 		/// <summary>A flythrough: under an object of that name, the curve (a BezierCurveManager) and
 		/// the camera target (a FlythoughController) that runs along it; the flythrough manager finds
 		/// each target by its parent's name.</summary>
-		private static FlythoughController Flythrough(GameObject flythroughs, string name, string curve, string target, Layout layout, params Vector3[] triples)
+		private static FlythoughController Flythrough(GameObject flythroughs, string name, string curve, string target, params Vector3[] triples)
 		{
 			GameObject flythrough = Child(flythroughs, name);
-			FlythoughController controller = (layout & Layout.TargetFirst) != 0 ? Child(flythrough, target).AddComponent<FlythoughController>() : null;
-			Curve<BezierCurveManager>(curve, flythrough, layout, triples);
-			return controller != null ? controller : Child(flythrough, target).AddComponent<FlythoughController>();
+			Curve<BezierCurveManager>(curve, flythrough, triples);
+			return Child(flythrough, target).AddComponent<FlythoughController>();
 		}
 	}
 }

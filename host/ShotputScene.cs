@@ -85,7 +85,7 @@ namespace Host
 		{
 			GameObject flythrough = Child(flythroughs, name, from);
 			GameObject curve = Child(flythrough, name + "Curve", from);
-			Waypoints(curve, Layout.Plain, Straight(from, to));
+			Waypoints(curve, Straight(from, to));
 			curve.AddComponent<BezierCurveManager>();
 			FlythoughController controller = Child(flythrough, "CameraTarget", from).AddComponent<FlythoughController>();
 			controller.secondsForFullLoop = 10f;
