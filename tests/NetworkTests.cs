@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -24,10 +25,12 @@ namespace Games.Tests
 
 		public NetworkTests()
 		{
-			// A new run of the program has no link and no listeners on the link's static events.
+			// A new run of the program has no link, no listeners on the link's static events and
+			// nothing of an earlier link waiting for the frame loop.
 			GameKitBinding.invalidateSession();
 			foreach (FieldInfo f in typeof(GameKitManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+				else if (f.FieldType == typeof(ConcurrentQueue<Action>)) ((ConcurrentQueue<Action>)f.GetValue(null)).Clear();
 			Environment.SetEnvironmentVariable("GAMEKIT_CONNECT", null);
 			Environment.SetEnvironmentVariable("GAMEKIT_TIMEOUT", null);
 		}
@@ -210,6 +213,169 @@ namespace Games.Tests
 					Assert.DoesNotContain("Exception", d.Since(0));
 				}
 			}
+		}
+			/// <summary>The other device, played by the test: it waits on a loopback port for the game's
+		/// link (GAMEKIT_CONNECT), keeps the lines the game sends and sends lines back; lines the
+		/// echo rule picks go straight back, as if the other device had sent the same.</summary>
+		private sealed class OtherDevice : IDisposable
+		{
+			private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			private readonly List<string> received = new List<string>();
+			private TcpClient client;
+			private StreamWriter writer;
+
+			public Func<string, bool> Echo = line => false;
+			public volatile bool Closed;
+
+			public OtherDevice()
+			{
+				listener.Start();
+				Environment.SetEnvironmentVariable("GAMEKIT_CONNECT", ((IPEndPoint)listener.LocalEndpoint).Port.ToString());
+			}
+
+			/// <summary>Takes the link the game's peer picker opens.</summary>
+			public void Accept()
+			{
+				for (int i = 0; i < 500 && !listener.Pending(); i++) Thread.Sleep(10);
+				Assert.True(listener.Pending(), "the game did not connect");
+				client = listener.AcceptTcpClient();
+				writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
+				StreamReader reader = new StreamReader(client.GetStream(), new UTF8Encoding(false));
+				Thread read = new Thread(() =>
+				{
+					try
+					{
+						string line;
+						while ((line = reader.ReadLine()) != null)
+						{
+							if (Echo(line)) Send(line);
+							else lock (received) received.Add(line);
+						}
+					}
+					catch (IOException) { }
+					catch (ObjectDisposedException) { }
+					Closed = true;
+				});
+				read.IsBackground = true;
+				read.Start();
+			}
+
+			public void Send(string line) { lock (writer) writer.WriteLine(line); }
+
+			/// <summary>The first line received (and not echoed) that contains the text, taken off the
+			/// list; frames run while it is awaited.</summary>
+			public string Take(string text)
+			{
+				string line = null;
+				Frames(() =>
+				{
+					lock (received) line = received.FirstOrDefault(l => l.Contains(text));
+					return line != null;
+				});
+				lock (received) Assert.True(line != null, "the game sent no " + text + " but " + string.Join(" | ", received));
+				lock (received) received.Remove(line);
+				return line;
+			}
+
+			public void Dispose()
+			{
+				// The game leaves first, so that nothing of this link is left for the next test.
+				GameKitBinding.invalidateSession();
+				if (client != null) client.Close();
+				listener.Stop();
+			}
+		}
+
+		/// <summary>Frames, a millisecond apart so that the link's lines arrive between them, until
+		/// the condition holds (two seconds of frames at most).</summary>
+		private static bool Frames(Func<bool> done)
+		{
+			for (int i = 0; i < 1000 && !done(); i++)
+			{
+				Engine.Frame();
+				Thread.Sleep(1);
+			}
+			return done();
+		}
+
+		private static bool Drawn(string text) { return GUI.Drawn.Any(r => r.Text == text); }
+
+		/// <summary>From the start, New Game for two devices as this device's role; the other device
+		/// (the test) takes the link.</summary>
+		private static OtherDevice Connect(string role)
+		{
+			OtherDevice other = new OtherDevice();
+			GameHost.Start();
+			foreach (string button in new[] { "New Game", "2P - Bluetooth", role }) Assert.True(GameHost.Click(button), button);
+			other.Accept();
+			return other;
+		}
+
+		/// <summary>Into the event as the server, the other device agreeing as client and taking the
+		/// same athlete as this one.</summary>
+		private static OtherDevice IntoEvent(string button, string scene)
+		{
+			OtherDevice other = Connect("Host Game");
+			other.Send(other.Take("NetworkControlMessage Server").Replace("Server", "Client"));
+			Assert.True(Frames(() => Drawn("Single Event")));
+			foreach (string b in new[] { "Single Event", button, "iPad_05_Pectorius" }) Assert.True(GameHost.Click(b), b);
+			other.Send(other.Take("CharacterSelection"));
+			Assert.True(Frames(() => Engine.LoadedLevel == scene));
+			GameHost.Wait(1);
+			return other;
+		}
+
+		[Fact]
+		public void BothDevicesTakingTheSameRoleIsRefusedWithItsOwnMessageAndDifferentRolesGoOnToTheGame()
+		{
+			using (OtherDevice other = Connect("Join Game"))
+			{
+				string control = other.Take("NetworkControlMessage");
+				Assert.EndsWith("MainMenuMessage EventSpecificMessage NetworkControlMessage Client", control);
+				other.Send(control);
+				Assert.True(Frames(() => Drawn("Both players selected Client") && other.Closed));
+				GameHost.Tap(79, 687);
+				Assert.True(Drawn("New Game"));
+			}
+			using (OtherDevice other = new OtherDevice())
+			{
+				foreach (string button in new[] { "New Game", "2P - Bluetooth", "Host Game" }) Assert.True(GameHost.Click(button), button);
+				other.Accept();
+				other.Send(other.Take("NetworkControlMessage Server").Replace("Server", "Client"));
+				Assert.True(Frames(() => Drawn("Single Event")));
+				Assert.False(other.Closed);
+			}
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheOtherDevicesRunnerRunsAsItsMessagesSayAndItsFinishEndsTheRace()
+		{
+			using (OtherDevice other = IntoEvent("100m", "One Hundred Scene"))
+			{
+				// The other device runs as this one does: its lines about the runner are this
+				// device's own lines sent back; the game's state it takes from the server (this one).
+				other.Echo = line => !line.Contains(" CommonMessage ");
+				HundredMetresPlayerManager runner = GameObject.FindWithTag("Player").GetComponent<HundredMetresPlayerManager>();
+				HundredMetresDummyPlayerManager dummy = HundredMetresEvent.SingletonManager.GetHundredMetresDummyPlayerManager();
+				Common.InGameInterfaces.IGameManager game = CommonSingletonManager.GetGameManager();
+				GameHost.Run(Touch, TextWriter.Null);
+				GameHost.Wait(2);
+				GameHost.Run(Touch, TextWriter.Null);
+				Assert.True(Frames(() => runner.PlayerState == HundredMetresEvent.PlayerStateEnum.WaitingToStart));
+				GameHost.Swipe(100, 400, 700, 400, 0.3f);
+				float start = dummy.transform.position.z;
+				for (int i = 0; i < 20; i++) GameHost.Swipe(500, 200, 500, 600, 0.2f);
+				Assert.True(Frames(() => dummy.PlayerState == runner.PlayerState));
+				Assert.Equal(HundredMetresEvent.PlayerStateEnum.Running, dummy.PlayerState);
+				Assert.InRange(dummy.transform.position.z, start + 10f, runner.transform.position.z + 1f);
+				Assert.InRange(dummy.transform.position.z, runner.transform.position.z - 10f, runner.transform.position.z + 1f);
+				for (int i = 0; i < 200 && runner.PlayerState < HundredMetresEvent.PlayerStateEnum.CrossLine; i++) GameHost.Swipe(500, 200, 500, 600, 0.2f);
+				Assert.True(Frames(() => game.CurrentGameState == GameState.PostGame));
+				Assert.Equal(runner.PlayerState, dummy.PlayerState);
+				Assert.True(dummy.PlayerState == HundredMetresEvent.PlayerStateEnum.Win || dummy.PlayerState == HundredMetresEvent.PlayerStateEnum.Lose);
+			}
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 }
