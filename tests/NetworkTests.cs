@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -262,6 +263,9 @@ namespace Games.Tests
 
 			public void Send(string line) { lock (writer) writer.WriteLine(line); }
 
+			/// <summary>The other device goes away (closed, out of range).</summary>
+			public void Leave() { client.Close(); }
+
 			/// <summary>The first line received (and not echoed) that contains the text, taken off the
 			/// list; frames run while it is awaited.</summary>
 			public string Take(string text)
@@ -375,6 +379,95 @@ namespace Games.Tests
 				Assert.Equal(runner.PlayerState, dummy.PlayerState);
 				Assert.True(dummy.PlayerState == HundredMetresEvent.PlayerStateEnum.Win || dummy.PlayerState == HundredMetresEvent.PlayerStateEnum.Lose);
 			}
+			Assert.Empty(Engine.Exceptions);
+		}
+			[Theory]
+		[InlineData("High Jump", "Highjump Scene", typeof(HighjumpNetworkManager))]
+		[InlineData("Pole Vault", "Pole Vault Scene", typeof(PolevaultNetworkManager))]
+		public void TheBarStandsWhereTheOtherDeviceSaysItsBarIs(string button, string scene, Type networkManager)
+		{
+			using (OtherDevice other = IntoEvent(button, scene))
+			{
+				Component manager = GameObject.FindWithTag("Managers").GetComponent(networkManager);
+				Common.InGameInterfaces.IEquipmentManager equipment = (Common.InGameInterfaces.IEquipmentManager)GameObject.FindWithTag("Equipment").GetComponent(typeof(Common.InGameInterfaces.IEquipmentManager));
+				Vector3 knocked = equipment.BarPosition + new Vector3(0.3f, -1.2f, 0.5f);
+				Quaternion tilted = Quaternion.Euler(0f, 20f, 70f);
+				networkManager.GetMethod("SendBarPositionMessage").Invoke(manager, new object[] { knocked, tilted });
+				other.Send(other.Take("SendBarPosition"));
+				Assert.True(Frames(() => equipment.BarPosition == knocked));
+				Assert.True(Quaternion.Angle(tilted, equipment.BarRotation) < 0.01f);
+			}
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheClockIsSetToTheOtherDevicesClock()
+		{
+			using (OtherDevice other = IntoEvent("100m", "One Hundred Scene"))
+			{
+				// The other device answers the game's next probe as soon as it comes, with its clock
+				// five seconds ahead of the game's.
+				other.Take("\tReceivedGetServerTimeMessage\t");
+				string sent = other.Take("\tReceivedGetServerTimeMessage\t").Split('\t')[2];
+				float ahead = Time.timeSinceLevelLoad + 5f;
+				other.Send("Networking\tReceivedGetServerTimeMessageResponse\t" + sent + " " + ahead.ToString(CultureInfo.InvariantCulture));
+				Assert.True(Frames(() => NetworkTimeSync.instance.time > Time.timeSinceLevelLoad + 4f));
+				Assert.InRange(NetworkTimeSync.instance.time - Time.timeSinceLevelLoad, 4.95f, 5.1f);
+			}
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheOtherAthleteIsDrawnAFifthOfASecondBehindFromSamplesOfItsCurrentStateOnly()
+		{
+			GameObject networking = new GameObject("Networking");
+			NetworkTimeSync clock = networking.AddComponent<NetworkTimeSync>();
+			NetworkInterpolationBase athlete = networking.AddComponent<NetworkInterpolationBase>();
+			athlete.NetworkUpdatePlayerPathTimer(1, 0.4f, 10f, 9.0f);
+			athlete.NetworkUpdatePlayerPathTimer(1, 0.5f, 20f, 9.1f);
+			clock.time = 9.25f;
+			athlete.UpdateValues();
+			Assert.Equal(0.45f, athlete.PlayerPathTimer, 3);
+			Assert.Equal(15f, athlete.ScoreTotal, 3);
+			// With no sample as late as the time drawn, the path goes on by the last step.
+			clock.time = 9.5f;
+			athlete.UpdateValues();
+			Assert.Equal(0.6f, athlete.PlayerPathTimer, 3);
+			// A new state starts its path afresh: not drawn back from the old state's samples.
+			athlete.NetworkUpdatePlayerPathTimer(2, 0.05f, 0f, 9.2f);
+			athlete.UpdateValues();
+			Assert.Equal(0.05f, athlete.PlayerPathTimer, 3);
+		}
+
+		[Fact]
+		public void WhenTheOtherDeviceGoesTheGameReturnsToTheMainMenuAsDoesAPickerThatFindsNoPeer()
+		{
+			// In an event: back to the menu, which says why.
+			using (OtherDevice other = IntoEvent("100m", "One Hundred Scene"))
+			{
+				other.Leave();
+				Assert.True(Frames(() => Engine.LoadedLevel == "Main Menu Scene" && Drawn("Disconnected from other player.")));
+			}
+			GameHost.Tap(79, 687);
+			Assert.True(Drawn("New Game"));
+
+			// Waiting for the host to set the game up: back to the main menu.
+			using (OtherDevice other = new OtherDevice())
+			{
+				foreach (string button in new[] { "New Game", "2P - Bluetooth", "Join Game" }) Assert.True(GameHost.Click(button), button);
+				other.Accept();
+				other.Send(other.Take("NetworkControlMessage Client").Replace("Client", "Server"));
+				Assert.True(Frames(() => Drawn("Waiting for Game Mode Selection...")));
+				other.Leave();
+				Assert.True(Frames(() => Drawn("New Game")));
+			}
+
+			// No peer on the port in time.
+			Environment.SetEnvironmentVariable("GAMEKIT_CONNECT", FreePort().ToString());
+			Environment.SetEnvironmentVariable("GAMEKIT_TIMEOUT", "0.3");
+			foreach (string button in new[] { "New Game", "2P - Bluetooth", "Host Game" }) Assert.True(GameHost.Click(button), button);
+			Assert.True(Drawn("Connect"));
+			Assert.True(Frames(() => Drawn("New Game")));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
