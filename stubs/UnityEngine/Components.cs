@@ -2,7 +2,7 @@
 // time advances with the frames (no skinning); AudioSource keeps play/stop state, no sound;
 // Rigidbody integrates velocity, forces and gravity on the fixed step while not kinematic;
 // colliders hold state only (no collisions between the art's colliders are simulated); Camera,
-// Light, Renderer and GUITexture hold state only (no renderer).
+// Renderer and GUITexture hold state only (no renderer).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,15 +10,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+	public enum AnimationBlendMode { Blend = 0 }
 
 	public class AnimationClip : Object
 	{
 		public float length = Resources.BlankClipLength;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 	}
 
@@ -37,9 +35,6 @@ namespace UnityEngine
 
 		public float length { get { return clip.length; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -47,7 +42,6 @@ namespace UnityEngine
 		private List<AnimationState> states = new List<AnimationState>();
 		private List<AnimationState> queued = new List<AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public bool animateOnlyIfVisible = true;
 
@@ -84,23 +78,17 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return State(name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			states.RemoveAll(s => s.name == newName);
 			AddState(clip, newName);
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
 		public AnimationClip GetClip(string name) { return State(name).clip; }
 
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
@@ -113,40 +101,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
-		{
-			AnimationState s = State(animation);
-			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
-			else queued.Add(s);
-			return s;
-		}
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
-
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState s = State(animation);
-			if (!s.enabled) s.time = 0f;
-			s.enabled = targetWeight > 0f;
-			s.weight = targetWeight;
-		}
-
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } queued.Clear(); }
-		public void Stop(string name) { foreach (AnimationState s in states.Where(x => x.name == name)) { s.enabled = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { State(name).time = 0f; }
-		public void Sample() { }
-		public void SyncLayer(int layer) { }
 
 		internal void Advance(float dt)
 		{
@@ -185,13 +140,11 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public float time;
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; time = 0f; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; time = 0f; }
 		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
@@ -209,9 +162,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
 	public static class Physics
 	{
@@ -234,15 +185,10 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public bool freezeRotation;
-		public bool detectCollisions = true;
-		public RigidbodyConstraints constraints;
-		public Vector3 centerOfMass;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
 			switch (mode)
@@ -253,21 +199,13 @@ namespace UnityEngine
 				default: velocity += f; break;
 			}
 		}
-		public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
-		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddTorque(Vector3 t, ForceMode mode)
 		{
 			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += t;
 			else angularVelocity += mode == ForceMode.Impulse ? t / mass : t;
 		}
-		public void AddRelativeTorque(Vector3 t) { AddTorque(transform.TransformDirection(t)); }
 		public void WakeUp() { }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public bool IsSleeping() { return false; }
-		public void MovePosition(Vector3 p) { position = p; }
-		public void MoveRotation(Quaternion r) { rotation = r; }
 
 		internal void Step(float dt)
 		{
@@ -285,98 +223,35 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Bounds
-	{
-		public Vector3 center;
-		public Vector3 size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-	}
-
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return gameObject.rigidbody; } }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-	}
+	public class SphereCollider : Collider { }
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-	}
+	public class CapsuleCollider : Collider { }
 
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public Vector3 impactForceSum;
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
-	public class Camera : Behaviour
-	{
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public bool orthographic;
-		public Color backgroundColor;
-		public static Camera main
-		{
-			get
-			{
-				GameObject go = GameObject.FindWithTag("MainCamera");
-				return go == null ? null : go.camera;
-			}
-		}
-	}
+	public class Camera : Behaviour { }
 
-	public class Light : Behaviour
-	{
-		public float intensity = 1f;
-		public Color color = Color.white;
-		public float range = 10f;
-	}
+	public class Renderer : Component { }
 
-	public class Material : Object
-	{
-		public Color color = Color.white;
-		public Texture mainTexture;
-	}
-
-	public class Renderer : Component
-	{
-		public bool enabled = true;
-		public Material material = new Material();
-		public Material sharedMaterial;
-	}
-
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
 	public class GUITexture : Behaviour
 	{
 		public Texture texture;
 		public Rect pixelInset;
-		public Color color = Color.grey;
 	}
 }

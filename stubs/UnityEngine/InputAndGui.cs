@@ -61,22 +61,16 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
 		public static Touch GetTouch(int index) { return current[index]; }
-		public static bool multiTouchEnabled = true;
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKey(string name) { return keys.Any(k => string.Equals(k.ToString(), name.Replace(" ", ""), StringComparison.OrdinalIgnoreCase)); }
-		public static bool GetKeyDown(string name) { return GetKey(name); }
 		public static bool anyKeyDown { get { return keys.Count > 0 || current.Any(t => t.phase == TouchPhase.Began); } }
-		public static bool anyKey { get { return keys.Count > 0 || current.Length > 0; } }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
-		public static int sleepTimeout;
 	}
 
 	/// <summary>One thing that a frame's OnGUI drew.</summary>
@@ -94,12 +88,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum ImagePosition { ImageLeft, ImageAbove, ImageOnly, TextOnly }
-	public enum TextClipping { Overflow, Clip }
-
 	public static class GUI
 	{
 		private static List<GUIRecord> drawing = new List<GUIRecord>();
@@ -111,10 +99,6 @@ namespace UnityEngine
 		public static bool enabled = true;
 		public static bool changed;
 		public static GUISkin skin;
-		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
-		public static int depth;
 
 		internal static void Reset() { Drawn = new List<GUIRecord>(); drawing = new List<GUIRecord>(); groups.Clear(); enabled = true; skin = null; }
 		internal static void BeginFrame() { drawing = new List<GUIRecord>(); groups.Clear(); }
@@ -142,41 +126,17 @@ namespace UnityEngine
 		private static bool Tapped(Rect absolute) { return enabled && TouchPoints(true).Any(p => absolute.Contains(p)); }
 
 		private static string Text(Texture image) { return image == null ? "" : image.name; }
-		private static string Text(GUIContent content) { return content == null ? "" : content.text != "" ? content.text : Text(content.image); }
 
-		public static void Label(Rect position, string text) { Record("label", position, text, null); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("label", position, text, style); }
-		public static void Label(Rect position, Texture image) { Record("label", position, Text(image), null); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Record("label", position, Text(image), style); }
-		public static void Label(Rect position, GUIContent content) { Record("label", position, Text(content), null); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("label", position, Text(content), style); }
 
-		public static void Box(Rect position, string text) { Record("box", position, text, null); }
-		public static void Box(Rect position, string text, GUIStyle style) { Record("box", position, text, style); }
-
-		public static bool Button(Rect position, string text) { return Tapped(Record("button", position, text, null)); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Tapped(Record("button", position, text, style)); }
-		public static bool Button(Rect position, Texture image) { return Tapped(Record("button", position, Text(image), null)); }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return Tapped(Record("button", position, Text(image), style)); }
-		public static bool Button(Rect position, GUIContent content) { return Tapped(Record("button", position, Text(content), null)); }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Tapped(Record("button", position, Text(content), style)); }
 
 		public static void DrawTexture(Rect position, Texture image) { Record("texture", position, Text(image), null); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { DrawTexture(position, image); }
 
 		private static bool Toggle(Rect r, bool value) { bool flip = Tapped(r); if (flip) changed = true; return flip ? !value : value; }
-		public static bool Toggle(Rect position, bool value, string text) { return Toggle(Record("toggle", position, text + (value ? " [on]" : " [off]"), null), value); }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(Record("toggle", position, text + (value ? " [on]" : " [off]"), style), value); }
-		public static bool Toggle(Rect position, bool value, Texture image) { return Toggle(Record("toggle", position, Text(image) + (value ? " [on]" : " [off]"), null), value); }
-		public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { return Toggle(Record("toggle", position, Text(image) + (value ? " [on]" : " [off]"), style), value); }
-		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { return Toggle(Record("toggle", position, Text(content) + (value ? " [on]" : " [off]"), style), value); }
 
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
-		{
-			return HorizontalSlider(position, value, leftValue, rightValue, null, null);
-		}
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
 		{
 			Rect r = Absolute(position);
@@ -188,28 +148,12 @@ namespace UnityEngine
 		}
 
 		public static void BeginGroup(Rect position) { BeginGroup(position, "", GUIStyle.none); }
-		public static void BeginGroup(Rect position, string text) { BeginGroup(position, text, GUIStyle.none); }
 		public static void BeginGroup(Rect position, string text, GUIStyle style)
 		{
 			Rect r = Record("group", position, text, style);
 			groups.Push(new Vector2(r.x, r.y));
 		}
-		public static void BeginGroup(Rect position, Texture image) { BeginGroup(position, Text(image), GUIStyle.none); }
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position, "", style); }
 		public static void EndGroup() { if (groups.Count > 0) groups.Pop(); }
-	}
-
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-	}
-
-	public class GUIStyleState
-	{
-		public Texture2D background;
-		public Color textColor = Color.black;
 	}
 
 	public class GUIStyle
@@ -217,25 +161,8 @@ namespace UnityEngine
 		private static readonly HashSet<string> missing = new HashSet<string>();
 
 		public string name = "";
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
-		public RectOffset border = new RectOffset(), margin = new RectOffset(), padding = new RectOffset(), overflow = new RectOffset();
-		public Font font;
-		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public bool richText;
-		public TextClipping clipping;
-		public ImagePosition imagePosition;
-		public Vector2 contentOffset;
-		public float fixedWidth;
-		public float fixedHeight;
-		public bool stretchWidth = true;
-		public bool stretchHeight;
 
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { if (other != null) { name = other.name; normal = other.normal; font = other.font; fontSize = other.fontSize; alignment = other.alignment; } }
 
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 
@@ -247,22 +174,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUIContent
-	{
-		public string text = "";
-		public Texture image;
-		public string tooltip = "";
-
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text ?? ""; }
-		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
-		public static GUIContent none { get { return new GUIContent(); } }
-	}
-
 	public class GUISkin : Object
 	{
-		public Font font;
 		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle label = new GUIStyle { name = "label" };
 		public GUIStyle button = new GUIStyle { name = "button" };
@@ -277,10 +190,7 @@ namespace UnityEngine
 				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			return null;
 		}
-		public GUIStyle GetStyle(string styleName) { return (GUIStyle)styleName; }
 	}
-
-	public class Font : Object { }
 
 	public class Texture : Object
 	{
@@ -288,12 +198,9 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 	}
 
 	public static class Gizmos
@@ -303,8 +210,5 @@ namespace UnityEngine
 		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 	}
 }

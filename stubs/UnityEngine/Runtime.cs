@@ -14,9 +14,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } set { } }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
 		public static float timeScale = 1f;
 
 		internal static void Reset() { deltaTime = 0f; time = 0f; timeSinceLevelLoad = 0f; timeScale = 1f; }
@@ -29,16 +26,9 @@ namespace UnityEngine
 		internal static void LevelLoaded() { timeSinceLevelLoad = 0f; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 	public static class Application
 	{
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
-		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static void Quit() { Debug.Log("Application.Quit"); }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
 	public static class Debug
@@ -46,8 +36,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	/// <summary>Player preferences kept in a plain text file, one "key\ttype\tvalue" a line; the
@@ -135,7 +123,6 @@ namespace UnityEngine
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	/// <summary>Assets by path: what the host registered, else a blank placeholder (missing art).</summary>
@@ -183,9 +170,4 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }
