@@ -302,6 +302,17 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
+		public Transform Find(string name)
+		{
+			Transform t = this;
+			foreach (string part in name.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+
 		internal IEnumerable<Transform> SelfAndDescendants()
 		{
 			yield return this;
