@@ -64,16 +64,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name);
-				if (t != null) return t;
-			}
-			return null;
-		}
-
 		internal static void ComponentAdded(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
@@ -273,20 +263,7 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner, string name)
 		{
 			foreach (Coroutine co in routines)
-				if (co.owner == owner && (name == null ? co.methodName == null || !co.methodName.StartsWith("Invoke:")
-					: co.methodName != null && (co.methodName == name || (name.EndsWith(":") && co.methodName.StartsWith(name)))))
-					co.done = true;
-		}
-
-		internal static IEnumerator Delayed(MonoBehaviour mb, string name, float time, float repeat)
-		{
-			yield return new WaitForSeconds(time);
-			while (true)
-			{
-				Invoke(mb, name, null, false);
-				if (repeat < 0f) yield break;
-				yield return new WaitForSeconds(repeat);
-			}
+				if (co.owner == owner && co.methodName == name) co.done = true;
 		}
 
 		// ---- creating and destroying ----

@@ -63,7 +63,13 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return current[index]; }
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKey(string name) { return keys.Any(k => string.Equals(k.ToString(), name.Replace(" ", ""), StringComparison.OrdinalIgnoreCase)); }
+		// Key names as the engine writes them: "up", "down", "left", "right" are the arrow keys.
+		public static bool GetKey(string name)
+		{
+			name = name.Replace(" ", "");
+			if (name == "up" || name == "down" || name == "left" || name == "right") name += "Arrow";
+			return keys.Any(k => string.Equals(k.ToString(), name, StringComparison.OrdinalIgnoreCase));
+		}
 		public static bool anyKeyDown { get { return keys.Count > 0 || current.Any(t => t.phase == TouchPhase.Began); } }
 	}
 
