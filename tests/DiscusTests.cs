@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Common.InGame;
 using DiscusEvent;
 using Host;
@@ -18,36 +17,27 @@ namespace Games.Tests
 		private const string TwentyDegreesRight = "580 196";
 		private const string ThirtyDegreesLeft = "412 211";
 
-		private static DiscusGameManager Game { get { return GameObject.FindWithTag("Managers").GetComponent<DiscusGameManager>(); } }
-		private static DiscusPlayerManager Thrower { get { return GameObject.FindWithTag("Player").GetComponent<DiscusPlayerManager>(); } }
+		private static DiscusGameManager Game { get { return Tagged<DiscusGameManager>("Managers"); } }
+		private static DiscusPlayerManager Thrower { get { return Tagged<DiscusPlayerManager>("Player"); } }
 		private static Dictionary<int, ValueSuccessAttempt> Attempts { get { return CommonSingletonManager.GetScoreManager().AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne]; } }
-
-		private static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines) GameHost.Run(line, output);
-			return output.ToString();
-		}
 
 		/// <summary>From the program's start: one player, single event, discus, the first athlete.</summary>
 		private static void StartDiscus()
 		{
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Discus", "iPad_05_Pectorius" })
-				Assert.True(GameHost.Click(button), button);
-			Assert.Equal("Discus Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("Discus", "Discus Scene");
 		}
 
 		/// <summary>From the scene's start or a finished throw: touches past the flythrough or the
 		/// result, then past the countdown.</summary>
 		private static string ToThrowingCircle()
 		{
-			return Run("wait 1", "tap 500 500", "wait 0.5", "screen", "tap 500 500", "wait 0.5");
+			return RunUnchecked("wait 1", "tap 500 500", "wait 0.5", "screen", "tap 500 500", "wait 0.5");
 		}
 
 		private static void WaitForPostGame()
 		{
-			for (int i = 0; i < 1000 && Game.CurrentGameState != GameState.PostGame; i++) Engine.Frame();
+			RunUntil(() => Game.CurrentGameState == GameState.PostGame);
 		}
 
 		/// <summary>A spin with the finger held still (the spin then creeps on by itself), released
@@ -57,35 +47,15 @@ namespace Games.Tests
 			Run("hold " + SpinStart + " 0.1", "wait 0.02", "hold " + release + " " + seconds);
 		}
 
-		/// <summary>A spin of quarter turns around the centre of the screen, each swiped in the given
-		/// time (three anticlockwise, four clockwise, eight anticlockwise), then the finger held at
-		/// the release point until it has spun on into the throw.</summary>
-		private static void Spin(float quarterSeconds, string release)
-		{
-			string[] round = { "512 184", "712 384", "512 584", "312 384" };
-			List<string> lines = new List<string> { "hold " + SpinStart + " 0.1" };
-			int at = 0;
-			foreach (int turns in new[] { -3, 4, -8 })
-				for (int i = 0; i < System.Math.Abs(turns); i++)
-				{
-					int next = (at + (turns < 0 ? 3 : 1)) % 4;
-					lines.Add("swipe " + round[at] + " " + round[next] + " " + quarterSeconds);
-					lines.Add("wait 0.02");
-					at = next;
-				}
-			lines.Add("hold " + release + " 4.2");
-			Run(lines.ToArray());
-		}
-
 		[Fact]
 		public void ThrowsAreScoredKeptAsPersonalBestAndSummedUpAfterThreeAttempts()
 		{
 			StartDiscus();
 			string countdown = ToThrowingCircle();
 			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", countdown);
-			Assert.Contains("\"PicturesSlideUpToStart\"", Run("screen"));
+			Assert.Contains("\"PicturesSlideUpToStart\"", RunUnchecked("screen"));
 
-			Spin(0.1f, StraightUp);
+			EventPlay.Spin(0.1f, StraightUp);
 			Assert.Equal(PlayerStateEnum.Throwing, Thrower.PlayerState);
 			Run("tap 27 20", "wait 1");
 			Assert.True(Game.Paused);
@@ -99,7 +69,7 @@ namespace Games.Tests
 			float brisk = Attempts[1].Value;
 			Assert.True(Attempts[1].Success);
 			Assert.InRange(brisk, 40f, 70f);
-			Assert.Contains(string.Format("\"{0:0.00}m\"", brisk), Run("screen"));
+			Assert.Contains(string.Format("\"{0:0.00}m\"", brisk), RunUnchecked("screen"));
 			Assert.Equal(brisk, SaveLoadManager.LoadPBForEvent(EventEnum.Discus));
 
 			string nextTry = ToThrowingCircle();
@@ -113,14 +83,14 @@ namespace Games.Tests
 			ToThrowingCircle();
 			HeldSpin(SpinStart, 16f);
 			WaitForPostGame();
-			string summary = Run("wait 1", "tap 500 500", "wait 0.5", "screen");
+			string summary = RunUnchecked("wait 1", "tap 500 500", "wait 0.5", "screen");
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
 			Assert.Contains(string.Format("\"Throw 1 - {0:0.00}m\"", brisk), summary);
 			Assert.Contains("\"Throw 3 - Foul\"", summary);
 			Assert.Contains("\"Total Score: " + (int)(12.91f * Mathf.Pow(brisk - 4f, 1.1f)) + "\"", summary);
 			Assert.Equal(brisk, SaveLoadManager.LoadPBForEvent(EventEnum.Discus));
 
-			Run("click Exit", "wait 0.1");
+			RunUnchecked("click Exit", "wait 0.1");
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -130,22 +100,22 @@ namespace Games.Tests
 		{
 			StartDiscus();
 			ToThrowingCircle();
-			Spin(0.2f, TwentyDegreesRight);
+			EventPlay.Spin(0.2f, TwentyDegreesRight);
 			WaitForPostGame();
 			Assert.Equal(ThrowResult.Success, Thrower.CurrentThrowResult);
 			float counted = Attempts[1].Value;
 
 			ToThrowingCircle();
-			Spin(0.1f, ThirtyDegreesLeft);
+			EventPlay.Spin(0.1f, ThirtyDegreesLeft);
 			WaitForPostGame();
 			Assert.Equal(ThrowResult.Foul, Thrower.CurrentThrowResult);
 			Assert.False(Attempts[2].Success);
 			Assert.True(Attempts[2].Value > counted + 20f);
-			Assert.Contains(string.Format("\"{0:0.00}m\"", Attempts[2].Value), Run("screen"));
+			Assert.Contains(string.Format("\"{0:0.00}m\"", Attempts[2].Value), RunUnchecked("screen"));
 			Assert.Equal(counted, SaveLoadManager.LoadPBForEvent(EventEnum.Discus));
 
 			ToThrowingCircle();
-			Spin(0.2f, TwentyDegreesRight);
+			EventPlay.Spin(0.2f, TwentyDegreesRight);
 			WaitForPostGame();
 			Run("wait 1", "tap 500 500", "wait 0.5");
 			float best = Mathf.Max(counted, Attempts[3].Value);
@@ -178,7 +148,7 @@ namespace Games.Tests
 			Assert.False(Attempts[3].Success);
 			Assert.Equal(0f, Attempts[3].Value);
 
-			string summary = Run("wait 1", "tap 500 500", "wait 0.5", "screen");
+			string summary = RunUnchecked("wait 1", "tap 500 500", "wait 0.5", "screen");
 			Assert.Contains("\"Throw 2 - Foul\"", summary);
 			Assert.Contains("\"Throw 3 - Foul\"", summary);
 			Assert.Equal(Attempts[1].Value, SaveLoadManager.LoadPBForEvent(EventEnum.Discus));

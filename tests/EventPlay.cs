@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Common.InGame;
 using Common.InGameInterfaces;
-using Host;
 using UnityEngine;
 using Xunit;
+using static Games.Tests.EngineTest;
 
 namespace Games.Tests
 {
@@ -17,25 +15,7 @@ namespace Games.Tests
 		public static IGameManager Game { get { return CommonSingletonManager.GetGameManager(); } }
 		public static IScoreManager Score { get { return CommonSingletonManager.GetScoreManager(); } }
 
-		private static T Player<T>() where T : Component { return GameObject.FindWithTag("Player").GetComponent<T>(); }
-
-		public static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines) GameHost.Run(line, output);
-			Assert.DoesNotContain("error", output.ToString());
-			return output.ToString();
-		}
-
-		public static void Click(string text) { Assert.True(GameHost.Click(text), "nothing drawn with the text " + text); }
-
-		public static bool Drawn(string text) { return GUI.Drawn.Any(r => r.Text == text); }
-
-		public static void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 6000 && !done(); i++) Engine.Frame();
-			Assert.True(done());
-		}
+		private static T Player<T>() where T : Component { return Tagged<T>("Player"); }
 
 		/// <summary>From the flythrough or the last turn's result, taps on through the countdown
 		/// into the turn.</summary>
@@ -55,6 +35,14 @@ namespace Games.Tests
 
 		private static void Strokes(int count) { for (int i = 0; i < count && Game.CurrentGameState == GameState.InGame; i++) Run("swipe 500 200 500 600 0.2"); }
 
+		/// <summary>Once the runner waits at the line, off with the starting swipe and on with strokes.</summary>
+		private static void Race(Func<bool> atTheLine, int strokes)
+		{
+			Until(atTheLine);
+			Run("swipe 100 400 700 400 0.3");
+			Strokes(strokes);
+		}
+
 		/// <summary>One turn of the event, a good one or a poor one, up to its result.</summary>
 		public static void Turn(EventEnum e, bool good)
 		{
@@ -62,19 +50,13 @@ namespace Games.Tests
 			switch (e)
 			{
 				case EventEnum.HundredMetres:
-					Until(() => Player<HundredMetresPlayerManager>().PlayerState == HundredMetresEvent.PlayerStateEnum.WaitingToStart);
-					Run("swipe 100 400 700 400 0.3");
-					Strokes(good ? 200 : 5);
+					Race(() => Player<HundredMetresPlayerManager>().PlayerState == HundredMetresEvent.PlayerStateEnum.WaitingToStart, good ? 200 : 5);
 					break;
 				case EventEnum.Hurdles:
-					Until(() => Player<HurdlesPlayerManager>().PlayerState == HurdlesEvent.PlayerStateEnum.WaitingToStart);
-					Run("swipe 100 400 700 400 0.3");
-					Strokes(good ? 30 : 5);
+					Race(() => Player<HurdlesPlayerManager>().PlayerState == HurdlesEvent.PlayerStateEnum.WaitingToStart, good ? 30 : 5);
 					break;
 				case EventEnum.FifteenHundred:
-					Until(() => Player<FifteenHundredPlayerManager>().PlayerState == FifteenHundredEvent.PlayerStateEnum.WaitingToStart);
-					Run("swipe 100 400 700 400 0.3");
-					Strokes(good ? 200 : 0);
+					Race(() => Player<FifteenHundredPlayerManager>().PlayerState == FifteenHundredEvent.PlayerStateEnum.WaitingToStart, good ? 200 : 0);
 					break;
 				case EventEnum.Longjump:
 					// The run-up sped by strokes, the jump when the jump picture shows; a poor
@@ -83,7 +65,7 @@ namespace Games.Tests
 					Run("swipe 100 400 700 400 0.3", "wait 1");
 					if (good)
 					{
-						for (int i = 0; i < 50 && !GameHost.ScreenLines().Contains("guitexture Pictures \"PicturesSwipetoJump\""); i++) Strokes(1);
+						for (int i = 0; i < 50 && !Shown("guitexture Pictures \"PicturesSwipetoJump\""); i++) Strokes(1);
 						Run("swipe 300 600 700 200 0.1");
 					}
 					break;
@@ -98,7 +80,10 @@ namespace Games.Tests
 			Until(() => Game.CurrentGameState == GameState.PostGame);
 		}
 
-		private static void Spin(float quarterSeconds, string release)
+		/// <summary>A discus spin of quarter turns round the middle of the screen, each swiped in the
+		/// given time (three anticlockwise, four clockwise, eight anticlockwise), then the finger
+		/// held at the release point until it has spun on into the throw.</summary>
+		public static void Spin(float quarterSeconds, string release)
 		{
 			string[] round = { "512 184", "712 384", "512 584", "312 384" };
 			List<string> lines = new List<string> { "hold 512 250 0.1" };

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using Common.InGame;
 using FifteenHundredEvent;
 using Host;
@@ -11,20 +8,14 @@ namespace Games.Tests
 {
 	public class FifteenHundredTests : EngineTest
 	{
-		private static FifteenHundredGameManager Game { get { return GameObject.FindWithTag("Managers").GetComponent<FifteenHundredGameManager>(); } }
-		private static FifteenHundredPlayerManager Runner { get { return GameObject.FindWithTag("Player").GetComponent<FifteenHundredPlayerManager>(); } }
-		private static FifteenHundredScoreManager Scores { get { return GameObject.FindWithTag("Managers").GetComponent<FifteenHundredScoreManager>(); } }
+		private static FifteenHundredGameManager Game { get { return Tagged<FifteenHundredGameManager>("Managers"); } }
+		private static FifteenHundredPlayerManager Runner { get { return Tagged<FifteenHundredPlayerManager>("Player"); } }
+		private static FifteenHundredScoreManager Scores { get { return Tagged<FifteenHundredScoreManager>("Managers"); } }
 
 		/// <summary>The 1500m loaded as the main menu loads it, past the flythrough to the countdown.</summary>
 		private static void OnTheBlocks(PlayerMode mode)
 		{
-			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.FifteenHundred;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = mode;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Brutus, "Brutus");
-			GameModeSingleton.Instance.PlayerTwoStats = new CharacterStatistics(CharacterModel.Chick1, "Chick");
-			Engine.LoadLevelNow("Fifteen Hundred Scene");
+			LoadEvent(EventEnum.FifteenHundred, mode, "Fifteen Hundred Scene");
 			GameHost.Wait(1);
 			NextTurnToTheBlocks();
 		}
@@ -46,13 +37,8 @@ namespace Games.Tests
 		/// <summary>One frame of a finger at (500, y), top-left origin, moved by dy since the last frame.</summary>
 		private static void Finger(TouchPhase phase, float y, float dy)
 		{
-			Input.SetTouches(new Touch(0, new Vector2(500, Screen.height - y), new Vector2(0, -dy), Engine.FrameTime, phase));
+			Input.SetTouches(new Touch(0, new Vector2(500, UnityEngine.Screen.height - y), new Vector2(0, -dy), Engine.FrameTime, phase));
 			Engine.Frame();
-		}
-
-		private static void RunOn(float seconds)
-		{
-			for (int i = 0; i < seconds / Engine.FrameTime && Game.CurrentGameState == GameState.InGame; i++) GameHost.Frames(1);
 		}
 
 		/// <summary>Off at the gun, then strokes until the line (none: the runner jogs home).</summary>
@@ -61,7 +47,7 @@ namespace Games.Tests
 			GameHost.Wait(3.1f);
 			SwipeOff();
 			while (stroking && Runner.PlayerState != PlayerStateEnum.CrossLine && Game.CurrentGameState == GameState.InGame) StrokeDown();
-			RunOn(120);
+			RunUntil(() => Game.CurrentGameState != GameState.InGame, 120);
 			Assert.Equal(GameState.PostGame, Game.CurrentGameState);
 			GameHost.Wait(1);
 			return Runner.GetAttempt();
@@ -72,49 +58,45 @@ namespace Games.Tests
 		[Fact]
 		public void TheJobThroughTheHost()
 		{
-			StringWriter screen = new StringWriter();
-			Func<string, string> run = line => { screen.GetStringBuilder().Clear(); GameHost.Run(line, screen); return screen.ToString(); };
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "1500m", "iPad_05_Pectorius" })
-				Assert.Equal("", run("click " + button));
-			Assert.Equal("Fifteen Hundred Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("1500m", "Fifteen Hundred Scene");
 
-			run("wait 1");
-			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", run("screen"));
-			run("tap 500 400");
-			run("wait 2");
-			run("tap 500 400");
-			run("swipe 100 400 700 400 0.3");
-			Assert.Contains("guitexture Tutorial \"TutorialSwipetoStart\"", run("screen"));
+			Run("wait 1");
+			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", RunUnchecked("screen"));
+			Run("tap 500 400");
+			Run("wait 2");
+			Run("tap 500 400");
+			Run("swipe 100 400 700 400 0.3");
+			Assert.Contains("guitexture Tutorial \"TutorialSwipetoStart\"", RunUnchecked("screen"));
 			Assert.Equal(PlayerStateEnum.ReadyToSet, Runner.PlayerState);
-			run("wait 3");
-			run("swipe 100 400 700 400 0.3");
+			Run("wait 3");
+			Run("swipe 100 400 700 400 0.3");
 			Assert.Equal(PlayerStateEnum.StartingToRun, Runner.PlayerState);
-			run("tap 27 20");
+			Run("tap 27 20");
 			float stopped = Runner.RaceTime;
-			run("wait 2");
-			Assert.Contains("\"Quit Game\"", run("screen"));
+			Run("wait 2");
+			Assert.Contains("\"Quit Game\"", RunUnchecked("screen"));
 			Assert.Equal(stopped, Runner.RaceTime);
-			run("tap 514 684");
-			run("wait 100");
-			run("tap 500 400");
-			run("wait 0.5");
-			string summary = run("screen");
+			Run("tap 514 684");
+			Run("wait 100");
+			Run("tap 500 400");
+			Run("wait 0.5");
+			string summary = RunUnchecked("screen");
 			float time = Scores.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne];
 			Assert.Contains(string.Format("\"Race Time {0:0.00}s\"", time), summary);
 			Assert.Contains("\"Total Score: " + Points(time) + "\"", summary);
 
-			run("click Play Again");
-			run("wait 1");
-			run("tap 500 400");
-			run("wait 0.5");
-			string next = run("screen");
+			RunUnchecked("click Play Again");
+			Run("wait 1");
+			Run("tap 500 400");
+			Run("wait 0.5");
+			string next = RunUnchecked("screen");
 			Assert.Contains(string.Format("\"PB:{0:0.00}s\"", time), next);
 			Assert.Contains("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)", next);
 			Assert.Equal(time, SaveLoadManager.LoadPBForEvent(EventEnum.FifteenHundred));
-			run("tap 27 20");
-			run("click Quit Game");
-			Assert.Contains("\"New Game\"", run("screen"));
+			Run("tap 27 20");
+			RunUnchecked("click Quit Game");
+			Assert.Contains("\"New Game\"", RunUnchecked("screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Common.InGame;
 using Common.InGameInterfaces;
@@ -16,31 +14,12 @@ namespace Games.Tests
 
 		private static IFourHundredPlayerManager Runner { get { return SingletonManager.GetPlayerManager(); } }
 
-		private static void Run(string line) { GameHost.Run(line, TextWriter.Null); }
-
-		private static bool Shown(string start) { return GameHost.ScreenLines().Any(l => l.StartsWith(start)); }
-
-		private static bool ShownText(string text) { return GUI.Drawn.Any(r => r.Text == text); }
-
-		/// <summary>Runs frames until the condition holds (at most the given seconds).</summary>
-		private static void Until(Func<bool> done, float seconds = 60f)
-		{
-			for (int i = 0; i < seconds / Engine.FrameTime && !done(); i++) Engine.Frame();
-			Assert.True(done(), "timed out in " + Game.CurrentGameState + " / " + Runner.PlayerState);
-		}
+		/// <summary>Whether a line of the screen starts so.</summary>
+		private static bool ShownStarting(string start) { return GameHost.ScreenLines().Any(l => l.StartsWith(start)); }
 
 		/// <summary>The 400m loaded as the main menu loads it (New Game, players, Single Event, 400m,
 		/// an athlete each).</summary>
-		private static void Enter(PlayerMode players)
-		{
-			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.FourHundredMetres;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = players;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Brutus, "Brutus");
-			GameModeSingleton.Instance.PlayerTwoStats = new CharacterStatistics(CharacterModel.Chick1, "Chick");
-			Engine.LoadLevelNow("Four Hundred Scene");
-		}
+		private static void Enter(PlayerMode players) { LoadEvent(EventEnum.FourHundredMetres, players, "Four Hundred Scene"); }
 
 		/// <summary>From the flythrough (or post game) through selection and the countdown to the
 		/// blocks: a touch once the flythrough runs and once the athlete is ready.</summary>
@@ -72,23 +51,21 @@ namespace Games.Tests
 		public void RaceFromTheStartIsTimedScoredKeptAsBestShownAsBadgeNextTimeAndLeadsBackToTheMenu()
 		{
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "400m", "iPad_05_Pectorius" })
-				Assert.True(GameHost.Click(button), button);
-			Assert.Equal("Four Hundred Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("400m", "Four Hundred Scene");
 			Run("wait 1");
 			Transform camera = GameObject.FindWithTag("MainCamera").transform;
 			Vector3 before = camera.position;
 			Run("wait 0.5");
 			Assert.NotEqual(before, camera.position);
-			Assert.True(Shown("guitexture Pictures \"pictures_touch_to_continue\""));
+			Assert.True(ShownStarting("guitexture Pictures \"pictures_touch_to_continue\""));
 			ToTheBlocks();
-			Assert.True(Shown("guitexture Tutorial \"tutorial_swipe_to_start\""));
+			Assert.True(ShownStarting("guitexture Tutorial \"tutorial_swipe_to_start\""));
 			Run("wait 3");
 			StartSwipe();
 			Run("tap 27 22");
 			float clock = Runner.RaceTime;
 			Run("wait 2");
-			Assert.True(Game.Paused && Shown("button [10,590 426x168] \"Quit Game\""));
+			Assert.True(Game.Paused && ShownStarting("button [10,590 426x168] \"Quit Game\""));
 			Assert.Equal(clock, Runner.RaceTime);
 			Run("tap 514 684");
 			Assert.False(Game.Paused);
@@ -97,23 +74,23 @@ namespace Games.Tests
 			float first = Runner.GetAttempt();
 			Run("tap 500 400");
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
-			Assert.True(Shown(string.Format("label [420,284 120x30] \"Race Time {0:0.00}s\"", first)));
+			Assert.True(ShownStarting(string.Format("label [420,284 120x30] \"Race Time {0:0.00}s\"", first)));
 			Assert.Equal(first, SaveLoadManager.LoadPBForEvent(EventEnum.FourHundredMetres));
 
-			Run("click Play Again");
+			RunUnchecked("click Play Again");
 			Until(() => Game.CurrentGameState == GameState.PreGame && !Game.JustChangedState);
 			Run("tap 500 400");
-			Assert.True(Shown("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
-			Assert.True(Shown(string.Format("label [0,95 50x15] \"PB:{0:0.00}s\"", first)));
+			Assert.True(ShownStarting("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
+			Assert.True(ShownStarting(string.Format("label [0,95 50x15] \"PB:{0:0.00}s\"", first)));
 			Until(() => Game.CurrentGameState == GameState.Countdown && Runner.StartingAnimationsFinished && !Game.JustChangedState);
 			Run("tap 500 400");
 			float second = RaceToTheLine(false);
 			Assert.True(second > first + 10f, first + " then " + second);
 			Assert.Equal(first, SaveLoadManager.LoadPBForEvent(EventEnum.FourHundredMetres));
 			Run("tap 500 400");
-			Run("click Exit");
+			RunUnchecked("click Exit");
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
-			Assert.True(ShownText("New Game"));
+			Assert.True(Drawn("New Game"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -133,7 +110,7 @@ namespace Games.Tests
 			Assert.Equal(atTheLine, score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne]);
 			Run("tap 500 400");
 			Assert.Equal((int)(0.03768f * Mathf.Pow(480f - atTheLine, 1.85f)), score.PlayerOneScoreTotal);
-			Assert.True(Shown("label [460,454 120x30] \"Total Score: " + score.PlayerOneScoreTotal + "\""));
+			Assert.True(ShownStarting("label [460,454 120x30] \"Total Score: " + score.PlayerOneScoreTotal + "\""));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -145,7 +122,7 @@ namespace Games.Tests
 			Run("wait 1");
 			StartSwipe();
 			Assert.Equal(PlayerStateEnum.ReadyToSet, Runner.PlayerState);
-			Assert.True(Shown("sprite GUISprite uv(35,760,267,246)"));
+			Assert.True(ShownStarting("sprite GUISprite uv(35,760,267,246)"));
 			Until(() => Runner.PlayerState == PlayerStateEnum.WaitingToStart);
 			Assert.Equal(0f, Runner.RaceTime, 1);
 			Run("wait 1");
@@ -160,8 +137,8 @@ namespace Games.Tests
 		{
 			for (int i = 0; i < ys.Length; i++)
 			{
-				Vector2 p = new Vector2(500, Screen.height - ys[i]);
-				Vector2 d = i == 0 ? Vector2.zero : p - new Vector2(500, Screen.height - ys[i - 1]);
+				Vector2 p = new Vector2(500, UnityEngine.Screen.height - ys[i]);
+				Vector2 d = i == 0 ? Vector2.zero : p - new Vector2(500, UnityEngine.Screen.height - ys[i - 1]);
 				TouchPhase phase = i == 0 ? TouchPhase.Began : i == ys.Length - 1 ? TouchPhase.Ended : TouchPhase.Moved;
 				Input.SetTouches(new Touch(0, p, d, Engine.FrameTime, phase));
 				Engine.Frame();
@@ -207,7 +184,7 @@ namespace Games.Tests
 			Assert.Equal(one, score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne]);
 			Assert.Equal(two, score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerTwo]);
 			Assert.True(score.PlayerOneScoreTotal > score.PlayerTwoScoreTotal);
-			Assert.True(ShownText(string.Format("Race Time {0:0.00}s", one)) && ShownText(string.Format("Race Time {0:0.00}s", two)));
+			Assert.True(Drawn(string.Format("Race Time {0:0.00}s", one)) && Drawn(string.Format("Race Time {0:0.00}s", two)));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

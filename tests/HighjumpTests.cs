@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.InGame;
@@ -16,19 +15,13 @@ namespace Games.Tests
 	/// </summary>
 	public class HighjumpTests : EngineTest
 	{
-		private static HighjumpGameManager Game { get { return (HighjumpGameManager)UnityEngine.Object.FindObjectOfType(typeof(HighjumpGameManager)); } }
+		private static HighjumpGameManager Game { get { return FindOfType<HighjumpGameManager>(); } }
 
-		private static HighjumpPlayerManager Athlete { get { return (HighjumpPlayerManager)UnityEngine.Object.FindObjectOfType(typeof(HighjumpPlayerManager)); } }
+		private static HighjumpPlayerManager Athlete { get { return FindOfType<HighjumpPlayerManager>(); } }
 
-		private static HighjumpEquipmentManager Equipment { get { return (HighjumpEquipmentManager)UnityEngine.Object.FindObjectOfType(typeof(HighjumpEquipmentManager)); } }
+		private static HighjumpEquipmentManager Equipment { get { return FindOfType<HighjumpEquipmentManager>(); } }
 
 		private static Dictionary<int, ValueSuccessAttempt> Attempts(CurrentPlayerEnum player) { return Game.GetComponent<HighjumpScoreManager>().AttemptsDictionaryMulti[player]; }
-
-		private static void Until(Func<bool> condition, float seconds)
-		{
-			for (int i = 0; i < seconds / Engine.FrameTime && !condition(); i++) Engine.Frame();
-			Assert.True(condition(), "not reached in " + seconds + " s");
-		}
 
 		/// <summary>The scene as the main menu leaves it for one player, tapped on to the height selection.</summary>
 		private static void ToSelection()
@@ -90,8 +83,7 @@ namespace Games.Tests
 		public void JobFromTheMainMenuThreeAttemptsThenTheSummaryAndBackToTheMenu()
 		{
 			GameHost.Start();
-			foreach (string text in new[] { "New Game", "1 Player", "Single Event", "High Jump", "iPad_05_Pectorius" }) Assert.True(GameHost.Click(text), text);
-			Assert.Equal("Highjump Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("High Jump", "Highjump Scene");
 			GameHost.Wait(1f);
 			Assert.Contains("guitexture Pictures \"InstructionTouchToContinue\"", GameHost.ScreenLines());
 			GameHost.Tap(500, 400);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Common.InGame;
 using HundredMetresEvent;
@@ -12,26 +11,15 @@ namespace Games.Tests
 	{
 		private const string StartSwipe = "swipe 100 400 700 400 0.3";
 
-		private readonly StringWriter output = new StringWriter();
+		private static HundredMetresGameManager Game { get { return Tagged<HundredMetresGameManager>("Managers"); } }
+		private static HundredMetresScoreManager Score { get { return Tagged<HundredMetresScoreManager>("Managers"); } }
+		private static HundredMetresPlayerManager Runner { get { return Tagged<HundredMetresPlayerManager>("Player"); } }
 
-		private static HundredMetresGameManager Game { get { return GameObject.FindWithTag("Managers").GetComponent<HundredMetresGameManager>(); } }
-		private static HundredMetresScoreManager Score { get { return GameObject.FindWithTag("Managers").GetComponent<HundredMetresScoreManager>(); } }
-		private static HundredMetresPlayerManager Runner { get { return GameObject.FindWithTag("Player").GetComponent<HundredMetresPlayerManager>(); } }
-
-		private void Run(params string[] commands)
-		{
-			foreach (string c in commands) GameHost.Run(c, output);
-			Assert.DoesNotContain("error", output.ToString());
-		}
-
-		private static bool Shown(string text) { return GameHost.ScreenLines().Any(l => l.Contains(text)); }
+		/// <summary>Whether a line of the screen holds the text.</summary>
+		private static bool OnScreen(string text) { return GameHost.ScreenLines().Any(l => l.Contains(text)); }
 
 		/// <summary>From the main menu: one player, single event, 100m, an athlete.</summary>
-		private void Choose100m()
-		{
-			Run("click New Game", "click 1 Player", "click Single Event", "click 100m", "click iPad_05_Pectorius");
-			Assert.Equal("One Hundred Scene", Engine.LoadedLevel);
-		}
+		private void Choose100m() { ChooseSingleEvent("100m", "One Hundred Scene"); }
 
 		private void Start100m()
 		{
@@ -56,7 +44,7 @@ namespace Games.Tests
 		/// <summary>Past the finish to the summary; the time scored there.</summary>
 		private float ToTheSummary()
 		{
-			for (int i = 0; i < 1000 && Game.CurrentGameState != GameState.PostGame; i++) Engine.Frame();
+			RunUntil(() => Game.CurrentGameState == GameState.PostGame);
 			Run("wait 0.6", "tap 512 400");
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
 			return Score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne];
@@ -73,11 +61,11 @@ namespace Games.Tests
 			Assert.NotEqual(flying, camera.position);
 			Run("tap 512 400", "wait 0.2");
 			Assert.Equal(GameState.Countdown, Game.CurrentGameState);
-			Assert.False(Shown("PB:"));
+			Assert.False(OnScreen("PB:"));
 			Run("wait 2", "tap 512 400", "wait 0.2");
-			Assert.True(Shown("\"PicturesSwipeToStart\"") && Shown("\"TutorialSwipetoStart\""));
+			Assert.True(OnScreen("\"PicturesSwipeToStart\"") && OnScreen("\"TutorialSwipetoStart\""));
 			Run("tap 27 20", "wait 1");
-			Assert.True(Game.Paused && Shown("\"Quit Game\""));
+			Assert.True(Game.Paused && OnScreen("\"Quit Game\""));
 			float countdown = Runner.StartingTimer;
 			Run("tap 514 684");
 			Assert.False(Game.Paused);
@@ -87,13 +75,13 @@ namespace Games.Tests
 			StrokeToTheLine(0.2f);
 			float time = ToTheSummary();
 			Assert.InRange(time, 8f, 10f);
-			Assert.True(Shown(string.Format("\"Race Time {0:0.00}s\"", time)) && Shown("\"Total Score: " + Score.PlayerOneScoreTotal + "\""));
+			Assert.True(OnScreen(string.Format("\"Race Time {0:0.00}s\"", time)) && OnScreen("\"Total Score: " + Score.PlayerOneScoreTotal + "\""));
 			Run("click Exit");
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 
 			Choose100m();
 			Run("wait 1", "tap 512 400", "wait 0.2");
-			Assert.True(Shown(string.Format("\"PB:{0:0.00}s\"", time)) && Shown("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
+			Assert.True(OnScreen(string.Format("\"PB:{0:0.00}s\"", time)) && OnScreen("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
 			Assert.Equal(time, SaveLoadManager.LoadPBForEvent(EventEnum.HundredMetres));
 			Assert.Empty(Engine.Exceptions);
 		}

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using Common.InGame;
 using Host;
 using HurdlesEvent;
@@ -15,35 +12,12 @@ namespace Games.Tests
 		private const string Stroke = "swipe 500 300 500 600 0.2";
 		private const string JumpSwipe = "swipe 400 600 600 300 0.1";
 
-		private readonly StringWriter output = new StringWriter();
-
-		private static HurdlesPlayerManager Player { get { return GameObject.FindWithTag("Player").GetComponent<HurdlesPlayerManager>(); } }
-		private static HurdlesGameManager Game { get { return GameObject.FindWithTag("Managers").GetComponent<HurdlesGameManager>(); } }
-		private static HurdlesScoreManager Score { get { return GameObject.FindWithTag("Managers").GetComponent<HurdlesScoreManager>(); } }
-
-		private void Run(params string[] commands)
-		{
-			foreach (string command in commands) GameHost.Run(command, output);
-			Assert.DoesNotContain("error", output.ToString());
-		}
-
-		private static void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 5000 && !done(); i++) Engine.Frame();
-			Assert.True(done());
-		}
-
-		private static string Screen()
-		{
-			return string.Join("\n", GameHost.ScreenLines());
-		}
+		private static HurdlesPlayerManager Player { get { return Tagged<HurdlesPlayerManager>("Player"); } }
+		private static HurdlesGameManager Game { get { return Tagged<HurdlesGameManager>("Managers"); } }
+		private static HurdlesScoreManager Score { get { return Tagged<HurdlesScoreManager>("Managers"); } }
 
 		/// <summary>From the main menu: one player, single event, hurdles, an athlete.</summary>
-		private void ChooseHurdles()
-		{
-			Run("click New Game", "click 1 Player", "click Single Event", "click 110m Hurdles", "click iPad_05_Pectorius");
-			Assert.Equal("Hurdles Scene", Engine.LoadedLevel);
-		}
+		private void ChooseHurdles() { ChooseSingleEvent("110m Hurdles", "Hurdles Scene"); }
 
 		private void StartHurdles()
 		{

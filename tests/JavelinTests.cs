@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Common.InGame;
 using Host;
 using JavelinEvent;
@@ -16,54 +15,40 @@ namespace Games.Tests
 		private const string Stroke = "swipe 500 200 500 600 0.2";
 		private const string Flick = "swipe 300 600 700 200 0.1";
 
-		private static JavelinGameManager Game { get { return GameObject.FindWithTag("Managers").GetComponent<JavelinGameManager>(); } }
-		private static JavelinPlayerManager Thrower { get { return GameObject.FindWithTag("Player").GetComponent<JavelinPlayerManager>(); } }
+		private static JavelinGameManager Game { get { return Tagged<JavelinGameManager>("Managers"); } }
+		private static JavelinPlayerManager Thrower { get { return Tagged<JavelinPlayerManager>("Player"); } }
 		private static Dictionary<int, ValueSuccessAttempt> Attempts { get { return CommonSingletonManager.GetScoreManager().AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne]; } }
-
-		private static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines) GameHost.Run(line, output);
-			return output.ToString();
-		}
 
 		/// <summary>From the program's start: one player, single event, javelin, the first athlete.</summary>
 		private static void StartJavelin()
 		{
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Javelin", "iPad_05_Pectorius" })
-				Assert.True(GameHost.Click(button), button);
-			Assert.Equal("Javelin Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("Javelin", "Javelin Scene");
 		}
 
 		/// <summary>From the flythrough or a finished throw: a touch to go on, then the athlete gets
 		/// ready and waits for the start of the run-up.</summary>
 		private static string ToRunUp()
 		{
-			return Run("wait 1", "tap 500 400", "wait 2", "screen");
-		}
-
-		private static void Until(System.Func<bool> done)
-		{
-			for (int i = 0; i < 2000 && !done(); i++) Engine.Frame();
+			return RunUnchecked("wait 1", "tap 500 400", "wait 2", "screen");
 		}
 
 		private static void FlickAt(float runUpTimer)
 		{
-			Until(() => Thrower.PlayerPathTimer >= runUpTimer);
+			RunUntil(() => Thrower.PlayerPathTimer >= runUpTimer);
 			Run(Flick);
 		}
 
 		private static void WaitForPostGame()
 		{
-			Until(() => Game.CurrentGameState == GameState.PostGame);
+			RunUntil(() => Game.CurrentGameState == GameState.PostGame);
 		}
 
 		[Fact]
 		public void ThrowsAreMeasuredKeptAsPersonalBestAndScoredAfterThreeAttempts()
 		{
 			StartJavelin();
-			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", Run("screen"));
+			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", RunUnchecked("screen"));
 			Assert.Contains("guitexture Pictures \"PicturesSwipeToStart\"", ToRunUp());
 
 			// A brisk run-up: strokes raise the speed, the throw goes in the last part of it.
@@ -85,7 +70,7 @@ namespace Games.Tests
 			Assert.True(Thrower.RealJavelinManager.transform.position.y < 0.1f);
 			Assert.Equal(Vector3.Distance(GameObject.Find("PlayerEnd").transform.position, Thrower.RealJavelinManager.transform.position), brisk);
 			Assert.InRange(brisk, 50f, 70f);
-			Assert.Contains(string.Format("\"{0:0.00}m\"", brisk), Run("screen"));
+			Assert.Contains(string.Format("\"{0:0.00}m\"", brisk), RunUnchecked("screen"));
 			Assert.Equal(brisk, SaveLoadManager.LoadPBForEvent(EventEnum.Javelin));
 
 			// No strokes: the slowest run-up throws much shorter; the best throw stays the PB.
@@ -103,14 +88,14 @@ namespace Games.Tests
 			ToRunUp();
 			Run(StartRunUp);
 			WaitForPostGame();
-			string summary = Run("wait 1", "tap 500 400", "wait 0.5", "screen");
+			string summary = RunUnchecked("wait 1", "tap 500 400", "wait 0.5", "screen");
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
 			Assert.Contains(string.Format("\"Throw 1 - {0:0.00}m\"", brisk), summary);
 			Assert.Contains(string.Format("\"Throw 2 - {0:0.00}m\"", Attempts[2].Value), summary);
 			Assert.Contains("\"Throw 3 - Foul\"", summary);
 			Assert.Contains("\"Total Score: " + (int)(10.14f * Mathf.Pow(brisk - 7f, 1.08f)) + "\"", summary);
 
-			Run("click Exit", "wait 0.1");
+			RunUnchecked("click Exit", "wait 0.1");
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -130,22 +115,22 @@ namespace Games.Tests
 			Assert.False(Attempts[1].Success);
 			// Left alone, the early throw runs on into a failure after the game has moved on; the
 			// foul is not recorded a second time.
-			Until(() => Thrower.PlayerState == PlayerStateEnum.ThrowFailure);
+			RunUntil(() => Thrower.PlayerState == PlayerStateEnum.ThrowFailure);
 			Assert.Single(Attempts);
 
 			for (int attempt = 2; attempt <= 3; attempt++)
 			{
-				Until(() => Game.CurrentGameState == GameState.PostGame || Thrower.PlayerState == PlayerStateEnum.Waiting);
+				RunUntil(() => Game.CurrentGameState == GameState.PostGame || Thrower.PlayerState == PlayerStateEnum.Waiting);
 				ToRunUp();
 				Run(StartRunUp);
-				Until(() => Thrower.PlayerState != PlayerStateEnum.RunUp);
+				RunUntil(() => Thrower.PlayerState != PlayerStateEnum.RunUp);
 				Assert.Equal(PlayerStateEnum.ThrowLate, Thrower.PlayerState);
 				WaitForPostGame();
 				Assert.Equal(0f, Attempts[attempt].Value);
 				Assert.False(Attempts[attempt].Success);
 			}
 
-			string summary = Run("wait 1", "tap 500 400", "wait 0.5", "screen");
+			string summary = RunUnchecked("wait 1", "tap 500 400", "wait 0.5", "screen");
 			Assert.Contains("\"Throw 1 - Foul\"", summary);
 			Assert.Contains("\"Throw 3 - Foul\"", summary);
 			Assert.Contains("\"Total Score: 0\"", summary);

@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using Common.InGame;
 using Host;
 using UnityEngine;
@@ -9,27 +7,14 @@ namespace Games.Tests
 {
 	public class LongjumpTests : EngineTest
 	{
-		private static LongjumpPlayerManager Player { get { return (LongjumpPlayerManager)UnityEngine.Object.FindObjectOfType(typeof(LongjumpPlayerManager)); } }
-		private static LongjumpScoreManager Score { get { return (LongjumpScoreManager)UnityEngine.Object.FindObjectOfType(typeof(LongjumpScoreManager)); } }
-		private static LongjumpGameManager Game { get { return (LongjumpGameManager)UnityEngine.Object.FindObjectOfType(typeof(LongjumpGameManager)); } }
-
-		private static bool Drawn(string text) { return GUI.Drawn.Any(r => r.Text == text); }
-
-		private static void Until(Func<bool> condition)
-		{
-			for (int i = 0; i < 2000 && !condition(); i++) Engine.Frame();
-			Assert.True(condition());
-		}
+		private static LongjumpPlayerManager Player { get { return FindOfType<LongjumpPlayerManager>(); } }
+		private static LongjumpScoreManager Score { get { return FindOfType<LongjumpScoreManager>(); } }
+		private static LongjumpGameManager Game { get { return FindOfType<LongjumpGameManager>(); } }
 
 		/// <summary>Into the scene as the main menu loads it, on to the opening flythrough.</summary>
 		private static void EnterEvent()
 		{
-			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.Longjump;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = PlayerMode.SinglePlayer;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Brutus, "Brutus");
-			Engine.LoadLevelNow("Longjump Scene");
+			LoadEvent(EventEnum.Longjump, PlayerMode.SinglePlayer, "Longjump Scene");
 			GameHost.Wait(1f);
 		}
 
@@ -45,17 +30,13 @@ namespace Games.Tests
 
 		private static ValueSuccessAttempt Attempt(int number) { return Score.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][number]; }
 
-		private static bool Shown(string line) { return GameHost.ScreenLines().Contains(line); }
-
 		private static void StrokeDown() { GameHost.Swipe(500, 200, 500, 600, 0.2f); }
 
 		[Fact]
 		public void TheJobFromTheMainMenu()
 		{
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Long Jump", "iPad_05_Pectorius" })
-				Assert.True(GameHost.Click(button), button);
-			Assert.Equal("Longjump Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("Long Jump", "Longjump Scene");
 			GameHost.Wait(1f);
 			Assert.True(Shown("guitexture Pictures \"PicturesTouchToContinue\""));
 

@@ -9,10 +9,6 @@ namespace Games.Tests
 {
 	public class MainMenuTests : EngineTest
 	{
-		private static void Click(string text) { Assert.True(GameHost.Click(text), "nothing drawn with the text " + text); }
-
-		private static bool Drawn(string text) { return GUI.Drawn.Any(r => r.Text == text); }
-
 		private static void Back() { GameHost.Tap(79, 687); }
 
 		[Fact]

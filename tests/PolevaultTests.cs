@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using Common.InGame;
 using Host;
 using PolevaultEvent;
@@ -11,23 +8,16 @@ namespace Games.Tests
 {
 	public class PolevaultTests : EngineTest
 	{
-		private static GameObject Managers { get { return GameObject.FindWithTag("Managers"); } }
-		private static PolevaultGameManager Game { get { return Managers.GetComponent<PolevaultGameManager>(); } }
-		private static PolevaultScoreManager Scores { get { return Managers.GetComponent<PolevaultScoreManager>(); } }
-		private static PolevaultPlayerManager Vaulter { get { return GameObject.FindWithTag("Player").GetComponent<PolevaultPlayerManager>(); } }
-		private static PolevaultEquipmentManager Equipment { get { return GameObject.FindWithTag("Equipment").GetComponent<PolevaultEquipmentManager>(); } }
+		private static PolevaultGameManager Game { get { return Tagged<PolevaultGameManager>("Managers"); } }
+		private static PolevaultScoreManager Scores { get { return Tagged<PolevaultScoreManager>("Managers"); } }
+		private static PolevaultPlayerManager Vaulter { get { return Tagged<PolevaultPlayerManager>("Player"); } }
+		private static PolevaultEquipmentManager Equipment { get { return Tagged<PolevaultEquipmentManager>("Equipment"); } }
 
 		/// <summary>The pole vault loaded as the main menu loads it, past the flythrough to the bar
 		/// height selection.</summary>
 		private static void ToTheBar(PlayerMode mode)
 		{
-			GameHost.Start();
-			GameModeSingleton.Instance.CurrentEvent = EventEnum.Polevault;
-			GameModeSingleton.Instance.CurrentGameMode = GameMode.SingleEvent;
-			GameModeSingleton.Instance.CurrentPlayerMode = mode;
-			GameModeSingleton.Instance.PlayerOneStats = new CharacterStatistics(CharacterModel.Brutus, "Brutus");
-			GameModeSingleton.Instance.PlayerTwoStats = new CharacterStatistics(CharacterModel.Chick1, "Chick");
-			Engine.LoadLevelNow("Pole Vault Scene");
+			LoadEvent(EventEnum.Polevault, mode, "Pole Vault Scene");
 			GameHost.Wait(1);
 			GameHost.Tap(500, 400);
 			GameHost.Wait(0.6f);
@@ -55,11 +45,6 @@ namespace Games.Tests
 		private static void StrokeDown() { GameHost.Swipe(500, 200, 500, 600, 0.1f); }
 
 		private static void SwipeUp() { GameHost.Swipe(500, 600, 500, 200, 0.1f); }
-
-		private static void RunUntil(Func<bool> done)
-		{
-			for (int i = 0; i < 5000 && !done(); i++) GameHost.Frames(1);
-		}
 
 		/// <summary>Runs on until the pole is down and the path timer has reached that point of it.</summary>
 		private static void ToThePoleAt(float timer)
@@ -101,60 +86,56 @@ namespace Games.Tests
 		[Fact]
 		public void TheJobThroughTheHost()
 		{
-			StringWriter screen = new StringWriter();
-			Func<string, string> run = line => { screen.GetStringBuilder().Clear(); GameHost.Run(line, screen); return screen.ToString(); };
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "1 Player", "Single Event", "Pole Vault", "iPad_05_Pectorius" })
-				Assert.Equal("", run("click " + button));
-			Assert.Equal("Pole Vault Scene", Engine.LoadedLevel);
+			ChooseSingleEvent("Pole Vault", "Pole Vault Scene");
 
-			run("wait 1");
-			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", run("screen"));
-			run("tap 500 400");
-			run("wait 1");
-			Assert.Contains("guitexture Tutorial \"TutorialChangeBarHeight\"", run("screen"));
-			run("tap 923 221");
-			run("tap 923 221");
-			Assert.Contains("\"5.54m\"", run("screen"));
-			run("tap 928 615");
-			run("wait 1");
-			run("tap 500 400");
-			run("wait 0.6");
-			Assert.Contains("guitexture Tutorial \"TutorialSwipetoStart\"", run("screen"));
-			run("swipe 100 400 700 400 0.3");
-			run("wait 4.5");
-			Assert.Contains("guitexture Tutorial \"TutorialSwipeToRun\"", run("screen"));
-			run("tap 27 20");
+			Run("wait 1");
+			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", RunUnchecked("screen"));
+			Run("tap 500 400");
+			Run("wait 1");
+			Assert.Contains("guitexture Tutorial \"TutorialChangeBarHeight\"", RunUnchecked("screen"));
+			Run("tap 923 221");
+			Run("tap 923 221");
+			Assert.Contains("\"5.54m\"", RunUnchecked("screen"));
+			Run("tap 928 615");
+			Run("wait 1");
+			Run("tap 500 400");
+			Run("wait 0.6");
+			Assert.Contains("guitexture Tutorial \"TutorialSwipetoStart\"", RunUnchecked("screen"));
+			Run("swipe 100 400 700 400 0.3");
+			Run("wait 4.5");
+			Assert.Contains("guitexture Tutorial \"TutorialSwipeToRun\"", RunUnchecked("screen"));
+			Run("tap 27 20");
 			float stopped = Vaulter.PlayerPathTimer;
-			run("wait 2");
-			Assert.Contains("\"Quit Game\"", run("screen"));
+			Run("wait 2");
+			Assert.Contains("\"Quit Game\"", RunUnchecked("screen"));
 			Assert.Equal(stopped, Vaulter.PlayerPathTimer);
-			run("tap 514 684");
-			while (!run("screen").Contains("PicturesSwipetoJump")) run("swipe 500 200 500 600 0.1");
-			run("swipe 500 600 500 200 0.1");
+			Run("tap 514 684");
+			while (!RunUnchecked("screen").Contains("PicturesSwipetoJump")) Run("swipe 500 200 500 600 0.1");
+			Run("swipe 500 600 500 200 0.1");
 			Assert.Equal(PlayerStateEnum.StartJump, Vaulter.PlayerState);
-			run("wait 10");
+			Run("wait 10");
 			Assert.Equal(GameState.PostGame, Game.CurrentGameState);
-			Assert.Contains("sprite GUISprite uv(442,222,32,32) frame(60,3,32,32)", run("screen"));
+			Assert.Contains("sprite GUISprite uv(442,222,32,32) frame(60,3,32,32)", RunUnchecked("screen"));
 
 			for (int attempt = 2; attempt <= 3; attempt++)
 			{
-				run("tap 500 400");
-				run("wait 1");
-				run("tap 928 615");
-				run("wait 1");
-				run("tap 500 400");
-				run("wait 0.6");
-				run("swipe 100 400 700 400 0.3");
-				run("wait 30");
+				Run("tap 500 400");
+				Run("wait 1");
+				Run("tap 928 615");
+				Run("wait 1");
+				Run("tap 500 400");
+				Run("wait 0.6");
+				Run("swipe 100 400 700 400 0.3");
+				Run("wait 30");
 			}
-			run("tap 500 400");
-			run("wait 0.5");
-			string summary = run("screen");
+			Run("tap 500 400");
+			Run("wait 0.5");
+			string summary = RunUnchecked("screen");
 			Assert.Contains("\"Jump 3 - Foul\"", summary);
 			Assert.Contains("\"Total Score: 0\"", summary);
-			run("click Exit");
-			Assert.Contains("\"New Game\"", run("screen"));
+			RunUnchecked("click Exit");
+			Assert.Contains("\"New Game\"", RunUnchecked("screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 

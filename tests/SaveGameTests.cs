@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Common.InGame;
 using Common.InGameInterfaces;
 using Host;
@@ -13,38 +11,31 @@ namespace Games.Tests
 	/// loads it from the main menu's New Game screen.</summary>
 	public class SaveGameTests : EngineTest
 	{
-		private static GameManagerBase Game { get { return (GameManagerBase)UnityEngine.Object.FindObjectOfType(typeof(GameManagerBase)); } }
+		private static GameManagerBase Game { get { return FindOfType<GameManagerBase>(); } }
 		private static IScoreManager Score { get { return CommonSingletonManager.GetScoreManager(); } }
 		private static GameModeSingleton Mode { get { return GameModeSingleton.Instance; } }
 		private static Dictionary<int, ValueSuccessAttempt> Attempts(CurrentPlayerEnum player) { return Score.AttemptsDictionaryMulti[player]; }
-
-		private static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines) GameHost.Run(line, output);
-			return output.ToString();
-		}
-
-		private static void Until(Func<bool> condition)
-		{
-			for (int i = 0; i < 8000 && !condition(); i++) Engine.Frame();
-			Assert.True(condition());
-		}
 
 		/// <summary>From the start of the program through the menu's buttons.</summary>
 		private static void FromTheMenu(params string[] buttons)
 		{
 			GameHost.Start();
-			foreach (string button in buttons)
-				Assert.Equal("", Run("click " + button));
+			foreach (string button in buttons) Click(button);
+		}
+
+		/// <summary>Quits and starts the program again, on to the New Game screen.</summary>
+		private static void QuitToNewGame()
+		{
+			Run("quit");
+			NewRun();
+			FromTheMenu("New Game");
 		}
 
 		/// <summary>Quits, starts the program again and loads the saved game.</summary>
 		private static void QuitAndLoad()
 		{
-			Run("quit");
-			NewRun();
-			FromTheMenu("New Game", "Load Game");
+			QuitToNewGame();
+			Click("Load Game");
 			Until(() => Game != null && Game.CurrentGameState == GameState.PreGame);
 		}
 
@@ -93,14 +84,14 @@ namespace Games.Tests
 		public void TheJobThroughTheHost()
 		{
 			FromTheMenu("New Game");
-			Assert.DoesNotContain("\"Load Game\"", Run("screen"));
-			Run("click 1 Player", "click Single Event", "click Long Jump", "tap 946 390", "click iPad_05_Dashydakis");
+			Assert.DoesNotContain("\"Load Game\"", RunUnchecked("screen"));
+			RunUnchecked("click 1 Player", "click Single Event", "click Long Jump", "tap 946 390", "click iPad_05_Dashydakis");
 			Assert.Equal("Longjump Scene", Engine.LoadedLevel);
 
 			// A jump, then the program quit on the runway before the second.
 			ToTheTurn();
 			Run("swipe 100 400 700 400 0.3", "wait 1");
-			for (int i = 0; i < 60 && !Run("screen").Contains("\"PicturesSwipetoJump\""); i++) Run("swipe 500 200 500 600 0.2");
+			for (int i = 0; i < 60 && !RunUnchecked("screen").Contains("\"PicturesSwipetoJump\""); i++) Run("swipe 500 200 500 600 0.2");
 			Run("swipe 300 600 700 200 0.1");
 			Until(() => Game.CurrentGameState == GameState.PostGame);
 			ValueSuccessAttempt jump = Attempts(CurrentPlayerEnum.PlayerOne)[1];
@@ -122,12 +113,12 @@ namespace Games.Tests
 			ToTheTurn();
 			RunThrough();
 			ToTheSummary();
-			string summary = Run("screen");
+			string summary = RunUnchecked("screen");
 			int total = Score.PlayerOneScoreTotal;
 			Assert.True(total > 0);
 			foreach (string line in new[] { "Jump 1 - " + distance, "Jump 2 - Foul", "Jump 3 - Foul", "Total Score: " + total })
 				Assert.Contains("\"" + line + "\"", summary);
-			Run("click Exit");
+			RunUnchecked("click Exit");
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 			Assert.Equal(total, SaveLoadManager.GetScoresForEvent(EventEnum.Longjump)[0].TotalScore);
 			Assert.Empty(Engine.Exceptions);
@@ -138,28 +129,22 @@ namespace Games.Tests
 		{
 			// Leaving from the menu saves nothing.
 			FromTheMenu("New Game");
-			Run("quit");
-			NewRun();
-			FromTheMenu("New Game");
-			Assert.DoesNotContain("\"Load Game\"", Run("screen"));
+			QuitToNewGame();
+			Assert.DoesNotContain("\"Load Game\"", RunUnchecked("screen"));
 
 			// Nor does leaving a single player's event after its last turn.
-			Run("click 1 Player", "click Single Event", "click 1500m", "click iPad_05_Pectorius");
+			RunUnchecked("click 1 Player", "click Single Event", "click 1500m", "click iPad_05_Pectorius");
 			ToTheTurn();
 			Jog();
 			ToTheSummary();
-			Run("quit");
-			NewRun();
-			FromTheMenu("New Game");
-			Assert.DoesNotContain("\"Load Game\"", Run("screen"));
+			QuitToNewGame();
+			Assert.DoesNotContain("\"Load Game\"", RunUnchecked("screen"));
 
 			// Leaving before the line does.
-			Run("click 1 Player", "click Single Event", "click 1500m", "click iPad_05_Pectorius");
+			RunUnchecked("click 1 Player", "click Single Event", "click 1500m", "click iPad_05_Pectorius");
 			ToTheTurn();
-			Run("quit");
-			NewRun();
-			FromTheMenu("New Game");
-			Assert.Contains("\"Load Game\"", Run("screen"));
+			QuitToNewGame();
+			Assert.Contains("\"Load Game\"", RunUnchecked("screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -178,7 +163,7 @@ namespace Games.Tests
 			ToTheSummary();
 			float time = Score.AttemptsDictionarySingle[CurrentPlayerEnum.PlayerOne];
 			Assert.InRange(time, 80f, 90f);
-			Assert.Contains(string.Format("\"Race Time {0:0.00}s\"", time), Run("screen"));
+			Assert.Contains(string.Format("\"Race Time {0:0.00}s\"", time), RunUnchecked("screen"));
 			Assert.Equal(time, SaveLoadManager.LoadPBForEvent(EventEnum.FifteenHundred));
 			Assert.Single(SaveLoadManager.GetScoresForEvent(EventEnum.FifteenHundred));
 			Assert.Empty(Engine.Exceptions);
@@ -188,7 +173,7 @@ namespace Games.Tests
 		public void TwoPlayersComeBackWithTheirAthletesAndThrowsAndTheTurnGoesToTheOneWhoseItIs()
 		{
 			FromTheMenu("New Game", "2 Player", "Single Event", "Discus", "iPad_05_Pectorius");
-			Run("tap 946 390", "click iPad_05_Dashydakis");
+			RunUnchecked("tap 946 390", "click iPad_05_Dashydakis");
 			ToTheTurn();
 			Throw(18f);
 			ToTheTurn();
@@ -233,7 +218,7 @@ namespace Games.Tests
 			Jog();
 			ToTheSummary();
 			int points = Score.PlayerOneScoreTotal;
-			Run("click Continue", "click Next Event", "wait 0.1");
+			RunUnchecked("click Continue", "click Next Event", "wait 0.1");
 			Assert.Equal("Longjump Scene", Engine.LoadedLevel);
 			ToTheTurn();
 			RunThrough();
@@ -250,9 +235,9 @@ namespace Games.Tests
 			ToTheTurn();
 			RunThrough();
 			ToTheSummary();
-			Run("click Continue");
-			Assert.Contains("\"Player 1\n" + points + "\n0\n-\n-\n-\n" + points + "\"", Run("screen"));
-			Run("click Next Event", "wait 0.1");
+			RunUnchecked("click Continue");
+			Assert.Contains("\"Player 1\n" + points + "\n0\n-\n-\n-\n" + points + "\"", RunUnchecked("screen"));
+			RunUnchecked("click Next Event", "wait 0.1");
 			Assert.Equal("Discus Scene", Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Common.InGame;
 using Host;
@@ -25,35 +24,12 @@ namespace Games.Tests
 			"hold 512 150 1.2"
 		};
 
-		private readonly StringWriter output = new StringWriter();
-
-		private static ShotputPlayerManager Player { get { return GameObject.FindWithTag("Player").GetComponent<ShotputPlayerManager>(); } }
-		private static ShotputGameManager Game { get { return GameObject.FindWithTag("Managers").GetComponent<ShotputGameManager>(); } }
-		private static ShotputScoreManager Score { get { return GameObject.FindWithTag("Managers").GetComponent<ShotputScoreManager>(); } }
-
-		private void Run(params string[] commands)
-		{
-			foreach (string command in commands) GameHost.Run(command, output);
-			Assert.DoesNotContain("error", output.ToString());
-		}
-
-		private static void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 5000 && !done(); i++) Engine.Frame();
-			Assert.True(done());
-		}
-
-		private static string Screen()
-		{
-			return string.Join("\n", GameHost.ScreenLines());
-		}
+		private static ShotputPlayerManager Player { get { return Tagged<ShotputPlayerManager>("Player"); } }
+		private static ShotputGameManager Game { get { return Tagged<ShotputGameManager>("Managers"); } }
+		private static ShotputScoreManager Score { get { return Tagged<ShotputScoreManager>("Managers"); } }
 
 		/// <summary>From the main menu: one player, single event, shot put, an athlete.</summary>
-		private void ChooseShotput()
-		{
-			Run("click New Game", "click 1 Player", "click Single Event", "click Shot Put", "click iPad_05_Pectorius");
-			Assert.Equal("ShotPut Scene", Engine.LoadedLevel);
-		}
+		private void ChooseShotput() { ChooseSingleEvent("Shot Put", "ShotPut Scene"); }
 
 		/// <summary>From the start of the program past the flythrough and the countdown into the
 		/// circle, where the athlete waits for the spin.</summary>

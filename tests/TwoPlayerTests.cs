@@ -14,8 +14,6 @@ namespace Games.Tests
 			Run("click New Game", "click " + players, "click Single Event", "click " + eventButton);
 		}
 
-		private static bool Shown(string line) { return GameHost.ScreenLines().Contains(line); }
-
 		[Fact]
 		public void BothPlayersChooseAnAthleteThenThrowInTurnAndTheSummaryShowsBothAndTheBetter()
 		{
