@@ -302,15 +302,13 @@ namespace Games.Tests
 			return done();
 		}
 
-		private static bool Drawn(string text) { return GUI.Drawn.Any(r => r.Text == text); }
-
 		/// <summary>From the start, New Game for two devices as this device's role; the other device
 		/// (the test) takes the link.</summary>
 		private static OtherDevice Connect(string role)
 		{
 			OtherDevice other = new OtherDevice();
 			GameHost.Start();
-			foreach (string button in new[] { "New Game", "2P - Bluetooth", role }) Assert.True(GameHost.Click(button), button);
+			foreach (string button in new[] { "New Game", "2P - Bluetooth", role }) Click(button);
 			other.Accept();
 			return other;
 		}
@@ -322,7 +320,7 @@ namespace Games.Tests
 			OtherDevice other = Connect("Host Game");
 			other.Send(other.Take("NetworkControlMessage Server").Replace("Server", "Client"));
 			Assert.True(Frames(() => Drawn("Single Event")));
-			foreach (string b in new[] { "Single Event", button, "iPad_05_Pectorius" }) Assert.True(GameHost.Click(b), b);
+			foreach (string b in new[] { "Single Event", button, "iPad_05_Pectorius" }) Click(b);
 			other.Send(other.Take("CharacterSelection"));
 			Assert.True(Frames(() => Engine.LoadedLevel == scene));
 			GameHost.Wait(1);
@@ -343,7 +341,7 @@ namespace Games.Tests
 			}
 			using (OtherDevice other = new OtherDevice())
 			{
-				foreach (string button in new[] { "New Game", "2P - Bluetooth", "Host Game" }) Assert.True(GameHost.Click(button), button);
+				foreach (string button in new[] { "New Game", "2P - Bluetooth", "Host Game" }) Click(button);
 				other.Accept();
 				other.Send(other.Take("NetworkControlMessage Server").Replace("Server", "Client"));
 				Assert.True(Frames(() => Drawn("Single Event")));
@@ -395,7 +393,7 @@ namespace Games.Tests
 				networkManager.GetMethod("SendBarPositionMessage").Invoke(manager, new object[] { knocked, tilted });
 				other.Send(other.Take("SendBarPosition"));
 				Assert.True(Frames(() => equipment.BarPosition == knocked));
-				Assert.True(Quaternion.Angle(tilted, equipment.BarRotation) < 0.01f);
+				Assert.True(equipment.BarRotation == tilted);
 			}
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -454,7 +452,7 @@ namespace Games.Tests
 			// Waiting for the host to set the game up: back to the main menu.
 			using (OtherDevice other = new OtherDevice())
 			{
-				foreach (string button in new[] { "New Game", "2P - Bluetooth", "Join Game" }) Assert.True(GameHost.Click(button), button);
+				foreach (string button in new[] { "New Game", "2P - Bluetooth", "Join Game" }) Click(button);
 				other.Accept();
 				other.Send(other.Take("NetworkControlMessage Client").Replace("Client", "Server"));
 				Assert.True(Frames(() => Drawn("Waiting for Game Mode Selection...")));
@@ -465,7 +463,7 @@ namespace Games.Tests
 			// No peer on the port in time.
 			Environment.SetEnvironmentVariable("GAMEKIT_CONNECT", FreePort().ToString());
 			Environment.SetEnvironmentVariable("GAMEKIT_TIMEOUT", "0.3");
-			foreach (string button in new[] { "New Game", "2P - Bluetooth", "Host Game" }) Assert.True(GameHost.Click(button), button);
+			foreach (string button in new[] { "New Game", "2P - Bluetooth", "Host Game" }) Click(button);
 			Assert.True(Drawn("Connect"));
 			Assert.True(Frames(() => Drawn("New Game")));
 			Assert.Empty(Engine.Exceptions);
