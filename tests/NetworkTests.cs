@@ -86,9 +86,12 @@ namespace Games.Tests
 
 			public bool Ended(int milliseconds) { return process.WaitForExit(milliseconds); }
 
+			/// <summary>The end of its input stops the host; one that does not stop is ended.</summary>
 			public void Dispose()
 			{
-				if (!process.HasExited && !process.WaitForExit(5000)) process.Kill(true);
+				try { process.StandardInput.Close(); }
+				catch (IOException) { }
+				if (!process.WaitForExit(5000)) process.Kill(true);
 				process.Dispose();
 				File.Delete(prefs);
 			}
@@ -129,7 +132,7 @@ namespace Games.Tests
 				for (int i = 0; i < Math.Abs(turns); i++)
 				{
 					int next = (at + (turns < 0 ? 3 : 1)) % 4;
-					lines.Add("swipe " + round[at] + " " + round[next] + " " + quarterSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+					lines.Add("swipe " + round[at] + " " + round[next] + " " + quarterSeconds.ToString(CultureInfo.InvariantCulture));
 					lines.Add("wait 0.02");
 					at = next;
 				}
@@ -215,7 +218,8 @@ namespace Games.Tests
 				}
 			}
 		}
-			/// <summary>The other device, played by the test: it waits on a loopback port for the game's
+
+		/// <summary>The other device, played by the test: it waits on a loopback port for the game's
 		/// link (GAMEKIT_CONNECT), keeps the lines the game sends and sends lines back; lines the
 		/// echo rule picks go straight back, as if the other device had sent the same.</summary>
 		private sealed class OtherDevice : IDisposable
@@ -291,7 +295,7 @@ namespace Games.Tests
 		}
 
 		/// <summary>Frames, a millisecond apart so that the link's lines arrive between them, until
-		/// the condition holds (two seconds of frames at most).</summary>
+		/// the condition holds (a thousand frames at most); whether it holds.</summary>
 		private static bool Frames(Func<bool> done)
 		{
 			for (int i = 0; i < 1000 && !done(); i++)
