@@ -372,7 +372,8 @@ namespace Games.Tests
 				GameHost.Swipe(100, 400, 700, 400, 0.3f);
 				float start = dummy.transform.position.z;
 				for (int i = 0; i < 20; i++) GameHost.Swipe(500, 200, 500, 600, 0.2f);
-				Assert.True(Frames(() => dummy.PlayerState == runner.PlayerState));
+				// The swipes run frames with no pause, so the echoed lines may come some frames later.
+				Assert.True(Frames(() => dummy.PlayerState == runner.PlayerState && dummy.transform.position.z >= runner.transform.position.z - 10f));
 				Assert.Equal(HundredMetresEvent.PlayerStateEnum.Running, dummy.PlayerState);
 				Assert.InRange(dummy.transform.position.z, start + 10f, runner.transform.position.z + 1f);
 				Assert.InRange(dummy.transform.position.z, runner.transform.position.z - 10f, runner.transform.position.z + 1f);
