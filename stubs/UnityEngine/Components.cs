@@ -1,7 +1,8 @@
 // Engine stand-in: the built-in components the scripts use. Animation plays blank clips whose
 // time advances with the frames (no skinning); AudioSource keeps play/stop state, no sound;
 // Rigidbody integrates velocity, forces and gravity on the fixed step while not kinematic;
-// colliders hold state only (no collisions between the art's colliders are simulated); Camera,
+// Physics then finds the colliders whose world bounds overlap, sends their enter messages and
+// pushes non-kinematic bodies out of solid colliders (no friction, no spin from contacts); Camera,
 // Renderer and GUITexture hold state only (no renderer).
 using System;
 using System.Collections;
@@ -168,9 +169,88 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-		// Collisions between the art's colliders are not simulated: this only records the wish.
+		// Contacts: a pair of colliders touches while their world bounds overlap; no finer shapes.
+		private const float Skin = 1e-4f;
+		private static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
+		private static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+		{
+			if (ignore) { ignored.Add(Pair(collider1, collider2)); ignored.Add(Pair(collider2, collider1)); }
+			else { ignored.Remove(Pair(collider1, collider2)); ignored.Remove(Pair(collider2, collider1)); }
+		}
+
+		private static KeyValuePair<Collider, Collider> Pair(Collider a, Collider b) { return new KeyValuePair<Collider, Collider>(a, b); }
+
+		internal static void Reset() { ignored.Clear(); touching.Clear(); }
+
+		/// <summary>After the rigidbodies move: the enter messages of the pairs that begin to overlap,
+		/// and non-kinematic bodies pushed out of the solid colliders they overlap.</summary>
+		internal static void Contacts(List<Collider> colliders)
+		{
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < colliders.Count; i++)
+				for (int j = i + 1; j < colliders.Count; j++)
+				{
+					Collider a = colliders[i], b = colliders[j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if ((ra == null && rb == null) || ra == rb || ignored.Contains(Pair(a, b))) continue;
+					Vector3 overlap = Overlap(a, b);
+					if (overlap.x < -Skin || overlap.y < -Skin || overlap.z < -Skin) continue;
+					now.Add(Pair(a, b));
+					if (!a.isTrigger && !b.isTrigger)
+					{
+						if (ra != null && !ra.isKinematic) PushOut(ra, a, b, rb);
+						else if (rb != null && !rb.isKinematic) PushOut(rb, b, a, ra);
+					}
+					if (touching.Contains(Pair(a, b))) continue;
+					if (a.isTrigger || b.isTrigger)
+					{
+						Engine.Message(a.gameObject, "OnTriggerEnter", b);
+						Engine.Message(b.gameObject, "OnTriggerEnter", a);
+					}
+					else
+					{
+						Vector3 impact = Velocity(ra) - Velocity(rb);
+						Engine.Message(a.gameObject, "OnCollisionEnter", new Collision { collider = b, impactForceSum = impact });
+						Engine.Message(b.gameObject, "OnCollisionEnter", new Collision { collider = a, impactForceSum = -impact });
+					}
+				}
+			touching = now;
+			foreach (Collider c in colliders) if (c.attachedRigidbody != null) c.attachedRigidbody.lastPosition = c.attachedRigidbody.transform.position;
+		}
+
+		private static Vector3 Velocity(Rigidbody body) { return body == null ? Vector3.zero : body.isKinematic ? body.kinematicVelocity : body.velocity; }
+
+		// How far the bounds of a reach into those of b along each axis, and in which direction a
+		// must move to leave them (the sign), as the smaller of the two ways out.
+		private static Vector3 Overlap(Collider a, Collider b)
+		{
+			Vector3 aMin, aMax, bMin, bMax;
+			a.WorldBounds(out aMin, out aMax);
+			b.WorldBounds(out bMin, out bMax);
+			return new Vector3(Mathf.Min(aMax.x - bMin.x, bMax.x - aMin.x), Mathf.Min(aMax.y - bMin.y, bMax.y - aMin.y), Mathf.Min(aMax.z - bMin.z, bMax.z - aMin.z));
+		}
+
+		// Along the axis of least overlap, the body leaves the other collider and takes its speed
+		// along that axis (none for a collider that does not move).
+		private static void PushOut(Rigidbody body, Collider own, Collider other, Rigidbody otherBody)
+		{
+			Vector3 aMin, aMax, bMin, bMax;
+			own.WorldBounds(out aMin, out aMax);
+			other.WorldBounds(out bMin, out bMax);
+			Vector3 overlap = Overlap(own, other);
+			int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
+			float depth = overlap[axis];
+			float direction = (aMin[axis] + aMax[axis]) < (bMin[axis] + bMax[axis]) ? -1f : 1f;
+			Vector3 move = Vector3.zero;
+			move[axis] = direction * Mathf.Max(0f, depth);
+			body.transform.position += move;
+			Vector3 v = body.velocity;
+			v[axis] = Velocity(otherBody)[axis];
+			body.velocity = v;
+		}
 	}
 
 	public class Rigidbody : Component
@@ -185,6 +265,10 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public bool freezeRotation;
+		internal Vector3? lastPosition;
+
+		// A kinematic body moves only by its transform: its speed is how far it went in the last step.
+		internal Vector3 kinematicVelocity { get { return lastPosition == null ? Vector3.zero : (transform.position - lastPosition.Value) / Engine.FrameTime; } }
 
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
@@ -226,16 +310,50 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
+
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody body = t.GetComponent<Rigidbody>();
+					if (body != null && !body.destroyed) return body;
+				}
+				return null;
+			}
+		}
+
+		protected virtual Vector3 LocalSize { get { return Vector3.one; } }
+
+		/// <summary>The box in world space that holds the collider, turned and scaled as its transform.</summary>
+		internal void WorldBounds(out Vector3 min, out Vector3 max)
+		{
+			Vector3 half = Vector3.Scale(LocalSize, transform.lossyScale) * 0.5f;
+			Quaternion r = transform.rotation;
+			Vector3 x = r * new Vector3(half.x, 0f, 0f), y = r * new Vector3(0f, half.y, 0f), z = r * new Vector3(0f, 0f, half.z);
+			Vector3 extent = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+			min = transform.position - extent;
+			max = transform.position + extent;
+		}
 	}
 
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
+
+		protected override Vector3 LocalSize { get { return size; } }
 	}
 
 	public class SphereCollider : Collider { }
 
-	public class CapsuleCollider : Collider { }
+	public class CapsuleCollider : Collider
+	{
+		public float radius = 0.5f;
+		public float height = 2f;
+
+		protected override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
+	}
 
 	public class Collision
 	{

@@ -54,6 +54,7 @@ namespace UnityEngine
 			GUI.Reset();
 			PlayerPrefs.Reload();
 			Resources.Reset();
+			Physics.Reset();
 			Random.Reseed();
 		}
 
@@ -129,6 +130,7 @@ namespace UnityEngine
 				if (Live(mb) && !mb.started) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in behaviours.ToList()) if (Live(mb) && mb.started) Call(mb, "FixedUpdate");
 			foreach (Rigidbody rb in Components<Rigidbody>()) rb.Step(FrameTime);
+			Physics.Contacts(Components<Collider>());
 			foreach (MonoBehaviour mb in behaviours.ToList()) if (Live(mb) && mb.started) Call(mb, "Update");
 			RunCoroutines();
 			foreach (MonoBehaviour mb in behaviours.ToList()) if (Live(mb) && mb.started) Call(mb, "LateUpdate");
