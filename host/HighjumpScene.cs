@@ -1,7 +1,8 @@
 // The host's part: the builder of "Highjump Scene", the objects that the scene file gives the high
 // jump's scripts, in their plainest working form. The run-up goes along +x to the bar at x = 0;
-// the mat lies beyond it. Art stays blank: the athlete and its clips are placeholders, so no bone
-// of the athlete ever touches the mat or the bar (the stand-in simulates no collisions).
+// the mat lies beyond it. Art stays blank: the athlete is a placeholder with one bone, the pelvis,
+// a metre above its feet, and the clips are blank. The jump carries the pelvis 0.4 m up plus the
+// height the run-up earns (up to 0.56 m), so its lowest side clears about 1.2 m to 1.8 m.
 using UnityEngine;
 
 namespace Host
@@ -29,6 +30,17 @@ namespace Host
 			managers.AddComponent<HighjumpNetworkManager>();
 			managers.AddComponent<CharacterFactory>();
 
+			// The athletes' pelvis: the bone whose contacts with the bar and the mat's triggers decide
+			// the jump (the factory keeps colliders for the high jump).
+			foreach (GameObject athlete in Athletes("Bip01 Pelvis"))
+			{
+				GameObject pelvis = athlete.transform.Find("Bip01 Pelvis").gameObject;
+				pelvis.transform.localPosition = new Vector3(0f, 1f, 0f);
+				pelvis.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+				pelvis.AddComponent<Rigidbody>().isKinematic = true;
+				pelvis.AddComponent<BoneColliderUnit>();
+			}
+
 			// The athlete is made under this object at each Selection; it starts at the run-up.
 			GameObject player = new GameObject("Player") { tag = "Player" };
 			player.transform.position = new Vector3(-12f, 0f, 0f);
@@ -43,37 +55,42 @@ namespace Host
 			camera.AddComponent<HighjumpCameraManager>();
 
 			// Footpath: one curve a player state; the positionable ones are moved to the take-off
-			// point and turned toward the mat, so they are laid out from their origin along -z.
+			// point and turned toward the mat, so they are laid out from their origin along -z. A
+			// take-off anywhere in the jump window (the last 15% of the run-up) puts the bar under
+			// the long hang in the air.
 			GameObject footpath = new GameObject("Footpath") { tag = "Footpath" };
 			footpath.AddComponent<HighjumpFootpathManager>();
-			Curve<BezierCurveManager>("RunningBezierCurve", footpath, Ends(new Vector3(-12f, 0f, 0f), new Vector3(-1f, 0f, 0f)));
-			Curve<BezierCurveManager>("HitPostBezierCurve", footpath, Ends(new Vector3(-1f, 0f, 0f), new Vector3(-0.3f, 0f, 0f)));
+			Curve<BezierCurveManager>("RunningBezierCurve", footpath, Ends(new Vector3(-12f, 0f, 0f), new Vector3(-1.7f, 0f, 0f)));
+			Curve<BezierCurveManager>("HitPostBezierCurve", footpath, Ends(new Vector3(-1.7f, 0f, 0f), new Vector3(-1f, 0f, 0f)));
 			Curve<HighjumpPositionableBezierCurveManager>("JumpEarlyBezierCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0f, -2f)));
 			Curve<HighjumpPositionableBezierCurveManager>("ReadyToJumpCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0f, -0.5f)));
-			Curve<HighjumpPositionableBezierCurveManager>("JumpUpCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 1f, -0.8f)));
-			Curve<HighjumpPositionableBezierCurveManager>("HangInAirCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0.2f, -0.6f)));
-			Curve<HighjumpPositionableBezierCurveManager>("FallCurve", footpath, Ends(Vector3.zero, new Vector3(0f, -1f, -0.6f)));
+			Curve<HighjumpPositionableBezierCurveManager>("JumpUpCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0.3f, -1f)));
+			Curve<HighjumpPositionableBezierCurveManager>("HangInAirCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0.1f, -2f)));
+			Curve<HighjumpPositionableBezierCurveManager>("FallCurve", footpath, Ends(Vector3.zero, new Vector3(0f, -0.2f, -1f)));
 			Curve<HighjumpPositionableBezierCurveManager>("LandCurve", footpath, Ends(Vector3.zero, new Vector3(0f, -0.2f, -0.3f)));
 			Curve<HighjumpPositionableBezierCurveManager>("LandSuccessCurve", footpath, Ends(Vector3.zero, new Vector3(0f, 0f, -0.2f)));
 
 			// Equipment: "ToMove" carries the bar and its pegs up and down at selection; the bar
-			// is a rigidbody resting on the pegs. The mat's colliders are named as the scripts
-			// (BoneColliderUnit, HighjumpEquipmentManager) match them.
+			// is a rigidbody resting on the pegs, and a pelvis that meets it knocks it off into the
+			// trigger on the ground or the mat's. The mat's colliders are named as the scripts
+			// (BoneColliderUnit, HighjumpEquipmentManager) match them: its trigger reaches up to
+			// where the pelvis comes down at the end of the fall, and the front of the mat, under
+			// the bar and moved with it, is the part an athlete who goes under the bar runs into.
 			GameObject equipment = new GameObject("Equipment") { tag = "Equipment" };
 			equipment.AddComponent<HighjumpEquipmentManager>();
 			GameObject toMove = Child(equipment, "ToMove", new Vector3(0f, HighjumpEvent.HighjumpConstants.InitialBarHeight, 0f));
 			toMove.AddComponent<HighjumpEquipment>();
 			GameObject bar = Child(toMove, "Bar", toMove.transform.position);
 			bar.AddComponent<Rigidbody>().isKinematic = true;
-			bar.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 4f);
+			bar.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 4.2f);
 			bar.AddComponent<HighjumpBar>();
-			Child(toMove, "Peg", new Vector3(0f, 1.38f, -2f)).AddComponent<BoxCollider>();
-			Child(toMove, "Peg", new Vector3(0f, 1.38f, 2f)).AddComponent<BoxCollider>();
-			Child(equipment, "BarCollider", new Vector3(0f, 0.5f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
-			GameObject mat = Child(equipment, "Mat", new Vector3(2f, 0.25f, 0f));
-			Child(mat, "MatCollider", mat.transform.position).AddComponent<BoxCollider>();
-			Child(mat, "MatTriggerCollider", new Vector3(2f, 0.6f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
-			Child(mat, "underMattCollider", new Vector3(0.5f, 0.25f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			HighjumpBox(toMove, "Peg", new Vector3(0f, 1.325f, -2f), new Vector3(0.1f, 0.1f, 0.3f), false);
+			HighjumpBox(toMove, "Peg", new Vector3(0f, 1.325f, 2f), new Vector3(0.1f, 0.1f, 0.3f), false);
+			HighjumpBox(equipment, "BarCollider", new Vector3(2f, 0.15f, 0f), new Vector3(6f, 0.3f, 6f), true);
+			GameObject mat = Child(equipment, "Mat", new Vector3(2.4f, 0.25f, 0f));
+			HighjumpBox(mat, "MatCollider", mat.transform.position, new Vector3(4.2f, 0.5f, 5f), false);
+			HighjumpBox(mat, "MatTriggerCollider", new Vector3(2.4f, 0.8f, 0f), new Vector3(4.2f, 0.6f, 5f), true);
+			HighjumpBox(toMove, "underMattCollider", new Vector3(0.25f, 0.75f, 0f), new Vector3(0.3f, 1.2f, 3.8f), true);
 
 			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
 			HighjumpSoundManager sound = sounds.AddComponent<HighjumpSoundManager>();
@@ -126,6 +143,13 @@ namespace Host
 
 			Networking();
 			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
+		}
+
+		private static void HighjumpBox(GameObject parent, string name, Vector3 position, Vector3 size, bool isTrigger)
+		{
+			BoxCollider box = Child(parent, name, position).AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = isTrigger;
 		}
 
 		private static void HighjumpFlythrough(GameObject flythroughs, string name, Vector3 start, Vector3 end)

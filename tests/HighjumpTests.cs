@@ -8,11 +8,7 @@ using Xunit;
 
 namespace Games.Tests
 {
-	/// <summary>
-	/// The high jump. The stand-in simulates no collisions, so where a rule rests on the athlete's
-	/// bones touching the mat or on the bar falling into a trigger, the test sends the message the
-	/// engine would send (OnTriggerEnter to a bone or to the bar).
-	/// </summary>
+	/// <summary>The high jump: the athlete's pelvis over the bar or into it, and onto the mat.</summary>
 	public class HighjumpTests : EngineTest
 	{
 		private static HighjumpGameManager Game { get { return FindOfType<HighjumpGameManager>(); } }
@@ -67,104 +63,86 @@ namespace Games.Tests
 
 		private static void TapOn() { GameHost.Wait(0.6f); GameHost.Tap(500, 400); }
 
-		/// <summary>A bone collider on the athlete, as the character's art carries them.</summary>
-		private static GameObject Bone()
+		/// <summary>Strokes to the end of the run-up, then a quick jump in its last 0.03.</summary>
+		private static void GoodRunUpAndJump()
 		{
-			GameObject bone = new GameObject("Bip01 Pelvis");
-			bone.transform.parent = GameObject.Find("PlayerOne").transform;
-			bone.AddComponent<BoxCollider>();
-			bone.AddComponent<BoneColliderUnit>();
-			return bone;
+			RunTo(0.9f);
+			Until(() => Athlete.PlayerPathTimer > 0.97f, 1f);
+			GameHost.Swipe(500, 600, 500, 200, 0.04f);
 		}
 
-		private static void Touches(GameObject mover, string trigger) { mover.SendMessage("OnTriggerEnter", GameObject.Find(trigger).collider); }
+		/// <summary>No strokes: the score drains to its least; the jump as the window opens.</summary>
+		private static void PoorRunUpAndJump()
+		{
+			Until(() => Athlete.PlayerPathTimer >= 0.86f, 10f);
+			Jump();
+		}
+
+		private static string Results() { return string.Join(" ", Attempts(CurrentPlayerEnum.PlayerOne).Values.Select(a => a.Value.ToString("0.00") + " " + a.Success)); }
 
 		[Fact]
-		public void JobFromTheMainMenuThreeAttemptsThenTheSummaryAndBackToTheMenu()
+		public void JobFromTheMainMenuAGoodJumpClears130AndKeepsThePBTheSameRunUpFailsAt210AndAPoorOneAt130()
 		{
 			GameHost.Start();
 			ChooseSingleEvent("High Jump", "Highjump Scene");
 			GameHost.Wait(1f);
 			Assert.Contains("guitexture Pictures \"InstructionTouchToContinue\"", GameHost.ScreenLines());
 			GameHost.Tap(500, 400);
-			BarUp(5);
-			Assert.Contains(GUI.Drawn, r => r.Text == "1.50m");
+			BarDown(5);
+			Assert.Contains(GUI.Drawn, r => r.Text == "1.30m");
 			StartRun();
-			RunTo(0.86f);
-			Jump();
+			GoodRunUpAndJump();
 			Assert.Equal(PlayerStateEnum.ReadyToJump, Athlete.PlayerState);
 			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
-			Assert.Equal(PlayerStateEnum.Finished, Athlete.PlayerState);
+			Assert.Equal("1.30 True", Results());
+			Assert.Equal(1.3f, SaveLoadManager.LoadPBForEvent(EventEnum.Highjump), 3);
 			TapOn();
-			BarDown(5);
+			Assert.Contains(GUI.Drawn, r => r.Text == "PB:1.30m");
+
+			// The same run-up can't carry the pelvis over 2.10 m: it knocks the bar off its pegs.
+			BarUp(40);
+			StartRun();
+			GoodRunUpAndJump();
+			Until(() => Athlete.PlayerState == PlayerStateEnum.Landing, 3f);
+			Assert.True(Equipment.BarHasBeenTouchedByPlayer);
+			Assert.DoesNotContain(Equipment.GetComponentsInChildren(typeof(BoxCollider)), c => c.name == "Peg");
+			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
+			TapOn();
+			Assert.Equal(2, Equipment.GetComponentsInChildren(typeof(BoxCollider)).Count(c => c.name == "Peg"));
+
+			// A poor run-up fails even the lowest bar.
+			BarDown(40);
 			StartRun();
 			GameHost.Tap(27, 20);
 			Assert.True(Athlete.Paused);
 			Assert.Contains(GUI.Drawn, r => r.Text == "Quit Game");
 			GameHost.Tap(514, 684);
 			Assert.False(Athlete.Paused);
-			Jump();
-			Assert.Equal(PlayerStateEnum.EarlyJump, Athlete.PlayerState);
-			Until(() => Game.CurrentGameState == GameState.PostGame, 5f);
-			TapOn();
-			StartRun();
-			Until(() => Game.CurrentGameState == GameState.PostGame, 20f);
+			PoorRunUpAndJump();
+			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
 			TapOn();
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
-			// No bone touches the mat here, so the code records each attempt as failed.
-			Assert.Equal(new[] { "1.50 False", "1.40 False", "1.40 False" }, Attempts(CurrentPlayerEnum.PlayerOne).Values.Select(a => a.Value.ToString("0.00") + " " + a.Success));
-			Assert.Contains(GUI.Drawn, r => r.Text == "Total Score: 0");
+			Assert.Equal("1.30 True 2.10 False 1.30 False", Results());
+			// The heat scores its highest cleared height: 0.8465 * (130 - 75) ^ 1.42.
+			Assert.Contains(GUI.Drawn, r => r.Text == "Total Score: " + (int)(0.8465f * Mathf.Pow(55f, 1.42f)));
 			Assert.True(GameHost.Click("Exit"));
 			Assert.Equal("Main Menu Scene", Engine.LoadedLevel);
 			Assert.Empty(Engine.Exceptions);
 		}
 
 		[Fact]
-		public void AnAttemptCountsOnlyIfTheBarStaysUpAndTheAthleteLandsOnTheMatWithoutRunningIntoIt()
+		public void GoingUnderTheBarRunsIntoTheFrontOfTheMatAndFailsThoughTheBarStaysUp()
 		{
 			ToSelection();
-			BarUp(5);
+			BarUp(55);
 			StartRun();
-			GameObject bone = Bone();
-			RunTo(0.86f);
-			Jump();
+			GoodRunUpAndJump();
 			Until(() => Athlete.PlayerState == PlayerStateEnum.Landing, 3f);
-			Touches(bone, "MatTriggerCollider");
-			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
-			Assert.True(Attempts(CurrentPlayerEnum.PlayerOne)[1].Success);
-			Assert.Equal(1.5f, SaveLoadManager.LoadPBForEvent(EventEnum.Highjump), 3);
-			TapOn();
-			Assert.Contains(GUI.Drawn, r => r.Text == "PB:1.50m");
-			Assert.Contains(GameHost.ScreenLines(), l => l.StartsWith("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
-
-			// The bar knocked off its pegs drops into a trigger: the landing is a failure.
-			StartRun();
-			bone = Bone();
-			RunTo(0.86f);
-			Jump();
-			Until(() => Athlete.PlayerState == PlayerStateEnum.Falling, 3f);
-			Touches(GameObject.Find("Bar"), "BarCollider");
-			Assert.DoesNotContain(Equipment.GetComponentsInChildren(typeof(BoxCollider)), c => c.name == "Peg");
-			Touches(bone, "MatTriggerCollider");
+			Assert.True(Athlete.HasRunIntoMat);
+			Assert.False(Equipment.HasBarFallenOff());
 			Until(() => Athlete.PlayerState == PlayerStateEnum.LandFailure, 3f);
 			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
-			TapOn();
-			Assert.Equal(2, Equipment.GetComponentsInChildren(typeof(BoxCollider)).Count(c => c.name == "Peg"));
-
-			// Running into the mat's front before landing on it is a failure too.
-			StartRun();
-			bone = Bone();
-			RunTo(0.86f);
-			Jump();
-			Until(() => Athlete.PlayerState == PlayerStateEnum.Falling, 3f);
-			Touches(bone, "underMattCollider");
-			Touches(bone, "MatTriggerCollider");
-			Until(() => Athlete.PlayerState == PlayerStateEnum.LandFailure, 3f);
-			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
-			TapOn();
-			Assert.Equal(new[] { true, false, false }, Attempts(CurrentPlayerEnum.PlayerOne).Values.Select(a => a.Success));
-			// The heat scores its highest cleared height: 0.8465 * (150 - 75) ^ 1.42.
-			Assert.Equal((int)(0.8465f * Mathf.Pow(75f, 1.42f)), Game.GetComponent<HighjumpScoreManager>().PlayerOneScoreTotal);
+			Assert.Equal("2.50 False", Results());
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -173,12 +151,10 @@ namespace Games.Tests
 		{
 			ToSelection();
 			StartRun();
-			GameObject bone = Bone();
 			Stroke();
 			Jump();
 			Assert.Equal(PlayerStateEnum.EarlyJump, Athlete.PlayerState);
 			Assert.False(Attempts(CurrentPlayerEnum.PlayerOne)[1].Success);
-			Touches(bone, "MatTriggerCollider");
 			Until(() => Game.CurrentGameState == GameState.PostGame, 5f);
 			Assert.Single(Attempts(CurrentPlayerEnum.PlayerOne));
 			TapOn();
@@ -247,7 +223,7 @@ namespace Games.Tests
 				Until(() => Athlete.PlayerState == PlayerStateEnum.JumpingUp, 1f);
 				score[run] = Athlete.ScoreTotal;
 				BezierWaypoint[] waypoints = GameObject.Find("JumpUpCurve").GetComponentsInChildren<BezierWaypoint>();
-				rise[run] = waypoints[1].CurrentPosition.y - waypoints[0].CurrentPosition.y - 1f;
+				rise[run] = waypoints[1].CurrentPosition.y - waypoints[0].CurrentPosition.y - 0.3f;
 			}
 			// The jump-up curve is raised by (score - 0.3) * 0.8 * Leap over its base.
 			Assert.Equal((score[0] - 0.3f) * 0.8f, rise[0], 3);

@@ -259,7 +259,9 @@ namespace UnityEngine
 		private Vector3 torque;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public bool isKinematic;
+		private bool kinematic;
+		// A kinematic body moves only by its transform; it keeps no speed of its own.
+		public bool isKinematic { get { return kinematic; } set { kinematic = value; if (value) velocity = angularVelocity = Vector3.zero; } }
 		public bool useGravity = true;
 		public float mass = 1f;
 		public float drag;
@@ -267,7 +269,7 @@ namespace UnityEngine
 		public bool freezeRotation;
 		internal Vector3? lastPosition;
 
-		// A kinematic body moves only by its transform: its speed is how far it went in the last step.
+		// A kinematic body's speed is how far its transform went in the last step.
 		internal Vector3 kinematicVelocity { get { return lastPosition == null ? Vector3.zero : (transform.position - lastPosition.Value) / Engine.FrameTime; } }
 
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
