@@ -81,37 +81,17 @@ namespace Games.Tests
 		private static string Results() { return string.Join(" ", Attempts(CurrentPlayerEnum.PlayerOne).Values.Select(a => a.Value.ToString("0.00") + " " + a.Success)); }
 
 		[Fact]
-		public void JobFromTheMainMenuAGoodJumpClears130AndKeepsThePBTheSameRunUpFailsAt210AndAPoorOneAt130()
+		public void JobFromTheMainMenuAPoorRunUpFailsAGoodOneClears130AndKeepsThePBButNot210()
 		{
 			GameHost.Start();
 			ChooseSingleEvent("High Jump", "Highjump Scene");
 			GameHost.Wait(1f);
 			Assert.Contains("guitexture Pictures \"InstructionTouchToContinue\"", GameHost.ScreenLines());
 			GameHost.Tap(500, 400);
+
+			// A poor run-up fails even the lowest bar: the pelvis knocks it off its pegs.
 			BarDown(5);
 			Assert.Contains(GUI.Drawn, r => r.Text == "1.30m");
-			StartRun();
-			GoodRunUpAndJump();
-			Assert.Equal(PlayerStateEnum.ReadyToJump, Athlete.PlayerState);
-			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
-			Assert.Equal("1.30 True", Results());
-			Assert.Equal(1.3f, SaveLoadManager.LoadPBForEvent(EventEnum.Highjump), 3);
-			TapOn();
-			Assert.Contains(GUI.Drawn, r => r.Text == "PB:1.30m");
-
-			// The same run-up can't carry the pelvis over 2.10 m: it knocks the bar off its pegs.
-			BarUp(40);
-			StartRun();
-			GoodRunUpAndJump();
-			Until(() => Athlete.PlayerState == PlayerStateEnum.Landing, 3f);
-			Assert.True(Equipment.BarHasBeenTouchedByPlayer);
-			Assert.DoesNotContain(Equipment.GetComponentsInChildren(typeof(BoxCollider)), c => c.name == "Peg");
-			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
-			TapOn();
-			Assert.Equal(2, Equipment.GetComponentsInChildren(typeof(BoxCollider)).Count(c => c.name == "Peg"));
-
-			// A poor run-up fails even the lowest bar.
-			BarDown(40);
 			StartRun();
 			GameHost.Tap(27, 20);
 			Assert.True(Athlete.Paused);
@@ -119,10 +99,30 @@ namespace Games.Tests
 			GameHost.Tap(514, 684);
 			Assert.False(Athlete.Paused);
 			PoorRunUpAndJump();
+			Assert.Equal(PlayerStateEnum.ReadyToJump, Athlete.PlayerState);
+			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
+			Assert.True(Equipment.BarHasBeenTouchedByPlayer);
+			Assert.DoesNotContain(Equipment.GetComponentsInChildren(typeof(BoxCollider)), c => c.name == "Peg");
+			TapOn();
+
+			// The bar is back on its pegs, at rest, and a good run-up clears it.
+			Assert.Equal(2, Equipment.GetComponentsInChildren(typeof(BoxCollider)).Count(c => c.name == "Peg"));
+			StartRun();
+			GoodRunUpAndJump();
+			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
+			Assert.Equal("1.30 False 1.30 True", Results());
+			Assert.Equal(1.3f, SaveLoadManager.LoadPBForEvent(EventEnum.Highjump), 3);
+			TapOn();
+			Assert.Contains(GUI.Drawn, r => r.Text == "PB:1.30m");
+
+			// The same run-up can't carry the pelvis over 2.10 m.
+			BarUp(40);
+			StartRun();
+			GoodRunUpAndJump();
 			Until(() => Game.CurrentGameState == GameState.PostGame, 8f);
 			TapOn();
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
-			Assert.Equal("1.30 True 2.10 False 1.30 False", Results());
+			Assert.Equal("1.30 False 1.30 True 2.10 False", Results());
 			// The heat scores its highest cleared height: 0.8465 * (130 - 75) ^ 1.42.
 			Assert.Contains(GUI.Drawn, r => r.Text == "Total Score: " + (int)(0.8465f * Mathf.Pow(55f, 1.42f)));
 			Assert.True(GameHost.Click("Exit"));
