@@ -1,11 +1,11 @@
 // The host's part: the scene builder for "Pole Vault Scene". It creates, in their plainest working
 // form, the tagged objects that PolevaultEvent.SingletonManager and CommonSingletonManager look up,
-// the named markers and curves the scripts find (the run-up laid along the z axis towards the box,
-// the jump and fall curves over the bar, two flythroughs), the bar equipment the equipment manager
-// moves (the bar on "ToMove", its trigger and the over-bar and under-bar triggers), the athlete and
-// pole prefabs the player manager loads and the inspector fields the scripts read. Art stays blank.
-// The engine stand-in simulates no collisions, so the triggers are laid where the scripts expect
-// them but never fire on their own.
+// the named markers and curves the scripts find (the run-up laid along the z axis towards the bar,
+// the jump and fall curves over it, two flythroughs), the bar equipment the equipment manager
+// moves (the bar resting on two pegs on "ToMove", its trigger and the over-bar and under-bar
+// triggers), the athlete and pole prefabs the player manager loads and the inspector fields the
+// scripts read. Art stays blank. The engine stand-in's contacts decide the vault: the pelvis bone
+// passing through the over-bar trigger clears the bar, one that goes under it or knocks it fails.
 using UnityEngine;
 
 namespace Host
@@ -23,14 +23,17 @@ namespace Host
 		private static void Polevault()
 		{
 			// Athletes: an Animation (clips are added by the factory), the footsteps bone that the
-			// player manager puts the PlayerModel on, and a bone with a collider and the
-			// BoneColliderUnit that reports the bar triggers it enters (the factory keeps colliders
-			// for the pole vault).
+			// player manager puts the PlayerModel on, and the pelvis bone, 0.3 m across at body
+			// height, with a kinematic rigidbody and the BoneColliderUnit that reports the bar
+			// triggers it enters (the factory keeps colliders for the pole vault).
 			foreach (GameObject athlete in Athletes("Bip01 Footsteps01", "Bip01 Pelvis"))
 			{
 				Transform pelvis = athlete.transform.Find("Bip01 Pelvis");
 				pelvis.localPosition = new Vector3(0, 1, 0);
-				pelvis.gameObject.AddComponent<CapsuleCollider>();
+				CapsuleCollider bone = pelvis.gameObject.AddComponent<CapsuleCollider>();
+				bone.radius = 0.15f;
+				bone.height = 0.3f;
+				pelvis.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 				pelvis.gameObject.AddComponent<BoneColliderUnit>();
 			}
 			Engine.CreatingAssets = true;
@@ -49,26 +52,28 @@ namespace Host
 			Resources.Register("Events/Polevault/RigidbodyPole", rigidbodyPole);
 			Engine.CreatingAssets = false;
 
-			// The run-up along +z to the box at the origin: run, lower the pole, run with it down.
-			// The jump and fall curves are moved onto the athlete when he takes off; the jump
-			// curve's second waypoint is raised by the jump height, the fall curve's lowered.
+			// The run-up along +z to the take-off, 10 m before the bar at z = 0: run, lower the pole,
+			// run with it down, slowing at the end. The jump and fall curves are moved onto the
+			// athlete: the jump from the take-off point up to 9.2 m, its end raised by the jump
+			// height (0.75 to 2.5 m from the run-up); the fall from there, its end lowered by as
+			// much, so it lands where it would have. In the fall the athlete is drawn 6 m lower and
+			// 5.3 m on, so the pelvis crosses the bar about 4.4 m plus the jump height up (5.3 m
+			// to 6.8 m) and lands on the mat.
 			Curve<PolevaultPositionableBezierCurveManager>("StartRunCurve", null,
 				new Vector3(0, 0, -42), new Vector3(0, 0, -40), new Vector3(0, 0, -35),
-				new Vector3(0, 0, -25), new Vector3(0, 0, -20), new Vector3(0, 0, -18));
+				new Vector3(0, 0, -28), new Vector3(0, 0, -24), new Vector3(0, 0, -22));
 			Curve<PolevaultPositionableBezierCurveManager>("LowerPoleCurve", null,
-				new Vector3(0, 0, -22), new Vector3(0, 0, -20), new Vector3(0, 0, -18),
-				new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -10));
+				new Vector3(0, 0, -26), new Vector3(0, 0, -24), new Vector3(0, 0, -22),
+				new Vector3(0, 0, -18), new Vector3(0, 0, -16), new Vector3(0, 0, -14));
 			Curve<PolevaultPositionableBezierCurveManager>("RunPoleCurve", null,
-				new Vector3(0, 0, -14), new Vector3(0, 0, -12), new Vector3(0, 0, -9),
-				new Vector3(0, 0, -6), new Vector3(0, 0, -4), new Vector3(0, 0, -3));
+				new Vector3(0, 0, -18), new Vector3(0, 0, -16), new Vector3(0, 0, -13),
+				new Vector3(0, 0, -10), new Vector3(0, 0, -10), new Vector3(0, 0, -10));
 			Curve<PolevaultPositionableBezierCurveManager>("JumpCurve", null,
-				new Vector3(0, 0, -5), new Vector3(0, 0, -4), new Vector3(0, 1.5f, -3.5f),
-				new Vector3(0, 4, -1.5f), new Vector3(0, 4, -0.5f), new Vector3(0, 4, 0.5f),
-				new Vector3(0, 4, 0.5f), new Vector3(0, 4, 1), new Vector3(0, 4, 1));
+				new Vector3(0, 0, -11), new Vector3(0, 0, -11), new Vector3(0, 4, -11),
+				new Vector3(0, 9.2f, -10), new Vector3(0, 9.2f, -10), new Vector3(0, 9.2f, -10));
 			Curve<PolevaultPositionableBezierCurveManager>("FallCurve", null,
-				new Vector3(0, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 1, 0.5f),
-				new Vector3(0, 2, 0.5f), new Vector3(0, 2, 1), new Vector3(0, 2, 1.5f),
-				new Vector3(0, 0.5f, 2.5f), new Vector3(0, 0, 3), new Vector3(0, 0, 3));
+				new Vector3(0, 9.2f, -10), new Vector3(0, 9.2f, -10), new Vector3(0, 9.8f, -1),
+				new Vector3(0, 11.1f, -2.5f), new Vector3(0, 6.1f, -1.5f), new Vector3(0, 6.1f, -1.5f));
 			new GameObject("StartOfSandPit").transform.position = new Vector3(0, 0, -4);
 			new GameObject("StartingCameraPosition").transform.position = new Vector3(-8, 3, -44);
 			GameObject selectionCamera = new GameObject("SelectionCameraPosition");
@@ -77,9 +82,12 @@ namespace Host
 			new GameObject("MatLookingCameraPosition").transform.position = new Vector3(-8, 4, 3);
 
 			// The bar equipment. The equipment manager moves "ToMove" up and down by the bar
-			// height, so the bar (at the start height of 5.5 m) and the triggers over and under it
-			// move with it. The bar's rigidbody is woken in game; with no pegs to rest on (no
-			// collisions here) it is kept from falling by having no gravity.
+			// height, so the bar (at the start height of 5.5 m), the pegs it rests on and the
+			// triggers over and under it move with it. The bar's rigidbody is woken in game; its
+			// drag makes a knocked bar sink slowly, so the pegs hold it again when the next attempt
+			// puts it back (a frozen bar keeps its speed). Its own trigger moves with it; the
+			// over-bar trigger starts 0.4 m above the bar, so a pelvis that passes through it has
+			// cleared the bar; the under-bar one ends 0.1 m below it.
 			GameObject equipment = new GameObject("Equipment") { tag = "Equipment" };
 			equipment.AddComponent<PolevaultEquipmentManager>();
 			GameObject toMove = new GameObject("ToMove");
@@ -90,11 +98,13 @@ namespace Host
 			bar.AddComponent<BoxCollider>().size = new Vector3(5, 0.05f, 0.05f);
 			Rigidbody barBody = bar.AddComponent<Rigidbody>();
 			barBody.isKinematic = true;
-			barBody.useGravity = false;
+			barBody.drag = 10;
 			bar.AddComponent<PolevaultBar>();
-			PolevaultTrigger("BarCollider", bar.transform, new Vector3(0, 5.5f, 0), new Vector3(5, 0.2f, 0.2f));
-			PolevaultTrigger("overBarCollider", toMove.transform, new Vector3(0, 6.2f, 0.5f), new Vector3(5, 0.6f, 1));
-			PolevaultTrigger("underBarCollider", toMove.transform, new Vector3(0, 4.5f, 0), new Vector3(5, 1.8f, 0.2f));
+			foreach (float x in new[] { -2.45f, 2.45f })
+				Child(toMove, "Peg", new Vector3(x, 5.425f, 0)).AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.1f);
+			PolevaultTrigger("BarCollider", bar.transform, new Vector3(0, 5.5f, 0), new Vector3(5, 0.1f, 0.1f));
+			PolevaultTrigger("overBarCollider", toMove.transform, new Vector3(0, 7.4f, 0), new Vector3(5, 3, 0.2f));
+			PolevaultTrigger("underBarCollider", toMove.transform, new Vector3(0, 3.9f, 0), new Vector3(5, 3, 0.2f));
 			GameObject mat = new GameObject("MatCollider");
 			mat.transform.parent = equipment.transform;
 			mat.transform.position = new Vector3(0, 0.5f, 3);

@@ -1,3 +1,4 @@
+using System;
 using Common.InGame;
 using Host;
 using PolevaultEvent;
@@ -62,45 +63,59 @@ namespace Games.Tests
 			GameHost.Wait(0.6f);
 		}
 
-		/// <summary>What the physics engine does when the athlete's bone collider enters one of the
-		/// bar's triggers; the engine stand-in simulates no collisions, so the tests deliver it.</summary>
+		/// <summary>A contact delivered by hand: the athlete's bone collider entering one of the bar's
+		/// triggers.</summary>
 		private static void BoneEnters(string trigger)
 		{
 			GameObject bone = ((Component)Vaulter.GetComponentsInChildren(typeof(BoneColliderUnit))[0]).gameObject;
 			bone.SendMessage("OnTriggerEnter", GameObject.Find(trigger).collider);
 		}
 
-		/// <summary>A vault in the take-off window, with the given triggers entered while the athlete
-		/// goes over.</summary>
-		private static void Vault(params string[] triggers)
+		/// <summary>A vault in the take-off window after a jogged run-up, or one stroked all the way;
+		/// then what is done, if anything, as the athlete goes over.</summary>
+		private static void Vault(bool stroked = false, Action over = null)
 		{
-			ToThePoleAt(0.6f);
+			if (stroked) while (!(Vaulter.PlayerState == PlayerStateEnum.RunningPole && Vaulter.PlayerPathTimer >= 0.6f)) StrokeDown();
+			else ToThePoleAt(0.6f);
 			SwipeUp();
 			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.JumpOver);
-			foreach (string t in triggers) BoneEnters(t);
+			if (over != null) over();
 			Land();
 		}
 
 		private static int Points(float height) { return (int)(0.2797f * Mathf.Pow(height * 100 - 100, 1.35f)); }
 
-		[Fact]
-		public void TheJobThroughTheHost()
+		/// <summary>From the main menu by typed commands, to the bar height selection.</summary>
+		private static void TypedToTheBar()
 		{
 			GameHost.Start();
 			ChooseSingleEvent("Pole Vault", "Pole Vault Scene");
-
 			Run("wait 1");
 			Assert.Contains("guitexture Pictures \"PicturesTouchToContinue\"", RunUnchecked("screen"));
 			Run("tap 500 400");
 			Run("wait 1");
 			Assert.Contains("guitexture Tutorial \"TutorialChangeBarHeight\"", RunUnchecked("screen"));
-			Run("tap 923 221");
-			Run("tap 923 221");
+		}
+
+		/// <summary>Typed: OK, past the countdown, the run started; strokes down the screen all the
+		/// way if stroked; the jump swipe when the take-off picture shows; on until the vault is
+		/// decided.</summary>
+		private static void TypedVault(bool stroked)
+		{
+			Run("tap 928 615", "wait 1", "tap 500 400", "wait 0.6", "swipe 100 400 700 400 0.3");
+			while (!RunUnchecked("screen").Contains("PicturesSwipetoJump")) Run(stroked ? "swipe 500 200 500 600 0.1" : "wait 0.1");
+			Run("swipe 500 600 500 200 0.1");
+			Assert.Equal(PlayerStateEnum.StartJump, Vaulter.PlayerState);
+			Run("wait 3");
+		}
+
+		[Fact]
+		public void AVaultHighEnoughFromTypedInputClearsTheBarScoresAndKeepsThePersonalBest()
+		{
+			TypedToTheBar();
+			Run("tap 923 221", "tap 923 221");
 			Assert.Contains("\"5.54m\"", RunUnchecked("screen"));
-			Run("tap 928 615");
-			Run("wait 1");
-			Run("tap 500 400");
-			Run("wait 0.6");
+			Run("tap 928 615", "wait 1", "tap 500 400", "wait 0.6");
 			Assert.Contains("guitexture Tutorial \"TutorialSwipetoStart\"", RunUnchecked("screen"));
 			Run("swipe 100 400 700 400 0.3");
 			Run("wait 4.5");
@@ -114,28 +129,56 @@ namespace Games.Tests
 			while (!RunUnchecked("screen").Contains("PicturesSwipetoJump")) Run("swipe 500 200 500 600 0.1");
 			Run("swipe 500 600 500 200 0.1");
 			Assert.Equal(PlayerStateEnum.StartJump, Vaulter.PlayerState);
-			Run("wait 10");
+			Run("wait 3");
+			Assert.Equal(PlayerStateEnum.JumpSuccess, Vaulter.PlayerState);
+			Run("wait 5");
 			Assert.Equal(GameState.PostGame, Game.CurrentGameState);
-			Assert.Contains("sprite GUISprite uv(442,222,32,32) frame(60,3,32,32)", RunUnchecked("screen"));
+			Assert.Contains("sprite GUISprite uv(331,223,32,32) frame(60,3,32,32)", RunUnchecked("screen"));
 
 			for (int attempt = 2; attempt <= 3; attempt++)
 			{
-				Run("tap 500 400");
-				Run("wait 1");
-				Run("tap 928 615");
-				Run("wait 1");
-				Run("tap 500 400");
-				Run("wait 0.6");
-				Run("swipe 100 400 700 400 0.3");
+				Run("tap 500 400", "wait 1", "tap 928 615", "wait 1", "tap 500 400", "wait 0.6", "swipe 100 400 700 400 0.3");
 				Run("wait 30");
 			}
-			Run("tap 500 400");
-			Run("wait 0.5");
+			Run("tap 500 400", "wait 0.5");
 			string summary = RunUnchecked("screen");
+			Assert.Contains("\"Jump 1 - 5.54m\"", summary);
 			Assert.Contains("\"Jump 3 - Foul\"", summary);
-			Assert.Contains("\"Total Score: 0\"", summary);
-			RunUnchecked("click Exit");
-			Assert.Contains("\"New Game\"", RunUnchecked("screen"));
+			Assert.Contains("\"Total Score: " + Points(5.54f) + "\"", summary);
+			Assert.Equal(5.54f, SaveLoadManager.LoadPBForEvent(EventEnum.Polevault), 3);
+			Run("click Play Again", "wait 1", "tap 500 400", "wait 0.6");
+			Assert.Contains("\"PB:5.54m\"", RunUnchecked("screen"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void AVaultTooLowFromTypedInputGoesUnderOrIntoTheBarAndFails()
+		{
+			// The bar at 7 m, higher than the best run-up reaches: the pelvis passes under it.
+			TypedToTheBar();
+			Run("swipe 500 500 500 100 0.2");
+			Assert.Contains("\"7.00m\"", RunUnchecked("screen"));
+			TypedVault(true);
+			Assert.Equal(PlayerStateEnum.JumpFail, Vaulter.PlayerState);
+			Assert.Equal(7f, GameObject.Find("Bar").transform.position.y, 3);
+
+			// At 5.30 m a jogged run-up carries the pelvis into the bar and knocks it off.
+			Run("wait 5", "tap 500 400", "wait 1", "swipe 500 300 500 700 0.2");
+			Assert.Contains("\"5.30m\"", RunUnchecked("screen"));
+			TypedVault(false);
+			Assert.Equal(PlayerStateEnum.JumpFail, Vaulter.PlayerState);
+			Assert.True(GameObject.Find("Bar").transform.position.y < 5.2f);
+
+			// The bar is back on its pegs for the next vault, which a good run-up clears.
+			Run("wait 5", "tap 500 400", "wait 1");
+			TypedVault(true);
+			Assert.Equal(PlayerStateEnum.JumpSuccess, Vaulter.PlayerState);
+			Assert.Equal(new Vector3(0, 5.3f, 0), GameObject.Find("Bar").transform.position);
+			Run("wait 5", "tap 500 400", "wait 0.5");
+			string summary = RunUnchecked("screen");
+			Assert.Contains("\"Jump 1 - Foul\"", summary);
+			Assert.Contains("\"Jump 2 - Foul\"", summary);
+			Assert.Contains("\"Jump 3 - 5.30m\"", summary);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -203,40 +246,20 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void AVaultClearsOnlyOverTheOverBarTriggerWithTheBarLeftAndScoresTheBestHeightClearedKeptAsThePersonalBest()
+		public void AVaultOverTheOverBarTriggerStillFailsIfTheBoneAlsoWentUnderTheBarOrTheBarFell()
 		{
 			ToTheBar(PlayerMode.SinglePlayer);
 			Go();
-			Vault("overBarCollider", "underBarCollider");
+			Vault(true, () => BoneEnters("underBarCollider"));
 			Assert.False(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][1].Success);
 
 			Go();
-			ToThePoleAt(0.6f);
-			SwipeUp();
-			RunUntil(() => Vaulter.PlayerState == PlayerStateEnum.JumpOver);
-			BoneEnters("overBarCollider");
-			GameObject.Find("Bar").SendMessage("OnTriggerEnter", GameObject.Find("Bip01 Pelvis").collider);
-			Land();
+			Vault(true, () => GameObject.Find("Bar").SendMessage("OnTriggerEnter", GameObject.Find("underBarCollider").collider));
 			Assert.False(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][2].Success);
 
-			for (int i = 0; i < 25; i++) Up();
 			Go();
-			Vault("overBarCollider");
-			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
-			float cleared = Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][3].Value;
+			Vault(true);
 			Assert.True(Scores.AttemptsDictionaryMulti[CurrentPlayerEnum.PlayerOne][3].Success);
-			Assert.Equal(6f, cleared, 3);
-			Assert.Contains(GUI.Drawn, d => d.Text == "Jump 3 - 6.00m");
-			Assert.Equal(Points(cleared), Scores.PlayerOneScoreTotal);
-			Assert.Contains(GUI.Drawn, d => d.Text == "Total Score: " + Points(cleared));
-			Assert.Equal(cleared, SaveLoadManager.LoadPBForEvent(EventEnum.Polevault));
-
-			Assert.True(GameHost.Click("Play Again"));
-			GameHost.Wait(1);
-			GameHost.Tap(500, 400);
-			GameHost.Wait(0.6f);
-			Assert.Contains(GUI.Drawn, d => d.Text == "PB:6.00m");
-			Assert.Contains(GUISpriteUI.VisibleSprites(), s => s.ToString().StartsWith("GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -277,7 +300,7 @@ namespace Games.Tests
 				Assert.NotNull(GameObject.Find("PlayerTwo"));
 				if (round == 2) Up();
 				Go();
-				Vault(round == 1 ? new string[0] : new[] { "overBarCollider" });
+				Vault(round != 1);
 			}
 
 			Assert.Equal(GameState.EventSummary, Game.CurrentGameState);
