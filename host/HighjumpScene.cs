@@ -2,7 +2,8 @@
 // jump's scripts, in their plainest working form. The run-up goes along +x to the bar at x = 0;
 // the mat lies beyond it. Art stays blank: the athlete is a placeholder with one bone, the pelvis,
 // a metre above its feet, and the clips are blank. The jump carries the pelvis 0.4 m up plus the
-// height the run-up earns (up to 0.56 m), so its lowest side clears about 1.2 m to 1.8 m.
+// height the run-up earns (up to 0.8 m with the bonus for a jump at its very end), so it clears
+// from about 1.2 m to 1.9 m.
 using UnityEngine;
 
 namespace Host

@@ -201,8 +201,8 @@ namespace UnityEngine
 					now.Add(Pair(a, b));
 					if (!a.isTrigger && !b.isTrigger)
 					{
-						if (ra != null && !ra.isKinematic) PushOut(ra, a, b, rb);
-						else if (rb != null && !rb.isKinematic) PushOut(rb, b, a, ra);
+						if (ra != null && !ra.isKinematic) PushOut(ra, a, b, rb, overlap);
+						else if (rb != null && !rb.isKinematic) PushOut(rb, b, a, ra, overlap);
 					}
 					if (touching.Contains(Pair(a, b))) continue;
 					if (a.isTrigger || b.isTrigger)
@@ -223,8 +223,7 @@ namespace UnityEngine
 
 		private static Vector3 Velocity(Rigidbody body) { return body == null ? Vector3.zero : body.isKinematic ? body.kinematicVelocity : body.velocity; }
 
-		// How far the bounds of a reach into those of b along each axis, and in which direction a
-		// must move to leave them (the sign), as the smaller of the two ways out.
+		// How far the bounds of a reach into those of b along each axis, by the shorter way out.
 		private static Vector3 Overlap(Collider a, Collider b)
 		{
 			Vector3 aMin, aMax, bMin, bMax;
@@ -235,17 +234,11 @@ namespace UnityEngine
 
 		// Along the axis of least overlap, the body leaves the other collider and takes its speed
 		// along that axis (none for a collider that does not move).
-		private static void PushOut(Rigidbody body, Collider own, Collider other, Rigidbody otherBody)
+		private static void PushOut(Rigidbody body, Collider own, Collider other, Rigidbody otherBody, Vector3 overlap)
 		{
-			Vector3 aMin, aMax, bMin, bMax;
-			own.WorldBounds(out aMin, out aMax);
-			other.WorldBounds(out bMin, out bMax);
-			Vector3 overlap = Overlap(own, other);
 			int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
-			float depth = overlap[axis];
-			float direction = (aMin[axis] + aMax[axis]) < (bMin[axis] + bMax[axis]) ? -1f : 1f;
 			Vector3 move = Vector3.zero;
-			move[axis] = direction * Mathf.Max(0f, depth);
+			move[axis] = (own.transform.position[axis] < other.transform.position[axis] ? -1f : 1f) * Mathf.Max(0f, overlap[axis]);
 			body.transform.position += move;
 			Vector3 v = body.velocity;
 			v[axis] = Velocity(otherBody)[axis];
