@@ -114,6 +114,7 @@ namespace Games.Tests
 			Assert.Equal(1.3f, SaveLoadManager.LoadPBForEvent(EventEnum.Highjump), 3);
 			TapOn();
 			Assert.Contains(GUI.Drawn, r => r.Text == "PB:1.30m");
+			Assert.Contains(GameHost.ScreenLines(), l => l.StartsWith("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)"));
 
 			// The same run-up can't carry the pelvis over 2.10 m.
 			BarUp(40);

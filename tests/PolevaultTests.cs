@@ -147,7 +147,9 @@ namespace Games.Tests
 			Assert.Contains("\"Total Score: " + Points(5.54f) + "\"", summary);
 			Assert.Equal(5.54f, SaveLoadManager.LoadPBForEvent(EventEnum.Polevault), 3);
 			Run("click Play Again", "wait 1", "tap 500 400", "wait 0.6");
-			Assert.Contains("\"PB:5.54m\"", RunUnchecked("screen"));
+			string next = RunUnchecked("screen");
+			Assert.Contains("\"PB:5.54m\"", next);
+			Assert.Contains("sprite GUISprite uv(836,549,152,66) frame(250,58,340,72)", next);
 			Assert.Empty(Engine.Exceptions);
 		}
 
