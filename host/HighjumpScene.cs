@@ -85,13 +85,13 @@ namespace Host
 			bar.AddComponent<Rigidbody>().isKinematic = true;
 			bar.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 4.2f);
 			bar.AddComponent<HighjumpBar>();
-			HighjumpBox(toMove, "Peg", new Vector3(0f, 1.325f, -2f), new Vector3(0.1f, 0.1f, 0.3f), false);
-			HighjumpBox(toMove, "Peg", new Vector3(0f, 1.325f, 2f), new Vector3(0.1f, 0.1f, 0.3f), false);
-			HighjumpBox(equipment, "BarCollider", new Vector3(2f, 0.15f, 0f), new Vector3(6f, 0.3f, 6f), true);
+			Box(toMove, "Peg", new Vector3(0f, 1.325f, -2f), new Vector3(0.1f, 0.1f, 0.3f), false);
+			Box(toMove, "Peg", new Vector3(0f, 1.325f, 2f), new Vector3(0.1f, 0.1f, 0.3f), false);
+			Box(equipment, "BarCollider", new Vector3(2f, 0.15f, 0f), new Vector3(6f, 0.3f, 6f), true);
 			GameObject mat = Child(equipment, "Mat", new Vector3(2.4f, 0.25f, 0f));
-			HighjumpBox(mat, "MatCollider", mat.transform.position, new Vector3(4.2f, 0.5f, 5f), false);
-			HighjumpBox(mat, "MatTriggerCollider", new Vector3(2.4f, 0.8f, 0f), new Vector3(4.2f, 0.6f, 5f), true);
-			HighjumpBox(toMove, "underMattCollider", new Vector3(0.25f, 0.75f, 0f), new Vector3(0.3f, 1.2f, 3.8f), true);
+			Box(mat, "MatCollider", mat.transform.position, new Vector3(4.2f, 0.5f, 5f), false);
+			Box(mat, "MatTriggerCollider", new Vector3(2.4f, 0.8f, 0f), new Vector3(4.2f, 0.6f, 5f), true);
+			Box(toMove, "underMattCollider", new Vector3(0.25f, 0.75f, 0f), new Vector3(0.3f, 1.2f, 3.8f), true);
 
 			GameObject sounds = new GameObject("Sounds") { tag = "Sounds" };
 			HighjumpSoundManager sound = sounds.AddComponent<HighjumpSoundManager>();
@@ -144,13 +144,6 @@ namespace Host
 
 			Networking();
 			new GameObject("GameCenter").AddComponent<MyGameCenterManager>();
-		}
-
-		private static void HighjumpBox(GameObject parent, string name, Vector3 position, Vector3 size, bool isTrigger)
-		{
-			BoxCollider box = Child(parent, name, position).AddComponent<BoxCollider>();
-			box.size = size;
-			box.isTrigger = isTrigger;
 		}
 
 		private static void HighjumpFlythrough(GameObject flythroughs, string name, Vector3 start, Vector3 end)

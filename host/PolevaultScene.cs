@@ -99,14 +99,11 @@ namespace Host
 			barBody.isKinematic = true;
 			bar.AddComponent<PolevaultBar>();
 			foreach (float x in new[] { -2.45f, 2.45f })
-				Child(toMove, "Peg", new Vector3(x, 5.425f, 0)).AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.1f);
-			PolevaultTrigger("BarCollider", bar.transform, new Vector3(0, 5.5f, 0), new Vector3(5, 0.1f, 0.1f));
-			PolevaultTrigger("overBarCollider", toMove.transform, new Vector3(0, 7.4f, 0), new Vector3(5, 3, 0.2f));
-			PolevaultTrigger("underBarCollider", toMove.transform, new Vector3(0, 3.9f, 0), new Vector3(5, 3, 0.2f));
-			GameObject mat = new GameObject("MatCollider");
-			mat.transform.parent = equipment.transform;
-			mat.transform.position = new Vector3(0, 0.5f, 3);
-			mat.AddComponent<BoxCollider>().size = new Vector3(6, 1, 5);
+				Box(toMove, "Peg", new Vector3(x, 5.425f, 0), new Vector3(0.1f, 0.1f, 0.1f), false);
+			Box(bar, "BarCollider", new Vector3(0, 5.5f, 0), new Vector3(5, 0.1f, 0.1f), true);
+			Box(toMove, "overBarCollider", new Vector3(0, 7.4f, 0), new Vector3(5, 3, 0.2f), true);
+			Box(toMove, "underBarCollider", new Vector3(0, 3.9f, 0), new Vector3(5, 3, 0.2f), true);
+			Box(equipment, "MatCollider", new Vector3(0, 0.5f, 3), new Vector3(6, 1, 5), false);
 
 			// Flythroughs: the manager finds each controller by its parent's name, and the
 			// controller follows the curve beside it.
@@ -160,17 +157,6 @@ namespace Host
 			gui.TutorialSwipeToRun = new Texture2D(0, 0) { name = "TutorialSwipeToRun" };
 			gui.TutorialSwipeToJump = new Texture2D(0, 0) { name = "TutorialSwipeToJump" };
 			gui.TutorialChangeBarHeight = new Texture2D(0, 0) { name = "TutorialChangeBarHeight" };
-		}
-
-		/// <summary>A trigger box of that name, size and place under the parent.</summary>
-		private static void PolevaultTrigger(string name, Transform parent, Vector3 position, Vector3 size)
-		{
-			GameObject trigger = new GameObject(name);
-			trigger.transform.parent = parent;
-			trigger.transform.position = position;
-			BoxCollider box = trigger.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = size;
 		}
 	}
 }

@@ -96,6 +96,14 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>A named child with a box collider of that size, solid or a trigger.</summary>
+		private static void Box(GameObject parent, string name, Vector3 position, Vector3 size, bool isTrigger)
+		{
+			BoxCollider box = Child(parent, name, position).AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = isTrigger;
+		}
+
 		/// <summary>A named marker at the root, which the scripts find by name.</summary>
 		private static GameObject Marker(string name, Vector3 position)
 		{
