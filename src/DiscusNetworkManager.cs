@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 using Common.InGameInterfaces;
 using Common.InGame;
@@ -62,9 +63,9 @@ public class DiscusNetworkManager : NetworkManagerBase
                 bool early = true;
                 early = bool.Parse(messageSplit[1]);
                 float throwAngle = 0;
-                throwAngle = float.Parse(messageSplit[2]);
+                throwAngle = float.Parse(messageSplit[2], CultureInfo.InvariantCulture);
                 float throwFactor = 0;
-                throwFactor = float.Parse(messageSplit[3]);
+                throwFactor = float.Parse(messageSplit[3], CultureInfo.InvariantCulture);
                 if (!early)
                 {
                     playerManager.ReplaceDiscusWithReal(throwAngle, throwFactor);
@@ -80,8 +81,8 @@ public class DiscusNetworkManager : NetworkManagerBase
                 int playerNumber = int.Parse(messageSplit[1]);
                 if ((int)playerManager.PlayerState == playerNumber)
                 {
-                    float playerPathTimer = float.Parse(messageSplit[2]);
-                    float remoteLevelTime = float.Parse(messageSplit[3]);
+                    float playerPathTimer = float.Parse(messageSplit[2], CultureInfo.InvariantCulture);
+                    float remoteLevelTime = float.Parse(messageSplit[3], CultureInfo.InvariantCulture);
                     networkInterp.NetworkUpdatePlayerPathTimer(playerNumber,playerPathTimer,0,remoteLevelTime);
                 }
                 break;
@@ -92,7 +93,7 @@ public class DiscusNetworkManager : NetworkManagerBase
                 break;
 
             case DiscusNetworkMessageType.RegisterNewAttempt:
-                ValueSuccessAttempt valueSuccessAttempt = new ValueSuccessAttempt(float.Parse(messageSplit[3]), bool.Parse(messageSplit[2]));
+                ValueSuccessAttempt valueSuccessAttempt = new ValueSuccessAttempt(float.Parse(messageSplit[3], CultureInfo.InvariantCulture), bool.Parse(messageSplit[2]));
                 CurrentPlayerEnum currentPlayer = (CurrentPlayerEnum)Enum.Parse(typeof(CurrentPlayerEnum), messageSplit[4]);
                 scoreManager.RegisterNewAttemptMulti(int.Parse(messageSplit[1]), valueSuccessAttempt, currentPlayer);
                 playerManager.DistanceAttempt = valueSuccessAttempt.Value;
@@ -106,8 +107,8 @@ public class DiscusNetworkManager : NetworkManagerBase
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime,float eventEndurance, float gameEndurance)
     { 
         string message = DiscusNetworkMessageType.UpdatePlayerPathTimer.ToString();
-        message += " " + ((int)playerStateEnum).ToString() + " " + playerPathTime + " " + Time.timeSinceLevelLoad
-                        + " " + eventEndurance + " " + gameEndurance;
+        message += " " + ((int)playerStateEnum).ToString() + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture)
+                        + " " + eventEndurance.ToString(CultureInfo.InvariantCulture) + " " + gameEndurance.ToString(CultureInfo.InvariantCulture);
         staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.DiscusMessage, NetworkMessageType.EventSpecificMessage, message);
     }
 
@@ -121,14 +122,14 @@ public class DiscusNetworkManager : NetworkManagerBase
     internal void SendRegisterNewAttempMessage(int attemptNum, bool success, float value, CurrentPlayerEnum player)
     {
         string message = DiscusNetworkMessageType.RegisterNewAttempt.ToString();
-        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value + " "+player.ToString();
+        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value.ToString(CultureInfo.InvariantCulture) + " "+player.ToString();
         staticNetworkController.MySendMessage(NetworkEventMessageType.DiscusMessage, NetworkMessageType.EventSpecificMessage, message);
     }
 
     internal void SendNewReleaseDiscusMessage(bool early, float throwAngle, float throwFactor)
     {
         string message = DiscusNetworkMessageType.NewReleaseMessage.ToString();
-        message += " " + early.ToString() + " " + throwAngle + " " + throwFactor;
+        message += " " + early.ToString() + " " + throwAngle.ToString(CultureInfo.InvariantCulture) + " " + throwFactor.ToString(CultureInfo.InvariantCulture);
         staticNetworkController.MySendMessage(NetworkEventMessageType.DiscusMessage, NetworkMessageType.EventSpecificMessage, message);
     }
 
