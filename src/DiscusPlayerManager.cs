@@ -197,6 +197,7 @@ public class DiscusPlayerManager : ManagerBase, IDiscusPlayerManager
     }
 
     private Vector3 storeddiscusVelocity;
+    private bool discusFrozen;
 
     /// <summary>
     /// While paused, the thrown discus is frozen by making it kinematic, and its velocity is
@@ -204,14 +205,19 @@ public class DiscusPlayerManager : ManagerBase, IDiscusPlayerManager
     /// </summary>
     private void OnPauseStateChanged(bool paused)
     {
-        if (PlayerState == PlayerStateEnum.Throwing)
+        if (paused)
         {
-            if (paused)
+            if (DiscusHasBeenReleased && newDiscusManaer != null && !newDiscusManaer.rigidbody.isKinematic)
             {
                 storeddiscusVelocity = newDiscusManaer.rigidbody.velocity;
                 newDiscusManaer.rigidbody.isKinematic = true;
+                discusFrozen = true;
             }
-            else
+        }
+        else if (discusFrozen)
+        {
+            discusFrozen = false;
+            if (newDiscusManaer != null)
             {
                 newDiscusManaer.rigidbody.isKinematic = false;
                 newDiscusManaer.rigidbody.velocity = storeddiscusVelocity;

@@ -65,6 +65,14 @@ namespace Games.Tests
 			Run("tap 514 684", "wait 0.5");
 			Assert.False(Game.Paused);
 			Assert.True(Thrower.DiscusCurrentPosition.position.z > frozen);
+			// The discus is frozen as well after the throw, while it is still in the air.
+			Until(() => Thrower.PlayerState == PlayerStateEnum.AfterThrow);
+			Run("tap 27 20", "wait 1");
+			frozen = Thrower.DiscusCurrentPosition.position.z;
+			Run("wait 1");
+			Assert.Equal(frozen, Thrower.DiscusCurrentPosition.position.z);
+			Run("tap 514 684", "wait 0.5");
+			Assert.False(Thrower.DiscusHasLanded);
 			WaitForPostGame();
 			float brisk = Attempts[1].Value;
 			Assert.True(Attempts[1].Success);
