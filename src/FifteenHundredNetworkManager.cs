@@ -3,6 +3,7 @@ using Common.InGameInterfaces;
 using FifteenHundredEvent;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
     /// <summary>
@@ -97,9 +98,9 @@ using UnityEngine;
                         float remotePathTime;
                         float remoteScoreTotal;
                         float remoteLevelTime;
-                        if (!float.TryParse(splitDownMessage[2], out remotePathTime) ||
-                            !float.TryParse(splitDownMessage[3], out remoteScoreTotal) ||
-                            !float.TryParse(splitDownMessage[4], out remoteLevelTime))
+                        if (!float.TryParse(splitDownMessage[2], NumberStyles.Float, CultureInfo.InvariantCulture, out remotePathTime) ||
+                            !float.TryParse(splitDownMessage[3], NumberStyles.Float, CultureInfo.InvariantCulture, out remoteScoreTotal) ||
+                            !float.TryParse(splitDownMessage[4], NumberStyles.Float, CultureInfo.InvariantCulture, out remoteLevelTime))
                         {
                             break;
                         }
@@ -111,8 +112,8 @@ using UnityEngine;
                         {
                             float startingTimer;
                             float raceTime;
-                            if (!float.TryParse(splitDownMessage[5], out startingTimer) ||
-                                !float.TryParse(splitDownMessage[6], out raceTime))
+                            if (!float.TryParse(splitDownMessage[5], NumberStyles.Float, CultureInfo.InvariantCulture, out startingTimer) ||
+                                !float.TryParse(splitDownMessage[6], NumberStyles.Float, CultureInfo.InvariantCulture, out raceTime))
                             {
                                 break;
                             }
@@ -140,7 +141,7 @@ using UnityEngine;
                     float playerTime;
                     // NaN and infinite times are rejected before they reach the score manager.
                     if (splitDownMessage.Count < 3 ||
-                        !float.TryParse(splitDownMessage[1], out playerTime) ||
+                        !float.TryParse(splitDownMessage[1], NumberStyles.Float, CultureInfo.InvariantCulture, out playerTime) ||
                         float.IsNaN(playerTime) || float.IsInfinity(playerTime) ||
                         !Enum.IsDefined(typeof(CurrentPlayerEnum), splitDownMessage[2]))
                     {
@@ -174,9 +175,9 @@ using UnityEngine;
         internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float startingTimer, float raceTime)
         {
             string message = FifteenHundredNetworkMessageType.UpdatePlayerPathTimer.ToString();
-            // Field order must match the parser's indices 1..6. Floats use the default ToString
-            // format, which float.TryParse on the other side has to read back.
-            message += " " + (int)playerStateEnum + " " + playerPathTime + " " + scoreTotal + " " + Time.timeSinceLevelLoad + " " + startingTimer + " " + raceTime;
+            // Field order must match the parser's indices 1..6. Floats use the invariant culture
+            // format, which float.TryParse on the other side reads back with the same culture.
+            message += " " + (int)playerStateEnum + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + scoreTotal.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " " + startingTimer.ToString(CultureInfo.InvariantCulture) + " " + raceTime.ToString(CultureInfo.InvariantCulture);
             // Sent unreliably because it is frequent; the state-number check on receipt discards
             // updates that no longer apply.
             staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.FifteenHundredMessage, NetworkMessageType.EventSpecificMessage, message);
@@ -196,7 +197,7 @@ using UnityEngine;
         internal void SendRegisterNewAttempMessage(float value, CurrentPlayerEnum player)
         {
             string message = FifteenHundredNetworkMessageType.RegisterNewAttempt.ToString();
-            message += " " + value + " " + player;
+            message += " " + value.ToString(CultureInfo.InvariantCulture) + " " + player;
             staticNetworkController.MySendMessage(NetworkEventMessageType.FifteenHundredMessage, NetworkMessageType.EventSpecificMessage, message);
         }
 
