@@ -111,7 +111,7 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
 
             // Set up top status bar background
             topStatusBarUvRect =
-                new UVRect(0, 446, Screen.width, SizeAndPositionTopStatusBar, textureSize);
+                new UVRect(0, 446, 1024, SizeAndPositionTopStatusBar, textureSize);
 
             // Add status bar sprite
             topStatusBar = ((GUISpriteManager)GUISpriteUI.instance).addSprite(new Rect(0,
