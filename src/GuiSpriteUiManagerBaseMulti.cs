@@ -50,7 +50,7 @@ public class GuiSpriteUiManagerBaseMulti : GuiSpriteUiManagerBase
 
     /// <summary>
     /// Pausing always slides the lights out; unpausing brings them back only in the InGame,
-    /// Selection and PostGame states, following BarShouldBeIn.
+    /// Selection and PostGame states, following LightsShouldBeIn.
     /// </summary>
     protected override void OnPausedStateChanged(bool paused)
     {
@@ -63,7 +63,7 @@ public class GuiSpriteUiManagerBaseMulti : GuiSpriteUiManagerBase
                      gameManager.CurrentGameState == GameState.Selection ||
                      gameManager.CurrentGameState == GameState.PostGame)
             {
-                if (BarShouldBeIn) SlideLightsIn();
+                if (LightsShouldBeIn) SlideLightsIn();
                 else SlideLightsOut();
             }
         }
@@ -131,9 +131,9 @@ public class GuiSpriteUiManagerBaseMulti : GuiSpriteUiManagerBase
     protected void SlideLightsOut()
     {
         StopCoroutine("SlideLights");
-        // This sets BarShouldBeIn, not LightsShouldBeIn, so the unpause check in
+        // This sets LightsShouldBeIn, so the unpause check in
         // OnPausedStateChanged reads the value written here.
-        if (!Paused) BarShouldBeIn = false;
+        if (!Paused) LightsShouldBeIn = false;
         SlidingInLights = false;
         StartCoroutine("SlideLights");
     }
