@@ -109,9 +109,9 @@ public class HighjumpAnimationManager : AnimationManagerBase {
 			StartCoroutine(BlendAnimations());
 			
 			JumpingAnimation.blendMode = AnimationBlendMode.Blend;
-			// ReadyToJump is frozen again here, while JumpingAnimation keeps whatever speed it
-			// had.
-			ReadyToJumpAnimation.speed = 0f;
+			// JumpingAnimation is frozen so its frame is set only through
+			// SetAnimationTimePoint.
+			JumpingAnimation.speed = 0f;
 		}
 		else if (playerState == PlayerStateEnum.EarlyJump)
 		{
