@@ -19,6 +19,7 @@ public class HighjumpEquipmentManager : ManagerBase, IEquipmentManager
     private Transform toMoveTransform;
     private float currentBarHeight;
     private Vector3 incrementToMoveBar;
+    private bool barWasKinematicBeforePause;
 
     public bool BarHasBeenTouchedByPlayer { get; set; }
 
@@ -105,7 +106,11 @@ public class HighjumpEquipmentManager : ManagerBase, IEquipmentManager
     private void OnPausedStateChanged(bool paused)
     {
         // A paused bar is made kinematic so physics cannot knock it off while the game is frozen.
-        theBar.rigidbody.isKinematic = paused;
+        if (paused)
+        {
+            barWasKinematicBeforePause = theBar.rigidbody.isKinematic;
+        }
+        theBar.rigidbody.isKinematic = paused || barWasKinematicBeforePause;
         if (paused == true)
         {
             
