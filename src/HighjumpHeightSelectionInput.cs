@@ -87,11 +87,12 @@ public class HighjumpHeightSelectionInput : ManagerBase, IHeightSelectionInput {
 	private IEnumerator ProcessHeightMovementTouches()
 	{
 		
-		// The stored fingerId is passed as a touch index, so both need to match for the same
-		// finger to be tracked.
-		Touch touch = Input.GetTouch(fingerNumber);
+		// The touch is looked up by its stored fingerId, so the same finger is tracked even when
+		// other fingers lift.
+		Touch touch;
+		bool touchFound = TryGetTouchByFingerId(fingerNumber, out touch);
 		
-		while ((touch.phase != TouchPhase.Canceled) && (touch.phase != TouchPhase.Ended))
+		while (touchFound && (touch.phase != TouchPhase.Canceled) && (touch.phase != TouchPhase.Ended))
 		{
 		
 			float delta = touch.deltaPosition.y;
@@ -112,10 +113,24 @@ public class HighjumpHeightSelectionInput : ManagerBase, IHeightSelectionInput {
 			// Reads the touch again after each physics step until the finger lifts.
 			yield return new WaitForFixedUpdate();
 			
-			touch = Input.GetTouch(fingerNumber);
+			touchFound = TryGetTouchByFingerId(fingerNumber, out touch);
 		}
 		
 		touchInProgress = false;
+	}
+	
+	private bool TryGetTouchByFingerId(int id, out Touch found)
+	{
+		foreach (Touch t in Input.touches)
+		{
+			if (t.fingerId == id)
+			{
+				found = t;
+				return true;
+			}
+		}
+		found = new Touch();
+		return false;
 	}
 	
 	private void ProcessKeyboard()
