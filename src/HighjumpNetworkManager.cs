@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using Common.InGame;
 using Common.InGameInterfaces;
 using HighjumpEvent;
@@ -72,17 +73,17 @@ public class HighjumpNetworkManager : NetworkManagerBase
                         // Fields 1 to 4 are state, path time, score total and the sender's
                         // Time.timeSinceLevelLoad; the two endurance values the sender appends are
                         // not read here.
-                        networkInterp.NetworkUpdatePlayerPathTimer(newState, float.Parse(messageArray[2]),
-                                                              float.Parse(messageArray[3]), float.Parse(messageArray[4]));
+                        networkInterp.NetworkUpdatePlayerPathTimer(newState, float.Parse(messageArray[2], CultureInfo.InvariantCulture),
+                                                              float.Parse(messageArray[3], CultureInfo.InvariantCulture), float.Parse(messageArray[4], CultureInfo.InvariantCulture));
                     }
                 break;
             case HighjumpNetworkMessageType.PlayerStateChanged:
                 // Sent as the enum name, not as its integer, so both sides must share the same
                 // PlayerStateEnum member names.
                 PlayerStateEnum playerState = (PlayerStateEnum) Enum.Parse(typeof (PlayerStateEnum), messageArray[1]);
-                Vector3 newPosition = new Vector3(float.Parse(messageArray[2]), float.Parse(messageArray[3]),float.Parse(messageArray[4]));
-                Vector3 directionWhenRunningModeTransition = new Vector3(float.Parse(messageArray[5]),float.Parse(messageArray[6]), float.Parse(messageArray[7]));
-                float distanceToRaiseCurve = float.Parse(messageArray[8]);
+                Vector3 newPosition = new Vector3(float.Parse(messageArray[2], CultureInfo.InvariantCulture), float.Parse(messageArray[3], CultureInfo.InvariantCulture),float.Parse(messageArray[4], CultureInfo.InvariantCulture));
+                Vector3 directionWhenRunningModeTransition = new Vector3(float.Parse(messageArray[5], CultureInfo.InvariantCulture),float.Parse(messageArray[6], CultureInfo.InvariantCulture), float.Parse(messageArray[7], CultureInfo.InvariantCulture));
+                float distanceToRaiseCurve = float.Parse(messageArray[8], CultureInfo.InvariantCulture);
                 // Position, direction and curve raise must be applied before the state is set,
                 // because the state change handler repositions and raises the curve from these
                 // values.
@@ -91,18 +92,18 @@ public class HighjumpNetworkManager : NetworkManagerBase
                 break;
             case HighjumpNetworkMessageType.RegisterNewAttempt:
                 //attemptNum, success, value, player
-                ValueSuccessAttempt vsa = new ValueSuccessAttempt(float.Parse(messageArray[3]), bool.Parse(messageArray[2]));
+                ValueSuccessAttempt vsa = new ValueSuccessAttempt(float.Parse(messageArray[3], CultureInfo.InvariantCulture), bool.Parse(messageArray[2]));
                 CurrentPlayerEnum player = (CurrentPlayerEnum) Enum.Parse(typeof (CurrentPlayerEnum), messageArray[4]);
                 scoreManager.RegisterNewAttemptMulti(int.Parse(messageArray[1]), vsa, player);
                 scoreManager.GetHighestHeightForHeat(player);
                 break;
             case HighjumpNetworkMessageType.SendBarHeight: //this will get sent when the officials have called testing/zeroing
-                float height = float.Parse(messageArray[1]);
+                float height = float.Parse(messageArray[1], CultureInfo.InvariantCulture);
                 equipmentManager.MoveBar(height);
                 break;
             case HighjumpNetworkMessageType.SendBarPosition:
-                Vector3 barPosition = new Vector3(float.Parse(messageArray[1]), float.Parse(messageArray[2]),float.Parse(messageArray[3]));
-                Quaternion barRotation = new Quaternion(float.Parse(messageArray[4]), float.Parse(messageArray[5]), float.Parse(messageArray[6]), float.Parse(messageArray[7]));
+                Vector3 barPosition = new Vector3(float.Parse(messageArray[1], CultureInfo.InvariantCulture), float.Parse(messageArray[2], CultureInfo.InvariantCulture),float.Parse(messageArray[3], CultureInfo.InvariantCulture));
+                Quaternion barRotation = new Quaternion(float.Parse(messageArray[4], CultureInfo.InvariantCulture), float.Parse(messageArray[5], CultureInfo.InvariantCulture), float.Parse(messageArray[6], CultureInfo.InvariantCulture), float.Parse(messageArray[7], CultureInfo.InvariantCulture));
                 equipmentManager.NetworkUpdateBarPositionRotation(barPosition, barRotation);
                 break;
             default:
@@ -118,7 +119,7 @@ public class HighjumpNetworkManager : NetworkManagerBase
         if (gameManager.IsServer)
         {
             string message = HighjumpNetworkMessageType.NewJumpInput.ToString();
-            message = message + " " + angleOfJump + " " + valueOfJump;
+            message = message + " " + angleOfJump.ToString(CultureInfo.InvariantCulture) + " " + valueOfJump.ToString(CultureInfo.InvariantCulture);
             staticNetworkController.MySendMessage(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, message);
         }
     }
@@ -128,7 +129,7 @@ public class HighjumpNetworkManager : NetworkManagerBase
         string message = HighjumpNetworkMessageType.UpdatePlayerPathTimer.ToString();
         // Sent unreliably every server frame, so a lost packet is replaced by the next one; the
         // receiver drops updates whose state differs from its own.
-        message = message + " " + (int) playerStateEnum + " " + playerPathTime + " " + scoreTotal + " " + Time.timeSinceLevelLoad + " " + eventEndurance + " " + gameEndurance;
+        message = message + " " + (int) playerStateEnum + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + scoreTotal.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " " + eventEndurance.ToString(CultureInfo.InvariantCulture) + " " + gameEndurance.ToString(CultureInfo.InvariantCulture);
         staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, message);
 	}
 
@@ -137,7 +138,7 @@ public class HighjumpNetworkManager : NetworkManagerBase
         string message = HighjumpNetworkMessageType.PlayerStateChanged.ToString();
         // State is written by name here but by integer in the path timer message; the receiver
         // parses each form to match.
-        message = message + " " + playerStateEnum + " " + position.x + " " + position.y + " " + position.z + " " + directionWhenRunningModeTransition.x + " " + directionWhenRunningModeTransition.y + " " + directionWhenRunningModeTransition.z + " " + distanceToRaiseCurve;
+        message = message + " " + playerStateEnum + " " + position.x.ToString(CultureInfo.InvariantCulture) + " " + position.y.ToString(CultureInfo.InvariantCulture) + " " + position.z.ToString(CultureInfo.InvariantCulture) + " " + directionWhenRunningModeTransition.x.ToString(CultureInfo.InvariantCulture) + " " + directionWhenRunningModeTransition.y.ToString(CultureInfo.InvariantCulture) + " " + directionWhenRunningModeTransition.z.ToString(CultureInfo.InvariantCulture) + " " + distanceToRaiseCurve.ToString(CultureInfo.InvariantCulture);
         staticNetworkController.MySendMessage(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, message);
     }
 
@@ -145,14 +146,14 @@ public class HighjumpNetworkManager : NetworkManagerBase
     {
         string messageType = HighjumpNetworkMessageType.RegisterNewAttempt.ToString();
         string message = messageType + " " + attemptNum.ToString() + " " + success.ToString() + " " +
-                         value + " " + player.ToString();
+                         value.ToString(CultureInfo.InvariantCulture) + " " + player.ToString();
         staticNetworkController.MySendMessage(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, message);
     }
 
      internal void SendBarHeightMessage(float barheight) //server
      {
         string message = HighjumpNetworkMessageType.SendBarHeight.ToString();
-        message = message + " " + barheight ;
+        message = message + " " + barheight.ToString(CultureInfo.InvariantCulture) ;
         staticNetworkController.MySendMessage(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, message);
      }
 
@@ -160,7 +161,7 @@ public class HighjumpNetworkManager : NetworkManagerBase
      {
          string message = HighjumpNetworkMessageType.SendBarPosition.ToString();
          // Quaternion order is x, y, z, w, matching the Quaternion constructor used on receipt.
-         message = message + " " + barPosition.x + " " + barPosition.y + " " + barPosition.z + " " + barRotation.x + " " + barRotation.y + " " + barRotation.z + " " + barRotation.w;
+         message = message + " " + barPosition.x.ToString(CultureInfo.InvariantCulture) + " " + barPosition.y.ToString(CultureInfo.InvariantCulture) + " " + barPosition.z.ToString(CultureInfo.InvariantCulture) + " " + barRotation.x.ToString(CultureInfo.InvariantCulture) + " " + barRotation.y.ToString(CultureInfo.InvariantCulture) + " " + barRotation.z.ToString(CultureInfo.InvariantCulture) + " " + barRotation.w.ToString(CultureInfo.InvariantCulture);
          staticNetworkController.MySendMessage(NetworkEventMessageType.HighjumpMessage, NetworkMessageType.EventSpecificMessage, message);
      }
 }

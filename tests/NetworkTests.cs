@@ -404,6 +404,34 @@ namespace Games.Tests
 		}
 
 		[Fact]
+		public void ADeviceThatWritesDecimalCommasAndOneThatWritesDotsReadEachOthersBar()
+		{
+			CultureInfo own = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				using (OtherDevice other = IntoEvent("High Jump", "Highjump Scene"))
+				{
+					HighjumpNetworkManager manager = Tagged<HighjumpNetworkManager>("Managers");
+					Common.InGameInterfaces.IEquipmentManager equipment = (Common.InGameInterfaces.IEquipmentManager)GameObject.FindWithTag("Equipment").GetComponent(typeof(Common.InGameInterfaces.IEquipmentManager));
+					Vector3 knocked = equipment.BarPosition + new Vector3(0.3f, -1.2f, 0.5f);
+					manager.SendBarPositionMessage(knocked, Quaternion.identity);
+					string line = other.Take("SendBarPosition");
+					// The other device reads the line as a device that writes dots does.
+					float[] read = line.Substring(line.IndexOf("SendBarPosition ") + 16).Split(' ').Take(3).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+					Assert.Equal(knocked, new Vector3(read[0], read[1], read[2]));
+					other.Send(line);
+					Assert.True(Frames(() => equipment.BarPosition == knocked));
+				}
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = own;
+			}
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
 		public void TheClockIsSetToTheOtherDevicesClock()
 		{
 			using (OtherDevice other = IntoEvent("100m", "One Hundred Scene"))
