@@ -36,7 +36,7 @@ public class HundredMetresScoreManager : ScoreManagerBase {
 		var num = 25.4347f;
 		var minus = 18f;
 		var power = 1.81f;
-		return (int)(num * Mathf.Pow(minus - attempt, power));
+		return (int)(num * Mathf.Pow(Mathf.Max(0f, minus - attempt), power));
 	}
 
 	public override string GetAttemptString(CurrentPlayerEnum player) {
