@@ -28,14 +28,14 @@ public class HurdlesScoreManager : ScoreManagerBase
     protected override int GetTotalScoreValueSingle(CurrentPlayerEnum player)
     {
         // Example: a 12.9 s attempt gives 5.74352 * 15.6^1.92, about 1,100 points. Attempts of
-        // 28.5 s or more give 0, or NaN before the cast.
+        // 28.5 s or more give 0.
         float attempt = AttemptsDictionarySingle[player];
 
         float A = 5.74352f;
         float B = 28.50f;
         float C = 1.92f;
 
-        return (int)(A * Mathf.Pow(B - attempt, C));
+        return (int)(A * Mathf.Pow(Mathf.Max(0f, B - attempt), C));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)
