@@ -151,9 +151,9 @@ public class JavelinInputManager : InputManagerBase, IJavelinInputManager
                 Stroke stroke = new Stroke();
                 stroke.FingerId = mainFinger.fingerId;
                 stroke.StartTime = Time.time;
-                // Add throws if this finger id already has a stroke. A stroke is removed only on
-                // Ended or Canceled.
-                strokeDictionary.Add(stroke.FingerId, stroke);
+                // A new touch replaces any stroke still stored under this finger id. A stroke is
+                // removed only on Ended or Canceled.
+                strokeDictionary[stroke.FingerId] = stroke;
             }
             if (mainFinger.phase == TouchPhase.Moved)
             {
