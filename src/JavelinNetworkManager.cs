@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Common.InGame;
 using JavelinEvent;
@@ -86,11 +87,11 @@ public class JavelinNetworkManager : NetworkManagerBase
                 // SendNewReleaseJavelinMessage writes them.
                 if (newStrings.Count < 7
                     || !System.Enum.IsDefined(typeof(JavelinReleaseEnum), newStrings[1])
-                    || !float.TryParse(newStrings[2], out releaseX)
-                    || !float.TryParse(newStrings[3], out releaseY)
-                    || !float.TryParse(newStrings[4], out releaseZ)
-                    || !float.TryParse(newStrings[5], out angle)
-                    || !float.TryParse(newStrings[6], out throwFactor))
+                    || !float.TryParse(newStrings[2], NumberStyles.Float, CultureInfo.InvariantCulture, out releaseX)
+                    || !float.TryParse(newStrings[3], NumberStyles.Float, CultureInfo.InvariantCulture, out releaseY)
+                    || !float.TryParse(newStrings[4], NumberStyles.Float, CultureInfo.InvariantCulture, out releaseZ)
+                    || !float.TryParse(newStrings[5], NumberStyles.Float, CultureInfo.InvariantCulture, out angle)
+                    || !float.TryParse(newStrings[6], NumberStyles.Float, CultureInfo.InvariantCulture, out throwFactor))
                     break;
 
                 JavelinReleaseEnum releaseEnum = (JavelinReleaseEnum)System.Enum.Parse(typeof(JavelinReleaseEnum), newStrings[1]);
@@ -105,9 +106,9 @@ public class JavelinNetworkManager : NetworkManagerBase
                 float pathTime, pathScoreTotal, pathTimeStamp;
                 if (newStrings.Count < 5
                     || !int.TryParse(newStrings[1], out state)
-                    || !float.TryParse(newStrings[2], out pathTime)
-                    || !float.TryParse(newStrings[3], out pathScoreTotal)
-                    || !float.TryParse(newStrings[4], out pathTimeStamp))
+                    || !float.TryParse(newStrings[2], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTime)
+                    || !float.TryParse(newStrings[3], NumberStyles.Float, CultureInfo.InvariantCulture, out pathScoreTotal)
+                    || !float.TryParse(newStrings[4], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTimeStamp))
                     break;
                 // A path-timer update is applied only when this side is already in the same player
                 // state, so updates from an earlier or later state are ignored.
@@ -139,7 +140,7 @@ public class JavelinNetworkManager : NetworkManagerBase
                 if (newStrings.Count < 5
                     || !int.TryParse(newStrings[1], out attemptNum)
                     || !bool.TryParse(newStrings[2], out attemptSuccess)
-                    || !float.TryParse(newStrings[3], out attemptValue)
+                    || !float.TryParse(newStrings[3], NumberStyles.Float, CultureInfo.InvariantCulture, out attemptValue)
                     || !System.Enum.IsDefined(typeof(CurrentPlayerEnum), newStrings[4]))
                     break;
 
@@ -175,9 +176,9 @@ public class JavelinNetworkManager : NetworkManagerBase
     {
 
         string message = JavelinNetworkMessageType.UpdatePlayerPathTimer.ToString();
-        // Floats are joined with the default string conversion. The receiver parses them with
-        // float.TryParse, so both sides must format numbers the same way.
-        message += " " + ((int)playerStateEnum).ToString() + " " + playerPathTime + " " + scoreTotal + " " + Time.timeSinceLevelLoad + " " + eventEndurance + " " + gameEndurance;
+        // Floats are written with the invariant culture. The receiver parses them with
+        // float.TryParse and the same culture, so both sides format numbers the same way.
+        message += " " + ((int)playerStateEnum).ToString() + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + scoreTotal.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " " + eventEndurance.ToString(CultureInfo.InvariantCulture) + " " + gameEndurance.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.JavelinMessage, NetworkMessageType.EventSpecificMessage, message);
     }
@@ -195,7 +196,7 @@ public class JavelinNetworkManager : NetworkManagerBase
         string message = JavelinNetworkMessageType.RegisterNewAttempt.ToString();
         // The fields are attempt number, success, value and player name, matching the
         // RegisterNewAttempt parser.
-        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value + " " + player;
+        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value.ToString(CultureInfo.InvariantCulture) + " " + player;
 
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.JavelinMessage, NetworkMessageType.EventSpecificMessage, message);
@@ -205,7 +206,7 @@ public class JavelinNetworkManager : NetworkManagerBase
     internal void SendNewReleaseJavelinMessage(JavelinReleaseEnum releaseEnum, Vector3 vector3, float angle, float throwFactor)
     {
         string message = JavelinNetworkMessageType.NewReleaseMessage.ToString();
-        message += " " + releaseEnum.ToString() + " " + vector3.x + " " + vector3.y + " " + vector3.z + " " + angle + " " + throwFactor;
+        message += " " + releaseEnum.ToString() + " " + vector3.x.ToString(CultureInfo.InvariantCulture) + " " + vector3.y.ToString(CultureInfo.InvariantCulture) + " " + vector3.z.ToString(CultureInfo.InvariantCulture) + " " + angle.ToString(CultureInfo.InvariantCulture) + " " + throwFactor.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.JavelinMessage, NetworkMessageType.EventSpecificMessage, message);
     }
