@@ -177,7 +177,7 @@ public class JavelinPlayerManager : ManagerBase, IJavelinPlayerManager {
 	private void OnPauseStateChanged(bool paused){
 		// Only these states have a released javelin with live physics. Making it kinematic freezes
 		// it, so its velocity is saved first and restored after unpausing.
-		if(PlayerState == PlayerStateEnum.ThrowNormal || PlayerState == PlayerStateEnum.WaitingToLand){
+		if((PlayerState == PlayerStateEnum.ThrowNormal || PlayerState == PlayerStateEnum.WaitingToLand) && JavelinIsReplaced){
 			if(paused){
 				storedVelocity = RealJavelinManager.rigidbody.velocity;
 				RealJavelinManager.rigidbody.isKinematic = true;
