@@ -42,8 +42,8 @@ public class JavelinScoreManager : ScoreManagerBase {
 		float negativeValue = 7.0f;
 		float power = 1.08f;
 		// Mathf.Pow of a negative base with a fractional power gives NaN, so a best distance under
-		// 7m does not give a usable score.
-		return (int)(a * Mathf.Pow(-(negativeValue - attempt), power));
+		// 7m uses a base of zero and scores 0.
+		return (int)(a * Mathf.Pow(Mathf.Max(0f, -(negativeValue - attempt)), power));
 	}
 	
 	public override string GetAttemptString(CurrentPlayerEnum player){
