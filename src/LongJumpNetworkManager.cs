@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using LongjumpEvent;
 using Common.InGame;
 using Common.InGameInterfaces;
@@ -64,8 +65,8 @@ public class LongJumpNetworkManager : NetworkManagerBase
         switch (messageType)
         {
             case LongJumpNetworkMessageType.NewJumpInput:
-                float angle = float.Parse(messageBreakdown[1]);
-                float jumpVal = float.Parse(messageBreakdown[2]);
+                float angle = float.Parse(messageBreakdown[1], CultureInfo.InvariantCulture);
+                float jumpVal = float.Parse(messageBreakdown[2], CultureInfo.InvariantCulture);
                 playerManager.OnValidJump(angle, jumpVal);
                 break;
             case LongJumpNetworkMessageType.UpdatePlayerPathTimer:
@@ -76,7 +77,7 @@ public class LongJumpNetworkManager : NetworkManagerBase
                 if ((int)playerManager.PlayerState == playerState) {
                     // Fields 2 to 4 are path time, score total and sender time. The endurance
                     // values that the sender appends after them are not read.
-                    networkInterp.NetworkUpdatePlayerPathTimer(playerState, float.Parse(messageBreakdown[2]), float.Parse(messageBreakdown[3]), float.Parse(messageBreakdown[4]));
+                    networkInterp.NetworkUpdatePlayerPathTimer(playerState, float.Parse(messageBreakdown[2], CultureInfo.InvariantCulture), float.Parse(messageBreakdown[3], CultureInfo.InvariantCulture), float.Parse(messageBreakdown[4], CultureInfo.InvariantCulture));
                 }
                 
                 break;
@@ -89,7 +90,7 @@ public class LongJumpNetworkManager : NetworkManagerBase
                 // The field order is attempt number, success, value, player, matching
                 // SendRegisterNewAttempMessage. Note that the constructor takes the value first
                 // and success second.
-                ValueSuccessAttempt attempt = new ValueSuccessAttempt(float.Parse(messageBreakdown[3]), bool.Parse(messageBreakdown[2]));
+                ValueSuccessAttempt attempt = new ValueSuccessAttempt(float.Parse(messageBreakdown[3], CultureInfo.InvariantCulture), bool.Parse(messageBreakdown[2]));
                 CurrentPlayerEnum player = (CurrentPlayerEnum)Enum.Parse(typeof(CurrentPlayerEnum), messageBreakdown[4]);
                 scoreManager.RegisterNewAttemptMulti(int.Parse(messageBreakdown[1]), attempt, player);
                 if (attempt.Success)
@@ -118,7 +119,7 @@ public class LongJumpNetworkManager : NetworkManagerBase
         if (gameManager.IsServer)
         {
             string message = LongJumpNetworkMessageType.NewJumpInput.ToString();
-            message += " " + angleOfJump + " " + valueOfJump;
+            message += " " + angleOfJump.ToString(CultureInfo.InvariantCulture) + " " + valueOfJump.ToString(CultureInfo.InvariantCulture);
             staticNetworkController.MySendMessage(NetworkEventMessageType.LongjumpMessage, NetworkMessageType.EventSpecificMessage, message);
         }
     }
@@ -126,9 +127,9 @@ public class LongJumpNetworkManager : NetworkManagerBase
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float eventEndurance, float gameEndurance)
     {
         string message = LongJumpNetworkMessageType.UpdatePlayerPathTimer.ToString();
-        // Numbers use the default culture format; the receiver's float.Parse must use the same
+        // Numbers use the invariant culture format; the receiver's float.Parse must use the same
         // culture.
-        message += " " + ((int)playerStateEnum) + " " + playerPathTime + " " + scoreTotal + " " + Time.timeSinceLevelLoad + " " + eventEndurance + " " + gameEndurance;
+        message += " " + ((int)playerStateEnum) + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + scoreTotal.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " " + eventEndurance.ToString(CultureInfo.InvariantCulture) + " " + gameEndurance.ToString(CultureInfo.InvariantCulture);
         // This is sent unreliably because it is sent often and later updates supersede earlier
         // ones.
         staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.LongjumpMessage, NetworkMessageType.EventSpecificMessage, message);
@@ -144,7 +145,7 @@ public class LongJumpNetworkManager : NetworkManagerBase
     internal void SendRegisterNewAttempMessage(int attemptNum, bool success, float value, CurrentPlayerEnum player)
     {
         string message = LongJumpNetworkMessageType.RegisterNewAttempt.ToString();
-        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value + " " + player.ToString();
+        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value.ToString(CultureInfo.InvariantCulture) + " " + player.ToString();
         staticNetworkController.MySendMessage(NetworkEventMessageType.LongjumpMessage, NetworkMessageType.EventSpecificMessage, message);
     }
 
