@@ -42,9 +42,9 @@ public class LongjumpScoreManager : ScoreManagerBase
 		float max1 = 220f;
 		float max2 = 1.4f;
 		
-		// Pow of a negative base with exponent 1.4 gives NaN, so a result needs more than 220 cm;
+		// Up to 220 cm the base is 0, so a result needs more than 220 cm to score;
 		// for example 320 cm gives 0.14354 * 100^1.4 = 0.14354 * 631 = about 90.
-		int score = (int)(factor * Mathf.Pow(-(max1 - multiStartTotal), max2));
+		int score = (int)(factor * Mathf.Pow(Mathf.Max(0f, -(max1 - multiStartTotal)), max2));
 		
 		return score;
 	}
