@@ -22,15 +22,15 @@ public class MainMenuGuiSpriteUIComponent : MonoBehaviour {
 	/// <summary>
 	/// Touch positions put y = 0 at the bottom, unlike GUI space, so the slider rect is flipped
 	/// against a 768-pixel screen height and padded by 20 on each side. For sound: y = 768 - (115 +
-	/// 40) + 20 = 633, giving (310, 633, 160, 80).
+	/// 40) - 20 = 593, giving (310, 593, 160, 80).
 	/// </summary>
 	private static Rect soundVolumeRectangleInv = new Rect(soundVolumeRectangle.x - TouchBufferPixels, 
-	                                     768 - (soundVolumeRectangle.y+soundVolumeRectangle.height)+TouchBufferPixels,
+	                                     768 - (soundVolumeRectangle.y+soundVolumeRectangle.height)-TouchBufferPixels,
 	                                     soundVolumeRectangle.width + TouchBufferPixels*2, 
 	                                     soundVolumeRectangle.height + TouchBufferPixels*2); 
 	
 	private static Rect musicVolumeRectangleInv = new Rect(musicVolumeRectangle.x - TouchBufferPixels, 
-	                                     768 - (musicVolumeRectangle.y+musicVolumeRectangle.height)+TouchBufferPixels,
+	                                     768 - (musicVolumeRectangle.y+musicVolumeRectangle.height)-TouchBufferPixels,
 	                                     musicVolumeRectangle.width + TouchBufferPixels*2, 
 	                                     musicVolumeRectangle.height + TouchBufferPixels*2);
 	
@@ -147,9 +147,12 @@ public class MainMenuGuiSpriteUIComponent : MonoBehaviour {
 	IEnumerator SliderTouchCoroutine(Rect touchRect, Rect realRect, GUIProgressBar progressBar) {
 		currentlyTouching = true;
 
-		// GetTouch takes an index into the current touch list, not a fingerId, so the stored
-		// fingerId is used here as an index.
-		Touch t = Input.GetTouch(fingerNumber);
+		// The stored fingerId is looked up in the current touch list on each sample.
+		Touch t;
+		if (!TryGetTouch(fingerNumber, out t)) {
+			currentlyTouching = false;
+			yield break;
+		}
 
 		while (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled) {
 			float xvalue = t.position.x;
@@ -168,12 +171,25 @@ public class MainMenuGuiSpriteUIComponent : MonoBehaviour {
 				GameOptionsSingleton.Instance.MusicVolume = value;
 			}
 			
-			// Resamples the touch once per physics step until the touch ends or is cancelled.
-			yield return new WaitForFixedUpdate();
+			// Resamples the touch once per frame until the touch ends or is cancelled.
+			yield return null;
 			
-			t = Input.GetTouch(fingerNumber);
+			if (!TryGetTouch(fingerNumber, out t)) {
+				break;
+			}
 		}
 
 		currentlyTouching = false;
+	}
+
+	private static bool TryGetTouch(int fingerId, out Touch touch) {
+		foreach (Touch candidate in Input.touches) {
+			if (candidate.fingerId == fingerId) {
+				touch = candidate;
+				return true;
+			}
+		}
+		touch = default(Touch);
+		return false;
 	}
 }

@@ -84,6 +84,8 @@ namespace Games.Tests
 			GameHost.Tap(270, 135);
 			GameHost.Tap(270, 205);
 			GameHost.Tap(640, 278);
+			// The lower half of the sound volume slider takes a touch too.
+			GameHost.Tap(390, 150);
 			Back();
 			GameHost.Run("quit", TextWriter.Null);
 			NewRun();
@@ -91,6 +93,7 @@ namespace Games.Tests
 			GameOptionsSingleton o = GameOptionsSingleton.Instance;
 			Assert.Equal(new object[] { false, false, false }, new object[] { o.TutorialsOn, o.SoundEnabled, o.MusicEnabled });
 			Assert.Equal(0.49f, o.MusicVolume, 2);
+			Assert.Equal(0.5f, o.SoundVolume, 2);
 			Click("Options");
 			Assert.True(Drawn("Off [on]"));
 			Assert.Contains(GameHost.ScreenLines(), l => l.StartsWith("slider [505,250 275x56] \"0.49\""));
