@@ -94,9 +94,10 @@ public class PolevaultHeightSelectionInput : ManagerBase
     private IEnumerator ProcessHeightMovementTouches()
     {
         // Input.GetTouch takes an index into the current touch list, while fingerNumber holds a
-        // fingerId.
-        Touch touch = Input.GetTouch(fingerNumber);
-        while(touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
+        // fingerId, so the touch is looked up by its fingerId.
+        Touch touch;
+        bool found = TryGetTrackedTouch(out touch);
+        while(found && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
         {
             //create new input event for the indicated amount
             float yChange = touch.deltaPosition.y;
@@ -114,10 +115,25 @@ public class PolevaultHeightSelectionInput : ManagerBase
             }
             
             yield return new WaitForFixedUpdate();
-            touch = Input.GetTouch(fingerNumber);
+            found = TryGetTrackedTouch(out touch);
         }
         // Clearing this lets ProcessIPHONETouches pick up a new touch.
         touchInProgress = false;
+    }
+
+    private bool TryGetTrackedTouch(out Touch found)
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch t = Input.GetTouch(i);
+            if (t.fingerId == fingerNumber)
+            {
+                found = t;
+                return true;
+            }
+        }
+        found = default(Touch);
+        return false;
     }
 
     /// <summary>
