@@ -181,7 +181,15 @@ public class ScrollableListBase : MonoBehaviour
 
     private IEnumerator SelectingCoroutine()
     {
-        Touch touch = Input.GetTouch(fingerIdForSelector);
+        Touch touch = new Touch();
+        foreach (var startTouch in Input.touches)
+        {
+            if (startTouch.fingerId == fingerIdForSelector)
+            {
+                touch = startTouch;
+                break;
+            }
+        }
         while (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
         {
             if (scrollAxis == ScrollAxis.Horizontal)
