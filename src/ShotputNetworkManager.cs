@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Common.InGame;
 using Common.InGameInterfaces;
@@ -53,8 +54,8 @@ public class ShotputNetworkManager : NetworkManagerBase
         {
             case ShotputNetworkMessageType.NewReleaseMessage:
                 bool throwResult = bool.Parse(parts[1]);
-                float throwAngle = float.Parse(parts[2]);
-                float throwFactor = float.Parse(parts[3]);
+                float throwAngle = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                float throwFactor = float.Parse(parts[3], CultureInfo.InvariantCulture);
 
                 if (!throwResult)
                 {
@@ -72,7 +73,7 @@ public class ShotputNetworkManager : NetworkManagerBase
                 int playerState = int.Parse(parts[1]);
                 if ((int)playerManager.PlayerState == playerState)
                 {
-                    networkInterp.NetworkUpdatePlayerPathTimer(playerState, float.Parse(parts[2]), 0, float.Parse(parts[3]));
+                    networkInterp.NetworkUpdatePlayerPathTimer(playerState, float.Parse(parts[2], CultureInfo.InvariantCulture), 0, float.Parse(parts[3], CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -84,7 +85,7 @@ public class ShotputNetworkManager : NetworkManagerBase
                 playerManager.PlayerState = playerStateEnum;
                 break;
             case ShotputNetworkMessageType.RegisterNewAttempt:
-                ValueSuccessAttempt attemptResult = new ValueSuccessAttempt(float.Parse(parts[3]), bool.Parse(parts[2]));
+                ValueSuccessAttempt attemptResult = new ValueSuccessAttempt(float.Parse(parts[3], CultureInfo.InvariantCulture), bool.Parse(parts[2]));
                 CurrentPlayerEnum currentPlayer = (CurrentPlayerEnum)Enum.Parse(typeof(CurrentPlayerEnum), parts[4]);
 
                 scoreManager.RegisterNewAttemptMulti(int.Parse(parts[1]), attemptResult, currentPlayer);
@@ -100,7 +101,7 @@ public class ShotputNetworkManager : NetworkManagerBase
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float eventEndurance, float gameEndurance)
     {
         string message = ShotputNetworkMessageType.UpdatePlayerPathTimer.ToString();
-        message += " " + ((int)playerStateEnum).ToString() + " " + playerPathTime + " " + Time.timeSinceLevelLoad + " " + eventEndurance + " " + gameEndurance;
+        message += " " + ((int)playerStateEnum).ToString() + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " " + eventEndurance.ToString(CultureInfo.InvariantCulture) + " " + gameEndurance.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.ShotputMessage, NetworkMessageType.EventSpecificMessage, message);
     }
@@ -116,7 +117,7 @@ public class ShotputNetworkManager : NetworkManagerBase
     internal void SendRegisterNewAttempMessage(int attemptNum, bool success, float value, CurrentPlayerEnum player)
     {
         string message = ShotputNetworkMessageType.RegisterNewAttempt.ToString();
-        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value + " " + player;
+        message += " " + attemptNum.ToString() + " " + success.ToString() + " " + value.ToString(CultureInfo.InvariantCulture) + " " + player;
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.ShotputMessage, NetworkMessageType.EventSpecificMessage, message);
     }
@@ -124,7 +125,7 @@ public class ShotputNetworkManager : NetworkManagerBase
     internal void SendNewReleaseShotputMessage(bool early, float throwAngle, float throwFactor)
     {
         string message = ShotputNetworkMessageType.NewReleaseMessage.ToString();
-        message += " " + early + " " + throwAngle + " " + throwFactor;
+        message += " " + early + " " + throwAngle.ToString(CultureInfo.InvariantCulture) + " " + throwFactor.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.ShotputMessage, NetworkMessageType.EventSpecificMessage, message);
     }
