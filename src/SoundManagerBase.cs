@@ -111,6 +111,12 @@ public class SoundManagerBase : ManagerBase, ISoundManager
         GameOptionsSingleton.Instance.SoundEnabledChanged += OnSoundEnabledChanged;
     }
 
+    protected void OnDestroy()
+    {
+        GameOptionsSingleton.Instance.MusicEnabledChanged -= OnMusicEnabledChanged;
+        GameOptionsSingleton.Instance.SoundEnabledChanged -= OnSoundEnabledChanged;
+    }
+
     private void OnLevelLoaded()
     {
     }
@@ -121,6 +127,7 @@ public class SoundManagerBase : ManagerBase, ISoundManager
         {
             s.volume = SoundVolume;
         }
+        backgroundMusicAudioSource.volume = MusicVolume;
     }
 
     private void OnMusicEnabledChanged(bool enabled)
