@@ -3,6 +3,7 @@ using Common.InGameInterfaces;
 using FourHundredEvent;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -69,17 +70,16 @@ using UnityEngine;
                         // earlier or not at all.
                         if ((int)this.dummyPlayerManager.PlayerState == playerState)
                         {
-                            networkInterp.NetworkUpdatePlayerPathTimer(playerState, float.Parse(list[2]), float.Parse(list[3]), float.Parse(list[4]));
+                            networkInterp.NetworkUpdatePlayerPathTimer(playerState, float.Parse(list[2], CultureInfo.InvariantCulture), float.Parse(list[3], CultureInfo.InvariantCulture), float.Parse(list[4], CultureInfo.InvariantCulture));
                             // Only the client copies the timers, since its own MyUpdate never
                             // advances RaceTime or StartingTimer in Wi-Fi mode and relies on the
                             // server's values.
                             if (!gameManager.IsServer)
                             {
-                                // float.Parse uses the current culture, and so does the
-                                // float-to-string conversion on the sending side; both devices
-                                // must agree on the decimal separator.
-                                float startingTimer = float.Parse(list[5]);
-                                float raceTime = float.Parse(list[6]);
+                                // float.Parse uses the invariant culture, as does the
+                                // float-to-string conversion on the sending side.
+                                float startingTimer = float.Parse(list[5], CultureInfo.InvariantCulture);
+                                float raceTime = float.Parse(list[6], CultureInfo.InvariantCulture);
                                 this.playerManager.RaceTime = raceTime;
                                 this.playerManager.StartingTimer = startingTimer;
                             }
@@ -95,7 +95,7 @@ using UnityEngine;
                     break;
                 case FourHundredNetworkMessageType.RegisterNewAttempt:
                     {
-                        float value = float.Parse(list[1]);
+                        float value = float.Parse(list[1], CultureInfo.InvariantCulture);
                         CurrentPlayerEnum player = (CurrentPlayerEnum)Enum.Parse(typeof(CurrentPlayerEnum), list[2]);
                         // Recorded so SlowDown can compare this player's time with the other
                         // player's when choosing Win or Lose.
@@ -128,11 +128,11 @@ using UnityEngine;
             string text = FourHundredNetworkMessageType.UpdatePlayerPathTimer.ToString();
 
             text = text + " " + ((int)playerStateEnum).ToString()
-                + " " + playerPathTime
-        + " " + scoreTotal
-        + " " + Time.timeSinceLevelLoad
-        + " " + startingTimer
-        + " " + raceTime;
+                + " " + playerPathTime.ToString(CultureInfo.InvariantCulture)
+        + " " + scoreTotal.ToString(CultureInfo.InvariantCulture)
+        + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture)
+        + " " + startingTimer.ToString(CultureInfo.InvariantCulture)
+        + " " + raceTime.ToString(CultureInfo.InvariantCulture);
             staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.FourHundredMetresMessage, NetworkMessageType.EventSpecificMessage, text);
         }
 
@@ -147,7 +147,7 @@ using UnityEngine;
         internal void SendRegisterNewAttempMessage(float value, CurrentPlayerEnum player)
         {
             string text = FourHundredNetworkMessageType.RegisterNewAttempt.ToString();
-            text = text + " " + value + " " + player;
+            text = text + " " + value.ToString(CultureInfo.InvariantCulture) + " " + player;
             staticNetworkController.MySendMessage(NetworkEventMessageType.FourHundredMetresMessage, NetworkMessageType.EventSpecificMessage, text);
         }
 

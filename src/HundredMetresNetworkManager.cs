@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Common.InGameInterfaces;
 using Common.InGame;
 using UnityEngine;
@@ -78,9 +79,9 @@ public class HundredMetresNetworkManager : NetworkManagerBase
                 // starting timer and race time, are optional and used only by the client.
                 if (splitMessage.Count < 5
                     || !int.TryParse(splitMessage[1], out playerState)
-                    || !float.TryParse(splitMessage[2], out pathTime)
-                    || !float.TryParse(splitMessage[3], out peerScoreTotal)
-                    || !float.TryParse(splitMessage[4], out peerTime))
+                    || !float.TryParse(splitMessage[2], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTime)
+                    || !float.TryParse(splitMessage[3], NumberStyles.Float, CultureInfo.InvariantCulture, out peerScoreTotal)
+                    || !float.TryParse(splitMessage[4], NumberStyles.Float, CultureInfo.InvariantCulture, out peerTime))
                 {
                     break;
                 }
@@ -101,8 +102,8 @@ public class HundredMetresNetworkManager : NetworkManagerBase
                         float startingTimer;
                         float raceTime;
                         if (splitMessage.Count >= 7
-                            && float.TryParse(splitMessage[5], out startingTimer)
-                            && float.TryParse(splitMessage[6], out raceTime))
+                            && float.TryParse(splitMessage[5], NumberStyles.Float, CultureInfo.InvariantCulture, out startingTimer)
+                            && float.TryParse(splitMessage[6], NumberStyles.Float, CultureInfo.InvariantCulture, out raceTime))
                         {
                             playerManager.RaceTime = raceTime;
                             playerManager.StartingTimer = startingTimer;
@@ -122,7 +123,7 @@ public class HundredMetresNetworkManager : NetworkManagerBase
             case HundredMetresNetworkMessageType.RegisterNewAttempt:
                 float score;
                 if (splitMessage.Count < 3
-                    || !float.TryParse(splitMessage[1], out score)
+                    || !float.TryParse(splitMessage[1], NumberStyles.Float, CultureInfo.InvariantCulture, out score)
                     || !Enum.IsDefined(typeof(CurrentPlayerEnum), splitMessage[2]))
                 {
                     break;
@@ -150,8 +151,7 @@ public class HundredMetresNetworkManager : NetworkManagerBase
 
     /// <summary>
     /// Field order must match the parser: type, state as int, path time, score total, send time,
-    /// starting timer, race time. The floats use the current culture format, so both devices need
-    /// to agree on the decimal separator.
+    /// starting timer, race time. The floats use the invariant culture format, as the parser does.
     /// </summary>
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float startingTimer, float raceTime)
     {
@@ -163,11 +163,11 @@ public class HundredMetresNetworkManager : NetworkManagerBase
             + " "
             + ((int)playerStateEnum)
             + " "
-            + playerPathTime + " "
-            + scoreTotal + " "
-            + Time.timeSinceLevelLoad + " "
-            + startingTimer + " "
-            + raceTime;
+            + playerPathTime.ToString(CultureInfo.InvariantCulture) + " "
+            + scoreTotal.ToString(CultureInfo.InvariantCulture) + " "
+            + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " "
+            + startingTimer.ToString(CultureInfo.InvariantCulture) + " "
+            + raceTime.ToString(CultureInfo.InvariantCulture);
 
         // Sent unreliably because position updates repeat. State, attempt and finish messages use
         // the reliable send.
@@ -200,7 +200,7 @@ public class HundredMetresNetworkManager : NetworkManagerBase
         string registerNewAttempMessage =
             highMessage
             + " "
-            + value
+            + value.ToString(CultureInfo.InvariantCulture)
             + " "
             + player;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Common.InGameInterfaces;
 using Common.InGame;
 using UnityEngine;
@@ -78,9 +79,9 @@ public class HurdlesNetworkManager : NetworkManagerBase
                 // jump.
                 if (splitMessage.Count < 5
                     || !int.TryParse(splitMessage[1], out playerState)
-                    || !float.TryParse(splitMessage[2], out pathTime)
-                    || !float.TryParse(splitMessage[3], out peerScoreTotal)
-                    || !float.TryParse(splitMessage[4], out peerTime))
+                    || !float.TryParse(splitMessage[2], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTime)
+                    || !float.TryParse(splitMessage[3], NumberStyles.Float, CultureInfo.InvariantCulture, out peerScoreTotal)
+                    || !float.TryParse(splitMessage[4], NumberStyles.Float, CultureInfo.InvariantCulture, out peerTime))
                 {
                     break;
                 }
@@ -101,8 +102,8 @@ public class HurdlesNetworkManager : NetworkManagerBase
                         float startingTimer;
                         float raceTime;
                         if (splitMessage.Count >= 7
-                            && float.TryParse(splitMessage[5], out startingTimer)
-                            && float.TryParse(splitMessage[6], out raceTime))
+                            && float.TryParse(splitMessage[5], NumberStyles.Float, CultureInfo.InvariantCulture, out startingTimer)
+                            && float.TryParse(splitMessage[6], NumberStyles.Float, CultureInfo.InvariantCulture, out raceTime))
                         {
                             playerManager.RaceTime = raceTime;
                             playerManager.StartingTimer = startingTimer;
@@ -113,8 +114,8 @@ public class HurdlesNetworkManager : NetworkManagerBase
                     float runLoopTimer;
                     if (splitMessage.Count >= 10
                         && int.TryParse(splitMessage[7], out jumpingState)
-                        && float.TryParse(splitMessage[8], out jumpingTimer)
-                        && float.TryParse(splitMessage[9], out runLoopTimer))
+                        && float.TryParse(splitMessage[8], NumberStyles.Float, CultureInfo.InvariantCulture, out jumpingTimer)
+                        && float.TryParse(splitMessage[9], NumberStyles.Float, CultureInfo.InvariantCulture, out runLoopTimer))
                     {
                         dummyPlayerManager.PlayerJumpingState = (PlayerJumpingStateEnum)jumpingState;
                         dummyPlayerManager.PlayerPathJumpingTimer = jumpingTimer;
@@ -134,7 +135,7 @@ public class HurdlesNetworkManager : NetworkManagerBase
             case HurdlesNetworkMessageType.RegisterNewAttempt:
                 float score;
                 if (splitMessage.Count < 3
-                    || !float.TryParse(splitMessage[1], out score)
+                    || !float.TryParse(splitMessage[1], NumberStyles.Float, CultureInfo.InvariantCulture, out score)
                     || !Enum.IsDefined(typeof(CurrentPlayerEnum), splitMessage[2]))
                 {
                     break;
@@ -162,8 +163,7 @@ public class HurdlesNetworkManager : NetworkManagerBase
 
     /// <summary>
     /// Field order must match the parser: type, state as int, path time, score total, send time,
-    /// starting timer, race time, jumping state as int, jumping timer, run loop timer. The floats use the current culture format, so both devices need
-    /// to agree on the decimal separator.
+    /// starting timer, race time, jumping state as int, jumping timer, run loop timer. The floats use the invariant culture format, as the parser does.
     /// </summary>
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float startingTimer, float raceTime, PlayerJumpingStateEnum playerJumpingStateEnum, float playerPathJumpingTime, float playerPathRunLoopTime)
     {
@@ -175,14 +175,14 @@ public class HurdlesNetworkManager : NetworkManagerBase
             + " "
             + ((int)playerStateEnum)
             + " "
-            + playerPathTime + " "
-            + scoreTotal + " "
-            + Time.timeSinceLevelLoad + " "
-            + startingTimer + " "
-            + raceTime + " "
+            + playerPathTime.ToString(CultureInfo.InvariantCulture) + " "
+            + scoreTotal.ToString(CultureInfo.InvariantCulture) + " "
+            + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " "
+            + startingTimer.ToString(CultureInfo.InvariantCulture) + " "
+            + raceTime.ToString(CultureInfo.InvariantCulture) + " "
             + ((int)playerJumpingStateEnum) + " "
-            + playerPathJumpingTime + " "
-            + playerPathRunLoopTime;
+            + playerPathJumpingTime.ToString(CultureInfo.InvariantCulture) + " "
+            + playerPathRunLoopTime.ToString(CultureInfo.InvariantCulture);
 
         // Sent unreliably because position updates repeat. State, attempt and finish messages use
         // the reliable send.
@@ -215,7 +215,7 @@ public class HurdlesNetworkManager : NetworkManagerBase
         string registerNewAttempMessage =
             highMessage
             + " "
-            + value
+            + value.ToString(CultureInfo.InvariantCulture)
             + " "
             + player;
 

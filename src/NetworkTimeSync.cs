@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Estimates the offset between this device's level clock and the other device's, and exposes the
@@ -66,7 +67,7 @@ public class NetworkTimeSync : MonoBehaviour
     {
         // Sends our current estimate of server time. The reply carries it back so the round trip
         // can be measured.
-        string message = (Time.timeSinceLevelLoad + deltaTimeAverage).ToString();
+        string message = (Time.timeSinceLevelLoad + deltaTimeAverage).ToString(CultureInfo.InvariantCulture);
         GameKitBinding.sendData( this.gameObject.name, "ReceivedGetServerTimeMessage", message, false);
     }
 
@@ -78,7 +79,7 @@ public class NetworkTimeSync : MonoBehaviour
         deltaTimeAverage = 0f;
 
         // The reply is "<sent time> <our level time>".
-        message = message + " " + Time.timeSinceLevelLoad.ToString ();
+        message = message + " " + Time.timeSinceLevelLoad.ToString (CultureInfo.InvariantCulture);
 
         GameKitBinding.sendData( this.gameObject.name, "ReceivedGetServerTimeMessageResponse", message, false);
     }
@@ -87,8 +88,8 @@ public class NetworkTimeSync : MonoBehaviour
     {
         List<string> messageParts = new List<string>(message.Split(new string[] { " " }, System.StringSplitOptions.RemoveEmptyEntries));
 
-        float sentTime = float.Parse (messageParts[0]);
-        float serverTime = float.Parse (messageParts[1]);
+        float sentTime = float.Parse (messageParts[0], CultureInfo.InvariantCulture);
+        float serverTime = float.Parse (messageParts[1], CultureInfo.InvariantCulture);
 
         SetTime(sentTime, serverTime);
     }

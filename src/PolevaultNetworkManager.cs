@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using PolevaultEvent;
 using UnityEngine;
 using Common.InGame;
@@ -67,33 +68,33 @@ public class PolevaultNetworkManager : NetworkManagerBase {
             case PolevaultNetworkMessageType.UpdatePlayerPathTimer:
                 int playerPathState = int.Parse(mssgParams[1]);
                 if ((int)playerManager.PlayerState == playerPathState) {
-                    networkInterp.NetworkUpdatePlayerPathTimer(playerPathState, float.Parse(mssgParams[2]), float.Parse(mssgParams[3]), float.Parse(mssgParams[4]));
+                    networkInterp.NetworkUpdatePlayerPathTimer(playerPathState, float.Parse(mssgParams[2], CultureInfo.InvariantCulture), float.Parse(mssgParams[3], CultureInfo.InvariantCulture), float.Parse(mssgParams[4], CultureInfo.InvariantCulture));
                 }
                 break;
 
             case PolevaultNetworkMessageType.PlayerStateChanged:
                 PlayerStateEnum newState = (PlayerStateEnum)Enum.Parse(typeof(PlayerStateEnum), mssgParams[1]);
-                Vector3 playerPos = new Vector3(float.Parse(mssgParams[2]), float.Parse(mssgParams[3]), float.Parse(mssgParams[4]));
-                float distanceToAlterCurves = float.Parse(mssgParams[5]);
+                Vector3 playerPos = new Vector3(float.Parse(mssgParams[2], CultureInfo.InvariantCulture), float.Parse(mssgParams[3], CultureInfo.InvariantCulture), float.Parse(mssgParams[4], CultureInfo.InvariantCulture));
+                float distanceToAlterCurves = float.Parse(mssgParams[5], CultureInfo.InvariantCulture);
                 playerManager.SetParametersBeforeNetworkPlayerState(playerPos, distanceToAlterCurves);
                 playerManager.PlayerState = newState;
                 break;
 
             case PolevaultNetworkMessageType.RegisterNewAttempt:
-                ValueSuccessAttempt newAttempt = new ValueSuccessAttempt(float.Parse(mssgParams[3]), bool.Parse(mssgParams[2]));
+                ValueSuccessAttempt newAttempt = new ValueSuccessAttempt(float.Parse(mssgParams[3], CultureInfo.InvariantCulture), bool.Parse(mssgParams[2]));
                 CurrentPlayerEnum playerToScore = (CurrentPlayerEnum)Enum.Parse(typeof(CurrentPlayerEnum), mssgParams[4]);
                 scoreManager.RegisterNewAttemptMulti(int.Parse(mssgParams[1]), newAttempt, playerToScore);
                 scoreManager.GetHighestHeightForHeat(playerToScore);
                 break;
 
             case PolevaultNetworkMessageType.SendBarHeight:
-                float barHeight = float.Parse(mssgParams[1]);
+                float barHeight = float.Parse(mssgParams[1], CultureInfo.InvariantCulture);
                 equipmentManager.MoveBar(barHeight);
                 break;
 
             case PolevaultNetworkMessageType.SendBarPosition:
-                Vector3 barPosition = new Vector3(float.Parse(mssgParams[1]), float.Parse(mssgParams[2]), float.Parse(mssgParams[3]));
-                Quaternion barRotation = new Quaternion(float.Parse(mssgParams[4]), float.Parse(mssgParams[5]), float.Parse(mssgParams[6]), float.Parse(mssgParams[7]));
+                Vector3 barPosition = new Vector3(float.Parse(mssgParams[1], CultureInfo.InvariantCulture), float.Parse(mssgParams[2], CultureInfo.InvariantCulture), float.Parse(mssgParams[3], CultureInfo.InvariantCulture));
+                Quaternion barRotation = new Quaternion(float.Parse(mssgParams[4], CultureInfo.InvariantCulture), float.Parse(mssgParams[5], CultureInfo.InvariantCulture), float.Parse(mssgParams[6], CultureInfo.InvariantCulture), float.Parse(mssgParams[7], CultureInfo.InvariantCulture));
                 equipmentManager.NetworkUpdateBarPositionRotation(barPosition, barRotation);
                 break;
         }
@@ -106,7 +107,7 @@ public class PolevaultNetworkManager : NetworkManagerBase {
     internal void SendNewJumpInputMessage(float angleOfJump, float valueOfJump) {
         if (gameManager.IsServer) {
             string messageToSend = PolevaultNetworkMessageType.NewJumpInput.ToString();
-            messageToSend += " " + angleOfJump + " " + valueOfJump;
+            messageToSend += " " + angleOfJump.ToString(CultureInfo.InvariantCulture) + " " + valueOfJump.ToString(CultureInfo.InvariantCulture);
 
             staticNetworkController.MySendMessage(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
         }
@@ -117,7 +118,7 @@ public class PolevaultNetworkManager : NetworkManagerBase {
     /// </summary>
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float eventEndurance, float gameEndurance) {
         string messageToSend = PolevaultNetworkMessageType.UpdatePlayerPathTimer.ToString();
-        messageToSend += " " + ((int)playerStateEnum) + " " + playerPathTime + " " + scoreTotal + " " + Time.timeSinceLevelLoad + " " + eventEndurance + " " + gameEndurance;
+        messageToSend += " " + ((int)playerStateEnum) + " " + playerPathTime.ToString(CultureInfo.InvariantCulture) + " " + scoreTotal.ToString(CultureInfo.InvariantCulture) + " " + Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture) + " " + eventEndurance.ToString(CultureInfo.InvariantCulture) + " " + gameEndurance.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessageUnreliable(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
     }
@@ -130,14 +131,14 @@ public class PolevaultNetworkManager : NetworkManagerBase {
     /// <param name="position"></param>
     internal void SendPlayerStateUpdateMessage(PlayerStateEnum playerStateEnum, Vector3 position, float distanceToAlterCurves) {
         string messageToSend = PolevaultNetworkMessageType.PlayerStateChanged.ToString();
-        messageToSend += " " + playerStateEnum.ToString() + " " + position.x + " " + position.y + " " + position.z + " " + distanceToAlterCurves;
+        messageToSend += " " + playerStateEnum.ToString() + " " + position.x.ToString(CultureInfo.InvariantCulture) + " " + position.y.ToString(CultureInfo.InvariantCulture) + " " + position.z.ToString(CultureInfo.InvariantCulture) + " " + distanceToAlterCurves.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
     }
 
     internal void SendRegisterNewAttempMessage(int attemptNum, bool success, float value, CurrentPlayerEnum player) {
         string messageToSend = PolevaultNetworkMessageType.RegisterNewAttempt.ToString();
-        messageToSend += " " + attemptNum.ToString() + " " + success.ToString() + " " + value + " " + player;
+        messageToSend += " " + attemptNum.ToString() + " " + success.ToString() + " " + value.ToString(CultureInfo.InvariantCulture) + " " + player;
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
     }
@@ -151,7 +152,7 @@ public class PolevaultNetworkManager : NetworkManagerBase {
 
     public void SendBarPositionMessage(Vector3 barPosition,Quaternion barRotation) {
         string messageToSend = PolevaultNetworkMessageType.SendBarPosition.ToString();
-        messageToSend += " " + barPosition.x + " " + barPosition.y + " " + barPosition.z + " " + barRotation.x + " " + barRotation.y + " " + barRotation.z + " " + barRotation.w;
+        messageToSend += " " + barPosition.x.ToString(CultureInfo.InvariantCulture) + " " + barPosition.y.ToString(CultureInfo.InvariantCulture) + " " + barPosition.z.ToString(CultureInfo.InvariantCulture) + " " + barRotation.x.ToString(CultureInfo.InvariantCulture) + " " + barRotation.y.ToString(CultureInfo.InvariantCulture) + " " + barRotation.z.ToString(CultureInfo.InvariantCulture) + " " + barRotation.w.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
     }
