@@ -37,7 +37,7 @@ public class FifteenHundredScoreManager : ScoreManagerBase
     float c = 480f;
     float d = 1.85f;
 
-    return (int)(b * Mathf.Pow((c - attempt), d));
+    return (int)(b * Mathf.Pow(Mathf.Max(0f, c - attempt), d));
   }
 
   public override string GetAttemptString(CurrentPlayerEnum player)

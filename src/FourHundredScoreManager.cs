@@ -34,7 +34,7 @@ using FourHundredEvent;
             float num3 = 1.85f;
             // Points = 0.03768 × (480 − time)^1.85, cut to an int; e.g. a time of 60 s gives about
             // 0.03768 × 420^1.85 ≈ 2775 points.
-            return (int)(num * Mathf.Pow(num2 - attempt, num3));
+            return (int)(num * Mathf.Pow(Mathf.Max(0f, num2 - attempt), num3));
         }
 
         public override string GetAttemptString(CurrentPlayerEnum player)

@@ -53,9 +53,8 @@ public class HighjumpScoreManager : ScoreManagerBase {
 		const float hammertime = 75f;
 		const float superMegaMagicNumber = 1.42f;
 		
-		// For heights below 0.75m the base is negative, and Mathf.Pow with a fractional exponent
-		// then returns NaN.
-		return (int)(scoreMulti * Mathf.Pow(-(hammertime - highestScore),superMegaMagicNumber));
+		// For heights below 0.75m the base is 0, and so is the score.
+		return (int)(scoreMulti * Mathf.Pow(Mathf.Max(0f, -(hammertime - highestScore)),superMegaMagicNumber));
 	}
 	
 	public override string GetAttemptString(CurrentPlayerEnum player) {

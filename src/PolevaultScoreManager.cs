@@ -61,7 +61,7 @@ public class PolevaultScoreManager : ScoreManagerBase
 
 		// The negation turns (100 - cm) into (cm - 100). For 6.00 m: 0.2797 * 500^1.35 ≈ 0.2797 *
 		// 4402 ≈ 1231 points.
-		int scoreValue = (int)(constant * Mathf.Pow(-(baseMetres - heightUsed), power));
+		int scoreValue = (int)(constant * Mathf.Pow(Mathf.Max(0f, -(baseMetres - heightUsed)), power));
 				
 		return scoreValue;
 	}

@@ -43,9 +43,9 @@ public class ShotputScoreManager : ScoreManagerBase
         float switchFactor = 1.5f;
         float powFactor = 1.05f;
         // The score is 51.39 * (best - 1.5)^1.05, truncated to an int. For example, a best of
-        // 16.5 m gives 51.39 * 15^1.05 ≈ 882. A best under 1.5 m gives a negative base, and Pow
-        // then yields NaN.
-        return (int)(multiFactor * Mathf.Pow(-(switchFactor - totalAttempt), powFactor));
+        // 16.5 m gives 51.39 * 15^1.05 ≈ 882. A best under 1.5 m gives a base of 0, and so scores
+        // 0.
+        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(switchFactor - totalAttempt)), powFactor));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)
