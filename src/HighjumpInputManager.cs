@@ -63,9 +63,9 @@ public class HighjumpInputManager : InputManagerBase, IHighjumpInputManager
                 Stroke s = new Stroke();
                 s.FingerId = t.fingerId;
                 s.StartTime = Time.time;
-                // A second Began for the same id while its entry still exists would make Add
-                // throw.
-                strokeDictionary.Add(s.FingerId, s);
+                // A new touch replaces any stroke still stored under this finger id. A stroke is
+                // removed only on Ended or Canceled.
+                strokeDictionary[s.FingerId] = s;
             }
             if (t.phase == TouchPhase.Moved)
             {
