@@ -18,6 +18,7 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
     private Common.InGameInterfaces.IGameManager gameManager;
     private PolevaultEvent.IPolevaultPlayerManager playerManager;
     private float currentBarHeight;
+    private bool barWasKinematicBeforePause;
 
     public PolevaultEquipmentManager()
     {
@@ -116,7 +117,11 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
     {
         // The bar is frozen while paused. On unpause, only the authority (offline play or the wifi
         // server) wakes its rigidbody.
-        theBar.rigidbody.isKinematic = paused;
+        if (paused)
+        {
+            barWasKinematicBeforePause = theBar.rigidbody.isKinematic;
+        }
+        theBar.rigidbody.isKinematic = paused || barWasKinematicBeforePause;
 
         if(paused)
         {
