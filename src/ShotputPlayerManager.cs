@@ -34,6 +34,7 @@ public class ShotputPlayerManager : ManagerBase, IShotputPlayerManager
     private ThrowResult currentThrowResult;
 
     private Vector3 storedshotputVelocity;
+    private bool shotputFrozen;
 
     private float previousAngle = -9000;
 
@@ -234,14 +235,19 @@ public class ShotputPlayerManager : ManagerBase, IShotputPlayerManager
     /// </summary>
     private void OnPauseStateChanged(bool paused)
     {
-        if (PlayerState == PlayerStateEnum.Throwing && newShotputManaer != null)
+        if (paused)
         {
-            if (paused)
+            if (ShotputHasBeenReleased && newShotputManaer != null && !newShotputManaer.rigidbody.isKinematic)
             {
                 storedshotputVelocity = newShotputManaer.rigidbody.velocity;
                 newShotputManaer.rigidbody.isKinematic = true;
+                shotputFrozen = true;
             }
-            else
+        }
+        else if (shotputFrozen)
+        {
+            shotputFrozen = false;
+            if (newShotputManaer != null)
             {
                 newShotputManaer.rigidbody.isKinematic = false;
                 newShotputManaer.rigidbody.velocity = storedshotputVelocity;
