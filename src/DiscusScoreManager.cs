@@ -40,11 +40,11 @@ public class DiscusScoreManager : ScoreManagerBase
         float totalAttempt = GetHighestHeightForHeat(player);
 
         float multiFactor = 12.91f;
-        float switchFactor = 4f;
+        float zeroScoreDistance = 4f;
         float powFactor = 1.1f;
         // The score is 12.91 * (best - 4)^1.1, truncated to an int. For example, a best of 54 m
         // gives 12.91 * 50^1.1 ≈ 954. A best under 4 m gives a base of 0, and so scores 0.
-        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(switchFactor - totalAttempt)), powFactor));
+        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - totalAttempt)), powFactor));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)

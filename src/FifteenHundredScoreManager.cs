@@ -33,11 +33,11 @@ public class FifteenHundredScoreManager : ScoreManagerBase
   {
     var attempt = AttemptsDictionarySingle[player];
 
-    float b = 0.03768f;
-    float c = 480f;
-    float d = 1.85f;
+    float multiFactor = 0.03768f;
+    float zeroScoreTime = 480f;
+    float powFactor = 1.85f;
 
-    return (int)(b * Mathf.Pow(Mathf.Max(0f, c - attempt), d));
+    return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, zeroScoreTime - attempt), powFactor));
   }
 
   public override string GetAttemptString(CurrentPlayerEnum player)

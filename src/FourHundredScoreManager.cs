@@ -29,12 +29,12 @@ using FourHundredEvent;
         protected override int GetTotalScoreValueSingle(CurrentPlayerEnum player)
         {
             float attempt = this.AttemptsDictionarySingle[player];
-            float num = 0.03768f;
-            float num2 = 480f;
-            float num3 = 1.85f;
+            float multiFactor = 0.03768f;
+            float zeroScoreTime = 480f;
+            float powFactor = 1.85f;
             // Points = 0.03768 × (480 − time)^1.85, cut to an int; e.g. a time of 60 s gives about
             // 0.03768 × 420^1.85 ≈ 2775 points.
-            return (int)(num * Mathf.Pow(Mathf.Max(0f, num2 - attempt), num3));
+            return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, zeroScoreTime - attempt), powFactor));
         }
 
         public override string GetAttemptString(CurrentPlayerEnum player)

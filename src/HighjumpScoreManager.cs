@@ -50,11 +50,11 @@ public class HighjumpScoreManager : ScoreManagerBase {
 		highestScore *= 100f;
 		
 		const float scoreMulti = 0.8465f;
-		const float hammertime = 75f;
-		const float superMegaMagicNumber = 1.42f;
+		const float zeroScoreHeight = 75f;
+		const float powFactor = 1.42f;
 		
 		// For heights below 0.75m the base is 0, and so is the score.
-		return (int)(scoreMulti * Mathf.Pow(Mathf.Max(0f, -(hammertime - highestScore)),superMegaMagicNumber));
+		return (int)(scoreMulti * Mathf.Pow(Mathf.Max(0f, -(zeroScoreHeight - highestScore)),powFactor));
 	}
 	
 	public override string GetAttemptString(CurrentPlayerEnum player) {

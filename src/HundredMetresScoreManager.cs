@@ -33,10 +33,10 @@ public class HundredMetresScoreManager : ScoreManagerBase {
 	/// </summary>
 	protected override int GetTotalScoreValueSingle(CurrentPlayerEnum player) {
 		var attempt = AttemptsDictionarySingle[player];
-		var num = 25.4347f;
-		var minus = 18f;
+		var multiFactor = 25.4347f;
+		var zeroScoreTime = 18f;
 		var power = 1.81f;
-		return (int)(num * Mathf.Pow(Mathf.Max(0f, minus - attempt), power));
+		return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, zeroScoreTime - attempt), power));
 	}
 
 	public override string GetAttemptString(CurrentPlayerEnum player) {

@@ -31,11 +31,11 @@ public class HurdlesScoreManager : ScoreManagerBase
         // 28.5 s or more give 0.
         float attempt = AttemptsDictionarySingle[player];
 
-        float A = 5.74352f;
-        float B = 28.50f;
-        float C = 1.92f;
+        float multiFactor = 5.74352f;
+        float zeroScoreTime = 28.50f;
+        float powFactor = 1.92f;
 
-        return (int)(A * Mathf.Pow(Mathf.Max(0f, B - attempt), C));
+        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, zeroScoreTime - attempt), powFactor));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)

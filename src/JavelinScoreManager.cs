@@ -38,12 +38,12 @@ public class JavelinScoreManager : ScoreManagerBase {
 		// Takes the player's best distance. Score is 10.14 * (best - 7) ^ 1.08, so 60m gives about
 		// 10.14 * 53^1.08.
 		float attempt = GetHighestHeightForHeat(player);
-		float a = 10.14f;
-		float negativeValue = 7.0f;
+		float multiFactor = 10.14f;
+		float zeroScoreDistance = 7.0f;
 		float power = 1.08f;
 		// Mathf.Pow of a negative base with a fractional power gives NaN, so a best distance under
 		// 7m uses a base of zero and scores 0.
-		return (int)(a * Mathf.Pow(Mathf.Max(0f, -(negativeValue - attempt)), power));
+		return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - attempt)), power));
 	}
 	
 	public override string GetAttemptString(CurrentPlayerEnum player){

@@ -35,16 +35,15 @@ public class LongjumpScoreManager : ScoreManagerBase
 			return 0;
 		
 		// Best distance in metres converted to centimetres.
-		float height = GetHighestHeightForHeat(player) * 100f;
+		float distance = GetHighestHeightForHeat(player) * 100f;
 		
 		float factor = 0.14354f;
-		float multiStartTotal = height;
-		float max1 = 220f;
-		float max2 = 1.4f;
+		float zeroScoreDistance = 220f;
+		float powFactor = 1.4f;
 		
 		// Up to 220 cm the base is 0, so a result needs more than 220 cm to score;
 		// for example 320 cm gives 0.14354 * 100^1.4 = 0.14354 * 631 = about 90.
-		int score = (int)(factor * Mathf.Pow(Mathf.Max(0f, -(max1 - multiStartTotal)), max2));
+		int score = (int)(factor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - distance)), powFactor));
 		
 		return score;
 	}

@@ -55,13 +55,13 @@ public class PolevaultScoreManager : ScoreManagerBase
 				
 		// Converts the best height from metres to centimetres. For example, 6.00 m becomes 600.
 		float heightUsed = GetHighestHeightForHeat(player) * 100; 
-		float constant = 0.2797f;
-		float baseMetres = 100f;
+		float multiFactor = 0.2797f;
+		float zeroScoreHeight = 100f;
 		float power = 1.35f;
 
 		// The negation turns (100 - cm) into (cm - 100). For 6.00 m: 0.2797 * 500^1.35 ≈ 0.2797 *
 		// 4402 ≈ 1231 points.
-		int scoreValue = (int)(constant * Mathf.Pow(Mathf.Max(0f, -(baseMetres - heightUsed)), power));
+		int scoreValue = (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreHeight - heightUsed)), power));
 				
 		return scoreValue;
 	}

@@ -40,12 +40,12 @@ public class ShotputScoreManager : ScoreManagerBase
         float totalAttempt = GetHighestHeightForHeat(player);
 
         float multiFactor = 51.39f;
-        float switchFactor = 1.5f;
+        float zeroScoreDistance = 1.5f;
         float powFactor = 1.05f;
         // The score is 51.39 * (best - 1.5)^1.05, truncated to an int. For example, a best of
         // 16.5 m gives 51.39 * 15^1.05 ≈ 882. A best under 1.5 m gives a base of 0, and so scores
         // 0.
-        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(switchFactor - totalAttempt)), powFactor));
+        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - totalAttempt)), powFactor));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)
