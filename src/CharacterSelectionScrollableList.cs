@@ -42,10 +42,10 @@ public class CharacterSelectionScrollableList : ScrollableListBase
 	/// <summary>
 	/// The three lists and numberOfOptions grow together, so one index addresses all of them.
 	/// </summary>
-	private void AddNewCharacter(Texture2D texture2D, Texture2D texture2D_2, CharacterModel characterModel, string name)
+	private void AddNewCharacter(Texture2D texture, Texture2D selectedTexture, CharacterModel characterModel, string name)
 	{
-		this.textureList.Add(texture2D);
-		this.textureListSelected.Add(texture2D_2);
+		this.textureList.Add(texture);
+		this.textureListSelected.Add(selectedTexture);
 		this.characterStatsList.Add(new CharacterStatistics(characterModel, name));
 		this.numberOfOptions++;
 	}

@@ -280,8 +280,8 @@ public class DiscusCameraManager : ManagerBase
         cameraToCameraCentreVector.Normalize();
 
         //horizontal vector, pointing towards camera from lerping matModel position
-        Vector3 cameraToVector = playerVector - this.camera.transform.position;
-        cameraToVector.Normalize();
+        Vector3 cameraToPlayerVector = playerVector - this.camera.transform.position;
+        cameraToPlayerVector.Normalize();
 
         //we want the camera always behind the vector facing the mat
         //we can do this by subtracting the camera to camera centre vector from the

@@ -78,12 +78,12 @@ public class DiscusNetworkManager : NetworkManagerBase
                 break;
 
             case DiscusNetworkMessageType.UpdatePlayerPathTimer:
-                int playerNumber = int.Parse(messageSplit[1]);
-                if ((int)playerManager.PlayerState == playerNumber)
+                int playerStateNumber = int.Parse(messageSplit[1]);
+                if ((int)playerManager.PlayerState == playerStateNumber)
                 {
                     float playerPathTimer = float.Parse(messageSplit[2], CultureInfo.InvariantCulture);
                     float remoteLevelTime = float.Parse(messageSplit[3], CultureInfo.InvariantCulture);
-                    networkInterp.NetworkUpdatePlayerPathTimer(playerNumber,playerPathTimer,0,remoteLevelTime);
+                    networkInterp.NetworkUpdatePlayerPathTimer(playerStateNumber,playerPathTimer,0,remoteLevelTime);
                 }
                 break;
 

@@ -515,13 +515,12 @@ public class DiscusPlayerManager : ManagerBase, IDiscusPlayerManager
             cumulativeDifference += angleDifference;
         }
 
-        float currentSpeed = 0f;
-        currentSpeed = 6;
+        float speedMultiplier = 6;
 
         angleDifference = angleDifference > 0f ? angleDifference : -angleDifference;
         // Speed stats always use a fixed multiplier of 6, applied to the absolute delta of every
         // frame, including the forced drift frames.
-        speedContainer.speedTotal += angleDifference * Time.deltaTime * currentSpeed;
+        speedContainer.speedTotal += angleDifference * Time.deltaTime * speedMultiplier;
         speedContainer.speedCount++;
         previousAngle = fingerAngle;
         // Reaching maxangle switches the phase. Leftover rotation beyond maxangle is discarded,

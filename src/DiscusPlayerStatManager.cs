@@ -32,13 +32,13 @@ public class DiscusPlayerStatManager : PlayerStatManagerBase
 
     public float GetDiscusThrowFactor()
     {
-        float averageSpeed = phaseOneSpeedContainer.Average
+        float summedAverageSpeed = phaseOneSpeedContainer.Average
             + phaseTwoSpeedContainer.Average
             + phaseThreeSpeedContainer.Average;
 
         // Power + 1 keeps zero Power from zeroing the result; e.g. summed speed 2 and Power 1 give
         // 2 * 100 * 2 * 0.275 = 110.
-        float result = averageSpeed * 100f * (PlayerStatsSingleton.Instance.Power + 1f) * 0.275f;
+        float result = summedAverageSpeed * 100f * (PlayerStatsSingleton.Instance.Power + 1f) * 0.275f;
         return result;
     }
 }

@@ -172,12 +172,12 @@ public class FifteenHundredDummyPlayerManager : ManagerBase
 				
 				// A point 0.01 further along the curve gives the direction of travel for turning
 				// the runner.
-				Vector3 thisPosition = footpathManager.GetPositionAtTime(PlayerPathTimer + 0.01f, PlayerState);
+				Vector3 aheadPosition = footpathManager.GetPositionAtTime(PlayerPathTimer + 0.01f, PlayerState);
 				
 				
-				float angleValue = Vector3.Angle(this.ActualPlayerModel.up, thisPosition - nextPosition);
+				float angleValue = Vector3.Angle(this.ActualPlayerModel.up, aheadPosition - nextPosition);
 				
-				Vector3 cross = Vector3.Cross(this.ActualPlayerModel.up, thisPosition - nextPosition);
+				Vector3 cross = Vector3.Cross(this.ActualPlayerModel.up, aheadPosition - nextPosition);
 				
 				// Vector3.Angle is unsigned; the sign of the cross product's y says which way to
 				// turn.
@@ -358,17 +358,17 @@ public class FifteenHundredDummyPlayerManager : ManagerBase
 	private void DestroyCharacter(string characterName)
 	{
 		
-		GameObject playerModel = GameObject.Find(characterName);
+		GameObject character = GameObject.Find(characterName);
 		
-		if(playerModel != null)
+		if(character != null)
 		{
-			FifteenHundredAnimationManager animationManager = playerModel.GetComponentInChildren(typeof(FifteenHundredAnimationManager)) as FifteenHundredAnimationManager;
+			FifteenHundredAnimationManager animationManager = character.GetComponentInChildren(typeof(FifteenHundredAnimationManager)) as FifteenHundredAnimationManager;
 			// The animation manager is cleaned up before the object is destroyed; Destroy on a
 			// null reference from a failed Find is left to Unity.
 			animationManager.CleanUpForDestruction();
 		}
 		
-		UnityEngine.Object.Destroy(playerModel);
+		UnityEngine.Object.Destroy(character);
 	}
 
 	public float GetAttempt()
