@@ -331,24 +331,19 @@ public class DiscusInputManager : InputManagerBase, IDiscusInputManager
                 }
                 break;
             case SpinInputPhase.Phase1:
-                float angle1 = GetAngleBetweenPointAndCentre(touch.position);
-                FingerSpinAngle = angle1;
+                FingerSpinAngle = GetAngleBetweenPointAndCentre(touch.position);
                 break;
             case SpinInputPhase.Phase2:
-                float angle2 = GetAngleBetweenPointAndCentre(touch.position);
-                FingerSpinAngle = angle2;
+                FingerSpinAngle = GetAngleBetweenPointAndCentre(touch.position);
                 break;
             case SpinInputPhase.Phase3:
-                float angle3 = GetAngleBetweenPointAndCentre(touch.position);
-                FingerSpinAngle = angle3;
+                FingerSpinAngle = GetAngleBetweenPointAndCentre(touch.position);
                 break;
             case SpinInputPhase.PreThrow:
-                float anglePre = GetAngleBetweenPointAndCentre(touch.position);
-                FingerSpinAngle = anglePre;
+                FingerSpinAngle = GetAngleBetweenPointAndCentre(touch.position);
                 break;
             case SpinInputPhase.Throw:
-                float angle4 = GetAngleBetweenPointAndCentre(touch.position);
-                FingerSpinAngle = angle4;
+                FingerSpinAngle = GetAngleBetweenPointAndCentre(touch.position);
                 break;
             default:
                 break;

@@ -88,8 +88,7 @@ public class DiscusNetworkManager : NetworkManagerBase
                 break;
 
             case DiscusNetworkMessageType.PlayerStateChanged:
-                PlayerStateEnum state = (PlayerStateEnum)Enum.Parse(typeof(PlayerStateEnum), messageSplit[1]);
-                playerManager.PlayerState = state;
+                playerManager.PlayerState = (PlayerStateEnum)Enum.Parse(typeof(PlayerStateEnum), messageSplit[1]);
                 break;
 
             case DiscusNetworkMessageType.RegisterNewAttempt:

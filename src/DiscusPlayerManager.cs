@@ -554,8 +554,7 @@ public class DiscusPlayerManager : ManagerBase, IDiscusPlayerManager
         // stays inside the phase range.
         float factor = (cumulativeDifference / maxangle);
 
-        float returnvalue = firstPoint + (difference * factor);
-        return returnvalue;
+        return firstPoint + (difference * factor);
     }
 
     private PlayerStateEnum playerState;
@@ -720,8 +719,7 @@ public class DiscusPlayerManager : ManagerBase, IDiscusPlayerManager
 
     void newDiscusManaer_DiscusHasLandedEvent()
     {
-        float distance = Vector3.Distance(startOfDiscusFieldPosition.position, newDiscusManaer.transform.position);
-        DistanceAttempt = distance;
+        DistanceAttempt = Vector3.Distance(startOfDiscusFieldPosition.position, newDiscusManaer.transform.position);
         DistanceAttemptValid = true;
     }
 

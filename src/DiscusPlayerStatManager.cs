@@ -38,7 +38,6 @@ public class DiscusPlayerStatManager : PlayerStatManagerBase
 
         // Power + 1 keeps zero Power from zeroing the result; e.g. summed speed 2 and Power 1 give
         // 2 * 100 * 2 * 0.275 = 110.
-        float result = summedAverageSpeed * 100f * (PlayerStatsSingleton.Instance.Power + 1f) * 0.275f;
-        return result;
+        return summedAverageSpeed * 100f * (PlayerStatsSingleton.Instance.Power + 1f) * 0.275f;
     }
 }

@@ -362,10 +362,9 @@ public class FifteenHundredDummyPlayerManager : ManagerBase
 		
 		if(character != null)
 		{
-			FifteenHundredAnimationManager animationManager = character.GetComponentInChildren(typeof(FifteenHundredAnimationManager)) as FifteenHundredAnimationManager;
 			// The animation manager is cleaned up before the object is destroyed; Destroy on a
 			// null reference from a failed Find is left to Unity.
-			animationManager.CleanUpForDestruction();
+			(character.GetComponentInChildren(typeof(FifteenHundredAnimationManager)) as FifteenHundredAnimationManager).CleanUpForDestruction();
 		}
 		
 		UnityEngine.Object.Destroy(character);

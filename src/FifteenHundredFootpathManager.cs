@@ -26,8 +26,7 @@ public class FifteenHundredFootpathManager : MonoBehaviour, IFifteenHundredFootp
 	/// </summary>
 	public Vector3 GetPositionAtTime(float time, PlayerStateEnum state)
 	{
-		var placementCurve = GetCurveForState(state);
-		return placementCurve.GetPositionAtTime(time);
+		return GetCurveForState(state).GetPositionAtTime(time);
 	}
 
 	/// <summary>

@@ -181,8 +181,7 @@ public class FifteenHundredGuiSpriteUIComponenet : GuiSpriteUiManagerBaseSingle
         {
             // Maps ScoreTotal from 0.30..1.00 onto 0..1. For example, 0.65 gives (0.65 - 0.30) /
             // 0.70 = 0.5. Scores below 0.30 give a negative value.
-            float p = (statManager.ScoreTotal - 0.30f) * OneOverScores;
-            progressBar.value = p;
+            progressBar.value = (statManager.ScoreTotal - 0.30f) * OneOverScores;
         }
     }
 

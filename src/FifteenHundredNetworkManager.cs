@@ -133,8 +133,7 @@ using UnityEngine;
                     {
                         break;
                     }
-                    PlayerStateEnum oldState = (PlayerStateEnum)Enum.Parse(typeof(PlayerStateEnum), splitDownMessage[1]);
-                    dummyPlayerManager.PlayerState = oldState;
+                    dummyPlayerManager.PlayerState = (PlayerStateEnum)Enum.Parse(typeof(PlayerStateEnum), splitDownMessage[1]);
                     break;
 
                 case FifteenHundredNetworkMessageType.RegisterNewAttempt:

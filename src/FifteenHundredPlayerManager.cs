@@ -228,8 +228,7 @@ public class FifteenHundredPlayerManager : ManagerBase, IFifteenHundredPlayerMan
         
         // Snaps the runner to the first point of the running path so the lap starts there whatever
         // the start animation left.
-        var position = footpathManager.GetPositionAtTime(0f, PlayerStateEnum.Running);
-        transform.position = position + MultiplayerPositionOffset;
+        transform.position = footpathManager.GetPositionAtTime(0f, PlayerStateEnum.Running) + MultiplayerPositionOffset;
       }
       else
       {

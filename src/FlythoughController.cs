@@ -40,8 +40,7 @@ public class FlythoughController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Vector3 pos = bezierManager.GetPositionAtTime(0.01f);
-		transform.LookAt(pos);
+		transform.LookAt(bezierManager.GetPositionAtTime(0.01f));
 	}
 	
 	// Update is called once per frame

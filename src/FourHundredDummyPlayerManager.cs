@@ -346,10 +346,7 @@ public class FourHundredDummyPlayerManager : ManagerBase
 		
 		if(parentPlayer != null)
 		{
-			FourHundredAnimationManager animationManager = 
-				parentPlayer.GetComponentInChildren(typeof(FourHundredAnimationManager)) as FourHundredAnimationManager;
-			
-			animationManager.CleanUpForDestruction();
+			(parentPlayer.GetComponentInChildren(typeof(FourHundredAnimationManager)) as FourHundredAnimationManager).CleanUpForDestruction();
 			
 		}
 		

@@ -30,9 +30,7 @@ public class FourHundredFootpathManager : MonoBehaviour, FourHundredEvent.IFourH
 	/// </summary>
 	public Vector3 GetPositionAtTime(float time, FourHundredEvent.PlayerStateEnum state)
 	{
-		IBezierCurveManager curve = GetCurveForState(state);
-		
-		return curve.GetPositionAtTime(time);
+		return GetCurveForState(state).GetPositionAtTime(time);
 	}
 	
 	public void RepositionCurve(Vector3 position, FourHundredEvent.PlayerStateEnum state, bool MoveAll)
