@@ -342,7 +342,7 @@ public class DiscusCameraManager : ManagerBase
     {
         returnBackToPlayer = false;
         //time to linger on the lcation the discus landed
-        yield return new WaitForSeconds(2);
+        yield return new WaitForSeconds(DiscusConstants.TimeToLingerOnLandedDiscus);
 
         returnBackToPlayer = true;
 

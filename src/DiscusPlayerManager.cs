@@ -324,7 +324,7 @@ public class DiscusPlayerManager : ManagerBase, IDiscusPlayerManager
                         // The release angle is measured around a full circle, so success means
                         // within 25 degrees on either side of the reference direction (0 to 25 or
                         // 335 to 360). Any other angle is a foul.
-                        if (currentThrowAngle < 25f || currentThrowAngle > 335f)
+                        if (currentThrowAngle < DiscusConstants.AngleThatThrowIsValid || currentThrowAngle > 360f - DiscusConstants.AngleThatThrowIsValid)
                         {
                             CurrentThrowResult = ThrowResult.Success;
                         }

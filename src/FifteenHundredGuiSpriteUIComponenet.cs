@@ -32,7 +32,7 @@ public class FifteenHundredGuiSpriteUIComponenet : GuiSpriteUiManagerBaseSingle
     /// Reciprocal of the 0.70 span left above the 0.30 offset used in MyUpdate, so a ScoreTotal of
     /// 0.30 gives 0 and 1.00 gives 1.
     /// </summary>
-    private float OneOverScores = 1 / 0.70f;
+    private float OneOverScores = 1 / (FifteenHundredEvent.FifteenHundredConstants.MaximumScoreForPlayer - FifteenHundredEvent.FifteenHundredConstants.MinimumScoreForPlayer);
 
     #endregion
 
@@ -181,7 +181,7 @@ public class FifteenHundredGuiSpriteUIComponenet : GuiSpriteUiManagerBaseSingle
         {
             // Maps ScoreTotal from 0.30..1.00 onto 0..1. For example, 0.65 gives (0.65 - 0.30) /
             // 0.70 = 0.5. Scores below 0.30 give a negative value.
-            progressBar.value = (statManager.ScoreTotal - 0.30f) * OneOverScores;
+            progressBar.value = (statManager.ScoreTotal - FifteenHundredEvent.FifteenHundredConstants.MinimumScoreForPlayer) * OneOverScores;
         }
     }
 

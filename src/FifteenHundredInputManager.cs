@@ -147,7 +147,7 @@ using Debug = UnityEngine.Debug;
                     if (strokeDictionary.ContainsKey(myTouch.fingerId))
                     {
                         // this finger went backwards (has stopped going up
-                        if (myTouch.deltaPosition.y <= 36f)
+                        if (myTouch.deltaPosition.y <= Constants.ThresholdForNegativeTouchResponses)
                         {
                             strokeDictionary[myTouch.fingerId].DistanceX -= myTouch.deltaPosition.x;
                             strokeDictionary[myTouch.fingerId].DistanceY -= myTouch.deltaPosition.y;
@@ -176,7 +176,7 @@ using Debug = UnityEngine.Debug;
 
                         if (!s.Invalid)
                         {
-                            if (s.DistanceY > 60f)
+                            if (s.DistanceY > Constants.StrokeLengthMinimum)
                             {
                                 float thisStrokeTime = Time.time - s.StartTime;
 

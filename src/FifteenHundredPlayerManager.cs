@@ -235,7 +235,7 @@ public class FifteenHundredPlayerManager : ManagerBase, IFifteenHundredPlayerMan
         animationManager.SetAnimationTimePoint(PlayerState, PlayerPathTimer);
         // Path timer rate is 0.4 times the stat factor times 4; a factor of 1 gives 1.6 per
         // second.
-        PlayerPathTimer += UnityEngine.Time.deltaTime * ((0.4f * playerStatManager.ScoreTotalStatAffected) * 4);
+        PlayerPathTimer += UnityEngine.Time.deltaTime * ((FifteenHundredConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotalStatAffected) * 4);
       }
       break;
 
@@ -291,7 +291,7 @@ public class FifteenHundredPlayerManager : ManagerBase, IFifteenHundredPlayerMan
         
         // Lap rate is 0.4 times the stat factor times 0.1; a factor of 1 gives 0.04 per second, so
         // a full lap takes 25 seconds.
-        PlayerPathTimer += UnityEngine.Time.deltaTime * ((0.4f * playerStatManager.ScoreTotalStatAffected) * 0.1f);
+        PlayerPathTimer += UnityEngine.Time.deltaTime * ((FifteenHundredConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotalStatAffected) * 0.1f);
       }
       break;
 
@@ -310,7 +310,7 @@ public class FifteenHundredPlayerManager : ManagerBase, IFifteenHundredPlayerMan
         animationManager.SetAnimationTimePoint(PlayerState, PlayerPathTimer);
         nextPosition = footpathManager.GetPositionAtTime(PlayerPathTimer, PlayerState);
         transform.position = nextPosition + MultiplayerPositionOffset;
-        PlayerPathTimer += UnityEngine.Time.deltaTime * ((0.4f * playerStatManager.ScoreTotalStatAffected) * 4);
+        PlayerPathTimer += UnityEngine.Time.deltaTime * ((FifteenHundredConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotalStatAffected) * 4);
       }
 
       break;
@@ -345,7 +345,7 @@ public class FifteenHundredPlayerManager : ManagerBase, IFifteenHundredPlayerMan
       else
       {
         animationManager.SetAnimationTimePoint(PlayerState, PlayerPathTimer);
-        PlayerPathTimer += UnityEngine.Time.deltaTime * ((0.4f * playerStatManager.ScoreTotalStatAffected) * 4);
+        PlayerPathTimer += UnityEngine.Time.deltaTime * ((FifteenHundredConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotalStatAffected) * 4);
       }
 
       break;
