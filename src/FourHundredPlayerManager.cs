@@ -258,10 +258,10 @@ using UnityEngine;
                             base.transform.position = this.nextPosition + this.MultiplayerPositionOffset;
                             // Looks 0.01 ahead on the path to get the heading; the signed angle
                             // from the cross product's y turns the body onto the tangent.
-                            Vector3 next = this.footpathManager.GetPositionAtTime(this.PlayerPathTimer * 1f + 0.01f, this.PlayerState) - this.nextPosition;
-                            float angle = Vector3.Angle(this.ActualPlayerModel.up, next);
-                            Vector3 vector = Vector3.Cross(this.ActualPlayerModel.up, next);
-                            if (vector.y > 0f)
+                            Vector3 heading = this.footpathManager.GetPositionAtTime(this.PlayerPathTimer * 1f + 0.01f, this.PlayerState) - this.nextPosition;
+                            float angle = Vector3.Angle(this.ActualPlayerModel.up, heading);
+                            Vector3 cross = Vector3.Cross(this.ActualPlayerModel.up, heading);
+                            if (cross.y > 0f)
                             {
                                 angle = -angle;
                             }

@@ -45,11 +45,11 @@ public class FourHundredPositionableBezierCurveManager : BezierCurveManager, IBe
 		IBezierWaypoint anchor = waypointList[0];
 		
 		//difference in the two
-		Vector3 position = anchor.CurrentPosition - desiredPosition;
+		Vector3 offset = anchor.CurrentPosition - desiredPosition;
 		
 		// Example: anchor at (5,0,0) and desired (3,0,0) gives an offset of (2,0,0), which moves
 		// the transform by (-2,0,0).
-		transform.position = transform.position - position;
+		transform.position = transform.position - offset;
 	}
 	
 	

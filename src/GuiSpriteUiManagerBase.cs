@@ -311,21 +311,21 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
             int slideValueMax = 42;
             int slideValueMin = 1;
             Vector3 pos = spriteToSlideInOut.clientTransform.position;
-            float MagicSlideNumber = 60;
+            float slideSpeed = 60;
 
             while (true)
             {
                 if (slidingIn)
                 {
                     // Do the slide
-                    if (pos.y - MagicSlideNumber * Time.deltaTime <= slideValueMin)
+                    if (pos.y - slideSpeed * Time.deltaTime <= slideValueMin)
                     {
                         pos.y = slideValueMin;
                         spriteToSlideInOut.clientTransform.position = pos;
                         spriteToSlideInOut.transform();
                         break;
                     }
-                    spriteToSlideInOut.clientTransform.Translate(0, -MagicSlideNumber * Time.deltaTime, 0);
+                    spriteToSlideInOut.clientTransform.Translate(0, -slideSpeed * Time.deltaTime, 0);
                     spriteToSlideInOut.transform();
 
                    
@@ -334,7 +334,7 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
                 else
                 {
                     // Do the slide
-                    if (pos.y + MagicSlideNumber * Time.deltaTime >= slideValueMax)
+                    if (pos.y + slideSpeed * Time.deltaTime >= slideValueMax)
                     {
                         pos.y = slideValueMax;
                         spriteToSlideInOut.clientTransform.position = pos;
@@ -343,7 +343,7 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
                     }
                     else
                     {
-                        spriteToSlideInOut.clientTransform.Translate(0, MagicSlideNumber * Time.deltaTime, 0);
+                        spriteToSlideInOut.clientTransform.Translate(0, slideSpeed * Time.deltaTime, 0);
                         spriteToSlideInOut.transform();
 
 
@@ -411,14 +411,14 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
             Vector3 pos = spriteToSlideInOut.clientTransform.position;
 
             print("SLIDER POS is " + pos);
-            float MagicSlideNumber = 60;
+            float slideSpeed = 60;
 
             while (true)
             {
                 if (slidingIn)
                 {
                     // Do the slide
-                    if (pos.y - MagicSlideNumber * Time.deltaTime <= slideValueMin)
+                    if (pos.y - slideSpeed * Time.deltaTime <= slideValueMin)
                     {
                         pos.y = slideValueMin;
                         spriteToSlideInOut.clientTransform.position = pos;
@@ -427,14 +427,14 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
                     }
                     else
                     {
-                        spriteToSlideInOut.clientTransform.Translate(0, -MagicSlideNumber * Time.deltaTime, 0);
+                        spriteToSlideInOut.clientTransform.Translate(0, -slideSpeed * Time.deltaTime, 0);
                         spriteToSlideInOut.transform();
                     }
                 }
                 else
                 {
                     // Do the slide
-                    if (pos.y + MagicSlideNumber * Time.deltaTime >= slideValueMax)
+                    if (pos.y + slideSpeed * Time.deltaTime >= slideValueMax)
                     {
                         pos.y = slideValueMax;
                         spriteToSlideInOut.clientTransform.position = pos;
@@ -443,7 +443,7 @@ public class GuiSpriteUiManagerBase : ManagerBase, IGuiSpriteUiManager
                     }
                     else
                     {
-                        spriteToSlideInOut.clientTransform.Translate(0, MagicSlideNumber * Time.deltaTime, 0);
+                        spriteToSlideInOut.clientTransform.Translate(0, slideSpeed * Time.deltaTime, 0);
                         spriteToSlideInOut.transform();
 
 

@@ -161,14 +161,14 @@ public class GuiSpriteUiManagerBaseMulti : GuiSpriteUiManagerBase
         pos.Add(scoreLightsList[0].clientTransform.position);
         pos.Add(scoreLightsList[1].clientTransform.position);
         pos.Add(scoreLightsList[2].clientTransform.position);
-        float MagicSlideNumber = 60.0f;
+        float slideSpeed = 60.0f;
         while (true)
         {
             if (slidingIn)
             {
                 // Only light 0 is tested; the other two are assumed to share its y because they
                 // always move together.
-                if (pos[0].y - MagicSlideNumber * Time.deltaTime <= slideValueMin)
+                if (pos[0].y - slideSpeed * Time.deltaTime <= slideValueMin)
                 {
                     //check for overshoot
                     pos[0] = new Vector3(pos[0].x, slideValueMin, pos[0].z);
@@ -183,16 +183,16 @@ public class GuiSpriteUiManagerBaseMulti : GuiSpriteUiManagerBase
                     break;
                 }
                 
-                scoreLightsList[0].clientTransform.Translate(0, -MagicSlideNumber * Time.deltaTime, 0);
+                scoreLightsList[0].clientTransform.Translate(0, -slideSpeed * Time.deltaTime, 0);
                 scoreLightsList[0].transform();
-                scoreLightsList[1].clientTransform.Translate(0, -MagicSlideNumber * Time.deltaTime, 0);
+                scoreLightsList[1].clientTransform.Translate(0, -slideSpeed * Time.deltaTime, 0);
                 scoreLightsList[1].transform();
-                scoreLightsList[2].clientTransform.Translate(0, -MagicSlideNumber * Time.deltaTime, 0);
+                scoreLightsList[2].clientTransform.Translate(0, -slideSpeed * Time.deltaTime, 0);
                 scoreLightsList[2].transform();
             }
             else
             {
-                if (pos[0].y + MagicSlideNumber * Time.deltaTime >= slideValueMax)
+                if (pos[0].y + slideSpeed * Time.deltaTime >= slideValueMax)
                 {
                     //check for overshoot
                     pos[0] = new Vector3(pos[0].x, slideValueMax, pos[0].z);
@@ -207,11 +207,11 @@ public class GuiSpriteUiManagerBaseMulti : GuiSpriteUiManagerBase
                     break;
                 }
 
-                scoreLightsList[0].clientTransform.Translate(0, MagicSlideNumber * Time.deltaTime, 0);
+                scoreLightsList[0].clientTransform.Translate(0, slideSpeed * Time.deltaTime, 0);
                 scoreLightsList[0].transform();
-                scoreLightsList[1].clientTransform.Translate(0, MagicSlideNumber * Time.deltaTime, 0);
+                scoreLightsList[1].clientTransform.Translate(0, slideSpeed * Time.deltaTime, 0);
                 scoreLightsList[1].transform();
-                scoreLightsList[2].clientTransform.Translate(0, MagicSlideNumber * Time.deltaTime, 0);
+                scoreLightsList[2].clientTransform.Translate(0, slideSpeed * Time.deltaTime, 0);
                 scoreLightsList[2].transform();
             }
             yield return new WaitForEndOfFrame();

@@ -41,8 +41,8 @@ public class HighjumpFootpathManager : MonoBehaviour, IFootpathManager
     public Vector3 GetVectorToCentreOfMat(Vector3 currentPosition)
     {
         // Looked up on every call rather than cached.
-        Transform matCurveTransform = GameObject.Find("CentreOfMat").GetComponent(typeof(Transform)) as Transform;
-        Vector3 difference = matCurveTransform.position - currentPosition;
+        Transform centreOfMatTransform = GameObject.Find("CentreOfMat").GetComponent(typeof(Transform)) as Transform;
+        Vector3 difference = centreOfMatTransform.position - currentPosition;
         return difference;
     }
     

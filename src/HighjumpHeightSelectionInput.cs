@@ -101,13 +101,13 @@ public class HighjumpHeightSelectionInput : ManagerBase, IHeightSelectionInput {
 			{
 				// One bar step is added for every 3 pixels of movement. Example: a delta of 9
 				// gives int(3) + 1, which is 4 steps.
-				int whichIsBigger = (int)(delta * OneOverThree);
-				heightSelectionManager.NewHeightInput(true, (whichIsBigger + 1));
+				int extraSteps = (int)(delta * OneOverThree);
+				heightSelectionManager.NewHeightInput(true, (extraSteps + 1));
 			}
 			else if (delta < -2.5)
 			{
-				int whichIsBigger = (int)(-delta * OneOverThree);
-				heightSelectionManager.NewHeightInput(false, (whichIsBigger + 1));
+				int extraSteps = (int)(-delta * OneOverThree);
+				heightSelectionManager.NewHeightInput(false, (extraSteps + 1));
 			}
 			
 			// Reads the touch again after each physics step until the finger lifts.

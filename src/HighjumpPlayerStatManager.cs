@@ -56,16 +56,16 @@ public class HighjumpPlayerStatManager : PlayerStatManagerBase {
 		
 		
 		float timeDifference = CalculateTimeDifference(1.6f);
-		float newTotalScore = (distance * time) / timeDifference;
+		float scoreGain = (distance * time) / timeDifference;
 		
 		// A ratio of zero or below gives NaN or negative infinity here, which the guard below
 		// skips. A ratio under 1 gives a negative gain, so a stroke can lower the score. A ratio
 		// of 100 gives 2 × 0.06 = 0.12 before Technique.
-		newTotalScore = Mathf.Log(newTotalScore, 10) * 0.06f;
+		scoreGain = Mathf.Log(scoreGain, 10) * 0.06f;
 
-		if(!float.IsNaN(newTotalScore) && !float.IsInfinity(newTotalScore))
+		if(!float.IsNaN(scoreGain) && !float.IsInfinity(scoreGain))
 		{
-			ScoreTotal += newTotalScore * PlayerStatsSingleton.Instance.Technique;
+			ScoreTotal += scoreGain * PlayerStatsSingleton.Instance.Technique;
 		}
 
 		KeepScoresWithinLimits();

@@ -24,9 +24,9 @@ public class HighjumpPositionableBezierCurveManager : BezierCurveManager, IBezie
 		
 		//Move the first waypoint to the desired position
 		
-		Vector3 originalStartPoint = -transform.forward;
+		Vector3 backDirection = -transform.forward;
 		// Rotates the whole curve so that its back direction, -forward, points along direction.
-		Quaternion rotation = Quaternion.FromToRotation(originalStartPoint, direction);
+		Quaternion rotation = Quaternion.FromToRotation(backDirection, direction);
 		transform.rotation = rotation;
 		
 		IBezierWaypoint firstWaypoint = waypointList[0];

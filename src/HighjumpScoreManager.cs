@@ -43,18 +43,18 @@ public class HighjumpScoreManager : ScoreManagerBase {
 		if (!OneAttemptSuccessful(player))
 			return 0;
 		
-		float highestScore = GetHighestHeightForHeat(player);
+		float highestHeight = GetHighestHeightForHeat(player);
 		
 		// Converts metres to centimetres. For example, 2.00m gives 0.8465 * (200 - 75)^1.42, which
 		// is roughly 812.
-		highestScore *= 100f;
+		highestHeight *= 100f;
 		
 		const float scoreMulti = 0.8465f;
 		const float zeroScoreHeight = 75f;
 		const float powFactor = 1.42f;
 		
 		// For heights below 0.75m the base is 0, and so is the score.
-		return (int)(scoreMulti * Mathf.Pow(Mathf.Max(0f, -(zeroScoreHeight - highestScore)),powFactor));
+		return (int)(scoreMulti * Mathf.Pow(Mathf.Max(0f, -(zeroScoreHeight - highestHeight)),powFactor));
 	}
 	
 	public override string GetAttemptString(CurrentPlayerEnum player) {

@@ -121,9 +121,9 @@ public class HundredMetresNetworkManager : NetworkManagerBase
                 dummyPlayerManager.PlayerState = dummyPlayerState;
                 break;
             case HundredMetresNetworkMessageType.RegisterNewAttempt:
-                float score;
+                float attemptTime;
                 if (splitMessage.Count < 3
-                    || !float.TryParse(splitMessage[1], NumberStyles.Float, CultureInfo.InvariantCulture, out score)
+                    || !float.TryParse(splitMessage[1], NumberStyles.Float, CultureInfo.InvariantCulture, out attemptTime)
                     || !Enum.IsDefined(typeof(CurrentPlayerEnum), splitMessage[2]))
                 {
                     break;
@@ -131,8 +131,8 @@ public class HundredMetresNetworkManager : NetworkManagerBase
                 CurrentPlayerEnum player = (CurrentPlayerEnum)Enum.Parse(typeof(CurrentPlayerEnum), splitMessage[2]);
                 // The received score is stored both as the other player's finish time and as that
                 // player's attempt.
-                playerManager.TimeWhenOtherPlayerFinished = score;
-                scoreManager.RegisterNewAttemptSingle(score, player);
+                playerManager.TimeWhenOtherPlayerFinished = attemptTime;
+                scoreManager.RegisterNewAttemptSingle(attemptTime, player);
                 break;
             case HundredMetresNetworkMessageType.FinishedInGame:
                 playerManager.HaveTheyFinishedEvent = true;

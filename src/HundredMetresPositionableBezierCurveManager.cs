@@ -23,9 +23,9 @@ public class HundredMetresPositionableBezierCurveManager : BezierCurveManager, I
 	/// </summary>
 	public void MoveAllWaypoint(Vector3 desiredPosition) {
 		IBezierWaypoint firstWaypoint = waypointList[0];		
-		Vector3 differenceXZ = firstWaypoint.CurrentPosition - desiredPosition;
+		Vector3 offset = firstWaypoint.CurrentPosition - desiredPosition;
 		
-		base.transform.position -= differenceXZ;
+		base.transform.position -= offset;
 	}
 	
 	/// <summary>
