@@ -36,8 +36,7 @@ public class FourHundredGuiManager : GuiManagerBase
         // The countdown is drawn only while the player is in ReadyToSet.
         if (playerManager.PlayerState == PlayerStateEnum.ReadyToSet)
         {
-            string Text = string.Format("{0:0.00}", playerManager.StartingTimer);
-            GUI.Label(new Rect(185, 424, 100, 50), Text, "LargeFontStyleLeftAll");
+            GUI.Label(new Rect(185, 424, 100, 50), string.Format("{0:0.00}", playerManager.StartingTimer), "LargeFontStyleLeftAll");
         }
         if (guiSpriteUIComponent.BarShouldBeIn)
         {

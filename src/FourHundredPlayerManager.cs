@@ -213,8 +213,7 @@ using UnityEngine;
                             this.PlayerState = PlayerStateEnum.Running;
                             // Snaps to the start of the running path so the lap does not begin
                             // from wherever the start animation left the body.
-                            Vector3 position = this.footpathManager.GetPositionAtTime(0f, PlayerStateEnum.Running);
-                            base.transform.position = position + this.MultiplayerPositionOffset;
+                            base.transform.position = this.footpathManager.GetPositionAtTime(0f, PlayerStateEnum.Running) + this.MultiplayerPositionOffset;
                         }
                         else
                         {

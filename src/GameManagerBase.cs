@@ -170,7 +170,7 @@ public abstract class GameManagerBase : ManagerBase
 		// not found and keep their old Paused value.
 		foreach (ManagerBase item in GameObject.FindObjectsOfType(typeof(ManagerBase)))
 		{
-			(item as ManagerBase).Paused = paused;
+			item.Paused = paused;
 		}
 	}
 

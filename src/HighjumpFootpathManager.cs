@@ -42,14 +42,12 @@ public class HighjumpFootpathManager : MonoBehaviour, IFootpathManager
     {
         // Looked up on every call rather than cached.
         Transform centreOfMatTransform = GameObject.Find("CentreOfMat").GetComponent(typeof(Transform)) as Transform;
-        Vector3 difference = centreOfMatTransform.position - currentPosition;
-        return difference;
+        return centreOfMatTransform.position - currentPosition;
     }
     
     public Vector3 GetPositionAtTime(float time, PlayerStateEnum state)
     {
-        IBezierCurveManager curve = GetCurveForState(state);
-        return curve.GetPositionAtTime(time);
+        return GetCurveForState(state).GetPositionAtTime(time);
     }
 
     public void RepositionCurve(Vector3 position, PlayerStateEnum state, Vector3 direction)

@@ -26,8 +26,7 @@ public class HighjumpPositionableBezierCurveManager : BezierCurveManager, IBezie
 		
 		Vector3 backDirection = -transform.forward;
 		// Rotates the whole curve so that its back direction, -forward, points along direction.
-		Quaternion rotation = Quaternion.FromToRotation(backDirection, direction);
-		transform.rotation = rotation;
+		transform.rotation = Quaternion.FromToRotation(backDirection, direction);
 		
 		IBezierWaypoint firstWaypoint = waypointList[0];
 		// Shifts the curve so that waypoint 0 lands on desiredPosition.

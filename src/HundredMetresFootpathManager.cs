@@ -25,9 +25,7 @@ public class HundredMetresFootpathManager : MonoBehaviour, IHundredMetresFootpat
 	/// </summary>
 	public Vector3 GetPositionAtTime(float time, PlayerStateEnum state)
 	{
-		IBezierCurveManager curveManager = GetCurveForState(state);
-			
-		return curveManager.GetPositionAtTime(time);
+		return GetCurveForState(state).GetPositionAtTime(time);
 	}
 	
 	public void RepositionCurve(Vector3 position, PlayerStateEnum state, bool MoveAll)

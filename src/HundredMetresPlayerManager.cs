@@ -220,8 +220,7 @@ public bool HaveTheyFinishedEvent {
 				
 				// Snaps the runner to the start of the running path before the first Running
 				// frame.
-				Vector3 vectorPosition = footpathManager.GetPositionAtTime(0, PlayerStateEnum.Running);				
-				transform.position = vectorPosition + this.MultiplayerPositionOffset;
+				transform.position = footpathManager.GetPositionAtTime(0, PlayerStateEnum.Running) + this.MultiplayerPositionOffset;
 			}
 			else {
 				this.animationManager.SetAnimationTimePoint(this.PlayerState, this.PlayerPathTimer);				
