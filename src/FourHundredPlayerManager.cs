@@ -220,7 +220,7 @@ using UnityEngine;
                             this.animationManager.SetAnimationTimePoint(this.PlayerState, this.PlayerPathTimer);
                             // Rate is 1.6 × stat score per second; at a score of 1 the start phase
                             // takes about 0.625 s.
-                            this.PlayerPathTimer += Time.deltaTime * (0.4f * this.playerStatManager.ScoreTotalStatAffected) * 4;
+                            this.PlayerPathTimer += Time.deltaTime * (FourHundredConstants.PlayerRunSpeedMaximum * this.playerStatManager.ScoreTotalStatAffected) * 4;
                         }
                     }
                     break;
@@ -267,7 +267,7 @@ using UnityEngine;
                             base.transform.Rotate(Vector3.up, -angle);
                             // Lap rate is 0.08 × stat score per second; at a score of 1 the lap
                             // takes 12.5 s.
-                            this.PlayerPathTimer += Time.deltaTime * (0.4f * this.playerStatManager.ScoreTotalStatAffected) * 0.2f;
+                            this.PlayerPathTimer += Time.deltaTime * (FourHundredConstants.PlayerRunSpeedMaximum * this.playerStatManager.ScoreTotalStatAffected) * 0.2f;
                         }
                         break;
                     }
@@ -287,7 +287,7 @@ using UnityEngine;
                             this.animationManager.SetAnimationTimePoint(this.PlayerState, this.PlayerPathTimer);
                             this.nextPosition = this.footpathManager.GetPositionAtTime(this.PlayerPathTimer, this.PlayerState);
                             base.transform.position = this.nextPosition + this.MultiplayerPositionOffset;
-                            this.PlayerPathTimer += Time.deltaTime * (0.4f * this.playerStatManager.ScoreTotalStatAffected) * 4;
+                            this.PlayerPathTimer += Time.deltaTime * (FourHundredConstants.PlayerRunSpeedMaximum * this.playerStatManager.ScoreTotalStatAffected) * 4;
                         }
                         break;
                     }
@@ -316,7 +316,7 @@ using UnityEngine;
                         else
                         {
                             this.animationManager.SetAnimationTimePoint(this.PlayerState, this.PlayerPathTimer);
-                            this.PlayerPathTimer += Time.deltaTime * (0.4f * this.playerStatManager.ScoreTotalStatAffected) * 4;
+                            this.PlayerPathTimer += Time.deltaTime * (FourHundredConstants.PlayerRunSpeedMaximum * this.playerStatManager.ScoreTotalStatAffected) * 4;
                         }
                     }
                     break;

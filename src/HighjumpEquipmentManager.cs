@@ -37,7 +37,7 @@ public class HighjumpEquipmentManager : ManagerBase, IEquipmentManager
     {   
         // One step of bar movement; the 0.02 must match the 0.02 used in MoveBar, or the stored
         // height drifts from the "ToMove" transform.
-        incrementToMoveBar = new Vector3(0, 0.02f, 0);
+        incrementToMoveBar = new Vector3(0, HighjumpConstants.BarIncrementAmmountGame, 0);
         gameManager = CommonSingletonManager.GetGameManager();
         // The highjump player manager is needed because PlayerTransform is read below to make the
         // player ignore the bar collider.
@@ -141,7 +141,7 @@ public class HighjumpEquipmentManager : ManagerBase, IEquipmentManager
                 equipment.HardResetPosition();
                 // Sets the starting height of 1.4; it sits inside the loop, so it is only set when
                 // the equipment list is non-empty.
-                CurrentBarHeight = 1.4f;
+                CurrentBarHeight = HighjumpConstants.InitialBarHeight;
             }
         }
         else if (gameState == GameState.Selection)
@@ -197,34 +197,34 @@ public class HighjumpEquipmentManager : ManagerBase, IEquipmentManager
     {
         if (up)
         {
-            if (CurrentBarHeight + 0.02f * number < 2.5f)  
+            if (CurrentBarHeight + HighjumpConstants.BarIncrementAmmountGame * number < HighjumpConstants.BarHeightMaximum)  
             {
                 toMoveTransform.position += incrementToMoveBar * number;
-                CurrentBarHeight += 0.02f * number;
+                CurrentBarHeight += HighjumpConstants.BarIncrementAmmountGame * number;
             }
             else//reach the top
             {
                 // Fractional step count, so the clamp lands exactly on the limit even when the gap
                 // is not a whole number of steps.
-                float count = (2.5f - CurrentBarHeight) / 0.02f;
+                float count = (HighjumpConstants.BarHeightMaximum - CurrentBarHeight) / HighjumpConstants.BarIncrementAmmountGame;
                 toMoveTransform.position += incrementToMoveBar * count;
-                CurrentBarHeight += 0.02f * count;
+                CurrentBarHeight += HighjumpConstants.BarIncrementAmmountGame * count;
             }
         }
         else
         {
             // The comparison is strict, so a move that would land exactly on 1.3 goes through the
             // clamp branch, which gives the same result.
-            if (CurrentBarHeight - 0.02f * number > 1.3f)//bottom height
+            if (CurrentBarHeight - HighjumpConstants.BarIncrementAmmountGame * number > HighjumpConstants.BarHeightMinimum)//bottom height
             {
                 toMoveTransform.position -= incrementToMoveBar * number;
-                CurrentBarHeight -= 0.02f * number;
+                CurrentBarHeight -= HighjumpConstants.BarIncrementAmmountGame * number;
             }
             else//reach the bottom
             {
-                float count = (CurrentBarHeight - 1.3f) / 0.02f;
+                float count = (CurrentBarHeight - HighjumpConstants.BarHeightMinimum) / HighjumpConstants.BarIncrementAmmountGame;
                 toMoveTransform.position -= incrementToMoveBar * count;
-                CurrentBarHeight -= 0.02f * count;
+                CurrentBarHeight -= HighjumpConstants.BarIncrementAmmountGame * count;
             }
         }
 
@@ -244,14 +244,14 @@ public class HighjumpEquipmentManager : ManagerBase, IEquipmentManager
         float heightDifference = CurrentBarHeight - finalPosition;
         if (heightDifference > 0)
         {
-            float number = heightDifference / 0.02f;
+            float number = heightDifference / HighjumpConstants.BarIncrementAmmountGame;
             int finalNumber = Mathf.RoundToInt(number);
             MoveBar(false, finalNumber);
         }
         else if (heightDifference < 0)
         {
             heightDifference = -heightDifference;
-            float number = heightDifference/ 0.02f;
+            float number = heightDifference/ HighjumpConstants.BarIncrementAmmountGame;
             int finalNumber = Mathf.RoundToInt(number);
             MoveBar(true, finalNumber);
         }

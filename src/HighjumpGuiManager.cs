@@ -110,7 +110,7 @@ public class HighjumpGuiManager : GuiManagerBase
             {
                 // The last stretch of the run path, 0.85 to 1.0 of the timer, is the window where
                 // the jump hint appears.
-                if (playerManager.PlayerPathTimer >= 0.85f && playerManager.PlayerPathTimer <= 1.0f)
+                if (playerManager.PlayerPathTimer >= HighjumpConstants.MinimumPointThatJumpIsValidOnRunup && playerManager.PlayerPathTimer <= 1.0f)
                 {
                     // The page check keeps the textures from being reassigned every frame while
                     // the page is unchanged.

@@ -57,7 +57,7 @@ public class HighjumpGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
         {
             // Set progressbar's value
             // Higher is better, not lower
-            progressBar.value = (statManager.ScoreTotal - 0.3f)*OneOverScores;
+            progressBar.value = (statManager.ScoreTotal - HighjumpConstants.MinimumScoreForPlayer)*OneOverScores;
 
             // Brings the top bar and lights back once the crash is past its first 0.15 of path
             // time; the BarShouldBeIn check keeps it from restarting the slide every frame.

@@ -102,7 +102,7 @@ public class HighjumpInputManager : InputManagerBase, IHighjumpInputManager
                             if (NewStrokeInput != null) NewStrokeInput(s.Distance, strokeDuration);
                         }
                     }
-                    else if (-s.Distance > 192 && NewJumpInput != null)
+                    else if (-s.Distance > HighjumpConstants.JumpSwipeMinimum && NewJumpInput != null)
                     {
                         NewJumpInput();
                     }

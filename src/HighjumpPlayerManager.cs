@@ -148,7 +148,7 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 			case PlayerStateEnum.Crashing:
 				// Crashing reached from a run-up timeout sets its slowdown speed here; a jump
 				// taken while crashing overwrites it with the same formula.
-				speedWhenRunningModeTransitioned = playerStatManager.ScoreTotal * 0.4f;
+				speedWhenRunningModeTransitioned = playerStatManager.ScoreTotal * HighjumpConstants.PlayerRunSpeedMaximum;
 				break;
             case PlayerStateEnum.Finished:
                 // Server only
@@ -224,7 +224,7 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 				    {
                         // Run-up speed scales with the score; a score of 2.5 gives 1 path unit per
                         // second, so the run-up ends in about 1 second.
-                        PlayerPathTimer += Time.deltaTime * (0.4f * playerStatManager.ScoreTotal);                  
+                        PlayerPathTimer += Time.deltaTime * (HighjumpConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotal);                  
 				    }
 				}
 			} else if (PlayerState == PlayerStateEnum.Crashing)
@@ -246,7 +246,7 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
                     // athlete stays in place while the timer runs on at half speed until Finished.
                     if (playerPathTimer < 0.25f)
 				    {
-						nextPosition = footpathManager.GetPositionAtTime(PlayerPathTimer * 4f, PlayerState);
+						nextPosition = footpathManager.GetPositionAtTime(PlayerPathTimer * HighjumpConstants.SpeedAtWhichTheRunningPartOfTheCrashCurveIsPlayed, PlayerState);
 				        transform.position = nextPosition;
 				        if (GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer)
 				        {
@@ -256,7 +256,7 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 				    {
 				        if (GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer)
 				        {
-                            playerPathTimer += Time.deltaTime * 0.5f;
+                            playerPathTimer += Time.deltaTime * HighjumpConstants.SpeedTheFallingDownPoleCrashAnimIsPlayed;
 				        }
 				    }
 				}
@@ -280,39 +280,39 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 				        transform.position = nextPosition;
 				        if (GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer)
 				        {
-				            PlayerPathTimer += Time.deltaTime * speedWhenRunningModeTransitioned * 1.5f;
+				            PlayerPathTimer += Time.deltaTime * speedWhenRunningModeTransitioned * HighjumpConstants.SpeedThatThePlayerJumpsWhenJumpingEarly;
 				        }
 				    } else
 				    {
 				        if (GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer)
 				        {
-				           PlayerPathTimer += Time.deltaTime * 0.4f;
+				           PlayerPathTimer += Time.deltaTime * HighjumpConstants.SpeedThatTheTurnAroundPartOfJumpEarlyPlays;
 				        }
 				    }
 				}
 			} else if (PlayerState == PlayerStateEnum.ReadyToJump) {
-                UpdateLoopForState(PlayerStateEnum.JumpingUp, 1f, 3f);
+                UpdateLoopForState(PlayerStateEnum.JumpingUp, 1f, HighjumpConstants.SpeedThatTheReadyToJumpAnimationPlays);
 
 			} else if (PlayerState == PlayerStateEnum.JumpingUp) {
-                UpdateLoopForState(PlayerStateEnum.Flipping, 1f, 3f);
+                UpdateLoopForState(PlayerStateEnum.Flipping, 1f, HighjumpConstants.SpeedThatTheJumpingUpAnimationPlays);
             }else if (PlayerState == PlayerStateEnum.Flipping) {
-                UpdateLoopForState(PlayerStateEnum.Falling, 1f, 3f);
+                UpdateLoopForState(PlayerStateEnum.Falling, 1f, HighjumpConstants.SpeedThatTheFlippingAnimationPlays);
             } else if (PlayerState == PlayerStateEnum.Falling) {
-                UpdateLoopForState(PlayerStateEnum.Landing, 1f, 3f);
+                UpdateLoopForState(PlayerStateEnum.Landing, 1f, HighjumpConstants.SpeedThatTheFallingpAnimationPlays);
             } else if (PlayerState == PlayerStateEnum.Landing) {			
 				// Either the bar falling or running into the mat before landing makes the landing
 				// a failure.
 				if (BarHasFallenOff || HasRunIntoMat) {
-                    UpdateLoopForState(PlayerStateEnum.LandFailure, 0.7f, 0.6f);
+                    UpdateLoopForState(PlayerStateEnum.LandFailure, 0.7f, HighjumpConstants.SpeedThatTheLandingAnimationPlays);
 				} else {
-				    UpdateLoopForState(PlayerStateEnum.LandSuccess, 0.7f, 0.6f);
+				    UpdateLoopForState(PlayerStateEnum.LandSuccess, 0.7f, HighjumpConstants.SpeedThatTheLandingAnimationPlays);
                 }
 			} else if (PlayerState == PlayerStateEnum.LandSuccess) {
-                UpdateLoopForState(PlayerStateEnum.Finished, 0.9f, 0.3f);
+                UpdateLoopForState(PlayerStateEnum.Finished, 0.9f, HighjumpConstants.SpeedThatTheLandSuccessAnimationPlays);
 			} else if (PlayerState == PlayerStateEnum.LandFailure) {
                 // A threshold of 0 never moves the athlete, so a failed landing only plays the
                 // animation.
-                UpdateLoopForState(PlayerStateEnum.Finished, 0f, 0.3f);
+                UpdateLoopForState(PlayerStateEnum.Finished, 0f, HighjumpConstants.SpeedThatTheLandFailureAnimationPlays);
 			}
 		}
 	}
@@ -492,12 +492,12 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 					// or crashing state and the timer.
 					AddBonusForJumpSweetSpot();
 					
-					speedWhenRunningModeTransitioned = playerStatManager.ScoreTotal * 0.4f;
+					speedWhenRunningModeTransitioned = playerStatManager.ScoreTotal * HighjumpConstants.PlayerRunSpeedMaximum;
 		            DirectionWhenRunningModeTransitioned = footpathManager.GetVectorToCentreOfMat(this.transform.position);
 				
 				    // A jump before 0.85 of the run-up is an early jump; from 0.85 on, or during
 				    // the crash grace period, it becomes a normal take-off.
-				    if (PlayerState == PlayerStateEnum.Running && PlayerPathTimer < 0.85f)
+				    if (PlayerState == PlayerStateEnum.Running && PlayerPathTimer < HighjumpConstants.MinimumPointThatJumpIsValidOnRunup)
 				    {
 				        PlayerState = PlayerStateEnum.EarlyJump;
 				        
@@ -522,13 +522,13 @@ public class HighjumpPlayerManager : ManagerBase, IHighjumpPlayerManager
 	{
 		// The sweet spot is the last 0.03 of the run-up or the first 0.03 of a crash; both add 0.3
 		// to the score.
-		if (playerState == PlayerStateEnum.Running && PlayerPathTimer > 0.97f)
+		if (playerState == PlayerStateEnum.Running && PlayerPathTimer > HighjumpConstants.JumpSweetSpotMarkerCutOffRunningSide)
 		{
-			playerStatManager.ScoreTotal += 0.3f;
+			playerStatManager.ScoreTotal += HighjumpConstants.JumpSweepSpotBonus;
 			
-		} else if (playerState == PlayerStateEnum.Crashing && PlayerPathTimer < 0.03f)
+		} else if (playerState == PlayerStateEnum.Crashing && PlayerPathTimer < HighjumpConstants.JumpSweetSpotMarkerCutOffCrashingSude)
 		{
-			playerStatManager.ScoreTotal += 0.3f;
+			playerStatManager.ScoreTotal += HighjumpConstants.JumpSweepSpotBonus;
 		}
 	}
 

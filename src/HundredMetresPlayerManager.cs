@@ -265,7 +265,7 @@ public bool HaveTheyFinishedEvent {
 				nextPosition = footpathManager.GetPositionAtTime(this.PlayerPathTimer, this.PlayerState);
 				transform.position = nextPosition + this.MultiplayerPositionOffset;
 				// At stat 1 this is 0.4 * 4 = 1.6 per second. SlowDown below uses the same rate.
-				this.PlayerPathTimer += Time.deltaTime * (0.4f * playerStatManager.ScoreTotalStatAffected) * 4;
+				this.PlayerPathTimer += Time.deltaTime * (HundredMetresConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotalStatAffected) * 4;
 
 			}
 			break;
@@ -293,7 +293,7 @@ public bool HaveTheyFinishedEvent {
 			else {
 					this.animationManager.SetAnimationTimePoint(this.PlayerState, this.PlayerPathTimer);
 				
-				this.PlayerPathTimer += Time.deltaTime * (0.4f * playerStatManager.ScoreTotalStatAffected) * 4;				
+				this.PlayerPathTimer += Time.deltaTime * (HundredMetresConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotalStatAffected) * 4;				
 			}
 			break;
 		

@@ -142,7 +142,7 @@ public class HurdlesGuiSpriteUIComponenet : GuiSpriteUiManagerBaseSingle
 		{
             // Example: ScoreTotal 0.65 gives (0.65 - 0.3) / 0.7 = 0.5. Values below 0.3 go
             // negative and values above 1.0 go past 1, because nothing clamps them here.
-			progressBar.value = (statManager.ScoreTotal - 0.3f) * OneOverScores;
+			progressBar.value = (statManager.ScoreTotal - HurdlesConstants.MinimumScoreForPlayer) * OneOverScores;
 		}
 	}
 
