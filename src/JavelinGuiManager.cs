@@ -103,9 +103,9 @@ public class JavelinGuiManager : GuiManagerBase
             else if (playerManager.PlayerState == PlayerStateEnum.RunUp)
             {
 
-                if (playerManager.PlayerPathTimer > .22f && CurrentInstructionPage != InstructionsPage.SwipeToRun)
+                if (playerManager.PlayerPathTimer > JavelinConstants.PointWherePlayerStartsRunningOnRunup && CurrentInstructionPage != InstructionsPage.SwipeToRun)
                     ResetInstructions(InstructionsPage.SwipeToRun);
-                if (playerManager.PlayerPathTimer >= .7f && playerManager.PlayerPathTimer <= 1.0f && CurrentInstructionPage != InstructionsPage.SwipeToThrow)
+                if (playerManager.PlayerPathTimer >= JavelinConstants.MinimumPointThatThrowIsValidOnRunup && playerManager.PlayerPathTimer <= 1.0f && CurrentInstructionPage != InstructionsPage.SwipeToThrow)
                     ResetInstructions(InstructionsPage.SwipeToThrow);
             }
         }

@@ -209,7 +209,7 @@ public class JavelinInputManager : InputManagerBase, IJavelinInputManager
                         // A throw needs more than 120 px up and more than 106.5 px right. The
                         // angle is the rise over the run; for example, 200 up and 200 right gives
                         // 45 degrees.
-                        if (-stroke.DistanceY > 120 && -stroke.DistanceX > 106.5f)
+                        if (-stroke.DistanceY > JavelinConstants.ThrowSwipeMinimumY && -stroke.DistanceX > JavelinConstants.ThrowSwipeMinimumX)
                         {
                             float angle = Mathf.Atan(-stroke.DistanceY / -stroke.DistanceX);
 

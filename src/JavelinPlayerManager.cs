@@ -525,7 +525,7 @@ public class JavelinPlayerManager : ManagerBase, IJavelinPlayerManager {
 	public void NewStrokeInput(float distance, float time){
 		if(GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer){
 			// Strokes only count after the first 0.22 of the run-up.
-			if(PlayerState == PlayerStateEnum.RunUp && PlayerPathTimer > .22f){
+			if(PlayerState == PlayerStateEnum.RunUp && PlayerPathTimer > JavelinConstants.PointWherePlayerStartsRunningOnRunup){
 				playerStatManager.OnNewStrokeInput(distance, time);
 			}
 		}
@@ -541,7 +541,7 @@ public class JavelinPlayerManager : ManagerBase, IJavelinPlayerManager {
 			if(gameManager.CurrentGameState == GameState.InGame && PlayerState == PlayerStateEnum.RunUp && !HasThrown){
 				// A throw before 0.7 of the run-up counts as early, unless it is before the ignore
 				// point, in which case it is dropped and the player may still throw.
-				if(PlayerState == PlayerStateEnum.RunUp && PlayerPathTimer < .7f){
+				if(PlayerState == PlayerStateEnum.RunUp && PlayerPathTimer < JavelinConstants.MinimumPointThatThrowIsValidOnRunup){
 					if(PlayerPathTimer < JavelinConstants.PointBeforeWhichWeIgnoreThrows){
 						//player threw too early
 						return;

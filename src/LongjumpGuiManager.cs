@@ -75,7 +75,7 @@ public class LongjumpGuiManager : GuiManagerBase
             // The jump prompt appears when the run-up path timer is between 0.8 and 1.0. The page
             // check stops it from being reset again on every frame.
             if (playerManager.PlayerState == PlayerStateEnum.Running &&
-                playerManager.PlayerPathTimer >= 0.8f && playerManager.PlayerPathTimer <= 1.0f &&
+                playerManager.PlayerPathTimer >= LongjumpConstants.MinimumPointThatJumpIsValidOnRunup && playerManager.PlayerPathTimer <= 1.0f &&
                 CurrentInstructionPage != InstructionsPage.SwipeToJump)
             {
                 ResetInstructions(InstructionsPage.SwipeToJump);

@@ -71,7 +71,7 @@ public class LongjumpInputManager : InputManagerBase , ILongjumpInputManager
 			WaitingSwipeInput();	
 		}
 		else if (playerManager.PlayerState == PlayerStateEnum.Running || (playerManager.PlayerState == PlayerStateEnum.ReadyToRun && 
-			playerManager.PlayerPathTimer >0.6f))
+			playerManager.PlayerPathTimer >LongjumpConstants.PointThatReadyToRunStartsRunning))
 		{
 			InGameInput();
 		}
@@ -129,7 +129,7 @@ public class LongjumpInputManager : InputManagerBase , ILongjumpInputManager
 				{
 					// A jump swipe needs both negated sums positive and large, which also keeps
 					// the divisor below away from zero.
-					if (-stroke.DistanceY > 192f && -stroke.DistanceX > 170.4f)
+					if (-stroke.DistanceY > LongjumpConstants.JumpSwipeMinimumY && -stroke.DistanceX > LongjumpConstants.JumpSwipeMinimumX)
 					{
 						// Jump angle in degrees from the two accumulated distances; for example
 						// 192 over 192 gives atan(1) = 45.

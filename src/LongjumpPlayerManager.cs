@@ -194,7 +194,7 @@ public class LongjumpPlayerManager : ManagerBase , ILongjumpPlayerManager
 				{
 					// Below 0.6 the run-up advances at a fixed rate; after that speed depends on
 					// ScoreTotal, so stroking sets the pace.
-					if (PlayerPathTimer < 0.6f)
+					if (PlayerPathTimer < LongjumpConstants.PointThatReadyToRunStartsRunning)
 					{
 						PlayerPathTimer += GetDeltaTime() * 0.4f;
 					}
@@ -431,7 +431,7 @@ public class LongjumpPlayerManager : ManagerBase , ILongjumpPlayerManager
 			if (gameManager.CurrentGameState == GameState.InGame && (PlayerState == PlayerStateEnum.Running) && !HasJumped)
 			{
 				//Jumped too early
-				if (PlayerState == PlayerStateEnum.Running && PlayerPathTimer < 0.8f)
+				if (PlayerState == PlayerStateEnum.Running && PlayerPathTimer < LongjumpConstants.MinimumPointThatJumpIsValidOnRunup)
 				{
 					PlayerState = PlayerStateEnum.JumpEarly;
 				}

@@ -347,7 +347,7 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 				GUI.Label(sizeOfTitleString, "Pentathlon", "LargeFontStyle");
 				GUI.DrawTexture(new Rect(406.5f,108f,211f,74f), playerOvalTexture);
 
-				GUI.Label(new Rect(457f,125f,127.8f,48f),string.Format("Select {0} events",5), "SmallFontStyle");
+				GUI.Label(new Rect(457f,125f,127.8f,48f),string.Format("Select {0} events",MainMenuConstants.NumberOfEventsForPentathlon), "SmallFontStyle");
 
 				// Returns true once the pentathlon picker finishes, and only then is the chosen
 				// list copied into the game mode.
