@@ -570,7 +570,7 @@ public class HurdlesPlayerManager : ManagerBase, IHurdlesPlayerManager {
 	{
 		foreach (Hurdle hurdle in FindObjectsOfType(typeof(Hurdle)))
 		{
-			(hurdle as Hurdle).ResetHurdle();		
+			hurdle.ResetHurdle();		
 		}
 	}
 
@@ -600,9 +600,8 @@ public class HurdlesPlayerManager : ManagerBase, IHurdlesPlayerManager {
 		// iterate through all the children of the character object
 		foreach (Transform child in newCharacter.GetComponentsInChildren(typeof(Transform))) {
 			// Get the callibration point for the camera but checking it's name....
-			Transform characterPart = child as Transform;
-			if (characterPart.name == "Bip01 Footsteps01"){
-				characterPart.gameObject.AddComponent(typeof(PlayerModel));
+			if (child.name == "Bip01 Footsteps01"){
+				child.gameObject.AddComponent(typeof(PlayerModel));
 				this.playerModel = newCharacter.GetComponentInChildren(typeof(PlayerModel)) as PlayerModel;
 				break;
 			}			

@@ -49,7 +49,6 @@ public class InputManagerBase : ManagerBase
     /// </summary>
     private void SingleTouchInput()
     {
-        int numberOfTouches = Input.touchCount;
         foreach (Touch touch in Input.touches)
         {
             if (touch.phase == TouchPhase.Began)

@@ -53,7 +53,7 @@ public class JavelinGameManager : GameManagerBase, IGameManager {
 				if(GameModeSingleton.Instance.CurrentPlayerMode == PlayerMode.MultiplayerWifi){
 					if(IsServer){
 						
-						scoreManager.RegisterNewAttemptMulti(GameAttempt, (ValueSuccessAttempt)attempt,CurrentPlayer);
+						scoreManager.RegisterNewAttemptMulti(GameAttempt, attempt,CurrentPlayer);
 						
 						networkManager.SendRegisterNewAttempMessage(GameAttempt,attempt.Success,attempt.Value,CurrentPlayer);
 						

@@ -154,9 +154,7 @@ public class JavelinGuiManager : GuiManagerBase
             if (scoreManager.AttemptsDictionaryMulti[player].ContainsKey(i))
             {
 
-                // A cast is used here because the dictionary stores attempts under a more general
-                // type. Any other attempt type stored for this event would throw here.
-                ValueSuccessAttempt attempt = (ValueSuccessAttempt)scoreManager.AttemptsDictionaryMulti[player][i];
+                ValueSuccessAttempt attempt = scoreManager.AttemptsDictionaryMulti[player][i];
                 if (attempt.Success)
                     GUI.DrawTexture(ResConstants.GetRedGreenLights(i), jumpLightGreen);
                 else

@@ -59,8 +59,7 @@ public class JavelinGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
         {
             // Maps ScoreTotal from 0.3 to 1.0 onto 0 to 1. For example, 0.65 gives (0.65 - 0.3) /
             // 0.7 = 0.5. Scores below 0.3 give a negative value.
-            float barValue = ((statManager.ScoreTotal - JavelinConstants.MinimumScoreForPlayer) * OneOverScores);
-            progressBar.value = barValue;
+            progressBar.value = ((statManager.ScoreTotal - JavelinConstants.MinimumScoreForPlayer) * OneOverScores);
 
 
 

@@ -426,8 +426,7 @@ public class JavelinPlayerManager : ManagerBase, IJavelinPlayerManager {
 	
 	private void OnJavelinHasLanded(){
 		// Straight-line 3D distance from PlayerEnd to where the javelin stopped.
-		float distance = Vector3.Distance(StartOfThrowPosition, RealJavelinManager.transform.position);
-		DistanceAttempt = distance;
+		DistanceAttempt = Vector3.Distance(StartOfThrowPosition, RealJavelinManager.transform.position);
 		DistanceAttemptValid = true;
 		
 		if(CurrentRelease == JavelinReleaseEnum.Normal){

@@ -94,10 +94,7 @@ public class JavelinPlayerStatManager : PlayerStatManagerBase {
 	public float GetJavelinThrowFactor() {
 		
 		// A score of 0.3 and power 1 give (600 + 1000) * 0.45 = 720.
-		float factor = (ScoreTotal * 2000 + PlayerStatsSingleton.Instance.Power * 1000) * 0.45f;
-		
-		
-		return factor;
+		return (ScoreTotal * 2000 + PlayerStatsSingleton.Instance.Power * 1000) * 0.45f;
 		
 	}
 	

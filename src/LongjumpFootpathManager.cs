@@ -22,9 +22,7 @@ public class LongjumpFootpathManager : MonoBehaviour, ILongjumpFootpathManager
 
     public Vector3 GetPositionAtTime(float time, PlayerStateEnum state)
     {
-        IBezierCurveManager curve = GetCurveForState(state);
-            
-        return curve.GetPositionAtTime(time);
+        return GetCurveForState(state).GetPositionAtTime(time);
     }
 
     public void RepositionCurve(Vector3 position, PlayerStateEnum state, bool MoveAll)

@@ -90,8 +90,7 @@ public class LongjumpGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
 		{
 			// ScoreTotal 0.3 fills nothing and 1.0 fills the bar, since OneOverScores is 1/0.7;
 			// for example 0.65 gives (0.65 - 0.3) * 1.4286 = 0.5.
-			float barValue =(statManager.ScoreTotal - LongjumpConstants.MinimumScoreForPlayer) * OneOverScores;
-			progressBar.value = barValue;
+			progressBar.value = (statManager.ScoreTotal - LongjumpConstants.MinimumScoreForPlayer) * OneOverScores;
 		}
 	}
 	

@@ -358,8 +358,7 @@ public class LongjumpPlayerManager : ManagerBase , ILongjumpPlayerManager
 	
 	private void CalculateAttemptScore()
 	{
-		float distance = Vector3.Distance(startOfSandPit.position, ActualPlayerModel.position);
-		DistanceAttempt = distance;
+		DistanceAttempt = Vector3.Distance(startOfSandPit.position, ActualPlayerModel.position);
 	}
 	
 	private void OnPlayerStateChanged(PlayerStateEnum playerState)

@@ -69,8 +69,7 @@ public class LongjumpPlayerStatManager : PlayerStatManagerBase
 
     public float GetLongjumpJumpFactor()
     {
-        float longjumpFactor = ScoreTotal * PlayerStatsSingleton.Instance.Leap*0.4f;
-        return longjumpFactor;
+        return ScoreTotal * PlayerStatsSingleton.Instance.Leap*0.4f;
     }
 
     private void KeepScoresWithinLimits()
