@@ -109,7 +109,7 @@ public class JavelinAnimationManager : AnimationManagerBase {
 	/// Sets the next player state only after the whole clip has played, so the state machine
 	/// follows the animation length.
 	/// </summary>
-	private IEnumerator PlayerThenTransitionPlayerState (AnimationState state,JavelinEvent.PlayerStateEnum playerstate){
+	private IEnumerator PlayThenTransitionPlayerState (AnimationState state,JavelinEvent.PlayerStateEnum playerstate){
 					
 				animation.Play(state.name);
 				
@@ -128,7 +128,7 @@ public class JavelinAnimationManager : AnimationManagerBase {
 					break;
 			case JavelinEvent.PlayerStateEnum.IdelToReady:
  					 
-					StartCoroutine(PlayerThenTransitionPlayerState(IdleToReadyAnimation,
+					StartCoroutine(PlayThenTransitionPlayerState(IdleToReadyAnimation,
 					                                               JavelinEvent.PlayerStateEnum.Waiting));
 					
 					break;

@@ -33,7 +33,7 @@ public class JavelinCameraManager : ManagerBase, IJavelinCameraManager {
 	/// AfterLand starts this. It holds on the javelin, then jumps the camera to the fixed finish
 	/// spot, looking at the player 1.5 units above their origin.
 	/// </summary>
-	IEnumerator TimeToLingerOnLandedDiscusCoroutine(){
+	IEnumerator TimeToLingerOnLandedJavelinCoroutine(){
 		ReturnBackToPlayer = false;
 		yield return new WaitForSeconds(JavelinEvent.JavelinConstants.TimeToLingerOnLandedDiscus);
 		ReturnBackToPlayer = true;
@@ -228,7 +228,7 @@ public class JavelinCameraManager : ManagerBase, IJavelinCameraManager {
 					break;
 
 			case JavelinEvent.PlayerStateEnum.AfterLand:
-			 		StartCoroutine(TimeToLingerOnLandedDiscusCoroutine());
+			 		StartCoroutine(TimeToLingerOnLandedJavelinCoroutine());
 			
 					break;
 			

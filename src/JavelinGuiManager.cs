@@ -68,8 +68,8 @@ public class JavelinGuiManager : GuiManagerBase
         // its top bar as in, so they appear together with that bar.
         if (guiSpriteUIComponent.BarShouldBeIn)
         {
-            string p1Name = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.PlayerOne) ? Player1 : Player2;
-            GUI.Label(ResConstants.PlayerNameText, p1Name, "MedFontStyle");
+            string playerName = (GameModeSingleton.Instance.CurrentPlayer == CurrentPlayerEnum.PlayerOne) ? Player1 : Player2;
+            GUI.Label(ResConstants.PlayerNameText, playerName, "MedFontStyle");
             GUI.Label(ResConstants.DistanceStringTextLeft, playerManager.DistanceAttemptString, "MedLargeFontStyleLeft");
             GUI.Label(ResConstants.EventNameText, "Javelin", "MedLargeFontStyle");
         }

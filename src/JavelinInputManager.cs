@@ -251,13 +251,13 @@ public class JavelinInputManager : InputManagerBase, IJavelinInputManager
                 for (int i = 0; i < fingerCount; i++)
                 {
 
-                    Touch mainFinger = Input.GetTouch(i);
+                    Touch touch = Input.GetTouch(i);
 
                     // Only rightward movement counts, summed over all fingers and across frames.
                     // Leftward moves neither add nor subtract.
-                    if (mainFinger.deltaPosition.x > 0)
+                    if (touch.deltaPosition.x > 0)
                     {
-                        leftRightSwipeCount += mainFinger.deltaPosition.x;
+                        leftRightSwipeCount += touch.deltaPosition.x;
 
                         // After 426 px of total rightward travel a start swipe fires, and the
                         // counter resets for the next one.

@@ -56,25 +56,25 @@ public class JavelinNetworkManager : NetworkManagerBase
     {
 
         // Empty entries are removed, so repeated spaces do not shift the field indexes.
-        List<string> newStrings = new List<string>(message.Split(new string[] { " " }, System.StringSplitOptions.RemoveEmptyEntries));
+        List<string> splitMessage = new List<string>(message.Split(new string[] { " " }, System.StringSplitOptions.RemoveEmptyEntries));
 
 
 
         // Messages shared by all events are handled by the base class first.
-        if (ProcessCommonNetworkMessage(newStrings))
+        if (ProcessCommonNetworkMessage(splitMessage))
             return;
 
 
 
-        if (newStrings.Count < 2)
+        if (splitMessage.Count < 2)
             return;
 
         // After the type token is removed, index 0 is the javelin sub-message, and its fields
         // start at index 1.
-        newStrings.RemoveAt(0);//remove the message type
-        if (!System.Enum.IsDefined(typeof(JavelinNetworkMessageType), newStrings[0]))
+        splitMessage.RemoveAt(0);//remove the message type
+        if (!System.Enum.IsDefined(typeof(JavelinNetworkMessageType), splitMessage[0]))
             return;
-        JavelinNetworkMessageType networkMessage = (JavelinNetworkMessageType)System.Enum.Parse(typeof(JavelinNetworkMessageType), newStrings[0]);
+        JavelinNetworkMessageType networkMessage = (JavelinNetworkMessageType)System.Enum.Parse(typeof(JavelinNetworkMessageType), splitMessage[0]);
 
 
 
@@ -82,33 +82,33 @@ public class JavelinNetworkManager : NetworkManagerBase
         {
             case JavelinNetworkMessageType.NewReleaseMessage:
 
-                float releaseX, releaseY, releaseZ, angle, throwFactor;
+                float throwX, throwY, throwZ, angle, throwFactor;
                 // Needs the release kind, x, y, z, angle and throw factor, in the order
                 // SendNewReleaseJavelinMessage writes them.
-                if (newStrings.Count < 7
-                    || !System.Enum.IsDefined(typeof(JavelinReleaseEnum), newStrings[1])
-                    || !float.TryParse(newStrings[2], NumberStyles.Float, CultureInfo.InvariantCulture, out releaseX)
-                    || !float.TryParse(newStrings[3], NumberStyles.Float, CultureInfo.InvariantCulture, out releaseY)
-                    || !float.TryParse(newStrings[4], NumberStyles.Float, CultureInfo.InvariantCulture, out releaseZ)
-                    || !float.TryParse(newStrings[5], NumberStyles.Float, CultureInfo.InvariantCulture, out angle)
-                    || !float.TryParse(newStrings[6], NumberStyles.Float, CultureInfo.InvariantCulture, out throwFactor))
+                if (splitMessage.Count < 7
+                    || !System.Enum.IsDefined(typeof(JavelinReleaseEnum), splitMessage[1])
+                    || !float.TryParse(splitMessage[2], NumberStyles.Float, CultureInfo.InvariantCulture, out throwX)
+                    || !float.TryParse(splitMessage[3], NumberStyles.Float, CultureInfo.InvariantCulture, out throwY)
+                    || !float.TryParse(splitMessage[4], NumberStyles.Float, CultureInfo.InvariantCulture, out throwZ)
+                    || !float.TryParse(splitMessage[5], NumberStyles.Float, CultureInfo.InvariantCulture, out angle)
+                    || !float.TryParse(splitMessage[6], NumberStyles.Float, CultureInfo.InvariantCulture, out throwFactor))
                     break;
 
-                JavelinReleaseEnum releaseEnum = (JavelinReleaseEnum)System.Enum.Parse(typeof(JavelinReleaseEnum), newStrings[1]);
-                Vector3 vector3 = new Vector3(releaseX, releaseY, releaseZ);
+                JavelinReleaseEnum releaseEnum = (JavelinReleaseEnum)System.Enum.Parse(typeof(JavelinReleaseEnum), splitMessage[1]);
+                Vector3 throwVector = new Vector3(throwX, throwY, throwZ);
 
-                playerManager.ReplaceWithRealJavelin(releaseEnum, vector3, angle, throwFactor);
+                playerManager.ReplaceWithRealJavelin(releaseEnum, throwVector, angle, throwFactor);
 
                 break;
 
             case JavelinNetworkMessageType.UpdatePlayerPathTimer:
                 int state;
                 float pathTime, pathScoreTotal, pathTimeStamp;
-                if (newStrings.Count < 5
-                    || !int.TryParse(newStrings[1], out state)
-                    || !float.TryParse(newStrings[2], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTime)
-                    || !float.TryParse(newStrings[3], NumberStyles.Float, CultureInfo.InvariantCulture, out pathScoreTotal)
-                    || !float.TryParse(newStrings[4], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTimeStamp))
+                if (splitMessage.Count < 5
+                    || !int.TryParse(splitMessage[1], out state)
+                    || !float.TryParse(splitMessage[2], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTime)
+                    || !float.TryParse(splitMessage[3], NumberStyles.Float, CultureInfo.InvariantCulture, out pathScoreTotal)
+                    || !float.TryParse(splitMessage[4], NumberStyles.Float, CultureInfo.InvariantCulture, out pathTimeStamp))
                     break;
                 // A path-timer update is applied only when this side is already in the same player
                 // state, so updates from an earlier or later state are ignored.
@@ -125,10 +125,10 @@ public class JavelinNetworkManager : NetworkManagerBase
             case JavelinNetworkMessageType.PlayerStateChanged:
 
                 // Player states travel by enum name here, but as an int in path-timer updates.
-                if (newStrings.Count < 2 || !System.Enum.IsDefined(typeof(PlayerStateEnum), newStrings[1]))
+                if (splitMessage.Count < 2 || !System.Enum.IsDefined(typeof(PlayerStateEnum), splitMessage[1]))
                     break;
 
-                PlayerStateEnum javelinState = (PlayerStateEnum)System.Enum.Parse(typeof(PlayerStateEnum), newStrings[1]);
+                PlayerStateEnum javelinState = (PlayerStateEnum)System.Enum.Parse(typeof(PlayerStateEnum), splitMessage[1]);
                 playerManager.PlayerState = javelinState;
 
                 break;
@@ -137,15 +137,15 @@ public class JavelinNetworkManager : NetworkManagerBase
                 int attemptNum;
                 bool attemptSuccess;
                 float attemptValue;
-                if (newStrings.Count < 5
-                    || !int.TryParse(newStrings[1], out attemptNum)
-                    || !bool.TryParse(newStrings[2], out attemptSuccess)
-                    || !float.TryParse(newStrings[3], NumberStyles.Float, CultureInfo.InvariantCulture, out attemptValue)
-                    || !System.Enum.IsDefined(typeof(CurrentPlayerEnum), newStrings[4]))
+                if (splitMessage.Count < 5
+                    || !int.TryParse(splitMessage[1], out attemptNum)
+                    || !bool.TryParse(splitMessage[2], out attemptSuccess)
+                    || !float.TryParse(splitMessage[3], NumberStyles.Float, CultureInfo.InvariantCulture, out attemptValue)
+                    || !System.Enum.IsDefined(typeof(CurrentPlayerEnum), splitMessage[4]))
                     break;
 
                 ValueSuccessAttempt attempt = new ValueSuccessAttempt(attemptValue, attemptSuccess);
-                CurrentPlayerEnum currentPlayer = (CurrentPlayerEnum)System.Enum.Parse(typeof(CurrentPlayerEnum), newStrings[4]);
+                CurrentPlayerEnum currentPlayer = (CurrentPlayerEnum)System.Enum.Parse(typeof(CurrentPlayerEnum), splitMessage[4]);
 
                 scoreManager.RegisterNewAttemptMulti(attemptNum, attempt, currentPlayer);
 
@@ -203,10 +203,10 @@ public class JavelinNetworkManager : NetworkManagerBase
     }
 
 
-    internal void SendNewReleaseJavelinMessage(JavelinReleaseEnum releaseEnum, Vector3 vector3, float angle, float throwFactor)
+    internal void SendNewReleaseJavelinMessage(JavelinReleaseEnum releaseEnum, Vector3 throwVector, float angle, float throwFactor)
     {
         string message = JavelinNetworkMessageType.NewReleaseMessage.ToString();
-        message += " " + releaseEnum.ToString() + " " + vector3.x.ToString(CultureInfo.InvariantCulture) + " " + vector3.y.ToString(CultureInfo.InvariantCulture) + " " + vector3.z.ToString(CultureInfo.InvariantCulture) + " " + angle.ToString(CultureInfo.InvariantCulture) + " " + throwFactor.ToString(CultureInfo.InvariantCulture);
+        message += " " + releaseEnum.ToString() + " " + throwVector.x.ToString(CultureInfo.InvariantCulture) + " " + throwVector.y.ToString(CultureInfo.InvariantCulture) + " " + throwVector.z.ToString(CultureInfo.InvariantCulture) + " " + angle.ToString(CultureInfo.InvariantCulture) + " " + throwFactor.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.JavelinMessage, NetworkMessageType.EventSpecificMessage, message);
     }

@@ -38,7 +38,7 @@ public class JavelinPlayerManager : ManagerBase, IJavelinPlayerManager {
     
     //Declerations for new javelin
     
-    private bool hasJumped;
+    private bool hasThrown;
 
     //Declerations for move player to pit
     
@@ -101,10 +101,10 @@ public class JavelinPlayerManager : ManagerBase, IJavelinPlayerManager {
 	
 	public bool HasThrown{
 		get{
-			return hasJumped;
+			return hasThrown;
 		}
 		set{
-			hasJumped = value;
+			hasThrown = value;
 		}
 	}
     

@@ -133,8 +133,8 @@ public class LongjumpInputManager : InputManagerBase , ILongjumpInputManager
 					{
 						// Jump angle in degrees from the two accumulated distances; for example
 						// 192 over 192 gives atan(1) = 45.
-						float killAtan = Mathf.Atan(-stroke.DistanceY / -stroke.DistanceX);
-						playerManager.NewJumpInput(killAtan * Mathf.Rad2Deg);
+						float jumpAngleRadians = Mathf.Atan(-stroke.DistanceY / -stroke.DistanceX);
+						playerManager.NewJumpInput(jumpAngleRadians * Mathf.Rad2Deg);
 					}
 				}
 			}

@@ -224,10 +224,10 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 		
 		// Runs after the switch, so for Training the reentrant SingleEventSelect call sets "Single
 		// Event" first and this line overwrites it with "Training".
-		titleString = SetTitleString(menuOption);			
+		titleString = GetTitleString(menuOption);			
 	}
 	
-	string SetTitleString(MainMenu.MenuOption menuOption)
+	string GetTitleString(MainMenu.MenuOption menuOption)
 	{
 		switch(menuOption)
 		{
@@ -427,7 +427,7 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 
 		// Row index. Rows are 108 pixels apart from y = 204, so row 4 (hurdles and pole vault)
 		// sits at 204 + 432 = 636.
-		int count = 0;
+		int row = 0;
 
 		if (GUI.Button(new Rect(213,204,256f,64f),"High Jump","EventButtonStyle")) {
 			PlayClickSound();
@@ -440,53 +440,53 @@ public class MainMenuController : MonoBehaviour , MainMenu.IMainMenuController
 			return true;
 		}
 
-		count++;
+		row++;
 
-		if (GUI.Button(new Rect(213, 204 + (108 * count),256f,64f),"Long Jump","EventButtonStyle")) {
+		if (GUI.Button(new Rect(213, 204 + (108 * row),256f,64f),"Long Jump","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.Longjump;
 			return true;
 		} 
-		else if (GUI.Button(new Rect(532.5f,204 + (108 * count),256f,64f),"Javelin","EventButtonStyle")) {
+		else if (GUI.Button(new Rect(532.5f,204 + (108 * row),256f,64f),"Javelin","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.Javelin;
 			return true;
 		}
 		
-		count++;
+		row++;
 
-		if (GUI.Button(new Rect(213, 204 + (108 * count),256f,64f),"100m","EventButtonStyle")) {
+		if (GUI.Button(new Rect(213, 204 + (108 * row),256f,64f),"100m","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.HundredMetres;
 			return true;
 		} 
-		else if (GUI.Button(new Rect(532.5f, 204 + (108 * count),256f,64f),"Discus","EventButtonStyle")) {
+		else if (GUI.Button(new Rect(532.5f, 204 + (108 * row),256f,64f),"Discus","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.Discus;
 			return true;
 		}
 		
-		count++;
+		row++;
 
-		if (GUI.Button(new Rect(213,204 + (108 * count),256f,64f),"Shot Put","EventButtonStyle")) {
+		if (GUI.Button(new Rect(213,204 + (108 * row),256f,64f),"Shot Put","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.Shotput;
 			return true;
 		} 
-		else if (GUI.Button(new Rect(532.5f,204 + (108 * count),256f,64f),"400m","EventButtonStyle")) {
+		else if (GUI.Button(new Rect(532.5f,204 + (108 * row),256f,64f),"400m","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.FourHundredMetres;
 			return true;
 		}
 
-		count++;
+		row++;
 		
-		if (GUI.Button(new Rect(213,204 + (108 * count),256f,64f),"110m Hurdles","EventButtonStyle")) {
+		if (GUI.Button(new Rect(213,204 + (108 * row),256f,64f),"110m Hurdles","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.Hurdles;
 			return true;
 		} 
-		else if (GUI.Button(new Rect(532.5f,204 + (108 * count),256f,64f),"Pole Vault","EventButtonStyle")) {
+		else if (GUI.Button(new Rect(532.5f,204 + (108 * row),256f,64f),"Pole Vault","EventButtonStyle")) {
 			PlayClickSound();
 			selectedEvent = EventEnum.Polevault;
 			return true;

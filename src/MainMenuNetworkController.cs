@@ -153,29 +153,29 @@ public class MainMenuNetworkController : MonoBehaviour
 	{
 		GUI.Label(new Rect(213f,240f,639f,120f),"Waiting for Host to Setup Game","MedFontStyle");
 		
-		string labelText = string.Empty;
+		string gameModeStatusText = string.Empty;
 		if(!(IsGameModeSelected))
-			labelText = "Waiting for Game Mode Selection...";
+			gameModeStatusText = "Waiting for Game Mode Selection...";
 		else
-			labelText = "Game Mode Selected";
+			gameModeStatusText = "Game Mode Selected";
 		
-		GUI.Label(new Rect(213f,319.5f,639f,120f), labelText, "MedFontStyle");
+		GUI.Label(new Rect(213f,319.5f,639f,120f), gameModeStatusText, "MedFontStyle");
 		
-		string labelText2 = string.Empty;
+		string eventsStatusText = string.Empty;
 		if(!(IsEventsSelected))
-			labelText2 = "Waiting for Event Selection...";
+			eventsStatusText = "Waiting for Event Selection...";
 		else
-			labelText2 = "Events Selected";
+			eventsStatusText = "Events Selected";
 		
-		GUI.Label(new Rect(213f,426f,639f,120f), labelText2, "MedFontStyle");
+		GUI.Label(new Rect(213f,426f,639f,120f), eventsStatusText, "MedFontStyle");
 		
-		string labelText3 = string.Empty;
+		string characterStatusText = string.Empty;
 		if(!(IsCharacterSelected))
-			labelText3 = "Waiting for Character Selection...";
+			characterStatusText = "Waiting for Character Selection...";
 		else
-			labelText3 = "Character Selected";
+			characterStatusText = "Character Selected";
 		
-		GUI.Label(new Rect(213f,532.53f,639f,120f), labelText3, "MedFontStyle");
+		GUI.Label(new Rect(213f,532.53f,639f,120f), characterStatusText, "MedFontStyle");
 
 	}
 	

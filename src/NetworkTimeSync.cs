@@ -150,8 +150,8 @@ public class NetworkTimeSync : MonoBehaviour
             lagValues.Sort();
 
             // For an even count this takes the upper middle; four samples pick index 2.
-            int medianTime = (int)(numberOfElements * 0.5f);
-            float median = lagValues[medianTime];
+            int medianIndex = (int)(numberOfElements * 0.5f);
+            float median = lagValues[medianIndex];
             float standardDeviation = 0f;
 
             foreach (float lag in lagValues)

@@ -92,11 +92,11 @@ public class PentathlonEventSelection : MonoBehaviour
     {
 		
 		//Get width and height
-		int deltaHeight = 108;
-		int deltaWidth = 320;
+		int rowSpacing = 108;
+		int columnSpacing = 320;
 		
-		int heightPos = 204; 
-		int widthPos  = 213;
+		int firstRowY = 204; 
+		int firstColumnX  = 213;
 		
 		int currentIndex = 0;
 
@@ -111,9 +111,9 @@ public class PentathlonEventSelection : MonoBehaviour
                 //Do not allow more than 5 events to be selected
                 GUI.enabled = !AllEventsSelected || eventInList;
 				
-				// Cell origin is widthPos + 320*j, heightPos + 108*i; e.g. row 2, column 1 sits at
+				// Cell origin is firstColumnX + 320*j, firstRowY + 108*i; e.g. row 2, column 1 sits at
 				// (533, 420).
-				if(GUI.Toggle(new Rect(widthPos + deltaWidth * j, heightPos + deltaHeight * i , 256, 64), eventInList,eventNameList[currentIndex],"EventToggleStyle"))
+				if(GUI.Toggle(new Rect(firstColumnX + columnSpacing * j, firstRowY + rowSpacing * i , 256, 64), eventInList,eventNameList[currentIndex],"EventToggleStyle"))
 				{
 					if(!eventInList)
 					{
@@ -135,7 +135,7 @@ public class PentathlonEventSelection : MonoBehaviour
 				// after it.
 				if (eventInList)
 				{
-					GUI.Label(new Rect(widthPos  + 13 + deltaWidth * j,heightPos + 5  + deltaHeight * i,32,32), (1 + SelectedEventsList.IndexOf(eventList[currentIndex])).ToString(),"MedFontStyleBlack");	
+					GUI.Label(new Rect(firstColumnX  + 13 + columnSpacing * j,firstRowY + 5  + rowSpacing * i,32,32), (1 + SelectedEventsList.IndexOf(eventList[currentIndex])).ToString(),"MedFontStyleBlack");	
 				}
 				
 				currentIndex++;
