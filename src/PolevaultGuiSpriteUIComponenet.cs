@@ -136,8 +136,8 @@ public class PolevaultGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
 			return;
 		}
 		if(gameManager.CurrentGameState == GameState.InGame) {
-			float distance = statManager.ScoreTotal - 0.30f;
-			float value = distance * OneOverScores;
+			float scoreAboveMinimum = statManager.ScoreTotal - 0.30f;
+			float value = scoreAboveMinimum * OneOverScores;
 			progressBar.value = value;
 		}
 	}

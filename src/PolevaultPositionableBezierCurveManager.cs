@@ -77,8 +77,8 @@ public class PolevaultPositionableBezierCurveManager : BezierCurveManager, IBezi
         }
         else
         {
-            IBezierWaypoint bottomWaypoint = waypointList[1];
-            bottomWaypoint.CurrentPosition = bottomWaypoint.CurrentPosition + new Vector3(0, distanceOverBaseJump, 0);
+            IBezierWaypoint peakWaypoint = waypointList[1];
+            peakWaypoint.CurrentPosition = peakWaypoint.CurrentPosition + new Vector3(0, distanceOverBaseJump, 0);
         }
     }
 }

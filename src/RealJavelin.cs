@@ -6,11 +6,11 @@ public class RealJavelin : MonoBehaviour
 {
     public event JavelinHasLandedEvent OnJavelinHasLanded;
 
-    bool discusHasLanded = false;
+    bool javelinHasLanded = false;
     public bool JavelinHasLanded
     {
-        get { return discusHasLanded; }
-        set { discusHasLanded = value; }
+        get { return javelinHasLanded; }
+        set { javelinHasLanded = value; }
     }
 
     public bool IsNormalThrown { get; set; }

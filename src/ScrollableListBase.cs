@@ -100,49 +100,49 @@ public class ScrollableListBase : MonoBehaviour
             momentum = 0f;
             // Snaps to the nearest multiple of the page width. With a spacer of 12 the page is
             // 450, so a position of 500 leaves 50 and moves back toward 450.
-            float maxScroll = 438f + objectSpacer;
+            float pageWidth = 438f + objectSpacer;
             
             // C# % keeps the sign of the left operand, so negative positions take the mirrored
             // branch below.
-            float leftOverScroll = scrollPos % maxScroll;
+            float leftOverScroll = scrollPos % pageWidth;
             
             if (leftOverScroll == 0f)
             {
             }
             else if (leftOverScroll > 0f)
             {
-                if (leftOverScroll > maxScroll * 0.5f)
+                if (leftOverScroll > pageWidth * 0.5f)
                 {
-                    if (leftOverScroll > maxScroll - scrollIncrement)
-                        scrollPos += maxScroll - leftOverScroll;
+                    if (leftOverScroll > pageWidth - scrollIncrement)
+                        scrollPos += pageWidth - leftOverScroll;
                     else
-                        scrollPos += scrollIncrement * 5f * ((maxScroll - leftOverScroll) / (maxScroll * 0.5f));
+                        scrollPos += scrollIncrement * 5f * ((pageWidth - leftOverScroll) / (pageWidth * 0.5f));
                 }
                 else
                 {
                     if (leftOverScroll < scrollIncrement)
                         scrollPos -= leftOverScroll > 0.4f ? 0.4f : leftOverScroll;
                     else
-                        scrollPos -= scrollIncrement * 5f * ((leftOverScroll) / (maxScroll * 0.5f));
+                        scrollPos -= scrollIncrement * 5f * ((leftOverScroll) / (pageWidth * 0.5f));
                 }
             }
             else
             {
                 leftOverScroll = -leftOverScroll;
                 
-                if (leftOverScroll > maxScroll * 0.5f)
+                if (leftOverScroll > pageWidth * 0.5f)
                 {
-                    if (leftOverScroll > maxScroll - scrollIncrement)
-                        scrollPos -= maxScroll - leftOverScroll;
+                    if (leftOverScroll > pageWidth - scrollIncrement)
+                        scrollPos -= pageWidth - leftOverScroll;
                     else
-                        scrollPos -= scrollIncrement * 5f * ((maxScroll - leftOverScroll) / (maxScroll * 0.5f));
+                        scrollPos -= scrollIncrement * 5f * ((pageWidth - leftOverScroll) / (pageWidth * 0.5f));
                 }
                 else
                 {
                     if (leftOverScroll < scrollIncrement)
                         scrollPos += leftOverScroll > 0.4f ? 0.4f : leftOverScroll;
                     else
-                        scrollPos += scrollIncrement * 5f * ((leftOverScroll) / (maxScroll * 0.5f));
+                        scrollPos += scrollIncrement * 5f * ((leftOverScroll) / (pageWidth * 0.5f));
                 }
             }
         }

@@ -53,11 +53,11 @@ public class ShotputNetworkManager : NetworkManagerBase
         switch (networkEvent)
         {
             case ShotputNetworkMessageType.NewReleaseMessage:
-                bool throwResult = bool.Parse(parts[1]);
+                bool isEarlyThrow = bool.Parse(parts[1]);
                 float throwAngle = float.Parse(parts[2], CultureInfo.InvariantCulture);
                 float throwFactor = float.Parse(parts[3], CultureInfo.InvariantCulture);
 
-                if (!throwResult)
+                if (!isEarlyThrow)
                 {
                     playerManager.ReplaceShotputWithReal(throwAngle, throwFactor);
 

@@ -41,25 +41,25 @@ public class TestAnimationScript:MonoBehaviour {
 			animation.Stop();
 			// Waits for the clip's length, then the delay: a 2 s clip with the default 0.5 s delay
 			// starts the next clip 2.5 s later.
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation01.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation01.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation02.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation02.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation03.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation03.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation04.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation04.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation05.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation05.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation06.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation06.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation07.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation07.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation08.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation08.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation09.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation09.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
-			yield return new WaitForSeconds( PlayerAnimationToLengthTest(animation[Animation10.name]) );
+			yield return new WaitForSeconds( PlayAnimationAndGetLength(animation[Animation10.name]) );
 			yield return new WaitForSeconds( DelayBetweenAnimations );
 		}
 	}
@@ -67,7 +67,7 @@ public class TestAnimationScript:MonoBehaviour {
 	/// <summary>
 	/// Starts the state and returns its length in seconds so the caller can wait until it ends.
 	/// </summary>
-	float PlayerAnimationToLengthTest(AnimationState anim) {
+	float PlayAnimationAndGetLength(AnimationState anim) {
 		animation.Play(anim.name);
 		return anim.length;
 	}
