@@ -137,8 +137,7 @@ public class PolevaultGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
 		}
 		if(gameManager.CurrentGameState == GameState.InGame) {
 			float scoreAboveMinimum = statManager.ScoreTotal - 0.30f;
-			float value = scoreAboveMinimum * OneOverScores;
-			progressBar.value = value;
+			progressBar.value = scoreAboveMinimum * OneOverScores;
 		}
 	}
 	

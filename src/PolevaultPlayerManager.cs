@@ -647,8 +647,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
     private void CalculateAttemptScore()
     {
 
-        float distance = equipmentManager.CurrentBarHeight;
-        HeightAttempt = distance;
+        HeightAttempt = equipmentManager.CurrentBarHeight;
         DistanceAttemptValid = true;
 
 
@@ -672,8 +671,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
             case PlayerStateEnum.Running:
 
 
-                Vector3 newPosition = footpathManager.GetPositionAtTime(0, PlayerStateEnum.Running);
-                transform.position = newPosition;
+                transform.position = footpathManager.GetPositionAtTime(0, PlayerStateEnum.Running);
 
                 ValidJump = false;
 

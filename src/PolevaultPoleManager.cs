@@ -8,8 +8,7 @@ public class PolevaultPoleManager : MonoBehaviour {
 	void Start () {
 		
 		// Takes the first child with a Renderer as the pose source for the physics pole.
-		GameObject bone = this.gameObject.GetComponentInChildren(typeof(Renderer)).gameObject;
-		bonePart = bone.transform;
+		bonePart = this.gameObject.GetComponentInChildren(typeof(Renderer)).transform;
 	}
 	
 	// Update is called once per frame

@@ -51,8 +51,7 @@ public class RealJavelin : MonoBehaviour
                     rigidbody.rotation = Quaternion.Euler((InitialAngle + ((1 - t) * (90 - InitialAngle))), 0, 0);
                     
                 } else {
-                    float v = InitialAngle + ((1f - t) * (90f - InitialAngle));
-                    rigidbody.rotation = Quaternion.Euler(v, 0, 0);
+                    rigidbody.rotation = Quaternion.Euler(InitialAngle + ((1f - t) * (90f - InitialAngle)), 0, 0);
                 }
 
                 // The position is sampled before the rotation is applied. Once y drops below 0.1,

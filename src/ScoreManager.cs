@@ -385,8 +385,7 @@ public class SaveLoadManager
             string saveState = String.Format("SAVEDSTATE - Pentathlon - Player {1}- event {0} ", i, currentPlayerEnum.ToString());
             if (PlayerPrefs.HasKey(saveState))
             {
-                float f = PlayerPrefs.GetFloat (saveState);
-                results.Add (f);
+                results.Add (PlayerPrefs.GetFloat (saveState));
             }
             else
             {
@@ -416,8 +415,7 @@ public class SaveLoadManager
             string saveState = String.Format("SAVEDSTATE - Pentathlon - EventList {0} ", i);
             if (PlayerPrefs.HasKey(saveState))
             {
-                EventEnum e = (EventEnum)PlayerPrefs.GetInt (saveState);
-                results.Add (e);
+                results.Add ((EventEnum)PlayerPrefs.GetInt (saveState));
             }
             else
             {

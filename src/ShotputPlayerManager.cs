@@ -840,10 +840,7 @@ public class ShotputPlayerManager : ManagerBase, IShotputPlayerManager
     {
         // The distance is the straight 3D distance from the field start marker to where the ball
         // came to rest.
-        float distanceAttempt = Vector3.Distance(startOfShotputFieldPosition.position, newShotputManaer.transform.position);
-
-
-        DistanceAttempt = distanceAttempt;
+        DistanceAttempt = Vector3.Distance(startOfShotputFieldPosition.position, newShotputManaer.transform.position);
         DistanceAttemptValid = true;
     }
 
@@ -974,9 +971,8 @@ public class ShotputPlayerManager : ManagerBase, IShotputPlayerManager
 
         // The ball is attached to the right-hand bone at a fixed offset. PlayerModel goes on the
         // footsteps bone and is what ActualPlayerModel refers to.
-        foreach (Transform transfromObj in character.GetComponentsInChildren(typeof(Transform)))
+        foreach (Transform transformToCheck in character.GetComponentsInChildren(typeof(Transform)))
         {
-            Transform transformToCheck = transfromObj as Transform;
             if (transformToCheck.name == "Bip01 Footsteps01")
             {
                 transformToCheck.gameObject.AddComponent(typeof(PlayerModel));

@@ -29,8 +29,7 @@ public class ShotputPlayerStatManager : PlayerStatManagerBase {
         float speedPowerFactor = (phaseOneSpeedContainer.Average + phaseTwoSpeedContainer.Average + phaseThreeSpeedContainer.Average);
         // Adding one keeps a zero Power from zeroing the factor; e.g. averages summing to 2 with
         // Power 0 give 2*65*1*0.3 = 39.
-        float answer = speedPowerFactor * 65 * (PlayerStatsSingleton.Instance.Power + 1) * 0.3f;
-        return answer;
+        return speedPowerFactor * 65 * (PlayerStatsSingleton.Instance.Power + 1) * 0.3f;
 
 
     }
