@@ -48,7 +48,7 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
 
     void Awake()
     {
-        incrementToMoveBar = new Vector3(0,0.02f,0);
+        incrementToMoveBar = new Vector3(0,PolevaultConstants.BarIncrementAmmountGame,0);
         gameManager = CommonSingletonManager.GetGameManager();
         playerManager = SingletonManager.GetPlayerManager();
         networkManager = SingletonManager.GetPolevaultNetworkManager();
@@ -163,7 +163,7 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
                 foreach(IEquipment i in equipmentList)
                 {
                     i.HardResetPosition();
-                    CurrentBarHeight = 5.5f;
+                    CurrentBarHeight = PolevaultConstants.InitialBarHeight;
                 }
 
                 break;
@@ -215,30 +215,30 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
     {
         if(up)
         {
-            if(CurrentBarHeight + (0.02f*number) < 7)
+            if(CurrentBarHeight + (PolevaultConstants.BarIncrementAmmountGame*number) < PolevaultConstants.BarHeightMaximum)
             {
                 toMoveTransform.position = toMoveTransform.position + (incrementToMoveBar*number);
-                CurrentBarHeight = CurrentBarHeight + (0.02f*number);
+                CurrentBarHeight = CurrentBarHeight + (PolevaultConstants.BarIncrementAmmountGame*number);
             }
             else
             {
-                float increment = (7 - CurrentBarHeight)/0.02f;
+                float increment = (PolevaultConstants.BarHeightMaximum - CurrentBarHeight)/PolevaultConstants.BarIncrementAmmountGame;
                 toMoveTransform.position = toMoveTransform.position + (incrementToMoveBar*increment);
-                CurrentBarHeight = CurrentBarHeight + (0.02f*increment);
+                CurrentBarHeight = CurrentBarHeight + (PolevaultConstants.BarIncrementAmmountGame*increment);
             }
         }
         else
         {
-            if(CurrentBarHeight - (0.02f*number) > 5.3f)
+            if(CurrentBarHeight - (PolevaultConstants.BarIncrementAmmountGame*number) > PolevaultConstants.BarHeightMinimum)
             {
                 toMoveTransform.position = toMoveTransform.position - (incrementToMoveBar*number);
-                CurrentBarHeight = CurrentBarHeight - (0.02f*number);
+                CurrentBarHeight = CurrentBarHeight - (PolevaultConstants.BarIncrementAmmountGame*number);
             }
             else
             {
-                float increment = (CurrentBarHeight - 5.3f)/0.02f;
+                float increment = (CurrentBarHeight - PolevaultConstants.BarHeightMinimum)/PolevaultConstants.BarIncrementAmmountGame;
                 toMoveTransform.position = toMoveTransform.position - (incrementToMoveBar*increment);
-                CurrentBarHeight = CurrentBarHeight - (0.02f*increment);
+                CurrentBarHeight = CurrentBarHeight - (PolevaultConstants.BarIncrementAmmountGame*increment);
             }
         }
 
@@ -260,7 +260,7 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
 
         if(dist > 0) // move position downwards
         {
-            float increment = dist/0.02f;
+            float increment = dist/PolevaultConstants.BarIncrementAmmountGame;
             int intInc = Mathf.RoundToInt(increment);
             MoveBar(false,intInc);
         }
@@ -268,7 +268,7 @@ public class PolevaultEquipmentManager : ManagerBase, IEquipmentManager
         {
             dist = -dist;
 
-            float increment = dist/0.02f;
+            float increment = dist/PolevaultConstants.BarIncrementAmmountGame;
             int intInc = Mathf.RoundToInt(increment);
             MoveBar(true,intInc);
         }

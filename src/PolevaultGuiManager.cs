@@ -95,7 +95,7 @@ public class PolevaultGuiManager : GuiManagerBase {
 	{
 		// The page check stops the page from being reset every frame once it is already showing
 		// the jump tutorial.
-		if((gameManager.CurrentGameState == GameState.InGame) && (playerManager.PlayerState == PlayerStateEnum.RunningPole) && (playerManager.PlayerPathTimer >= 0.55f && playerManager.PlayerPathTimer <= 1) && (CurrentInstructionPage != InstructionsPage.SwipeToJump)) {				
+		if((gameManager.CurrentGameState == GameState.InGame) && (playerManager.PlayerState == PlayerStateEnum.RunningPole) && (playerManager.PlayerPathTimer >= PolevaultConstants.MinimumPointThatJumpIsValidOnRunup && playerManager.PlayerPathTimer <= 1) && (CurrentInstructionPage != InstructionsPage.SwipeToJump)) {				
 			ResetInstructions(InstructionsPage.SwipeToJump);
 		}
 	}

@@ -136,7 +136,7 @@ public class PolevaultGuiSpriteUIComponenet : GuiSpriteUiManagerBaseMulti
 			return;
 		}
 		if(gameManager.CurrentGameState == GameState.InGame) {
-			float scoreAboveMinimum = statManager.ScoreTotal - 0.30f;
+			float scoreAboveMinimum = statManager.ScoreTotal - PolevaultConstants.MinimumScoreForPlayer;
 			progressBar.value = scoreAboveMinimum * OneOverScores;
 		}
 	}

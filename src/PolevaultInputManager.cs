@@ -96,7 +96,7 @@ public class PolevaultInputManager : InputManagerBase , IPolevaultInputManager {
 						// A frame moving more than 36 pixels upward marks the stroke as a jump
 						// swipe. Distances are still added up so the jump threshold can be
 						// checked.
-						if(t.deltaPosition.y <= 36) {
+						if(t.deltaPosition.y <= Constants.ThresholdForNegativeTouchResponses) {
 							strokeDictionary[t.fingerId].DistanceX -= t.deltaPosition.x;
 							strokeDictionary[t.fingerId].DistanceY -= t.deltaPosition.y;
 						}
@@ -115,7 +115,7 @@ public class PolevaultInputManager : InputManagerBase , IPolevaultInputManager {
 					if(!finalStroke.Invalid) {
 						// DistanceY is the negated sum of the vertical deltas, so a value above 60
 						// means a downward stroke of over 60 pixels, which counts as a run stroke.
-						if(finalStroke.DistanceY > 60) {
+						if(finalStroke.DistanceY > Constants.StrokeLengthMinimum) {
 							float time = Time.time - finalStroke.StartTime;
 							playerManager.NewStrokeInput(finalStroke.DistanceY,time);
 						}
@@ -123,7 +123,7 @@ public class PolevaultInputManager : InputManagerBase , IPolevaultInputManager {
 					else {
 						// A jump needs more than 80 pixels of net upward travel; shorter upward
 						// strokes are dropped.
-						if(-finalStroke.DistanceY > 80) {
+						if(-finalStroke.DistanceY > PolevaultConstants.JumpSwipeMinimumY) {
 							playerManager.NewJumpInput();
 						}
 						else

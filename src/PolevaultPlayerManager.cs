@@ -271,7 +271,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
 
 
 
-                        if (PlayerPathTimer < 0.6f)
+                        if (PlayerPathTimer < PolevaultConstants.PointThatReadyToRunStartsRunning)
                         {
                             // Below 0.6 the timer moves at a fixed 0.4 per second whatever the
                             // score, so this part takes 1.5 seconds.
@@ -283,7 +283,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
                             // stops the timer and the player stays in IdelToReady until strokes
                             // raise the score. For example, ScoreTotal 1 at 60 fps adds 0.4 * 1.3
                             // / 60, about 0.0087, per frame.
-                            PlayerPathTimer += GetDeltaTime() * (0.4f * playerStatManager.ScoreTotal) * 1.3f;
+                            PlayerPathTimer += GetDeltaTime() * (PolevaultConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotal) * 1.3f;
                         }
                     }
                 }
@@ -310,7 +310,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
 
                     if (GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer)
                     {
-                        PlayerPathTimer += GetDeltaTime() * (0.4f * playerStatManager.ScoreTotal) * 1.8f;
+                        PlayerPathTimer += GetDeltaTime() * (PolevaultConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotal) * 1.8f;
                     }
                 }
 
@@ -348,7 +348,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
                     {
                         // The factor 6 makes lowering the pole short compared with Running's 1.8
                         // at the same score.
-                        PlayerPathTimer += GetDeltaTime() * (0.4f * playerStatManager.ScoreTotal) * 6;
+                        PlayerPathTimer += GetDeltaTime() * (PolevaultConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotal) * 6;
                     }
                 }
                 break;
@@ -376,7 +376,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
 
                     if (GameModeSingleton.Instance.CurrentPlayerMode != PlayerMode.MultiplayerWifi || gameManager.IsServer)
                     {
-                        PlayerPathTimer += GetDeltaTime() * (0.4f * playerStatManager.ScoreTotal) * 1.6f;
+                        PlayerPathTimer += GetDeltaTime() * (PolevaultConstants.PlayerRunSpeedMaximum * playerStatManager.ScoreTotal) * 1.6f;
                     }
                 }
 
@@ -785,7 +785,7 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
 
             // A tap before 0.55 of RunningPole is early. Later taps start a valid jump. HasJumped
             // allows only one tap per attempt.
-            if (PlayerState == PlayerStateEnum.RunningPole && PlayerPathTimer < 0.55f)
+            if (PlayerState == PlayerStateEnum.RunningPole && PlayerPathTimer < PolevaultConstants.MinimumPointThatJumpIsValidOnRunup)
             {
 
                 PlayerState = PlayerStateEnum.JumpEarly;

@@ -31,11 +31,11 @@ public class ScrollableList : ScrollableListBase
 	void Awake()
 	{
 		scrollAxis = ScrollAxis.Horizontal;
-		validScrollTouchArea = new Rect(0,0,1024,768);
+		validScrollTouchArea = new Rect(0,0,Constants.ScreenWidth,Constants.ScreenHeight);
 		
 		MaxForScrollPosition = 219f;
 		// numberOfOptions is still 0 in Awake; SetMenuOptions recomputes this bound.
-		MinForScrollPosition = MaxForScrollPosition - (numberOfOptions-2) * 438f;
+		MinForScrollPosition = MaxForScrollPosition - (numberOfOptions-2) * Constants.selectorButtonWidth;
 		objectSpacer = 63.9f;
 		scrollIncrement = 4.26f;
 		AwakeBase();
@@ -110,7 +110,7 @@ public class ScrollableList : ScrollableListBase
 		
 		numberOfOptions = menuOptionList.Count;
 		// Lets the last item scroll left; with 3 options: -250.95 - 501.9*2 = -1254.75.
-		MinForScrollPosition = -(438+objectSpacer)*0.5f - (438+objectSpacer)*(numberOfOptions-1);
+		MinForScrollPosition = -(Constants.selectorButtonWidth+objectSpacer)*0.5f - (Constants.selectorButtonWidth+objectSpacer)*(numberOfOptions-1);
 	}
 	
 	void AddMenuOption(string text, MenuOption option)
@@ -153,15 +153,15 @@ public class ScrollableList : ScrollableListBase
 			if(scrollAxis == ScrollAxis.Horizontal)
 			{
 				// First button starts at x=293, so at scrollPos 0 it is centred: 293 + 219 = 512.
-				xval = 293 + (438+objectSpacer) * i + scrollPos;
+				xval = Constants.XPositionForButtonInMiddle + (Constants.selectorButtonWidth+objectSpacer) * i + scrollPos;
 				yval = 0;
 			}
 			else
 			{
-				yval = (156+objectSpacer) * i + scrollPos;
+				yval = (Constants.selectorButtonHeight+objectSpacer) * i + scrollPos;
 				xval = 0;
 			}
-			if (GUI.Button(new Rect(xval, yval, 438, 156), buttonTextList[i], ScrollButtonStyleString))
+			if (GUI.Button(new Rect(xval, yval, Constants.selectorButtonWidth, Constants.selectorButtonHeight), buttonTextList[i], ScrollButtonStyleString))
    			{
 				StartCoroutine(PauseAfterSelectCoroutine());
 				mainMenuController.PlayClickSound();

@@ -18,7 +18,7 @@ public class ScrollableListBase : MonoBehaviour
     /// <summary>
     /// Touch area in screen pixels.
     /// </summary>
-    protected Rect validScrollTouchArea = new Rect(0, 0, 1024f, 768f);
+    protected Rect validScrollTouchArea = new Rect(0, 0, Constants.ScreenWidth, Constants.ScreenHeight);
     private int fingerIdForSelector;
     protected bool isCurrentlySelecting;
 
@@ -100,7 +100,7 @@ public class ScrollableListBase : MonoBehaviour
             momentum = 0f;
             // Snaps to the nearest multiple of the page width. With a spacer of 12 the page is
             // 450, so a position of 500 leaves 50 and moves back toward 450.
-            float pageWidth = 438f + objectSpacer;
+            float pageWidth = Constants.selectorButtonWidth + objectSpacer;
             
             // C# % keeps the sign of the left operand, so negative positions take the mirrored
             // branch below.

@@ -282,7 +282,7 @@ public class ShotputCameraManager : ManagerBase
 	IEnumerator TimeToLingerOnLandedShotputCoroutine()
 	{
 		returnBackToPlayer = false;
-		yield return new WaitForSeconds(2.0f);
+		yield return new WaitForSeconds(ShotputConstants.TimeToLingerOnLandedShotput);
 		returnBackToPlayer = true;
 		camera.transform.position = finishedThrowCameraPosition.position;
 		camera.transform.LookAt(playerManager.ActualPlayerModel.position + new Vector3(0, 1.5f, 0));

@@ -23,7 +23,7 @@ public class ShotputInputManager : InputManagerBase, IShotputInputManager
     /// </summary>
     private Rect validSpinStartArea = new Rect(384f, 200f, 256f, 350f);
     private Rect StartBoundingBox = new Rect(426f, 480f, 170.4f, 192f);
-    private Rect validReleaseArea = new Rect(0f, 384f, 1024f, 384f);
+    private Rect validReleaseArea = new Rect(0f, Constants.ScreenHeightHalf, Constants.ScreenWidth, Constants.ScreenHeightHalf);
     private SpinInputPhase spinPhase;
     // stores the finger id of the player that started the spin
     int SpinningFingerId;
@@ -141,7 +141,7 @@ public class ShotputInputManager : InputManagerBase, IShotputInputManager
     public float GetAngleBetweenPointAndCentre(Vector2 point)
     {
         // Vector of current point and centre of screen.
-        Vector2 DistanceBetweenPointAndCentre = new Vector2(point.x - 512, (768 - point.y) - 384);
+        Vector2 DistanceBetweenPointAndCentre = new Vector2(point.x - Constants.ScreenWidthHalf, (Constants.ScreenHeight - point.y) - Constants.ScreenHeightHalf);
         // Angle Vector 
         Vector2 AngleUpVector = new Vector2(0f, 1f);
         // Get the angle in radians

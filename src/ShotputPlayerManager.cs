@@ -366,7 +366,7 @@ public class ShotputPlayerManager : ManagerBase, IShotputPlayerManager
                             // The release angle is valid only within 50 degrees either side of
                             // zero, i.e. under 50 or over 310. Anything else is a foul, but the
                             // ball is still thrown.
-                            if (analgeAtRelease < 50 || analgeAtRelease > 310)
+                            if (analgeAtRelease < ShotputConstants.AngleThatThrowIsValid || analgeAtRelease > 360 - ShotputConstants.AngleThatThrowIsValid)
                             {
                                 CurrentThrowResult = ThrowResult.Success;
                             }

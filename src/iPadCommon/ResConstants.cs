@@ -79,11 +79,11 @@ namespace iPadCommon
         /// <summary>
         /// Centres on x 512; e.g. width 328 gives x 348.
         /// </summary>
-        public static float GetCenterPosX(float width) { return 512f - width * 0.5f; }
+        public static float GetCenterPosX(float width) { return Constants.ScreenWidthHalf - width * 0.5f; }
         /// <summary>
         /// Centres on y 384, half of a 768 height.
         /// </summary>
-        public static float GetCenterPosY(float height) { return 384f - height * 0.5f; }
+        public static float GetCenterPosY(float height) { return Constants.ScreenHeightHalf - height * 0.5f; }
 
     }
 
