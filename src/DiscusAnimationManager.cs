@@ -217,12 +217,12 @@ public class DiscusAnimationManager : AnimationManagerBase
         // Only the top is capped; negative values pass through.
         timePoint = (timePoint > 1f) ? 1f : timePoint;
 
-        var animationState = this.GetAnimationStringForState(playerState);
+        var animationState = this.GetAnimationStateForState(playerState);
         animationState.normalizedTime =  timePoint;
 	}
 
 
-    private AnimationState GetAnimationStringForState(PlayerStateEnum state)
+    private AnimationState GetAnimationStateForState(PlayerStateEnum state)
     {
         switch (state)
         {

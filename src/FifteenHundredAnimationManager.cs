@@ -204,17 +204,17 @@ public class FifteenHundredAnimationManager : AnimationManagerBase
 				animation.Play();
 				break;
 			case FifteenHundredEvent.PlayerStateEnum.Win:
-				StartCoroutine(PlayThenTransitionGameMode(Win));
+				StartCoroutine(PlayThenTransitionGameState(Win));
 				break;
 			case FifteenHundredEvent.PlayerStateEnum.Lose:
-				StartCoroutine(PlayThenTransitionGameMode(Lose));
+				StartCoroutine(PlayThenTransitionGameState(Lose));
 				break;
 			default:
 				break;
 		}
 	}
 	
-	private IEnumerator PlayThenTransitionGameMode(AnimationState state)
+	private IEnumerator PlayThenTransitionGameState(AnimationState state)
 	{
 		animation.clip = state.clip;
 		animation.Play();
@@ -250,11 +250,11 @@ public class FifteenHundredAnimationManager : AnimationManagerBase
 		// Negative input stays negative under the C# remainder.
 		timePoint %= 1f;
 		
-		AnimationState animState = GetAnimationStringForState(playerState);
+		AnimationState animState = GetAnimationStateForState(playerState);
 		animState.normalizedTime = timePoint;
 	}
 	
-	private AnimationState GetAnimationStringForState(FifteenHundredEvent.PlayerStateEnum state)
+	private AnimationState GetAnimationStateForState(FifteenHundredEvent.PlayerStateEnum state)
 	{
 		switch (state)
 		{

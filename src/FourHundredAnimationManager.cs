@@ -194,19 +194,19 @@ public class FourHundredAnimationManager : AnimationManagerBase
 			break;
 		case FourHundredEvent.PlayerStateEnum.Win:
 
-			StartCoroutine(PlayThenTransitionGameMode(Win));
+			StartCoroutine(PlayThenTransitionGameState(Win));
 
 			break;
 		case FourHundredEvent.PlayerStateEnum.Lose:
 
-			StartCoroutine(PlayThenTransitionGameMode(Lose));
+			StartCoroutine(PlayThenTransitionGameState(Lose));
 
 			break;
 
 		}
 	}
 
-	IEnumerator PlayThenTransitionGameMode(AnimationState state)
+	IEnumerator PlayThenTransitionGameState(AnimationState state)
 	{
 		animation.clip = state.clip;
 		animation.Play ();
@@ -241,12 +241,12 @@ public class FourHundredAnimationManager : AnimationManagerBase
 		// Keeps only the fractional part, so 2.4 becomes 0.4 and a looping clip wraps; an input of
 		// exactly 1 becomes 0.
 		timePoint = timePoint % 1;
-		AnimationState currentState = GetAnimationStringForState(playerState);
+		AnimationState currentState = GetAnimationStateForState(playerState);
 		currentState.normalizedTime = timePoint;
 
 	}
 
-	private AnimationState GetAnimationStringForState(FourHundredEvent.PlayerStateEnum state)
+	private AnimationState GetAnimationStateForState(FourHundredEvent.PlayerStateEnum state)
 	{
 		switch(state)
 		{

@@ -194,14 +194,14 @@ public class HighjumpAnimationManager : AnimationManagerBase {
 	/// </param>
 	internal void SetAnimationTimePoint(PlayerStateEnum playerState, float timePoint)
 	{
-		AnimationState anim = GetAnimationStringForState(playerState);
+		AnimationState anim = GetAnimationStateForState(playerState);
 		
 		// normalizedTime goes from 0 to 1 across the clip, and the clip is only held at that frame
 		// when its speed is 0.
 		anim.normalizedTime = timePoint;
 	}
 	
-	private AnimationState GetAnimationStringForState(PlayerStateEnum state)
+	private AnimationState GetAnimationStateForState(PlayerStateEnum state)
 	{
 		switch(state)
 		{

@@ -197,15 +197,15 @@ public class HundredMetresAnimationManager : AnimationManagerBase {
 				animation.Play();
 				break;
 			case PlayerStateEnum.Win:
-				StartCoroutine(PlayThenTransitionGameMode(Win));
+				StartCoroutine(PlayThenTransitionGameState(Win));
 				break;
 			case PlayerStateEnum.Lose:
-				StartCoroutine(PlayThenTransitionGameMode(Lose));
+				StartCoroutine(PlayThenTransitionGameState(Lose));
 				break;
 		}	
 	}
 	
-	IEnumerator PlayThenTransitionGameMode(AnimationState state) {
+	IEnumerator PlayThenTransitionGameState(AnimationState state) {
 		
 		animation.clip = state.clip;
 		animation.Play();
@@ -233,14 +233,14 @@ public class HundredMetresAnimationManager : AnimationManagerBase {
 		// Keeps only the fractional part, so 1.25 maps to 0.25 and 1.0 maps to 0.
 		timePoint = timePoint %1;
 		
-		AnimationState state = GetAnimationStringForState(playerState);
+		AnimationState state = GetAnimationStateForState(playerState);
 		state.normalizedTime = timePoint;
 	}
 	
 	/// <summary>
 	/// Throws for None, ReadyToSet and Lose, so callers must not scrub those states.
 	/// </summary>
-	private AnimationState GetAnimationStringForState(PlayerStateEnum state) {
+	private AnimationState GetAnimationStateForState(PlayerStateEnum state) {
 		switch (state) {
 			case PlayerStateEnum.None:
 				break;

@@ -199,11 +199,11 @@ public class HurdlesAnimationManager : AnimationManagerBase
                 break;
 
             case PlayerStateEnum.Win:
-                StartCoroutine(PlayThenTransitionGameMode(Win));
+                StartCoroutine(PlayThenTransitionGameState(Win));
                 break;
 
             case PlayerStateEnum.Lose:
-                StartCoroutine(PlayThenTransitionGameMode(Lose));
+                StartCoroutine(PlayThenTransitionGameState(Lose));
                 break;
 
         }
@@ -231,7 +231,7 @@ public class HurdlesAnimationManager : AnimationManagerBase
     /// <summary>
     /// The dummy only plays its finish clip; only the real player moves the game on.
     /// </summary>
-    private IEnumerator PlayThenTransitionGameMode(AnimationState state)
+    private IEnumerator PlayThenTransitionGameState(AnimationState state)
     {
         animation.clip = state.clip;
         animation.Play();
@@ -267,7 +267,7 @@ public class HurdlesAnimationManager : AnimationManagerBase
     {
         // the time point should be in the range 0 - 1
         timePoint %= 1;
-        var state = GetAnimationStringForState(playerState);
+        var state = GetAnimationStateForState(playerState);
 
         state.normalizedTime = timePoint;
     }
@@ -276,7 +276,7 @@ public class HurdlesAnimationManager : AnimationManagerBase
     /// ReadyToSet, or Running with a jumping state other than Running or Jumping, falls through to
     /// the exception.
     /// </summary>
-    private AnimationState GetAnimationStringForState(PlayerStateEnum state)
+    private AnimationState GetAnimationStateForState(PlayerStateEnum state)
     {
         switch(state)
         {

@@ -157,12 +157,12 @@ public class JavelinAnimationManager : AnimationManagerBase {
 					break;
 
 			case JavelinEvent.PlayerStateEnum.ThrowFailure:
-					StartCoroutine(PlayThenTransitionGameMode(ThrowFailAnimation));
+					StartCoroutine(PlayThenTransitionGameState(ThrowFailAnimation));
 					
 					break;
 			case JavelinEvent.PlayerStateEnum.ThrowEarly:
 					
-					StartCoroutine(PlayThenTransitionGameMode(ThrowEarlyAnimation));
+					StartCoroutine(PlayThenTransitionGameState(ThrowEarlyAnimation));
 					break;
 			case JavelinEvent.PlayerStateEnum.ThrowNormal:
 					SetBlendingParameters(RunUpAnimation,ThrowNormalAnimation);
@@ -173,7 +173,7 @@ public class JavelinAnimationManager : AnimationManagerBase {
 					ThrowNormalAnimation.speed = 0;
 					break;
 			case JavelinEvent.PlayerStateEnum.ThrowSuccess:
-					StartCoroutine(PlayThenTransitionGameMode(ThrowSuccessAnimation));
+					StartCoroutine(PlayThenTransitionGameState(ThrowSuccessAnimation));
 					break;
 			case JavelinEvent.PlayerStateEnum.WaitingToLand:
 					WaitingToLandAnimation.wrapMode = WrapMode.Once;
@@ -187,7 +187,7 @@ public class JavelinAnimationManager : AnimationManagerBase {
 	/// In Wi-Fi multiplayer only the server advances the game state, which keeps both peers from
 	/// transitioning twice.
 	/// </summary>
-	private IEnumerator PlayThenTransitionGameMode(AnimationState state){
+	private IEnumerator PlayThenTransitionGameState(AnimationState state){
 		state.wrapMode = WrapMode.Once;
 		animation.Play(state.name);
 				
@@ -215,7 +215,7 @@ public class JavelinAnimationManager : AnimationManagerBase {
 		//Number must be between 0 and 1
 		timePoint %= 1;
 		
-		AnimationState currentAnimationState = GetAnimationStringForState(playerState);
+		AnimationState currentAnimationState = GetAnimationStateForState(playerState);
 		
 		currentAnimationState.normalizedTime = timePoint;
 	}
@@ -223,7 +223,7 @@ public class JavelinAnimationManager : AnimationManagerBase {
 	/// <summary>
 	/// Only the four states that have a scrubbed animation are accepted; any other state throws.
 	/// </summary>
-	private AnimationState GetAnimationStringForState(JavelinEvent.PlayerStateEnum state){
+	private AnimationState GetAnimationStateForState(JavelinEvent.PlayerStateEnum state){
 		switch (state) {
 		case JavelinEvent.PlayerStateEnum.RunUp:
 			return RunUpAnimation;

@@ -144,17 +144,17 @@ public class LongjumpAnimationManager : AnimationManagerBase
             case PlayerStateEnum.LandFail:
                 break;
             case PlayerStateEnum.JumpEarly:
-                StartCoroutine(PlayThenTransitionGameMode(JumpTooEarlyAnimation));
+                StartCoroutine(PlayThenTransitionGameState(JumpTooEarlyAnimation));
                 break;
             case PlayerStateEnum.NoJump:
-                StartCoroutine(PlayThenTransitionGameMode(NoJumpAnimation));
+                StartCoroutine(PlayThenTransitionGameState(NoJumpAnimation));
                 break;
             default:
                 break;
         }
     }
 
-    IEnumerator PlayThenTransitionGameMode(AnimationState state)
+    IEnumerator PlayThenTransitionGameState(AnimationState state)
     {
         state.wrapMode = WrapMode.Once;
         animation.Play(state.name);
@@ -192,11 +192,11 @@ public class LongjumpAnimationManager : AnimationManagerBase
     {
         // Wraps to the range [0,1) so the looping run clip repeats; for example, 2.3 becomes 0.3.
         timePoint = timePoint % 1;
-        AnimationState anim = GetAnimationStringForState(playerState);
+        AnimationState anim = GetAnimationStateForState(playerState);
         anim.normalizedTime = timePoint;
     }
 
-    private AnimationState GetAnimationStringForState(PlayerStateEnum state)
+    private AnimationState GetAnimationStateForState(PlayerStateEnum state)
     {
         switch (state)
         {

@@ -182,7 +182,7 @@ public class PolevaultAnimationManager : AnimationManagerBase
     /// <summary>
     /// Plays the clip once, then moves the game state on after the clip's length in seconds.
     /// </summary>
-    private IEnumerator PlayThenTransitionGameMode(AnimationState state)
+    private IEnumerator PlayThenTransitionGameState(AnimationState state)
     {
         state.wrapMode = WrapMode.Once;
         animation.Play(state.name);
@@ -206,7 +206,7 @@ public class PolevaultAnimationManager : AnimationManagerBase
         // The time point wraps into the 0 to 1 range, so the looping clips repeat; for example,
         // 1.25 becomes 0.25. A time point of exactly 1.0 becomes 0.
         timePoint %= 1.0f;
-        AnimationState animState = GetAnimationStringForState(playerState);
+        AnimationState animState = GetAnimationStateForState(playerState);
         animState.normalizedTime = timePoint;
     }
 
@@ -217,7 +217,7 @@ public class PolevaultAnimationManager : AnimationManagerBase
     /// <summary>
     /// Throws on None or any state not listed.
     /// </summary>
-    private AnimationState GetAnimationStringForState(PlayerStateEnum state)
+    private AnimationState GetAnimationStateForState(PlayerStateEnum state)
     {
         switch (state)
         {

@@ -210,14 +210,14 @@ public class ShotputAnimationManager : AnimationManagerBase
         // Caps timePoint at 1 so the clip does not run past its end. Negative values pass through
         // unchanged.
         timePoint = (timePoint > 1) ? 1 : timePoint;
-        AnimationState aniState = GetAnimationStringForState(playerState);
+        AnimationState aniState = GetAnimationStateForState(playerState);
         aniState.normalizedTime = timePoint;
     }
 
     /// <summary>
     /// Maps each state to its clip. Finished and unknown states throw.
     /// </summary>
-    private AnimationState GetAnimationStringForState(PlayerStateEnum state)
+    private AnimationState GetAnimationStateForState(PlayerStateEnum state)
     {
         switch (state)
         {
