@@ -34,7 +34,7 @@ public class DiscusInputManager : InputManagerBase, IDiscusInputManager
     int SpinningFingerId;
     private float spinSpeed = 0.3f;
     // Left/right Swipe Variables
-    private float leftRightSwipeCount = 0;
+    private float rightSwipeDistance = 0;
 
     // Spin is Valid, for later dismissal
     private bool spinIsValid;
@@ -371,13 +371,13 @@ public class DiscusInputManager : InputManagerBase, IDiscusInputManager
                 // total.
                 if (touch.deltaPosition.x > 0)
                 {
-                    leftRightSwipeCount += touch.deltaPosition.x;
+                    rightSwipeDistance += touch.deltaPosition.x;
                     // A swipe fires after more than 426 pixels of rightward travel summed over all
                     // fingers, then the total resets.
-                    if (leftRightSwipeCount > 426f && NewSwipeInput != null)
+                    if (rightSwipeDistance > 426f && NewSwipeInput != null)
                     {
                         NewSwipeInput();
-                        leftRightSwipeCount = 0f;
+                        rightSwipeDistance = 0f;
                     }
                 }
             }

@@ -17,7 +17,7 @@ using Debug = UnityEngine.Debug;
 
         Vector2 fingerThrowReleasePoint;
 
-        float leftRightSwipeCount = 0;
+        float rightSwipeDistance = 0;
 
         Dictionary<int, Stroke> strokeDictionary = new Dictionary<int, Stroke>();
 
@@ -221,17 +221,17 @@ using Debug = UnityEngine.Debug;
                         // nor reduces the running total.
                         if (myTouch.deltaPosition.x > 0)
                         {
-                            leftRightSwipeCount += myTouch.deltaPosition.x;
+                            rightSwipeDistance += myTouch.deltaPosition.x;
                             // The threshold is 30 * 14.20 = 426 pixels of summed rightward travel,
                             // across all touches, since the last reported swipe.
-                            if (leftRightSwipeCount > 30 * 14.20f)
+                            if (rightSwipeDistance > 30 * 14.20f)
                             {
                                 if (NewSwipeInput != null)
                                 {
                                     NewSwipeInput();
                                     // The count is reset only when a listener exists; with no
                                     // subscriber it keeps growing.
-                                    leftRightSwipeCount = 0;
+                                    rightSwipeDistance = 0;
                                 }
                             }
                         }

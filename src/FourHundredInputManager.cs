@@ -11,7 +11,7 @@ public class FourHundredInputManager : InputManagerBase, IFourHundredInputManage
 {
     private IFourHundredPlayerManager playerManager;
 
-    private float leftRightSwipeCount;
+    private float rightSwipeDistance;
 
     Dictionary<int, Stroke> strokeDictionary = new Dictionary<int, Stroke>();
 
@@ -102,12 +102,12 @@ public class FourHundredInputManager : InputManagerBase, IFourHundredInputManage
                 // pixels fires one swipe and resets the sum.
                 if (touch.deltaPosition.x > 0f)
                 {
-                    leftRightSwipeCount += touch.deltaPosition.x;
+                    rightSwipeDistance += touch.deltaPosition.x;
 
-                    if (leftRightSwipeCount > 426 && NewSwipeInput != null)
+                    if (rightSwipeDistance > 426 && NewSwipeInput != null)
                     {
                         NewSwipeInput();
-                        leftRightSwipeCount = 0f;
+                        rightSwipeDistance = 0f;
                     }
                 }
             }

@@ -11,7 +11,7 @@ public class HighjumpInputManager : InputManagerBase, IHighjumpInputManager
     private IHighjumpPlayerManager playerManager;
     
     // in-game variables
-    private float leftRightSwipeCount;
+    private float rightSwipeDistance;
     /// <summary>
     /// Strokes in progress, keyed by finger id; an entry lives from its Began to its Ended or
     /// Stationary phase.
@@ -140,18 +140,18 @@ public class HighjumpInputManager : InputManagerBase, IHighjumpInputManager
                 {
                     // Leftward movement is not subtracted, and the count is never reset except
                     // when a swipe fires, so small moves add up across frames.
-                    leftRightSwipeCount += t.deltaPosition.x;
+                    rightSwipeDistance += t.deltaPosition.x;
 
                     // summary of a swipe allows highlight of one event, as long as one could 
                     // count up the left right without messing the up-down then it is allowed
                     // to be a flick
-                    if (leftRightSwipeCount > 426.0f && NewSwipeInput != null)
+                    if (rightSwipeDistance > 426.0f && NewSwipeInput != null)
                     {
                         // allow a swipe off of it
                         NewSwipeInput();
 
                         // reset it since we just let a swipe through
-                        leftRightSwipeCount = 0.0f;
+                        rightSwipeDistance = 0.0f;
                     }
                 }
             }

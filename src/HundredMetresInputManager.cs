@@ -13,7 +13,7 @@ public class HundredMetresInputManager : InputManagerBase, IHundredMetresInputMa
     private IHundredMetresSoundManager soundManager;
 	
     private Vector2 fingerThrowReleasePoint;
-    private float leftRightSwipeCount;
+    private float rightSwipeDistance;
 	
 	bool spinIsValid = false;
 	private float spinSpeed = 0.3f;
@@ -176,12 +176,12 @@ public class HundredMetresInputManager : InputManagerBase, IHundredMetresInputMa
                         // Only rightward movement counts, summed across all touches and frames.
                         // Each 426 pixels accumulated fires one swipe and resets the sum. If no
                         // handler is attached, the count keeps growing.
-                        leftRightSwipeCount += touch.deltaPosition.x;
+                        rightSwipeDistance += touch.deltaPosition.x;
 
-                        if (leftRightSwipeCount > 426 && NewSwipeInput != null)
+                        if (rightSwipeDistance > 426 && NewSwipeInput != null)
                         {
                         	NewSwipeInput();
-                            leftRightSwipeCount = 0f;
+                            rightSwipeDistance = 0f;
                         }
 					}
 					

@@ -11,7 +11,7 @@ public class HurdlesInputManager : InputManagerBase, IHurdlesInputManager
 {
     private IHurdlesPlayerManager playerManager;
 	
-    private float leftRightSwipeCount;
+    private float rightSwipeDistance;
 	
 	Dictionary<int,Stroke> strokeDictionary = new Dictionary<int,Stroke>();
 	
@@ -120,12 +120,12 @@ public class HurdlesInputManager : InputManagerBase, IHurdlesInputManager
                         // Only rightward movement counts, summed across all touches and frames.
                         // Each 426 pixels accumulated fires one swipe and resets the sum. If no
                         // handler is attached, the count keeps growing.
-                        leftRightSwipeCount += touch.deltaPosition.x;
+                        rightSwipeDistance += touch.deltaPosition.x;
 
-                        if (leftRightSwipeCount > 426 && NewSwipeInput != null)
+                        if (rightSwipeDistance > 426 && NewSwipeInput != null)
                         {
                         	NewSwipeInput();
-                            leftRightSwipeCount = 0f;
+                            rightSwipeDistance = 0f;
                         }
 					}
 					

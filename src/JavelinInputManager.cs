@@ -29,7 +29,7 @@ public class JavelinInputManager : InputManagerBase, IJavelinInputManager
 
     Vector2 fingerThrowReleasePoint;
 
-    float leftRightSwipeCount;
+    float rightSwipeDistance;
 
 
     Dictionary<int, Stroke> strokeDictionary = new Dictionary<int, Stroke>();
@@ -257,15 +257,15 @@ public class JavelinInputManager : InputManagerBase, IJavelinInputManager
                     // Leftward moves neither add nor subtract.
                     if (touch.deltaPosition.x > 0)
                     {
-                        leftRightSwipeCount += touch.deltaPosition.x;
+                        rightSwipeDistance += touch.deltaPosition.x;
 
                         // After 426 px of total rightward travel a start swipe fires, and the
                         // counter resets for the next one.
-                        if (leftRightSwipeCount > 213*2)
+                        if (rightSwipeDistance > 213*2)
                         {
 
                             playerManager.NewSwipeInput();
-                            leftRightSwipeCount = 0;
+                            rightSwipeDistance = 0;
 
                         }
 

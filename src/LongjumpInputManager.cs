@@ -12,7 +12,7 @@ public class LongjumpInputManager : InputManagerBase , ILongjumpInputManager
 	/// Rightward swipe distance accumulated across frames and touches until it passes the start
 	/// threshold.
 	/// </summary>
-	private float leftRightSwipeCount;
+	private float rightSwipeDistance;
 	
 	/// <summary>
 	/// Per-finger accumulation of one touch stroke; Invalid marks a stroke that moved fast upward
@@ -158,13 +158,13 @@ public class LongjumpInputManager : InputManagerBase , ILongjumpInputManager
 				Touch touch = Input.GetTouch(i);
 				if (touch.deltaPosition.x > 0)
 				{
-					leftRightSwipeCount += touch.deltaPosition.x;
+					rightSwipeDistance += touch.deltaPosition.x;
 					// After more than 426 of rightward movement the run-up starts and the count
 					// resets.
-					if (leftRightSwipeCount > 426f)
+					if (rightSwipeDistance > 426f)
 					{
 						playerManager.NewSwipeInput();
-						leftRightSwipeCount = 0f;
+						rightSwipeDistance = 0f;
 					}
 				}
 			}

@@ -9,7 +9,7 @@ using Common.InGame;
 public class PolevaultInputManager : InputManagerBase , IPolevaultInputManager {
 	
 	private IPolevaultPlayerManager playerManager;
-	private float leftRightSwipeCount;
+	private float rightSwipeDistance;
 	/// <summary>
 	/// Strokes are keyed by finger id; only the first touch is read during the run, so this holds
 	/// at most the strokes that finger has begun.
@@ -155,10 +155,10 @@ public class PolevaultInputManager : InputManagerBase , IPolevaultInputManager {
 			for ( int i = 0 ; i < touchCount ; i++ ) {
 				Touch tap = Input.GetTouch(i);
 				if(tap.deltaPosition.x > 0.0f) {
-					leftRightSwipeCount += tap.deltaPosition.x;
-					if(leftRightSwipeCount > 426) {
+					rightSwipeDistance += tap.deltaPosition.x;
+					if(rightSwipeDistance > 426) {
 						playerManager.NewSwipeInput();
-						leftRightSwipeCount = 0;
+						rightSwipeDistance = 0;
 					}
 				}
 			}
