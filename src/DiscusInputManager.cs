@@ -305,7 +305,7 @@ public class DiscusInputManager : InputManagerBase, IDiscusInputManager
                         {
                             // The release point is only stored inside the release area; otherwise
                             // the previous value remains.
-                            GetFingerThrowReleasePoint(touch.position);
+                            StoreFingerThrowReleasePoint(touch.position);
                             playerManager.PlayerState = PlayerStateEnum.Throwing;
                         }
                     }
@@ -350,11 +350,11 @@ public class DiscusInputManager : InputManagerBase, IDiscusInputManager
         }
     }
 
-    private void GetFingerThrowReleasePoint(Vector2 touch)
+    private void StoreFingerThrowReleasePoint(Vector2 releasePosition)
     {
-        if (validReleaseArea.Contains(touch))
+        if (validReleaseArea.Contains(releasePosition))
         {
-            FingerThrowReleasePoint = touch;
+            FingerThrowReleasePoint = releasePosition;
         }
     }
 

@@ -248,7 +248,7 @@ public class ShotputInputManager : InputManagerBase, IShotputInputManager
                         {
                             // The release point is only stored inside the release area; otherwise
                             // the previous value remains.
-                            GetFingerThrowReleasePoint(touch.position);
+                            StoreFingerThrowReleasePoint(touch.position);
                             playerManager.PlayerState = PlayerStateEnum.Throwing;
                         }
                     }
@@ -278,11 +278,11 @@ public class ShotputInputManager : InputManagerBase, IShotputInputManager
         }
     }
 
-    private void GetFingerThrowReleasePoint(Vector2 touch)
+    private void StoreFingerThrowReleasePoint(Vector2 releasePosition)
     {
-        if (validReleaseArea.Contains(touch))
+        if (validReleaseArea.Contains(releasePosition))
         {
-            FingerThrowReleasePoint = touch;
+            FingerThrowReleasePoint = releasePosition;
         }
     }
 
