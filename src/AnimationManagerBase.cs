@@ -42,9 +42,9 @@ public class AnimationManagerBase : ManagerBase
     /// Copies the named clip from the other object's animation onto this one under the same name,
     /// and returns the resulting state.
     /// </summary>
-    protected AnimationState AddAnimationClip(GameObject testAnim, string animationString)
+    protected AnimationState AddAnimationClip(GameObject clipSource, string animationString)
     {
-        var clip = testAnim.animation.GetClip(animationString);
+        var clip = clipSource.animation.GetClip(animationString);
         animation.AddClip(clip, animationString);
 
         return animation[animationString];

@@ -77,79 +77,79 @@ public class CharacterFactory : MonoBehaviour {
 			case EventEnum.Highjump:{
 				
 				Object anim = Resources.Load("Characters/Anims/high_jump_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "start_run");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "run");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_to_jump");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "jump_up");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "hang_in_air");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "fall_legs_up");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "land");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "land_success");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "land_fail");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "jump_early");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "hit_post");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "start_run");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "run");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_to_jump");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "jump_up");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "hang_in_air");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "fall_legs_up");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "land");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "land_success");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "land_fail");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "jump_early");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "hit_post");
 				
 				// The copy is only a clip source. It is removed once its clips are added.
-				Destroy(testAnim);
+				Destroy(clipSource);
 			}
 		
 				break;
 
 			case EventEnum.Discus: {
 				Object anim = Resources.Load("Characters/Anims/discus_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "idle_to_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "spin_anim");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "throw");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "look_up");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "successful_throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "idle_to_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "spin_anim");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "look_up");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "successful_throw");
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "early_throw");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "late_throw");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "foul_throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "early_throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "late_throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "foul_throw");
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}
 				break;
 
 			case EventEnum.Longjump: {
 				Object anim = Resources.Load("Characters/Anims/long_jump_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "idle_to_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "run_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "jump");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "success");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "fail");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "idle_to_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "run_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "jump");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "success");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "fail");
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "jump_too_early");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_to_run");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "land_and_turn");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "no_jump");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "jump_too_early");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_to_run");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "land_and_turn");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "no_jump");
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}
 				break;
 
 			case EventEnum.HundredMetres: {
 				Object anim = Resources.Load("Characters/Anims/100m_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "idle_to_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_to_set");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "start_sprinting");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "cross_line");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "slow_down");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "win");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "lose");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "run_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "idle_to_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_to_set");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "start_sprinting");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "cross_line");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "slow_down");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "win");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "lose");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "run_loop");
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}
 				break;
 
@@ -157,19 +157,19 @@ public class CharacterFactory : MonoBehaviour {
 			// prefab. Each temporary copy is destroyed separately.
 			case EventEnum.Hurdles: {
 				Object anim = Resources.Load("Characters/Anims/100m_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "idle_to_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_to_set");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "start_sprinting");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "cross_line");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "slow_down");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "win");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "lose");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "run_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "idle_to_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_to_set");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "start_sprinting");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "cross_line");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "slow_down");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "win");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "lose");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "run_loop");
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 
 				Object hurdlesAnim = Resources.Load("Characters/Anims/110m_hurdles_anim", typeof(GameObject));
 				GameObject hurdlesAnimGO = Instantiate(hurdlesAnim) as GameObject;
@@ -186,20 +186,20 @@ public class CharacterFactory : MonoBehaviour {
 
 			case EventEnum.Javelin: {
 				Object anim = Resources.Load("Characters/Anims/javelin_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_idle");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_idle_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_ready_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_run_up");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_throw_late");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_throw_early");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_throw_normal");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_watch_throw");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_throw_fail");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "javelin_throw_success");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_idle");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_idle_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_ready_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_run_up");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_throw_late");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_throw_early");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_throw_normal");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_watch_throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_throw_fail");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "javelin_throw_success");
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}
 				break;
 
@@ -207,59 +207,59 @@ public class CharacterFactory : MonoBehaviour {
 			case EventEnum.FifteenHundred:
 			case EventEnum.FourHundredMetres:{
 				Object anim = Resources.Load("Characters/Anims/100m_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "idle_to_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "ready_to_set");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "start_sprinting");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "cross_line");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "slow_down");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "win");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "lose");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "run_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "idle_to_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "ready_to_set");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "start_sprinting");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "cross_line");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "slow_down");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "win");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "lose");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "run_loop");
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}
 				break;
 
 			case EventEnum.Shotput: {
 				Object anim = Resources.Load("Characters/Anims/shotput_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
+				GameObject clipSource = Instantiate(anim) as GameObject;
 				
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_idle_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_idle_ready");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_ready_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_spin");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_throw_look_up");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_watch_throw");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_throw_success");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_throw_fail");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_throw_early");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "shotput_throw_late");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_idle_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_idle_ready");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_ready_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_spin");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_throw_look_up");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_watch_throw");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_throw_success");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_throw_fail");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_throw_early");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "shotput_throw_late");
 
 				
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}
 				break;
 
 			case EventEnum.Polevault:{
 
 				Object anim = Resources.Load("Characters/Anims/pole_vault_pole_anim", typeof(GameObject));
-				GameObject testAnim = Instantiate(anim) as GameObject;
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_idle");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_idle_to_start");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_run_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_lower_pole");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_pole_down_loop");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_start_jump");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_jump_over");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_jump_success");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_jump_fail");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_jump_early");
-				this.AddAnimationClip(newCharacterGameObject, testAnim, "pv_jump_late");
+				GameObject clipSource = Instantiate(anim) as GameObject;
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_idle");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_idle_to_start");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_run_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_lower_pole");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_pole_down_loop");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_start_jump");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_jump_over");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_jump_success");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_jump_fail");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_jump_early");
+				this.AddAnimationClip(newCharacterGameObject, clipSource, "pv_jump_late");
 
-				Destroy(testAnim);
+				Destroy(clipSource);
 				}break;
 
 			// Any other event leaves the character with only the idle clip.
@@ -272,9 +272,9 @@ public class CharacterFactory : MonoBehaviour {
 	/// Both objects need an Animation component. The clip is registered under the same name it had
 	/// in the source.
 	/// </summary>
-	private void AddAnimationClip(GameObject toAddTo, GameObject testAnim, string animationString) {
+	private void AddAnimationClip(GameObject toAddTo, GameObject clipSource, string animationString) {
 
-		AnimationClip clip = testAnim.animation.GetClip(animationString);
+		AnimationClip clip = clipSource.animation.GetClip(animationString);
 		toAddTo.animation.AddClip (clip, animationString);
 	}
 	
@@ -283,15 +283,15 @@ public class CharacterFactory : MonoBehaviour {
 	/// </summary>
 	private void AddIdleAnimation(GameObject newCharacterGameObject) {
 		Object anim = Resources.Load("Characters/Anims/high_jump_anim", typeof(GameObject));
-		GameObject testAnim = Instantiate(anim) as GameObject;
+		GameObject clipSource = Instantiate(anim) as GameObject;
 		
-		AnimationClip idleAnimation = testAnim.animation.GetClip("idle");
+		AnimationClip idleAnimation = clipSource.animation.GetClip("idle");
 		newCharacterGameObject.animation.AddClip (idleAnimation, "idle");
 		// The "idle" state exists only after the AddClip above. Assigning its clip makes idle the
 		// default.
 		newCharacterGameObject.animation.clip = newCharacterGameObject.animation["idle"].clip;
 
-		Destroy(testAnim);
+		Destroy(clipSource);
 	}
 
 	/// <summary>

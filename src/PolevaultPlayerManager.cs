@@ -934,23 +934,23 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
 
 
 
-        Object testAnim = Resources.Load("Characters/Anims/pole_vault_pole_anim", typeof(GameObject));
+        Object clipSource = Resources.Load("Characters/Anims/pole_vault_pole_anim", typeof(GameObject));
 
-        GameObject testAnimClone = Instantiate(testAnim) as GameObject;
+        GameObject clipSourceClone = Instantiate(clipSource) as GameObject;
 
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_idle");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_idle_to_start");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_run_loop");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_lower_pole");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_pole_down_loop");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_start_jump");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_jump_over");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_jump_success");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_jump_fail");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_jump_early");
-        AddAnimationClip(polePrefabClone, testAnimClone, "pv_jump_late");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_idle");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_idle_to_start");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_run_loop");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_lower_pole");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_pole_down_loop");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_start_jump");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_jump_over");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_jump_success");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_jump_fail");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_jump_early");
+        AddAnimationClip(polePrefabClone, clipSourceClone, "pv_jump_late");
 
-        Destroy(testAnimClone);
+        Destroy(clipSourceClone);
 
         polePrefabClone.AddComponent(typeof(PolevaultPoleManager));
 
@@ -965,10 +965,10 @@ public class PolevaultPlayerManager : ManagerBase, IPolevaultPlayerManager
     }
 
 
-    void AddAnimationClip(GameObject toAddTo, GameObject testAnim, string animationString)
+    void AddAnimationClip(GameObject toAddTo, GameObject clipSource, string animationString)
     {
 
-        AnimationClip clipToAdd = testAnim.animation.GetClip(animationString);
+        AnimationClip clipToAdd = clipSource.animation.GetClip(animationString);
         toAddTo.animation.AddClip(clipToAdd, animationString);
 
     }
