@@ -155,11 +155,11 @@ public class HundredMetresNetworkManager : NetworkManagerBase
     /// </summary>
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float startingTimer, float raceTime)
     {
-        string highMessage = HundredMetresNetworkMessageType.UpdatePlayerPathTimer.ToString();
+        string messageType = HundredMetresNetworkMessageType.UpdatePlayerPathTimer.ToString();
 
 
         string playerPathUpdate =
-            highMessage
+            messageType
             + " "
             + ((int)playerStateEnum)
             + " "
@@ -181,10 +181,10 @@ public class HundredMetresNetworkManager : NetworkManagerBase
     {
         // The state is sent by name, and the receiver parses it by name with Enum.IsDefined.
         // Renaming a state breaks compatibility between builds.
-        string highMessage = HundredMetresNetworkMessageType.PlayerStateChanged.ToString();
+        string messageType = HundredMetresNetworkMessageType.PlayerStateChanged.ToString();
 
         string playerStatesUpdate =
-            highMessage
+            messageType
             + " "
             + playerStateEnum.ToString();
         staticNetworkController.MySendMessage(
@@ -195,10 +195,10 @@ public class HundredMetresNetworkManager : NetworkManagerBase
 
     internal void SendRegisterNewAttempMessage(float value, CurrentPlayerEnum player)
     {
-        string highMessage = HundredMetresNetworkMessageType.RegisterNewAttempt.ToString();
+        string messageType = HundredMetresNetworkMessageType.RegisterNewAttempt.ToString();
 
         string registerNewAttempMessage =
-            highMessage
+            messageType
             + " "
             + value.ToString(CultureInfo.InvariantCulture)
             + " "
@@ -212,11 +212,11 @@ public class HundredMetresNetworkManager : NetworkManagerBase
 
     internal void SendFinishedInGameMessage()
     {
-        string highMessage = HundredMetresNetworkMessageType.FinishedInGame.ToString();
+        string messageType = HundredMetresNetworkMessageType.FinishedInGame.ToString();
 
         staticNetworkController.MySendMessage(
             NetworkEventMessageType.HundredMetresMessage
             , NetworkMessageType.EventSpecificMessage
-            , highMessage);
+            , messageType);
     }
 }

@@ -167,11 +167,11 @@ public class HurdlesNetworkManager : NetworkManagerBase
     /// </summary>
     internal void SendPlayerPathTimerUpdate(PlayerStateEnum playerStateEnum, float playerPathTime, float scoreTotal, float startingTimer, float raceTime, PlayerJumpingStateEnum playerJumpingStateEnum, float playerPathJumpingTime, float playerPathRunLoopTime)
     {
-        string highMessage = HurdlesNetworkMessageType.UpdatePlayerPathTimer.ToString();
+        string messageType = HurdlesNetworkMessageType.UpdatePlayerPathTimer.ToString();
 
 
         string playerPathUpdate =
-            highMessage
+            messageType
             + " "
             + ((int)playerStateEnum)
             + " "
@@ -196,10 +196,10 @@ public class HurdlesNetworkManager : NetworkManagerBase
     {
         // The state is sent by name, and the receiver parses it by name with Enum.IsDefined.
         // Renaming a state breaks compatibility between builds.
-        string highMessage = HurdlesNetworkMessageType.PlayerStateChanged.ToString();
+        string messageType = HurdlesNetworkMessageType.PlayerStateChanged.ToString();
 
         string playerStatesUpdate =
-            highMessage
+            messageType
             + " "
             + playerStateEnum.ToString();
         staticNetworkController.MySendMessage(
@@ -210,10 +210,10 @@ public class HurdlesNetworkManager : NetworkManagerBase
 
     internal void SendRegisterNewAttempMessage(float value, CurrentPlayerEnum player)
     {
-        string highMessage = HurdlesNetworkMessageType.RegisterNewAttempt.ToString();
+        string messageType = HurdlesNetworkMessageType.RegisterNewAttempt.ToString();
 
         string registerNewAttempMessage =
-            highMessage
+            messageType
             + " "
             + value.ToString(CultureInfo.InvariantCulture)
             + " "
@@ -227,11 +227,11 @@ public class HurdlesNetworkManager : NetworkManagerBase
 
     internal void SendFinishedInGameMessage()
     {
-        string highMessage = HurdlesNetworkMessageType.FinishedInGame.ToString();
+        string messageType = HurdlesNetworkMessageType.FinishedInGame.ToString();
 
         staticNetworkController.MySendMessage(
             NetworkEventMessageType.HurdlesMessage
             , NetworkMessageType.EventSpecificMessage
-            , highMessage);
+            , messageType);
     }
 }
