@@ -37,14 +37,14 @@ public class DiscusScoreManager : ScoreManagerBase
             return 0;
         }
 
-        float totalAttempt = GetHighestHeightForHeat(player);
+        float bestDistance = GetHighestHeightForHeat(player);
 
         float multiFactor = 12.91f;
         float zeroScoreDistance = 4f;
         float powFactor = 1.1f;
         // The score is 12.91 * (best - 4)^1.1, truncated to an int. For example, a best of 54 m
         // gives 12.91 * 50^1.1 ≈ 954. A best under 4 m gives a base of 0, and so scores 0.
-        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - totalAttempt)), powFactor));
+        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - bestDistance)), powFactor));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)
@@ -54,13 +54,13 @@ public class DiscusScoreManager : ScoreManagerBase
 
     public string GetBestThrowScore(CurrentPlayerEnum player)
     {
-        float totalAttempt = GetHighestHeightForHeat(player);
+        float bestDistance = GetHighestHeightForHeat(player);
         // A best of 0 is treated as no throw yet, and shows nothing.
-        if (totalAttempt == 0f)
+        if (bestDistance == 0f)
         {
             return string.Empty;
         }
-        return string.Format("Current Best: {0:0.00}m", totalAttempt);
+        return string.Format("Current Best: {0:0.00}m", bestDistance);
     }
 
     protected override string GetHighScoreString(CurrentPlayerEnum currentPlayerEnum)

@@ -37,7 +37,7 @@ public class ShotputScoreManager : ScoreManagerBase
             return 0;
         }
 
-        float totalAttempt = GetHighestHeightForHeat(player);
+        float bestDistance = GetHighestHeightForHeat(player);
 
         float multiFactor = 51.39f;
         float zeroScoreDistance = 1.5f;
@@ -45,7 +45,7 @@ public class ShotputScoreManager : ScoreManagerBase
         // The score is 51.39 * (best - 1.5)^1.05, truncated to an int. For example, a best of
         // 16.5 m gives 51.39 * 15^1.05 ≈ 882. A best under 1.5 m gives a base of 0, and so scores
         // 0.
-        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - totalAttempt)), powFactor));
+        return (int)(multiFactor * Mathf.Pow(Mathf.Max(0f, -(zeroScoreDistance - bestDistance)), powFactor));
     }
 
     public override string GetAttemptString(CurrentPlayerEnum player)
