@@ -145,7 +145,7 @@ public class PolevaultNetworkManager : NetworkManagerBase {
 
     internal void SendBarHeightMessage(float barheight) {
         string messageToSend = PolevaultNetworkMessageType.SendBarHeight.ToString();
-        messageToSend += " " + barheight;
+        messageToSend += " " + barheight.ToString(CultureInfo.InvariantCulture);
 
         staticNetworkController.MySendMessage(NetworkEventMessageType.PolevaultMessage, NetworkMessageType.EventSpecificMessage, messageToSend);
     }

@@ -119,6 +119,11 @@ namespace Games.Tests
 			Assert.Equal(PlayerJumpingStateEnum.Jumping, Player.PlayerJumpingState);
 			Run("wait 1");
 			Assert.Equal(PlayerJumpingStateEnum.Running, Player.PlayerJumpingState);
+			// After landing the stride animation runs on.
+			AnimationState stride = ((HurdlesAnimationManager)Player.GetComponentInChildren(typeof(HurdlesAnimationManager))).animation["sprint_loop"];
+			float stridePoint = stride.normalizedTime;
+			Run("wait 0.1");
+			Assert.NotEqual(stridePoint, stride.normalizedTime);
 
 			Until(() => Player.PlayerPathTimer > 0.9f);
 			Run(JumpSwipe);

@@ -403,25 +403,31 @@ namespace Games.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
-		[Fact]
-		public void ADeviceThatWritesDecimalCommasAndOneThatWritesDotsReadEachOthersBar()
+		[Theory]
+		[InlineData("High Jump", "Highjump Scene", typeof(HighjumpNetworkManager))]
+		[InlineData("Pole Vault", "Pole Vault Scene", typeof(PolevaultNetworkManager))]
+		public void ADeviceThatWritesDecimalCommasAndOneThatWritesDotsReadEachOthersBar(string button, string scene, Type networkManager)
 		{
 			CultureInfo own = CultureInfo.CurrentCulture;
 			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			try
 			{
-				using (OtherDevice other = IntoEvent("High Jump", "Highjump Scene"))
+				using (OtherDevice other = IntoEvent(button, scene))
 				{
-					HighjumpNetworkManager manager = Tagged<HighjumpNetworkManager>("Managers");
+					Component manager = GameObject.FindWithTag("Managers").GetComponent(networkManager);
 					Common.InGameInterfaces.IEquipmentManager equipment = (Common.InGameInterfaces.IEquipmentManager)GameObject.FindWithTag("Equipment").GetComponent(typeof(Common.InGameInterfaces.IEquipmentManager));
 					Vector3 knocked = equipment.BarPosition + new Vector3(0.3f, -1.2f, 0.5f);
-					manager.SendBarPositionMessage(knocked, Quaternion.identity);
+					networkManager.GetMethod("SendBarPositionMessage").Invoke(manager, new object[] { knocked, Quaternion.identity });
 					string line = other.Take("SendBarPosition");
 					// The other device reads the line as a device that writes dots does.
 					float[] read = line.Substring(line.IndexOf("SendBarPosition ") + 16).Split(' ').Take(3).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 					Assert.Equal(knocked, new Vector3(read[0], read[1], read[2]));
 					other.Send(line);
 					Assert.True(Frames(() => equipment.BarPosition == knocked));
+					// The server's bar height, set on its height selection, reads the same.
+					equipment.MoveBar(true, 2);
+					string height = other.Take("SendBarHeight");
+					Assert.Equal(equipment.CurrentBarHeight, float.Parse(height.Substring(height.LastIndexOf(' ') + 1), CultureInfo.InvariantCulture));
 				}
 			}
 			finally
